@@ -1,0 +1,78 @@
+namespace Solnolia.Common.Components.TagDBDataTypes
+{
+    using System.Runtime.InteropServices;
+
+    using Solnolia.Common.Contracts.TagDB;
+    using Solnolia.Common.JetViewSystem.TagDbFile;
+
+    using StxItemType = Solnolia.Common.Contracts.Enum.StxItemType;
+
+    /// <summary>
+    /// Class for Tagdb items with type "flag"
+    /// </summary>
+    [ComVisible(false)]
+    public class StxFlagItem : StxBaseItem
+    {
+        #region Constructor
+        /// <summary>
+        /// Initializes a new instance of the <see cref="StxFlagItem"/> class.
+        /// </summary>
+        /// <param name="tagDBFile">The file.</param>
+        public StxFlagItem(TagDBFile tagDBFile)
+            : base(tagDBFile)
+        {
+        }
+        #endregion
+
+        #region IStxBaseItem Members
+        /// <summary>
+        /// Deeply clone an IStxBaseItem with all its members, children and descendants.
+        /// </summary>
+        /// <returns> The cloned deep copy of the IStxBaseItem.</returns>
+        public override object Clone()
+        {
+            return new StxFlagItem(this.TagDBFile);
+        }
+        /// <summary>
+        /// Gets the Item TYPE from json format.
+        /// </summary>
+        /// <value> The type. </value>
+        public override StxItemType StxType
+        {
+            get
+            {
+                return StxItemType.FLAG;
+            }
+        }
+
+        /// <summary>
+        /// Gets the number of bytes in data...
+        /// </summary>
+        /// <value>
+        /// The bytes.
+        /// </value>
+        public override int ByteSize
+        {
+            get
+            {
+                return 1;
+            }
+        }
+
+        /// <summary>
+        /// Gets an indication of the number of of memory addresses in term of registers, 32 bits, that the value of the tag
+        /// occupies.
+        /// </summary>
+        /// <value>
+        /// The item size.
+        /// </value>
+        public override int Size
+        {
+            get
+            {
+                return 1;
+            }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,10 @@
+namespace Solnolia.Common.DataTypes.JetViewSystem;
+
+/// <summary>
+/// Normal is 0 and is the default.
+/// </summary>
+public enum ButtonType
+{
+  Normal = 0,
+  StateButton = 1
+}

@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Solnolia.Controls.Configuration;
+using Solnolia.Controls.Dialogs.DlgSelectDynVariable.SelectSTXVariable;
+using Solnolia.JVWorkspaceModel.Workspace.Project;
+using JetCommon;
+using Solnolia.Controls.Dialogs.DlgVariableSelection;
+using Solnolia.Common.Contracts.VariableBrowser;
+using Solnolia.Common.Contracts;
+using Solnolia.Common.Managed.VariableBrowser;
+
+namespace Solnolia.Controls.Dialogs.MacroCmdDialogs
+{
+    public class MacroCommandDialogBase : StorableForm
+    {
+        /// <summary>
+        /// A new array is returned on each call, so callers cannot alter the shared trim set.
+        /// </summary>
+        public static char[] CharsToTrim { get { return new[] {' ', '\"'}; } }
+
+        public MacroCommandDialogBase(string macroCommandLine, List<string> parameterAndLocalVariables)
+        {
+            ParameterAndLocalVariables = parameterAndLocalVariables;
+            MacroCommandLine = macroCommandLine;
+        }
+
+        private MacroCommandDialogBase() { }
+
+        public List<string> ParameterAndLocalVariables { get; set; }
+        public string MacroCommandLine { get; protected set; }
+
+        /// <summary>
+        /// FindString is a prefix match, so "ab" finds item "abc" but SelectedItem = "ab" then
+        /// selects nothing. Text that matches no item is written as free text.
+        /// </summary>
+        protected void SetParameterInComboBox(ComboBox comboBox, string param)
+        {
+            var searchIndex = comboBox.FindString(param);
+            if (searchIndex >= 0)
+                comboBox.SelectedItem = param;
+            else
+            {
+                comboBox.Text = param;
+            }
+        }
+
+        /// <summary>
+        /// Known parameter or local variable names are appended bare, and anything else is quoted
+        /// as a literal. ParameterAndLocalVariables must be non-null here.
+        /// </summary>
+        protected void AddParamToMacroLine(string param)
+        {
+            if (ParameterAndLocalVariables.Contains(param))
+            {
+                MacroCommandLine += param;
+            }
+            else
+            {
+                MacroCommandLine += "\"" + param + "\"";
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Solnolia.Controls.GuiThread
+{
+    public enum DockingState
+    {
+        None,
+        Docked,
+        Floated
+    }
+}

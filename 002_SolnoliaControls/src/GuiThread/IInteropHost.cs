@@ -1,0 +1,9 @@
+using System;
+
+namespace Solnolia.Controls.GuiThread
+{
+	public interface IInteropHost : IDisposable
+	{
+		IntPtr Create();
+	}
+}

@@ -1,0 +1,181 @@
+using System;
+using System.ComponentModel;
+using System.Data;
+using System.Drawing.Design;
+using System.Windows.Forms;
+using System.Windows.Forms.Design;
+using DevExpress.Utils.Extensions;
+using Solnolia.Common.Components.ComponentModel;
+using Solnolia.Common.DataTypes.Resources;
+using Solnolia.Controls.UserControls.PointerReferencesProperties;
+using Solnolia.JetComponentFactory.Base;
+using Solnolia.JetComponentFactory.Managed;
+
+namespace Solnolia.Controls.JetUITypeEditor
+{
+  /// <summary>
+  /// Drop-down editor that lists pool objects a property may reference, plus a trailing "none" row,
+  /// and returns the user's pick.
+  /// </summary>
+  internal class JetSelectReferencedObjectsUiTypeEditor : UITypeEditor
+  {
+    public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
+    {
+      return UITypeEditorEditStyle.DropDown;
+    }
+
+    public override bool GetPaintValueSupported(ITypeDescriptorContext context) => false;
+
+    public override bool IsDropDownResizable => true;
+
+    /// <summary>
+    /// Falls back to the base editor, which leaves the value unchanged, when there is no editor
+    /// service, no property descriptor or no ObjectPoolItemAttribute.
+    /// </summary>
+    public override object EditValue(
+      ITypeDescriptorContext context,
+      IServiceProvider provider,
+      object value)
+    {
+      var service = provider.GetService(typeof (IWindowsFormsEditorService)) as IWindowsFormsEditorService;
+      if (service == null)
+        return base.EditValue(context, provider, value);
+      var propertyDescriptor = context.PropertyDescriptor;
+      if (propertyDescriptor == null)
+        return base.EditValue(context, provider, value);
+      var attribute = propertyDescriptor.Attributes[typeof (ObjectPoolItemAttribute)] as ObjectPoolItemAttribute;
+      if (attribute == null)
+        return base.EditValue(context, provider, value);
+      var objectPoolMgr = NativeComponents.GetObjectPoolMgr();
+      ObjectPoolItem objectPoolItem1;
+      ObjectPool projectObjectPool;
+      // Property tables carry the project and object pointer on the attribute itself; other
+      // instances name properties that are read by reflection.
+      if (attribute.isPropertyTable)
+      {
+        projectObjectPool = objectPoolMgr.GetProjectObjectPool(attribute.ProjectGuid);
+        objectPoolItem1 = projectObjectPool.GetObjectPoolItem(
+          attribute.ObjectPtr);
+      }
+      else
+      {
+        // If the named property is missing, the base result is returned; a present property must
+        // hold a Guid, or the cast throws.
+        var property1 = context.Instance.GetType().GetProperty(attribute.ProjectGuidProp);
+        if (property1 == null)
+          return base.EditValue(context, provider, value);
+        projectObjectPool = objectPoolMgr.GetProjectObjectPool(
+          (Guid) property1.GetValue(context.Instance, null));
+        var property2 = context.Instance.GetType().GetProperty(attribute.ObjectPtrProp);
+        if (property2 == null)
+          return base.EditValue(context, provider, value);
+        objectPoolItem1 =
+          projectObjectPool.GetObjectPoolItem((IntPtr) property2.GetValue(context.Instance, null));
+        var dataSet1 = new DataSet();
+        var dataTable1 = new DataTable();
+        dataSet1.Tables.Add(dataTable1);
+        dataTable1.Columns.Add(ResUserControls.colHeaderObjectType);
+        dataTable1.Columns.Add(ResUserControls.colHeaderObjectId);
+        dataTable1.Columns.Add(ResUserControls.colHeaderObjectName);
+        var allOfType = projectObjectPool.GetAllOfType(attribute.ObjectType);
+        var objectTypeFilter = attribute.ObjectTypeFilter;
+        // Keeps only items whose type name contains the filter text; a null filter keeps every
+        // item of the type.
+        if (objectTypeFilter != null)
+          allOfType.Remove(item => !item.TypeName.Contains(objectTypeFilter));
+        foreach (var objectPoolItem2 in allOfType)
+        {
+          var row = dataTable1.NewRow();
+          row[ResUserControls.colHeaderObjectId] = (object) objectPoolItem2.ObjectId;
+          row[ResUserControls.colHeaderObjectType] = (object) objectPoolItem2.TypeName;
+          row[ResUserControls.colHeaderObjectName] = (object) objectPoolItem2.Name;
+          dataTable1.Rows.Add(row);
+        }
+
+        // The "none" row goes last so that clearing the reference is always on offer after the
+        // real objects.
+        var dataRow = dataTable1.NewRow();
+        dataRow[ResUserControls.colHeaderObjectId] = (object) "NULL";
+        dataRow[ResUserControls.colHeaderObjectName] = (object) "none";
+        dataTable1.Rows.Add(dataRow);
+        var referencableObjectsProperty = new UCReferencableObjectsProperty();
+        referencableObjectsProperty.Init(dataSet1, projectObjectPool, value as ObjectPoolItem);
+        service.DropDownControl(referencableObjectsProperty);
+        // This branch returns the ObjectPoolItem itself, while the property-table branch returns
+        // formatted text.
+        return referencableObjectsProperty.Result;
+      }
+
+      if (objectPoolItem1 == null)
+        return base.EditValue(context, provider, value);
+      // Candidates are the objects the selected item may contain, minus the edited tables
+      // themselves, so an object cannot be offered as a reference to itself.
+      var mayContainObjects = projectObjectPool.GetMayContainObjects(objectPoolItem1);
+      var decommissions = new System.Collections.Generic.List<UserControls.PropertyGrid.DynamicProperties.PropertyTable>();
+      var propertyTable1 = context.Instance as UserControls.PropertyGrid.DynamicProperties.PropertyTable;
+      if (propertyTable1 != null)
+      {
+        decommissions.Add(propertyTable1);
+      }
+      else
+      {
+        // With multi-selection the grid passes an array of tables, and each selected table is
+        // removed from the candidates.
+        var propertyTableArray = context.Instance as UserControls.PropertyGrid.DynamicProperties.PropertyTable[];
+        if (propertyTableArray == null)
+          return base.EditValue(context, provider, value);
+        foreach (var propertyTable2 in propertyTableArray)
+          decommissions.Add(propertyTable2);
+      }
+
+      foreach (var decomission in decommissions)
+      {
+        var objectPoolItem3 =
+          projectObjectPool.GetObjectPoolItemByRawPtr(decomission.ObjectPtr);
+        // A proxy is swapped for its stub, so the removal matches the entry held in the candidate
+        // list.
+        if (objectPoolItem3 is ObjectPoolItemProxy objectPoolItemProxy)
+          objectPoolItem3 = objectPoolItemProxy.Stub;
+        if (objectPoolItem3 != null)
+          mayContainObjects.Remove(objectPoolItem3);
+      }
+
+      // Multi-selection gets past the filtering above but returns here, so the drop-down opens
+      // only for a single table.
+      var contextInstance = context.Instance as UserControls.PropertyGrid.DynamicProperties.PropertyTable;
+      if (contextInstance == null)
+        return base.EditValue(context, provider, value);
+      var dataSet2 = new DataSet();
+      var dataTable2 = new DataTable();
+      dataSet2.Tables.Add(dataTable2);
+      dataTable2.Columns.Add(ResUserControls.colHeaderObjectType);
+      dataTable2.Columns.Add(ResUserControls.colHeaderObjectId);
+      dataTable2.Columns.Add(ResUserControls.colHeaderObjectName);
+      foreach (var objectPoolItem4 in mayContainObjects)
+      {
+        var row = dataTable2.NewRow();
+        row[ResUserControls.colHeaderObjectId] = (object) objectPoolItem4.ObjectId;
+        row[ResUserControls.colHeaderObjectType] = (object) objectPoolItem4.TypeName;
+        row[ResUserControls.colHeaderObjectName] = (object) objectPoolItem4.Name;
+        dataTable2.Rows.Add(row);
+      }
+
+      var dataRow1 = dataTable2.NewRow();
+      dataRow1[ResUserControls.colHeaderObjectId] = (object) "NULL";
+      dataRow1[ResUserControls.colHeaderObjectName] = (object) "none";
+      dataTable2.Rows.Add(dataRow1);
+      var propertyObjects = new UCReferencableObjectsProperty();
+      propertyObjects.Init(dataSet2, projectObjectPool, value as ObjectPoolItem);
+      service.DropDownControl(propertyObjects);
+      return FormatObjectPoolItem(propertyObjects.Result);
+    }
+
+    /// <summary>
+    /// A null pick becomes the resource "none" text; otherwise the result is "ObjectId - Name", for
+    /// example "12 - Motor".
+    /// </summary>
+    private string FormatObjectPoolItem(ObjectPoolItem objectPoolItem) => objectPoolItem == null
+      ? ResXML.RESOURCE_NULL_NONE
+      : $"{(object)objectPoolItem.ObjectId} - {objectPoolItem.Name}";
+  }
+}

@@ -1,0 +1,36 @@
+#region
+
+using System;
+using System.Runtime.InteropServices;
+
+#endregion
+
+namespace Solnolia.Controls.UserControls.TreeListView.Tree.NodeControls
+{
+    /// <summary>
+    /// Event data for one tree node, fixed at construction and read-only.
+    /// </summary>
+    [ComVisible(false)]
+    public class NodeEventArgs : EventArgs
+    {
+        #region Properties
+
+        private TreeNodeAdv _node;
+
+        public TreeNodeAdv Node
+        {
+            get { return _node; }
+        }
+
+        #endregion
+
+        #region Constructor
+
+        public NodeEventArgs(TreeNodeAdv node)
+        {
+            _node = node;
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,125 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+using System.Runtime.InteropServices;
+using Microsoft.Win32.SafeHandles;
+using System.Runtime.CompilerServices;
+using System.Runtime.ConstrainedExecution;
+using System.Runtime.ExceptionServices;
+using System.Security;
+using System.Security.AccessControl;
+using System.Security.Cryptography;
+using System.Security.Policy;
+using System.Security.Principal;
+using System.Windows.Forms;
+using System.Xml.Serialization;
+using System.Xml.Schema;
+using System.Drawing.Design;
+using msclr;
+using Microsoft.Win32;
+using Microsoft.CSharp;
+using Solnolia.Common.Contracts;
+using Solnolia.Common.Constants;
+using Solnolia.Common.Contracts.ObjectPoolItems;
+using Solnolia.Common.DataTypes;
+using Solnolia.Common.DataTypes.CommandSystem2;
+using Solnolia.Common.DataTypes.JetViewSystem;
+using Solnolia.Common.Components.ComponentModel;
+using Solnolia.Common.Collections;
+using Solnolia.Common.CompilerAttributes;
+using Solnolia.Common.DataTypes.EcmaScript;
+namespace Solnolia.JetComponentFactory.Managed
+{
+/// <summary>
+/// Wraps a native alarm-control object; all state, locking and disposal come from ObjectPoolItem.
+/// </summary>
+public class AlarmControlItem : ObjectPoolItem, IEquatable<AlarmControlItem>
+{
+	#region Constructor/Destructor:
+	public unsafe AlarmControlItem(INativeAlarmControlObject* pNativeAlarmControl, ObjectPool objectPool)
+			: base((INativeBaseObject*) pNativeAlarmControl, objectPool)
+	{
+
+
+	}
+
+	private void DisposeManagedResources()
+	{
+
+	}
+
+	/// <summary>
+	/// Returns null for id 0, a null pool, a pool that fails to load, an unknown id, or an item
+	/// that is not an AlarmControlItem.
+	/// </summary>
+	public static AlarmControlItem Get(UInt32 id, ObjectPool objectPool)
+	{
+		AlarmControlItem result;
+
+		if (id < 1)
+		{
+			result = null;
+		}
+		else if (objectPool == null)
+		{
+			result = null;
+		}
+		else if (objectPool.WaitUntilLoaded() && objectPool.IsObjectAvailable(id))
+		{
+			result = objectPool.GetObjectPoolItemById(id) as AlarmControlItem;;
+		}
+		else
+		{
+			result = null;
+		}
+
+		return result;
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	public virtual bool Equals(AlarmControlItem other)
+	{
+		bool result = base.Equals((ObjectPoolItem) other);
+		return result;
+	}
+
+	private void InitManagedResources()
+	{
+
+	}
+
+	#endregion
+	[SuppressMessage("Microsoft.Design", "CA1051:DoNotDeclareVisibleInstanceFields", MessageId="Solnolia.JetComponentFactory.Managed.AlarmControlItem._rawVoidPtr")]
+	[HandleProcessCorruptedStateExceptions]
+	protected override void Dispose(
+			[MarshalAs(UnmanagedType.U1)] bool A_0)
+	{
+		// On the finalizer path only InitManagedResources runs before the base releases its native
+		// link.
+		if(A_0 == true)
+		{
+			try
+			{
+				DisposeManagedResources();
+			}
+			finally
+			{
+				// Runs in finally so the base still marks the item disposed when the managed
+				// cleanup throws.
+				base.Dispose(true);
+			}
+		}
+		else
+		{
+			try
+			{
+				InitManagedResources();
+			}
+			finally
+			{
+				base.Dispose(false);
+			}
+		}
+	}
+}
+
+}

@@ -1,0 +1,9 @@
+namespace Solnolia.Common.Contracts.Compiler
+{
+/// <summary>
+/// Value order follows severity, from info up to error.
+/// </summary>
+public enum MessageType { info, warning, error }
+
+public enum ValidatorType { linestyle, fillstyle, fontstyle, image }
+}

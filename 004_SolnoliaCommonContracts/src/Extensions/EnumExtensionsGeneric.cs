@@ -1,0 +1,39 @@
+///////////////////////////////////////////////////////////////////////////////////////////////////
+// Common/Contracts/Extensions/EnumExtensionsGeneric.cs
+//
+// summary:	Implements the enum extensions generic class
+///////////////////////////////////////////////////////////////////////////////////////////////////
+using Solnolia.Common.Contracts.Enum;
+
+namespace Solnolia.Common.Contracts.Extensions
+{
+	/// <summary>	An enum extensions generic. </summary>
+	public static class EnumExtensionsGeneric<T> where T : struct
+    {
+		/// <summary>	To description. </summary>
+		///
+		/// <param name="enumeration">	The enumeration.</param>
+		///
+		/// <returns>	String.</returns>
+        public static string ToDescription(T enumeration)
+        {
+            var type = enumeration.GetType();
+            // For a type that is not an enum, GetMember on its ToString text usually finds
+            // nothing, and the plain text is returned.
+            var info = type.GetMember(enumeration.ToString());
+
+            if (info != null && info.Length > 0)
+            {
+                // Only EnumDescription is read here. A Description attribute is ignored, unlike in
+                // the object ToDescription.
+                var attributes = info[0].GetCustomAttributes(typeof(EnumDescription), false);
+                if (attributes != null && attributes.Length > 0)
+                {
+                    return ((EnumDescription)attributes[0]).Text;
+                }
+            }
+
+            return enumeration.ToString();
+        }
+    }
+}

@@ -1,0 +1,46 @@
+using System;
+using System.Collections.Generic;
+using Solnolia.Common.Contracts.Enum;
+
+namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService.TreeNodeItems
+{
+    /// <summary>
+    /// Comparer type
+    /// </summary>
+    [System.Runtime.InteropServices.ComVisible(false)]
+    public enum TriggerComparerType : byte
+    {
+        /// <summary>
+        /// None means no explicit comparison; its description reads "DefaultValue".
+        /// </summary>
+        [EnumDescription("DefaultValue")]
+        None = 0,
+
+        [EnumDescription("==")]
+        Equals = 1,
+
+        [EnumDescription("!=")]
+        NotEquals = 2,
+
+        [EnumDescription("<")]
+        Smaller = 3,
+
+        [EnumDescription("<=")]
+        SmallerOrEquals = 4,
+
+        [EnumDescription(">")]
+        Greater = 5,
+
+        [EnumDescription(">=")]
+        GreaterOrEquals = 6,
+
+        /// <summary>
+        /// Range kinds compare against two bounds, unlike the single-value comparisons above.
+        /// </summary>
+        [EnumDescription("Enter Range")]
+        EnterRange = 7,
+
+        [EnumDescription("Leave Range")]
+        LeaveRange = 8,
+    }
+}

@@ -1,0 +1,158 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using Solnolia.Common.Contracts.Enum;
+using Solnolia.JVWorkspaceModel.Workspace;
+
+namespace Solnolia.JVWorkspaceView.TreeViewBase
+{
+    /// <summary>
+    /// Orders file items by item type rank, then by file extension, then by mask type rank, then by
+    /// mask type value, then by the chosen name or ID order. Anything else is ordered by name.
+    /// </summary>
+    [ComVisible(false)]
+    public class JVTreeItemComparer : IComparer<JVItemBase>
+    {
+        private Dictionary<WorkspaceItemType, int> m_dictSortOrder1;
+        private Dictionary<MaskType, int> m_dictSortOrder2;
+
+        public JVTreeItemComparer()
+        {
+
+        }
+
+        /// <summary>
+        /// Ranks start at 1 in list order; a type that appears twice keeps its later rank.
+        /// </summary>
+        public JVTreeItemComparer(List<WorkspaceItemType> listSortOrder1, List<MaskType> listSortOrder2, MaskSorting maskSorting)
+        {
+            m_dictSortOrder1 = new Dictionary<WorkspaceItemType, int>();
+            m_dictSortOrder2 = new Dictionary<MaskType, int>();
+
+            _maskSorting = maskSorting;
+
+            int number = 1;
+            foreach(WorkspaceItemType i in listSortOrder1)
+            {
+                m_dictSortOrder1[i] = number++;
+            }
+
+            number = 1;
+            foreach (MaskType i in listSortOrder2)
+            {
+                m_dictSortOrder2[i] = number++;
+            }
+        }
+
+        public enum MaskSorting
+        {
+            ByNameAscendending = 0,
+            ByNameDescending = 1,
+            ByObjectIDAscendending = 2,
+            ByObjectIDDescending = 3,
+            Default = ByNameAscendending
+        }
+
+        public MaskSorting _maskSorting = MaskSorting.ByNameAscendending;
+
+        public int Compare(JVItemBase x, JVItemBase y)
+        {
+            if (m_dictSortOrder1 != null)
+            {
+                var xJVFileItem = x as JVFileItem;
+                var yJVFileItem = y as JVFileItem;
+
+                if (xJVFileItem != null && yJVFileItem != null)
+                {
+                    // Types not in the list get int.MaxValue, so they sort after every listed type
+                    // and tie with each other.
+                    int x1 = int.MaxValue;
+                    int y1 = int.MaxValue;
+
+                    if (m_dictSortOrder1.ContainsKey(xJVFileItem.ItemType))
+                        x1 = m_dictSortOrder1[xJVFileItem.ItemType];
+
+                    if (m_dictSortOrder1.ContainsKey(yJVFileItem.ItemType))
+                        y1 = m_dictSortOrder1[yJVFileItem.ItemType];
+
+                    // same item type
+
+                    if (x1 == y1)
+                    {
+                        int fileExtResult = xJVFileItem.FileExtension.CompareTo(yJVFileItem.FileExtension);
+
+                        // same file extension
+                        if (fileExtResult == 0)
+                        {
+                            int xMask = int.MaxValue;
+                            int yMask = int.MaxValue;
+
+                            if (m_dictSortOrder2.ContainsKey(xJVFileItem.MaskType))
+                                xMask = m_dictSortOrder2[xJVFileItem.MaskType];
+
+                            if (m_dictSortOrder2.ContainsKey(yJVFileItem.MaskType))
+                                yMask = m_dictSortOrder2[yJVFileItem.MaskType];
+
+                            // compare by target list order
+                            if (xMask != yMask)
+                            {
+                                if (xMask <= yMask)
+                                    return -1;
+                                else
+                                    return 1;
+                            }
+                            else
+                            {
+                                // compare by mask type value
+                                int xInt = (int) xJVFileItem.MaskType;
+                                int yInt = (int) yJVFileItem.MaskType;
+
+                                if (xInt != yInt)
+                                    return xInt - yInt;
+
+                                // both are same order, third order
+                                if (_maskSorting == MaskSorting.ByNameAscendending)
+                                    return x.Name.CompareTo(y.Name);
+                                else if (_maskSorting == MaskSorting.ByNameDescending)
+                                    return y.Name.CompareTo(x.Name);
+                                else
+                                {
+                                    // comparing by ObjectIds now
+                                    if (x.ObjectID == null && y.ObjectID== null)
+                                        return y.Name.CompareTo(x.Name);
+                                    // Items without an ID sort after those that have one.
+                                    if (x.ObjectID == null)
+                                        return 1;
+
+                                    if (y.ObjectID == null)
+                                        return -1;
+
+                                    // all had ids, we can compare
+                                    if(_maskSorting == MaskSorting.ByObjectIDAscendending)
+                                        return x.ObjectID.CompareTo(y.ObjectID);
+                                    return y.ObjectID.CompareTo(x.ObjectID);
+                                }
+
+                            }
+                        }
+
+                        // different file extensions
+                        return fileExtResult;
+                    }
+                    else
+                    {
+                        // different item type
+                        if (x1 <= y1)
+                            return -1;
+                        else
+                            return 1;
+                    }
+                }
+            }
+
+            // Applies to non-file items and to the parameterless constructor, which has no rank
+            // tables.
+            return x.Name.CompareTo(y.Name);
+        }
+    }
+}
