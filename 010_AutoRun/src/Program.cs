@@ -125,6 +125,8 @@ namespace AutoRun
 							// while the form is still up.
 							progressThread.IsBackground = true;
 							progressThread.Start();
+							// Invoke below needs the form's window: wait for it, as a quick installer may end first.
+							while (formProgress == null || !formProgress.IsHandleCreated) Thread.Sleep(10);
 
 							Process result = Process.Start(new ProcessStartInfo("\\Windows\\wceload.exe", arg));
 							
