@@ -53,7 +53,7 @@ namespace NotificationPolicyCompiler_Impl
 
             // Items are initialised with the dialog settings read after settings compilation, so
             // this order must stay ahead of Init.
-            var settings = settingsCompiler.GetSettings().DialogSettings;
+            var settings = settingsCompiler.GetSettings()?.DialogSettings;
 
             itemsCompiler.Init(settings);
             var itemsResult = itemsCompiler.Execute();

@@ -6,6 +6,7 @@
 namespace Solnolia.Common.Contracts.Enum
 {
 	/// <summary>	An enum description. </summary>
+	[System.AttributeUsage(System.AttributeTargets.Class | System.AttributeTargets.Enum | System.AttributeTargets.Field)]
 	public class EnumDescription : System.Attribute
     {
 		/// <summary>	The text. </summary>

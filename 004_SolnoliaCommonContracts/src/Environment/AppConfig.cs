@@ -35,6 +35,7 @@ namespace Solnolia.Common.Contracts.Environment
         BviewRelease,
         VeltanixDebug,
         VeltanixRelease,
-        UnitTest
+        UnitTest,
+        Admin
     }
 }

@@ -45,7 +45,11 @@ namespace Solnolia.Common.Contracts.Extensions
                         return value.ToString();
                     }
 
-                    memberInfo = fieldInfo;
+                    // Other spellings that share the value carry no description; the name that
+                    // has one gives it.
+                    memberInfo = type.GetFields(BindingFlags.Public | BindingFlags.Static)
+                                     .FirstOrDefault(f => Equals(f.GetValue(null), value) && GetDescriptionValue(f) != null)
+                                 ?? fieldInfo;
                 }
                 else
                 {

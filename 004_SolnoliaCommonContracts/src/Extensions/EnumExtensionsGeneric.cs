@@ -4,6 +4,7 @@
 // summary:	Implements the enum extensions generic class
 ///////////////////////////////////////////////////////////////////////////////////////////////////
 using Solnolia.Common.Contracts.Enum;
+using System.Linq;
 
 namespace Solnolia.Common.Contracts.Extensions
 {
@@ -21,6 +22,18 @@ namespace Solnolia.Common.Contracts.Extensions
             // For a type that is not an enum, GetMember on its ToString text usually finds
             // nothing, and the plain text is returned.
             var info = type.GetMember(enumeration.ToString());
+            // Other spellings that share the value carry no description; the name that has one
+            // gives it.
+            if (type.IsEnum)
+            {
+                var described = type.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static)
+                                    .Where(f => Equals(f.GetValue(null), enumeration) && f.IsDefined(typeof(EnumDescription), false))
+                                    .ToArray();
+                if (described.Length > 0)
+                {
+                    info = described;
+                }
+            }
 
             if (info != null && info.Length > 0)
             {

@@ -26,7 +26,7 @@ namespace Solnolia.Common.Contracts.FileUtils
 	/// Static helpers for paths, folders, protected-file lists and write-protection checks. All
 	/// state is static and shared by every caller in the process.
 	/// </summary>
-	public class JetFileUtils
+	public static class JetFileUtils
 	{
 		private const int MaxPath = 260;
 
@@ -36,9 +36,9 @@ namespace Solnolia.Common.Contracts.FileUtils
 
 		private static ProtectedFilesAndFoldersType _protectedFilesAndFoldersType;
 
-		protected static Dictionary<string, DateTime> m_dictFileWriteProtectionInfo = new Dictionary<string, DateTime>();
+		private static Dictionary<string, DateTime> m_dictFileWriteProtectionInfo = new Dictionary<string, DateTime>();
 
-		protected static object LockFileWriteProtectionInfo = new object();
+		private static object LockFileWriteProtectionInfo = new object();
 
 		private static readonly char[] ForbiddenCharsInFileName = ("." + new string(Path.GetInvalidFileNameChars())).ToCharArray();
 
@@ -112,7 +112,7 @@ namespace Solnolia.Common.Contracts.FileUtils
 		/// if no relative path could be obtained.</returns>
 		/// <exception cref="ArgumentNullException">Thrown if <paramref name="strFromDirectory"/> or
 		/// <paramref name="strToPath"/> is <see langword="null" />.</exception>
-		public static string RelativePathTo(string strFromDirectory, string strToPath)
+		public static string RelativePathTo(this string strFromDirectory, string strToPath)
 		{
 			if (strFromDirectory == null)
 			{
@@ -396,7 +396,7 @@ namespace Solnolia.Common.Contracts.FileUtils
 		/// JVSpecialFolder.TestFakeModuleFileName when that is set. Folder results end with a
 		/// backslash, except USER_APPDATA, SYSTEM32 and the empty results.
 		/// </summary>
-		public static string JVGetPath(FolderID folderId)
+		public static string JVGetPath(this FolderID folderId)
 		{
 			string text = Process.GetCurrentProcess().MainModule?.FileName;
 			if (!string.IsNullOrEmpty(JVSpecialFolder.TestFakeModuleFileName))
@@ -669,7 +669,7 @@ namespace Solnolia.Common.Contracts.FileUtils
 		/// removeWriteProtection succeeded. All checks run under one lock so the cache is
 		/// consistent.
 		/// </summary>
-		public static bool IsFileWriteProtected(string sFilePath, bool showWarning, bool removeWriteProtection)
+		public static bool IsFileWriteProtected(string sFilePath, bool showWarning = true, bool removeWriteProtection = false)
 		{
 			lock (LockFileWriteProtectionInfo)
 			{

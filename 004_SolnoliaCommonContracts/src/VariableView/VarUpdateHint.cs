@@ -9,8 +9,10 @@ namespace Solnolia.Common.Contracts.VariableView
     public enum VarUpdateHint : Int32
     {
         /// <summary>
-        /// The only member. The enum is COM-visible as Int32, so 0 must keep meaning UpdateAll.
+        /// The enum is COM-visible as Int32, so 0 must keep meaning UpdateAll.
         /// </summary>
-        UpdateAll = 0
+        UpdateAll = 0,
+
+        VariableValueChanged = 1
     }
 }

@@ -13,6 +13,8 @@ namespace Solnolia.Common.Contracts.Workspace
         Unknown = 0,
 
         /// <summary>Fenster für Meldungsausgabe im Programm JetViewSoft</summary>
-        MessageLogger = 1
+        MessageLogger = 1,
+
+        Error = MessageLogger
     }
 }

@@ -3,9 +3,16 @@ using System.Runtime.InteropServices;
 
 namespace Solnolia.Common.Contracts.Workspace
 {
-    [Guid( "D626B393-8F86-4282-87A2-2C7E8108E203" )]
+	/// <summary>
+	/// Exposed to COM, so member order sets the numeric values seen by native callers and must stay
+	/// fixed.
+	/// </summary>
+	[ComVisible(true)]
+	[Guid("E5DD5226-69D0-489E-9BA0-8387EEB0C3DA")]
     public enum ViewType
     {
+		Any = 0,
+
         /// <summary>
         /// 0 is the default of an unset ViewType.
         /// </summary>
@@ -16,27 +23,38 @@ namespace Solnolia.Common.Contracts.Workspace
         /// jetViewSoft - Frames und jetViewSoft - Seiten
         /// </summary>
         Workspace = 1,
+        WorkspaceView = Workspace,
+        ViewTypeWorkspace = Workspace,
+        WorkspaceTreeView = Workspace,
+        WorkspaceProjectView = Workspace,
+        PROJECT_VIEW = Workspace,
+        JVProject = Workspace,
+        MainFrame = Workspace,
+        Main = Workspace,
+
+		Hardware = 2,
+        HardwareView = Hardware,
+
+		All = 3,
+
+        /// <summary>Fall eines Pages Root-Frames. Gibt es nur noch bei der Thmi prgrSoft, jetViewSoft KENNT KEIN ProjectrootFRAme</summary>
+        ObjectPoolWnd2 = 4,
 
         /// <summary>
         /// und Symbole der Größen width, height nebst Attributen wie "Margin" und "Adopted"; 
         /// 
         /// Für die THMI als zweite (und bei Frames kommt noch die dritte dazu, nämlich für den Frame-Quellcode).
         /// </summary>
-        ObjectPoolWnd = 2,
+        ObjectPoolWnd = 5,
 
         /// <summary>
-        /// Variable and VariableView share 2 with ObjectPoolWnd, and MsgViewNT and ItemView share
+        /// Variable and VariableView share 5 with ObjectPoolWnd, and MsgViewNT and ItemView share
         /// 6. A switch cannot list both names of one value, and ToString may give either name, so
         /// compare values.
         /// </summary>
-        Variable = 2,
-        VariableView = 2,
+        Variable = 5,
+        VariableView = 5,
 
-        /// <summary>Sollte im Lauf der Zeit bekommen jede ProjektSeite eine eigene Source View </summary>
-        Source = 3,
-
-        /// <summary>Fall eines Pages Root-Frames. Gibt es nur noch bei der Thmi prgrSoft, jetViewSoft KENNT KEIN ProjectrootFRAme</summary>
-        ObjectPoolWnd2 = 4,
         /// <summary>Obsolete</summary>
         MsgViewNT = 6,
 
@@ -44,6 +62,11 @@ namespace Solnolia.Common.Contracts.Workspace
         ItemView = 6,
 
         /// <summary>Versorgt den für Hardware-Variablen(verweise) zuständigen Teil mit Links für Xref-Tabelle mit allerlei Ressorcen (Dynamisiderungs ..., wo konkret? )</summary>
-        Hardware_XrefView = 7
+        Hardware_XrefView = 7,
+
+        /// <summary>Sollte im Lauf der Zeit bekommen jede ProjektSeite eine eigene Source View </summary>
+        Source = 8,
+
+        Editor = 9
     }
 }

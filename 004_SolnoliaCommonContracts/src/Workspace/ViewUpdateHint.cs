@@ -36,6 +36,40 @@ namespace Solnolia.Common.Contracts.Workspace
         /// the node itself needs to stay the same.
         /// </summary>
         [ComVisible(true)]
-        RefreshWholeCaption
+        RefreshWholeCaption,
+
+        WorkspaceOpened = WorkspaceLoaded,
+        ProjectViewCreateNew = WorkspaceLoaded,
+        CloseWorkspace = WorkspaceClosed,
+        ReInitObjectNodes = RefreshChildren,
+        ObjectRefreshChildren = RefreshChildren,
+        Add = RefreshChildren,
+        TreeViewItemInsert = RefreshChildren,
+        Structure = RefreshChildren,
+        UpdateProperties = RefreshWholeCaption,
+        ObjectUpdateUI = RefreshWholeCaption,
+        FORCE_NODE_TO_TEXT_UPDATE = RefreshWholeCaption,
+        ItemChanged = RefreshWholeCaption,
+        Modified = RefreshWholeCaption,
+
+        /// <summary>
+        /// The whole tree is built anew; the selected item is kept where it still exists.
+        /// </summary>
+        RedrawAll,
+        UpdateExplorer = RedrawAll,
+        UpdateComplete = RedrawAll,
+        ProjectChanged = RedrawAll,
+        ViewUpdateHint_Resource = RedrawAll,
+        UPDATE_ALL = RedrawAll,
+        ApplicationUpdate = RedrawAll,
+        RebuildWorkspaceExplorer = RedrawAll,
+        UpdateWorkspaceExplorer = RedrawAll,
+
+        /// <summary>
+        /// A value shown in the views changed.
+        /// </summary>
+        UpdateValue,
+        UpdateStatusBar,
+        Other
     };
 }

@@ -80,7 +80,7 @@ namespace Solnolia.Common.Contracts.Xml
         /// <param name="attributeName">Name of the attribute. Default "Size"</param>
         /// <returns></returns>
         public static bool AddSizeAttribute(
-            XmlNode node,
+            this XmlNode node,
             Size size,
             string attributeName = "Size"
             )
@@ -116,7 +116,7 @@ namespace Solnolia.Common.Contracts.Xml
         /// <param name="attributeName">Name of the attribute. Default "Size"</param>
         /// <returns>The size stored in the attribute or <see cref="Size"><code>Size.Empty</code></see></returns>
         public static Size GetSizeAttribute(
-            XmlNode node,
+            this XmlNode node,
             string attributeName = "Size"
         )
         {

@@ -60,7 +60,7 @@ namespace Solnolia.Common.Contracts.Xml
         /// when the parent is null or nothing matches. The name is put inside single quotes, so a
         /// name containing an apostrophe breaks the XPath and SelectSingleNode throws.
         /// </summary>
-        public static XmlNode? GetPropertySheet(XmlNode? nodeParent, string strPorpertySheetName)
+        public static XmlNode? GetPropertySheet(this XmlNode? nodeParent, string strPorpertySheetName)
         {
             XmlNode? xnReturn = null;
 
@@ -79,7 +79,7 @@ namespace Solnolia.Common.Contracts.Xml
         /// owner document, such as an XmlDocument itself. No check for an existing sheet with the
         /// same name is made, so calling it twice gives duplicates.
         /// </summary>
-        public static XmlNode? CreateAndAppendPropertySheet(XmlNode parentNode, string strAttributeName)
+        public static XmlNode? CreateAndAppendPropertySheet(this XmlNode parentNode, string strAttributeName)
         {
             XmlDocument? ownerDoc = parentNode.OwnerDocument;
             if (ownerDoc == null)
@@ -99,7 +99,7 @@ namespace Solnolia.Common.Contracts.Xml
         /// Same as CreateAndAppendPropertySheet, but puts the sheet first among the parent's
         /// children.
         /// </summary>
-        public static XmlNode? CreateAndPrependPropertySheet(XmlNode parentNode, string strAttributeName)
+        public static XmlNode? CreateAndPrependPropertySheet(this XmlNode parentNode, string strAttributeName)
         {
             XmlDocument? ownerDoc = parentNode.OwnerDocument;
             if (ownerDoc == null)
@@ -128,7 +128,7 @@ namespace Solnolia.Common.Contracts.Xml
             return !helper.ContainsInvalidCharsForAttributes(sContent);
         }
 
-        public static XmlNode? CreateAndAppendProperty(XmlNode parentNode, string strAttributeName, string strValue, bool bUseCdataSection)
+        public static XmlNode? CreateAndAppendProperty(this XmlNode parentNode, string strAttributeName, string strValue, bool bUseCdataSection = false)
         {
             XmlDocument? ownerDoc = parentNode.OwnerDocument;
             if (ownerDoc == null)
@@ -150,7 +150,7 @@ namespace Solnolia.Common.Contracts.Xml
         /// <summary>
         /// Searches all descendants, so a property in a nested sheet also counts as existing.
         /// </summary>
-        public static bool PropertyExists(XmlNode? nodeParent, string strPropertyName)
+        public static bool PropertyExists(this XmlNode? nodeParent, string strPropertyName)
         {
             if (nodeParent != null)
             {
@@ -170,7 +170,7 @@ namespace Solnolia.Common.Contracts.Xml
         /// SetPropertyValue; if the first child is an element, its Value is null. Any missing node
         /// or any XPath error gives an empty string, so "missing" and "empty" cannot be told apart.
         /// </summary>
-        public static string GetPropertyValue(XmlNode? nodeParent, string strPropertyName)
+        public static string GetPropertyValue(this XmlNode? nodeParent, string strPropertyName)
         {
             if (nodeParent != null)
             {
@@ -203,7 +203,7 @@ namespace Solnolia.Common.Contracts.Xml
         /// Reads VALUE from a node that is itself a PROPERTY element. Any other node gives "". A
         /// null node throws before the try block.
         /// </summary>
-        public static string? GetPropertyValue(XmlNode node)
+        public static string? GetPropertyValue(this XmlNode node)
         {
             if (node.Name == ResXML.PROPERTY)
             {
@@ -227,7 +227,7 @@ namespace Solnolia.Common.Contracts.Xml
         /// <summary>
         /// a bit slower and probably less robust than GetPropertyValue()
         /// </summary>
-        public static string GetPropertyValueByDispId(XmlNode? nodeParent, string strDispId)
+        public static string GetPropertyValueByDispId(this XmlNode? nodeParent, string strDispId)
         {
             if (nodeParent != null)
             {
@@ -262,7 +262,7 @@ namespace Solnolia.Common.Contracts.Xml
         /// among all descendants. Exceptions are only traced, so a failed write is silent to the
         /// caller.
         /// </summary>
-        public static void SetPropertyValue(XmlNode? nodeParent, string strPropertyName, string strValue, bool bUseCdataSection)
+        public static void SetPropertyValue(this XmlNode? nodeParent, string strPropertyName, string strValue, bool bUseCdataSection)
         {
             try
             {
@@ -334,7 +334,7 @@ namespace Solnolia.Common.Contracts.Xml
         /// missing, nothing is written. Unlike the named overload, a null node throws here despite
         /// the nullable type.
         /// </summary>
-        public static void SetPropertyValue(XmlNode? node, string strValue, bool bUseCdataSection)
+        public static void SetPropertyValue(this XmlNode? node, string strValue, bool bUseCdataSection)
         {
             if (node.Name == ResXML.PROPERTY)
             {
@@ -371,7 +371,7 @@ namespace Solnolia.Common.Contracts.Xml
         /// Removes only the first match, and only when it is a direct child. A nested match makes
         /// RemoveChild throw, and this method has no try block to catch it.
         /// </summary>
-        public static void RemoveProperty(XmlNode? nodeParent, string strPropertyName)
+        public static void RemoveProperty(this XmlNode? nodeParent, string strPropertyName)
         {
             if (nodeParent == null)
                 return;
@@ -393,7 +393,7 @@ namespace Solnolia.Common.Contracts.Xml
         /// e.g. "A" becomes bytes 41 00 and then "QQA=". A child with no first child throws, and a
         /// second call encodes the result again.
         /// </summary>
-        public static void ConvertPropertyValuesToBase64(XmlNode xmlSourceNode)
+        public static void ConvertPropertyValuesToBase64(this XmlNode xmlSourceNode)
         {
             foreach (XmlNode node in xmlSourceNode.ChildNodes)
             {
@@ -408,7 +408,7 @@ namespace Solnolia.Common.Contracts.Xml
         /// Appends &lt;nodeName&gt;nodeValue&lt;/nodeName&gt;. It does nothing for a null parent or
         /// a parent with no owner document.
         /// </summary>
-        public static void AppendNamedNodeWithValue(XmlNode? parentNode, string nodeName, string nodeValue)
+        public static void AppendNamedNodeWithValue(this XmlNode? parentNode, string nodeName, string nodeValue)
         {
             XmlDocument? xmlDoc = parentNode == null ? null : parentNode.OwnerDocument;
             if (xmlDoc == null)
@@ -421,7 +421,7 @@ namespace Solnolia.Common.Contracts.Xml
             parentNode.AppendChild(newChild);
         }
 
-        public static XmlNode? ImportAndAppendProperty(XmlNode? xmlSourceNode, XmlNode xmlTargetNode,
+        public static XmlNode? ImportAndAppendProperty(this XmlNode? xmlSourceNode, XmlNode xmlTargetNode,
                                                         string strPropertySheetName, string strPropertyName)
         {
             try
@@ -460,7 +460,7 @@ namespace Solnolia.Common.Contracts.Xml
         /// Relative path: PROPERTIES must be a direct child of nodeRoot, unlike the
         /// descendant-based lookups above.
         /// </summary>
-        public static XmlNode? GetXmlPropertyNodeByDispId(XmlNode? nodeRoot, string sDispId)
+        public static XmlNode? GetXmlPropertyNodeByDispId(this XmlNode? nodeRoot, string sDispId)
         {
             if (nodeRoot == null || string.IsNullOrEmpty(sDispId))
                 return null;
@@ -474,7 +474,7 @@ namespace Solnolia.Common.Contracts.Xml
 
         }
 
-        public static string GetXmlProperty(XmlNode? node, string sAdditionalPath, string sName)
+        public static string GetXmlProperty(this XmlNode? node, string sAdditionalPath, string sName)
         {
             try
             {
@@ -503,32 +503,32 @@ namespace Solnolia.Common.Contracts.Xml
         /// Each typed reader below converts the string from GetXmlProperty, so a missing property
         /// arrives as "" and is left to the converter's handling of empty input.
         /// </summary>
-        public static bool GetXmlPropertyAsBool(XmlNode node, string sAdditionalPath, string sName)
+        public static bool GetXmlPropertyAsBool(this XmlNode node, string sAdditionalPath, string sName)
         {
             return JVConvert.toBool(GetXmlProperty(node, sAdditionalPath, sName));
         }
 
-        public static int GetXmlPropertyAsInt(XmlNode node, string sAdditionalPath, string sName, int defaultValue)
+        public static int GetXmlPropertyAsInt(this XmlNode node, string sAdditionalPath, string sName, int defaultValue)
         {
             return JVConvert.toInt(GetXmlProperty(node, sAdditionalPath, sName), defaultValue);
         }
         
-        public static int GetXmlPropertyAsInt(XmlNode node, string sAdditionalPath, string sName)
+        public static int GetXmlPropertyAsInt(this XmlNode node, string sAdditionalPath, string sName)
         {
             return JVConvert.toInt(GetXmlProperty(node, sAdditionalPath, sName));
         }
 
-        public static double GetXmlPropertyAsDouble(XmlNode node, string sAdditionalPath, string sName)
+        public static double GetXmlPropertyAsDouble(this XmlNode node, string sAdditionalPath, string sName)
         {
             return JVConvert.toDouble(GetXmlProperty(node, sAdditionalPath, sName));
         }
 
-        public static Guid GetXmlPropertyAsGuid(XmlNode node, string sAdditionalPath, string sName)
+        public static Guid GetXmlPropertyAsGuid(this XmlNode node, string sAdditionalPath, string sName)
         {
             return JVConvert.toGuid(GetXmlProperty(node, sAdditionalPath, sName));
         }
        
-        public static string GetXmlProperty(XmlNode node, string sName)
+        public static string GetXmlProperty(this XmlNode node, string sName)
         {
             return GetXmlProperty(node, "", sName);
         }
@@ -538,7 +538,7 @@ namespace Solnolia.Common.Contracts.Xml
         /// "default", in any letter case, is swapped for the sibling DefaultValue text when such a
         /// sibling exists.
         /// </summary>
-        public static string? GetXmlPropertyValueByDispId(XmlNode? nodeRoot, string sDispId)
+        public static string? GetXmlPropertyValueByDispId(this XmlNode? nodeRoot, string sDispId)
         {
             if (nodeRoot == null || string.IsNullOrEmpty(sDispId))
                 return null;
@@ -582,7 +582,7 @@ namespace Solnolia.Common.Contracts.Xml
         /// The attribute is appended before its value is set. If the name already exists on the
         /// node, Append replaces the old attribute.
         /// </summary>
-        public static void AddNodeAttribute(XmlNode xmlNodeObject, string strAttributeName, string strAttributeValue)
+        public static void AddNodeAttribute(this XmlNode xmlNodeObject, string strAttributeName, string strAttributeValue)
         {
             try
             {
@@ -602,7 +602,7 @@ namespace Solnolia.Common.Contracts.Xml
             }
         }
 
-        public static string ReadAttribute(XmlNode node, string strAttributeName)
+        public static string ReadAttribute(this XmlNode node, string strAttributeName)
         {
             try
             {
@@ -626,7 +626,7 @@ namespace Solnolia.Common.Contracts.Xml
         /// A missing Attributes collection gives "" even when a default is given. A null or empty
         /// default also gives "".
         /// </summary>
-        public static string ReadAttribute(XmlNode node, string strAttributeName, string defaultValue)
+        public static string ReadAttribute(this XmlNode node, string strAttributeName, string defaultValue)
         {
             try
             {
@@ -653,7 +653,7 @@ namespace Solnolia.Common.Contracts.Xml
         /// Parses an unsigned integer, and any non-zero value is true, e.g. "2" gives true.
         /// Negative or non-numeric text gives the default.
         /// </summary>
-        public static bool ReadIntegerAttributeAsBool(XmlNode node, string strAttributeName, bool bDefault)
+        public static bool ReadIntegerAttributeAsBool(this XmlNode node, string strAttributeName, bool bDefault)
         {
             try
             {
@@ -680,7 +680,7 @@ namespace Solnolia.Common.Contracts.Xml
         /// Gives 0 both for a missing attribute and for text that does not parse, so a stored "0"
         /// cannot be told apart from a bad value.
         /// </summary>
-        public static UInt32 ReadAttributeAsUInt(XmlNode node, string strAttributeName)
+        public static UInt32 ReadAttributeAsUInt(this XmlNode node, string strAttributeName)
         {
             try
             {
@@ -704,7 +704,7 @@ namespace Solnolia.Common.Contracts.Xml
             return 0;
         }
 
-        public static int ReadAttributeAsInt(XmlNode node, string strAttributeName, int defaultValue)
+        public static int ReadAttributeAsInt(this XmlNode node, string strAttributeName, int defaultValue)
         {
             try
             {
@@ -727,7 +727,7 @@ namespace Solnolia.Common.Contracts.Xml
             return defaultValue;
         }
 
-        public static int ReadAttributeAsInt(XmlNode node, string strAttributeName)
+        public static int ReadAttributeAsInt(this XmlNode node, string strAttributeName)
         {
             try
             {
@@ -754,7 +754,7 @@ namespace Solnolia.Common.Contracts.Xml
         /// Invariant culture with only a sign and a decimal point allowed, so "1.5" parses, while
         /// "1,5", exponents and surrounding whitespace give the default.
         /// </summary>
-        public static double ReadAttributeAsDouble(XmlNode node, string strAttributeName, float defaultValue)
+        public static double ReadAttributeAsDouble(this XmlNode node, string strAttributeName, float defaultValue)
         {
             NumberStyles style = NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint;
             CultureInfo culture = CultureInfo.InvariantCulture;
@@ -782,7 +782,7 @@ namespace Solnolia.Common.Contracts.Xml
             return defaultValue;
         }
 
-        public static float ReadAttributeAsFloat(XmlNode node, string strAttributeName, float defaultValue)
+        public static float ReadAttributeAsFloat(this XmlNode node, string strAttributeName, float defaultValue)
         {
             NumberStyles style = NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint;
             CultureInfo culture = CultureInfo.InvariantCulture;
@@ -814,7 +814,7 @@ namespace Solnolia.Common.Contracts.Xml
         /// An empty attribute gives the default. Text that the JetColor constructor rejects with an
         /// exception also gives the default, through the catch block.
         /// </summary>
-        public static Solnolia.Common.Contracts.Color.JetColor ReadAttributeAsJVColor(XmlNode node, string strAttributeName, Solnolia.Common.Contracts.Color.JetColor defaultColor)
+        public static Solnolia.Common.Contracts.Color.JetColor ReadAttributeAsJVColor(this XmlNode node, string strAttributeName, Solnolia.Common.Contracts.Color.JetColor defaultColor)
         {
             try
             {
@@ -833,7 +833,7 @@ namespace Solnolia.Common.Contracts.Xml
             return defaultColor;
         }
 
-        public static bool ReadAttributeAsBool(XmlNode node, string strAttributeName, bool defaultValue)
+        public static bool ReadAttributeAsBool(this XmlNode node, string strAttributeName, bool defaultValue)
         {
             try
             {
@@ -857,7 +857,7 @@ namespace Solnolia.Common.Contracts.Xml
         /// Creates the attribute when it is missing, otherwise overwrites it. Nothing is written
         /// when the node has no Attributes collection, e.g. a text node.
         /// </summary>
-        public static void WriteAttribute(XmlNode node, string strAttributeName, string sValue)
+        public static void WriteAttribute(this XmlNode node, string strAttributeName, string sValue)
         {
             try
             {
@@ -882,7 +882,7 @@ namespace Solnolia.Common.Contracts.Xml
         /// <summary>
         /// Stores true as "1" and false as "0", the format ReadIntegerAttributeAsBool reads back.
         /// </summary>
-        public static void WriteBoolAsIntegerAttribute(XmlNode node, string strAttributeName, bool bValue)
+        public static void WriteBoolAsIntegerAttribute(this XmlNode node, string strAttributeName, bool bValue)
         {
             try
             {
@@ -912,7 +912,7 @@ namespace Solnolia.Common.Contracts.Xml
         #region XmlNode
 
 
-        public static bool HasXmlNodeAttribute(XmlNode node, string sName)
+        public static bool HasXmlNodeAttribute(this XmlNode node, string sName)
         {
             try
             {
@@ -932,7 +932,7 @@ namespace Solnolia.Common.Contracts.Xml
             return false;
         }
 
-        public static string GetXmlNodeAttribute(XmlNode? node, string sName)
+        public static string GetXmlNodeAttribute(this XmlNode? node, string sName)
         {
             try
             {
@@ -957,7 +957,7 @@ namespace Solnolia.Common.Contracts.Xml
         /// The cast throws for a node that is not an element, and the catch block only traces it,
         /// so the attribute is silently not set.
         /// </summary>
-        public static void SetXmlNodeAttribute(XmlNode node, string sName, string sValue)
+        public static void SetXmlNodeAttribute(this XmlNode node, string sName, string sValue)
         {
             try
             {
@@ -983,7 +983,7 @@ namespace Solnolia.Common.Contracts.Xml
         /// truncated file. Only XmlException is caught. IO errors from opening the file reach the
         /// caller.
         /// </summary>
-        public static void SaveFormatted(XmlDocument xmlDoc, string sFilePath)
+        public static void SaveFormatted(this XmlDocument xmlDoc, string sFilePath)
         {
             lock (_gateXmlDoc)
             {
@@ -1019,7 +1019,7 @@ namespace Solnolia.Common.Contracts.Xml
         /// Same flow as the XmlDocument overload but for XDocument, under its own lock. An empty
         /// XDocument is not rejected here.
         /// </summary>
-        public static void SaveFormatted(XDocument xmlDoc, string sFilePath)
+        public static void SaveFormatted(this XDocument xmlDoc, string sFilePath)
         {
             lock (_gateXDoc)
             {
@@ -1056,7 +1056,7 @@ namespace Solnolia.Common.Contracts.Xml
         /// <summary>
         /// Same flow for a single XElement saved as the root of the file.
         /// </summary>
-        public static void SaveFormatted(XElement xNode, string sFilePath)
+        public static void SaveFormatted(this XElement xNode, string sFilePath)
         {
             lock (_gateXElement)
             {

@@ -32,6 +32,7 @@ namespace NotificationPolicy_Contracts.Converter
                     case NotificationTriggerComparer.GreaterThan: return ">";
                     case NotificationTriggerComparer.GreaterOrEqual: return ">=";
                     case NotificationTriggerComparer.Between: return "Between both thresholds";
+                    case NotificationTriggerComparer.Bitpattern: return "Bitpattern";
                     // Any comparer value added to the enum must get a case here, or display
                     // throws.
                     default: throw new ArgumentOutOfRangeException();

@@ -26,6 +26,12 @@ namespace NotificationPolicy_Contracts.Models
 
         GreaterOrEqual,
 
-        Between
+        Between,
+
+        Undefined = Unknown,
+
+        Equal = EqualTo,
+
+        Bitpattern = 8
     }
 }

@@ -11,6 +11,14 @@ namespace NotificationPolicy_Contracts.Models
         Trigger,
 
         // Defines a trigger and thus the deactivation of a notification at the moment when the condition is met.
-        Reset
+        Reset,
+
+        None = Unknown,
+
+        Set = Trigger,
+
+        SourceValue = 3,
+
+        Value = SourceValue
     }
 }

@@ -9,6 +9,8 @@ namespace NotificationPolicy_Contracts.Models
 
         Warning,
 
-        Alarm
+        Alarm,
+
+        Error = Alarm
     }
 }

@@ -1,5 +1,4 @@
 using NotificationPolicy_Contracts.Cloneable;
-using NotificationPolicy_Contracts.Extensions;
 using NotificationPolicy_Contracts.Models;
 using NotificationPolicy_Contracts.UiModels;
 using NotificationPolicy_Contracts.ViewModels;

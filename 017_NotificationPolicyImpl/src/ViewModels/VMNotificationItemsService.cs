@@ -13,7 +13,6 @@ using System.Collections.Generic;
 using System.IO;
 using NotificationPolicy_Contracts.Callback;
 using NotificationPolicy_Contracts.Delegates;
-using NotificationPolicy_Contracts.Extensions;
 
 namespace NotificationPolicy_Impl.ViewModels
 {

@@ -9,6 +9,7 @@ namespace Solnolia.Common.Components.FileUtils
     public enum ProtectedFilesAndFoldersType
     {
         ProtectedFilesAndFolders = 0,
-        ExcludedDeploymentFilesAndFolders = 1
+        ExcludedDeploymentFilesAndFolders = 1,
+        ProjectSettingsFile = 2
     }
 }

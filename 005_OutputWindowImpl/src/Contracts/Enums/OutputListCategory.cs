@@ -1,0 +1,11 @@
+namespace OutputWindow_Contracts.Enums
+{
+    public enum OutputListCategory
+    {
+        Undefined,
+        General,
+        Info,
+        Warning,
+        Error
+    }
+}

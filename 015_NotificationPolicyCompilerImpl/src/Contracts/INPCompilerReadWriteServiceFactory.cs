@@ -1,0 +1,7 @@
+namespace NotificationPolicyCompiler_Contracts
+{
+    public interface INPCompilerReadWriteServiceFactory
+    {
+        INPCompilerReadWriteService Create();
+    }
+}

@@ -1,0 +1,6 @@
+namespace NotificationPolicyCompiler_Contracts
+{
+    public interface INPRuntimeItemTrigger
+    {
+    }
+}

@@ -1,0 +1,105 @@
+// Stand-in for the DevExpress UI library (Utils): a named list of images kept by a component.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace DevExpress.Utils
+{
+    public class ImageCollection : Component
+    {
+        public ImageCollection()
+        {
+        }
+
+        public ImageCollection(IContainer container) : this()
+        {
+            container?.Add(this);
+        }
+
+        public Images Images { get; } = new Images();
+
+        public Size ImageSize { get; set; } = new Size(16, 16);
+
+        /// <summary>The images as a serializable whole, as a designer's resources keep them.</summary>
+        public ImageCollectionStreamer ImageStream
+        {
+            get => new ImageCollectionStreamer(this);
+            set
+            {
+                Images.Clear();
+                if (value != null)
+                    for (int i = 0; i < value.Images.Count; i++)
+                        Images.Add(value.Images[i], value.Names[i]);
+            }
+        }
+
+        public void InsertImage(Image image, string name)
+        {
+            Images.Add(image, name);
+        }
+
+        /// <summary>The images as an ImageList, for the WinForms controls that show them.</summary>
+        internal ImageList ToImageList()
+        {
+            var list = new ImageList { ImageSize = ImageSize, ColorDepth = ColorDepth.Depth32Bit };
+            foreach (var image in Images.InnerList)
+                list.Images.Add(image);
+            return list;
+        }
+    }
+
+    public class Images
+    {
+        internal readonly List<Image> InnerList = new List<Image>();
+        private readonly List<string> names = new List<string>();
+
+        public int Count => InnerList.Count;
+
+        public Image this[int index] => InnerList[index];
+
+        public Image this[string name]
+        {
+            get
+            {
+                int index = names.IndexOf(name);
+                return index < 0 ? null : InnerList[index];
+            }
+        }
+
+        internal IList<string> Names => names;
+
+        public void Add(Image image)
+        {
+            Add(image, "");
+        }
+
+        public void Add(Image image, string name)
+        {
+            InnerList.Add(image);
+            names.Add(name ?? "");
+        }
+
+        public void Clear()
+        {
+            InnerList.Clear();
+            names.Clear();
+        }
+    }
+
+    [Serializable]
+    public class ImageCollectionStreamer
+    {
+        internal readonly List<Image> Images = new List<Image>();
+        internal readonly List<string> Names = new List<string>();
+
+        public ImageCollectionStreamer(ImageCollection collection)
+        {
+            if (collection == null)
+                return;
+            Images.AddRange(collection.Images.InnerList);
+            Names.AddRange(collection.Images.Names);
+        }
+    }
+}
