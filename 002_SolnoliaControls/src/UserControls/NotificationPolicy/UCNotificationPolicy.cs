@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using System.Windows.Forms.Integration;
 using DevExpress.Mvvm.Native;
 using Solnolia.Common.Components.Extensions.LinqToObject;
+using Solnolia.Common.Components.CommunicationService;
 using Solnolia.Common.Contracts;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.ObjectPoolItems;
@@ -235,6 +236,28 @@ namespace Solnolia.Controls.UserControls.NotificationPolicy
                     _viewModelMain.SetModel(Model.Instance.GetActiveProject().NotificationItemsService.GetNotificationItems());
                 }
             }
+        }
+
+        /// <summary>
+        /// Gives a JVER Linux project its notification settings and items services and reads both files.
+        /// </summary>
+        private void InitProject(JVProjectItem project)
+        {
+            if (project == null || !PlatformIdentification.IsJVERLinuxPlatform(project.Platform))
+            {
+                return;
+            }
+
+            project.NotificationSettingsService = new VMNotificatonSettingsService(_fileReadWriteService, project,
+                project.ObjectPoolInterface, NotificationItemsSetReadOnlyAttributeEnableLogEntry);
+            project.NotificationSettingsService.ReadNotificationSettings();
+            project.NotificationItemsService = new VMNotificationItemsService(_fileReadWriteService, project,
+                project.ObjectPoolInterface, _modelUiConverterService, SetModifiedTrue,
+                CommunicationServiceUtils.Instance.GetObjectIDFromTagString, GenerateGetJetLevelFunc(project),
+                _notificationPolicyCallbackFactory.Create(GetResourceTextValueTrimmedById(project), GetObjectPoolItemNull));
+            project.NotificationItemsService.ReadNotificationItems();
+            project.OnUpdateResources -= OnUpdateResources;
+            project.OnUpdateResources += OnUpdateResources;
         }
 
         private IObjectPoolItem GetObjectPoolItemNull()
