@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using Solnolia.Common.Contracts.COM;
 
 namespace Solnolia.Common.COM
 {

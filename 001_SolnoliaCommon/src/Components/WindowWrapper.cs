@@ -25,7 +25,7 @@ namespace Solnolia.Common.Components
 		public WindowWrapper(IntPtr nativeHandle)
 		{
 			if(nativeHandle == IntPtr.Zero)
-				nativeHandle = Process.GetCurrentProcess().MainWindowHandle;
+				nativeHandle = System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle;
 			AssignHandle(nativeHandle);
 		}
 

@@ -1,4 +1,4 @@
-namespace Solnolia.Common.Contracts.Properties {
+namespace Solnolia.Common.Properties {
     
     
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]

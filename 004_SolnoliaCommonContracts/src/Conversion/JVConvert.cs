@@ -500,6 +500,12 @@ namespace Solnolia.Common.Contracts.Conversion
             return value.ToDescription();
         }
 
+        /// <summary>The text of a Jet32 data type: its description where it has one, else its name.</summary>
+        public static string Jet32DataTypeToString(this Jet32DataTypes type)
+        {
+            return type.ToDescription();
+        }
+
         public static T GetEnumFromString<T>(string value) where T : struct
         {
             return (T)System.Enum.Parse(typeof(T), value.Trim(), true);

@@ -36,6 +36,9 @@ public enum DataSourceLocation
     External = OpcUa,
     Remote = 3,
     Unknown = 4,
+    Location_Controller = jetcontroller,
+    Location_Terminal = Remote,
+    Location_Field = 5,
 }
 
 /// <summary>
@@ -53,6 +56,7 @@ public enum DeploymentTargetType
     [EnumDescription("FTP")] FTP = 2,
     [EnumDescription("CAN")] CAN = 3,
     LocalFolder = Filesystem,
+    Device = FTP,
     TargetTool = 4,
 }
 
@@ -255,6 +259,7 @@ public enum JVTraceEventType
     Transfer       = 0x1000,
     ERROR          = Error,
     JV_TRACE_EVENT_ERROR = Error,
+    JVERROR        = Error,
     Fault          = Error,
     WARNING        = Warning,
     Notification   = Information

@@ -72,7 +72,13 @@ namespace Solnolia.Common.Components.ComponentModel
       eISOColors256,
       eISOColors16,
       eISOColorsMono,
-      eCustomColors
+      eCustomColors,
+      Continuous,
+      Default = eAllColors,
+      Indexed256 = eISOColors256,
+      Indexed16 = eISOColors16,
+      IndexedMono = eISOColorsMono,
+      Manual = eCustomColors
     }
   }
 }

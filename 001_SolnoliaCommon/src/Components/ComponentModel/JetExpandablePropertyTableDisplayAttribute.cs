@@ -13,7 +13,10 @@ namespace Solnolia.Common.Components.ComponentModel
     public enum DisplayOptionType
     {
       IsEqual,
-      IsNotEqual
+      IsNotEqual,
+      None,
+      EQUALS = IsEqual,
+      DIFFER_FROM = IsNotEqual
     }
 
     #endregion

@@ -152,5 +152,12 @@ namespace Solnolia.Common.Components.ComponentModel
 
     #endregion
 
+    /// <summary>
+    /// Releases what a derived item holds; the filter itself holds nothing.
+    /// </summary>
+    public virtual void Dispose()
+    {
+    }
+
   }
 }

@@ -97,7 +97,7 @@ namespace Solnolia.Common.Components.FtpClient
                 actionProgress?.Invoke(_CountAllFiles, _CountCurrentFiles, _CountError);
 
                 try {
-                    client.UploadFile(fi.FullName, targetPath + fi.Name, FtpRemoteExists.Overwrite, true, FtpVerify.OnlyChecksum, progress => { });
+                    client.UploadFile(fi.FullName, targetPath + fi.Name, FtpRemoteExists.Overwrite, true, FtpVerify.OnlyVerify, progress => { });
                 } catch (Exception) {
                     _CountError++;
                 }
@@ -127,7 +127,7 @@ namespace Solnolia.Common.Components.FtpClient
 
                     client.AutoConnect();
 
-                    client.UploadFile(sourceFilePath, targetFilePath, FtpRemoteExists.Overwrite, true, FtpVerify.OnlyChecksum, null);
+                    client.UploadFile(sourceFilePath, targetFilePath, FtpRemoteExists.Overwrite, true, FtpVerify.OnlyVerify, null);
 
                     client.Disconnect();
                 }

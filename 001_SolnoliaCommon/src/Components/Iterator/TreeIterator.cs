@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using Solnolia.Common.Components.Generics;
+using Solnolia.Common.Contracts.Extensions;
 
 namespace Solnolia.Common.Components.Iterator {
     /// <summary>
@@ -46,13 +47,13 @@ namespace Solnolia.Common.Components.Iterator {
         }
 
         public virtual bool MoveNext() {
-            if (RootItem.IsDefaultValue()) {
+            if (RootItem.IsDefault()) {
                 Current = null;
                 return false;
             }
             // The first call yields the root, and each later call yields the next node, so a root
             // without children produces exactly one item.
-            if (Current.IsDefaultValue()) {
+            if (Current.IsDefault()) {
                 Current = RootItem;
                 return true;
             }
@@ -80,18 +81,18 @@ namespace Solnolia.Common.Components.Iterator {
         /// never leaves the subtree.
         /// </summary>
         private TLeafType GetNextSibling(TLeafType item) {
-            if (item.IsDefaultValue())
+            if (item.IsDefault())
                 return null;
 
             var Next = item.GetNextSibling();
             // The root's own siblings lie outside the subtree and must not be visited.
-            if (Next.IsDefaultValue() && item == RootItem)
+            if (Next.IsDefault() && item == RootItem)
                 return null;
 
             // if not found, move up to parent
             var Parent = item.Parent;
-            while (Next.IsDefaultValue()) {
-                if (Parent.IsDefaultValue() || (Parent == RootItem))
+            while (Next.IsDefault()) {
+                if (Parent.IsDefault() || (Parent == RootItem))
                     return null;
                 Next = Parent.GetNextSibling();
                 Parent = Parent.Parent;

@@ -10,6 +10,7 @@ namespace Solnolia.Common.Components.TagDBDataTypes
 	using System.Text.RegularExpressions;
 
 	using Contracts.Conversion;
+	using Contracts.Extensions;
 	using Contracts.Enum;
 	using Contracts.TagDB;
 
@@ -643,7 +644,7 @@ namespace Solnolia.Common.Components.TagDBDataTypes
 			while (tempItem != null)
 			{
 				var tItem = tempItem as TItemType;
-				if (StaticFunctions.IsDefaultValue(tItem) == false)
+				if (tItem.IsDefault() == false)
 				{
 					return tItem;
 				}

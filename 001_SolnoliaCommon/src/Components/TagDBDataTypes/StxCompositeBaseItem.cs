@@ -16,7 +16,7 @@ namespace Solnolia.Common.Components.TagDBDataTypes
     /// </summary>
     [ComVisible(false)]
     [DebuggerDisplay("StxItemType: {StxType}, FullName: {FullName}, NoOfChildren={ChildrenCount()}")]
-    public abstract class StxCompositeBaseItem : StxBaseItem, IJvTextFragmentComposite<IStxBaseItem>
+    public abstract class StxCompositeBaseItem : StxBaseItem, IJvTextFragmentComposite<IStxBaseItem>, IStxCompositeBaseItem
     {
         /// <summary>
         /// Base Constructor

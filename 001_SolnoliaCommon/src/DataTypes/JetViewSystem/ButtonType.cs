@@ -6,5 +6,6 @@ namespace Solnolia.Common.DataTypes.JetViewSystem;
 public enum ButtonType
 {
   Normal = 0,
-  StateButton = 1
+  StateButton = 1,
+  CheckBox = 2
 }

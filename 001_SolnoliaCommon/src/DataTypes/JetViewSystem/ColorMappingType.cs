@@ -8,4 +8,11 @@ public enum ColorMappingType
   map256To16,
   map256To2,
   dependsOnMappingEntries,
+  Color256To16 = map256To16,
+  Color256To2 = map256To2,
+  ResultDependsOnMappingEntries = dependsOnMappingEntries,
+  Color256To256,
+  Mapping16To16,
+  Mapping16To2,
+  Recipe,
 }

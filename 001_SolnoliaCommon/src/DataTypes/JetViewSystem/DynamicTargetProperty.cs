@@ -72,5 +72,11 @@ public enum DynamicTargetProperty
   [EnumDescription("Min")]
   Min,
   [EnumDescription("Max")]
-  Max
+  Max,
+  UdpOutput,
+  Invalid = Unknown,
+  None = Default,
+  Input = Value,
+  Index = ListIndex,
+  IsChecked = Checked
 };

@@ -27,5 +27,7 @@ public enum FlagsGetDependingObjects
   /// <summary>
   /// Stops the search once a single dependency has been found.
   /// </summary>
-  ReturnWhenFoundOne = 0x4
+  ReturnWhenFoundOne = 0x4,
+  BreakAfterFirstFind = ReturnWhenFoundOne,
+  ConfigurationMode = 0x8
 };

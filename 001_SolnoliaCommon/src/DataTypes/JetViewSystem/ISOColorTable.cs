@@ -204,6 +204,9 @@ namespace Solnolia.Common.DataTypes.JetViewSystem
             ISOColors256,
             ISOColors16,
             ISOColorsMono,
+            Color256 = ISOColors256,
+            Color16 = ISOColors16,
+            MonoChrome = ISOColorsMono,
 #pragma warning restore 1591
         }
         #endregion

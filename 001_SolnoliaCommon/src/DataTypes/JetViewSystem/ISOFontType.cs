@@ -78,5 +78,6 @@ public enum ISOFontType
   Proprietary_254                   = 254,
 
   [EnumDescription("Proprietary 255")]
-  Proprietary_255                   = 255
+  Proprietary_255                   = 255,
+  ISO_FONT_DEFAULT                  = ISO_Latin1
 };

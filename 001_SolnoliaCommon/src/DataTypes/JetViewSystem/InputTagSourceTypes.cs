@@ -17,5 +17,10 @@ public enum InputTagSourceTypes
   Boolean = 0x2,
   Integer = 0x3,
   String  = 0x4,
-  Float   = 0x5
+  Float   = 0x5,
+  DigitalIn    = Input,
+  DigitalOut   = Output,
+  Flag         = Boolean,
+  Register     = Integer,
+  RealVariable = Float
 }

@@ -18,4 +18,15 @@ public enum LogInfoType
   InfoError = 3,              //!< Error message of the compiler
   InfoFinished = 4,           //!< Finish message of the compiler
   InfoAbortion = 5,           //!< Abortion message of the compiler
+  Info = InfoNormal,
+  LogInfoType_BuildInfo = InfoNormal,
+  Warning = InfoWarning,
+  Error = InfoError,
+  LogError = InfoError,
+  LogInfoType_BuildFinishedSuccessfully = InfoFinished,
+  LogInfoType_BuildFinishedWithState = InfoAbortion,
+  Information = 6,
+  InfoAutomaticSave = 7,
+  InfoRebuild = 8,
+  LogOnly = 9,
 };

@@ -29,5 +29,9 @@ public enum ObjectFactorySearchType
   FillAttributes,
   FontAttributes,
   Drawable,
-  GraphicsRepresentation
+  GraphicsRepresentation,
+  ObjectNone,
+  ObjectDynamic,
+  ObjectVariableBool,
+  ObjectVariableString = StringVariable
 };

@@ -20,5 +20,6 @@ public enum ScalingAspectRatioMode
   KeepAspectRatio = 1,
 
   [Description("KeepAspectRatioByExpanding")]
-  KeepAspectRatioByExpanding = 2
+  KeepAspectRatioByExpanding = 2,
+  AspectRatio = KeepAspectRatio
 };

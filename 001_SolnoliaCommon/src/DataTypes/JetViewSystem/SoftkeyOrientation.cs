@@ -19,5 +19,10 @@ public enum SoftkeyOrientation
   RightRight,
   TopTop,
   TopBottom,
-  BottomBottom
+  BottomBottom,
+  VerticalLeftSingle,
+  VerticalRightSingle,
+  VerticalLeftDouble,
+  VerticalRightDouble,
+  VerticalLeftMaxiDouble
 };

@@ -26,5 +26,6 @@ public enum BaudrateTypeCAN
   e500K = 500,
 
   [EnumDescription("1000K")]
-  e1000K = 1000
+  e1000K = 1000,
+  Baud250K = e250K
 };

@@ -21,5 +21,9 @@ public enum BorderType
   eNone,
 
   [EnumDescription("FRAME")]
-  eFrame
+  eFrame,
+  [EnumDescription("NORMAL")]
+  BORDERTYPE_NORMAL,
+  [EnumDescription("DIALOG")]
+  BORDERTYPE_DIALOG
 };

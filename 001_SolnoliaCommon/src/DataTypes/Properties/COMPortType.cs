@@ -23,5 +23,9 @@ public enum COMPortType
 
   [Description("COM 4")]
   [EnumDescription("COM 4")]
-  eCOM4
+  eCOM4,
+  JC_COM1 = eCOM1,
+  JC_COM2 = eCOM2,
+  JC_COM3 = eCOM3,
+  JC_COM4 = eCOM4
 };

@@ -11,5 +11,15 @@ public enum InterfaceType
   eJetIP,
   eJetSTX,
   eJetIPSOAP,
-  eJetSTXSOAP
+  eJetSTXSOAP,
+  COM = eSerial,
+  RS232_INTERFACE = eSerial,
+  PLC_INTERFACE = ePCPPLC,
+  IP = eJetIP,
+  JetSTX = eJetSTX,
+  LOCAL_INTERFACE = 7,
+  RS485_INTERFACE,
+  TCP_INTERFACE,
+  UDP_INTERFACE,
+  WEBVIP_INTERFACE
 };

@@ -15,7 +15,12 @@ public enum LEDWriteAccessType
   eVisualisation,
 
   [EnumDescription("Both")]
-  eBoth
+  eBoth,
+  Network = eController,
+  Application = eVisualisation,
+  AppAndNetwork = eBoth,
+  [EnumDescription("No")]
+  JC_LED_WRITE_NO
   /*These parameters create a LOGIN-LED and an own LED for a currently
   visible INS-MASK. bWriteAccessController must be set, only then the
   instruction SetIdentificationLED(Value) can illuminate the LEDs. The

@@ -179,6 +179,12 @@ namespace Solnolia.Common.DataTypes.Resources {
             }
         }
         
+        public static string EXT_JLD {
+            get {
+                return ResourceManager.GetString("EXT_JLD", resourceCulture);
+            }
+        }
+        
         public static string EXT_JLIB {
             get {
                 return ResourceManager.GetString("EXT_JLIB", resourceCulture);

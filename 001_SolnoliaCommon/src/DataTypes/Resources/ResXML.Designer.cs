@@ -2314,6 +2314,12 @@ namespace Solnolia.Common.DataTypes.Resources {
             }
         }
         
+        public static string RESOURCE_NULL_UNDEFINED {
+            get {
+                return ResourceManager.GetString("RESOURCE_NULL_UNDEFINED", resourceCulture);
+            }
+        }
+        
         public static string RESOURCECONVERSION2012 {
             get {
                 return ResourceManager.GetString("RESOURCECONVERSION2012", resourceCulture);

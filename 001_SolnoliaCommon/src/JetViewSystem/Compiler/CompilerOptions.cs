@@ -1,7 +1,6 @@
 using Solnolia.Common.Contracts;
 using Solnolia.Common.Contracts.Compiler;
 using Solnolia.Common.Contracts.Enum;
-using Solnolia.Common.Contracts.Platforms;
 
 namespace Solnolia.Common.JetViewSystem.Compiler
 {

@@ -2,7 +2,6 @@ using System.Runtime.InteropServices;
 using Solnolia.Common.Contracts;
 using Solnolia.Common.Contracts.Deployment;
 using Solnolia.Common.Contracts.Enum;
-using Solnolia.Common.Contracts.Platforms;
 using Solnolia.Common.DataTypes.Properties;
 
 namespace Solnolia.Common.JetViewSystem.Deployment

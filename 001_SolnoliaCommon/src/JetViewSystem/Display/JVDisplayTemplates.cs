@@ -4,7 +4,6 @@ using System.IO;
 using System.Windows;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.FileUtils;
-using Solnolia.Common.Drawing;
 using Solnolia.Common.JetViewSystem.Platforms;
 
 namespace Solnolia.Common.JetViewSystem.Display

@@ -3,10 +3,9 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 using Solnolia.Common.Contracts.Xml;
-using Solnolia.Jet32DotNet.Jet32;
+using static Solnolia.Jet32DotNet.Jet32;
 using Solnolia.Common.Contracts;
 using Solnolia.Common.Contracts.FileUtils;
-using Solnolia.Common.Contracts.Logging;
 
 namespace Solnolia.Common.JetViewSystem.Hardware
 {
@@ -22,6 +21,8 @@ namespace Solnolia.Common.JetViewSystem.Hardware
             TypeService = 1,
             TypeGroup = 2,
             typeTag = 3,
+            eCSSubTypeProperty = TypeService,
+            Caesar = TypeService,
         }
 
         /// <summary>Sammlung mit Dictionary mit Hardware-Eigenschaften</summary>

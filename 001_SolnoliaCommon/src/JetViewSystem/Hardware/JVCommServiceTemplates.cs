@@ -1,11 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Solnolia.Jet32DotNet.Jet32;
+using static Solnolia.Jet32DotNet.Jet32;
 using Solnolia.Common.Contracts;
 using Solnolia.Common.Contracts.Conversion;
 using Solnolia.Common.Contracts.FileUtils;
-using Solnolia.Common.Contracts.Logging;
 
 namespace Solnolia.Common.JetViewSystem.Hardware
 {

@@ -1,7 +1,5 @@
-using Solnolia.Common.Ioc;
 using System;
 using System.Collections.Generic;
-using Solnolia.Common.JetViewSystem.Operations;
 
 namespace Solnolia.Common.JetViewSystem.ObjectPool
 {

@@ -46,5 +46,10 @@ public enum JVEventConditionalParameterType
   /// <summary>
   /// CS_VIRTUAL_TERMINAL.EV_TMP_CODES.bDirection
   /// </summary>
-  SwipeDirections
+  SwipeDirections,
+  KeyCode = KeyCodes,
+  KeyFlag = KeyFlags,
+  Tag = TagList,
+  Variable = VarList,
+  SwipeDirection = SwipeDirections
 }

@@ -1,10 +1,8 @@
 using Solnolia.Common.Contracts.Conversion;
-using Solnolia.Common.Contracts.Drawing.Model;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.Xml;
 using Solnolia.Common.DataTypes.JetViewSystem;
 using Solnolia.Common.DataTypes.Resources;
-using Solnolia.Common.Environment;
 using Solnolia.Common.JetViewSystem.ObjectPool.ISOMacro;
 using System;
 using System.Collections.Generic;

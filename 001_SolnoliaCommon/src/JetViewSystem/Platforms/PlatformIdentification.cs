@@ -34,7 +34,7 @@ namespace Solnolia.Common.JetViewSystem.Platforms
         /// Determines if the passed ePlatformType is a STX-based JetViewER, 
         /// i.e. itVECTOR, STXVector, STXPC, STXS and N-SeriesVT.
         /// </summary>
-        public static bool IsSTXJVERPlatform(PlatformType ePlatformType, bool bIncludeSTXS)
+        public static bool IsSTXJVERPlatform(PlatformType ePlatformType, bool bIncludeSTXS = false)
         {
             // The ISO vector variant counts as STX here but is absent from
             // IsJVERSTXVectorPlatform, so the two checks differ for that type.
@@ -58,7 +58,7 @@ namespace Solnolia.Common.JetViewSystem.Platforms
         /// Determines if the passed ePlatformType is a JetViewER Controller, 
         /// i.e STXF, STXFA and the STX-based platforms.
         /// </summary>
-        public static bool IsJVERPlatform(PlatformType ePlatformType, bool bIncludeSTXS)
+        public static bool IsJVERPlatform(PlatformType ePlatformType, bool bIncludeSTXS = false)
         {
             // Union of the two groups. With bIncludeSTXS false, STXS is in neither, so it returns
             // false for STXS.
@@ -69,7 +69,7 @@ namespace Solnolia.Common.JetViewSystem.Platforms
         /// Determines if the passed ePlatformType is a CompactEdition Platform,
         /// i.e. STXFA, STXVector, STXS and N-SeriesVT.
         /// </summary>
-        public static bool IsJVERCEPlatform(PlatformType ePlatformType, bool bIncludeSTXS)
+        public static bool IsJVERCEPlatform(PlatformType ePlatformType, bool bIncludeSTXS = false)
         {
             // STXF is excluded while STXFA is included, so the two non-STX platforms fall on
             // opposite sides of this check.
@@ -91,7 +91,7 @@ namespace Solnolia.Common.JetViewSystem.Platforms
         /// <summary>
         /// Determines if the passed ePlatformType is a IPC, either JVERCE on IPC(STXIPC) or JVERPC (STXPC, itVECTORPC)
         /// </summary>
-        public static bool IsJVERPCPlatform(PlatformType ePlatformType, bool bIncludeSTXS)
+        public static bool IsJVERPCPlatform(PlatformType ePlatformType, bool bIncludeSTXS = false)
         {
             // STXS is the only platform that can be both PC and CE, and then only when the flag is
             // passed to both calls.
@@ -111,7 +111,7 @@ namespace Solnolia.Common.JetViewSystem.Platforms
         /// Determines if the passed ePlatformType is a ISO-based JetViewER, 
         /// i.e. its ISO, STXIso, STXSEC, Non-Solnolia Winodws, Non-Solnolia Windows CE, or Non-Solnolia Linux.
         /// </summary>
-        public static bool IsISOPlatform(PlatformType ePlatformType, bool bIncludeSTXS)
+        public static bool IsISOPlatform(PlatformType ePlatformType, bool bIncludeSTXS = false)
         {
             // The non-Solnolia Windows, Windows CE and Linux targets are counted as ISO platforms.
             bool bIsISOPlatform = ePlatformType.Equals(PlatformType.JVERITISO) || 

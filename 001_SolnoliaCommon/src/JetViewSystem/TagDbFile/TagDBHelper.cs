@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
 
-using ICSharpCode.SharpZipLib.Zip;
 
 using Solnolia.Common.Components;
 using Solnolia.Common.Components.Extensions;
@@ -13,7 +12,6 @@ using Solnolia.Common.Contracts;
 using Solnolia.Common.Contracts.Conversion;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.TagDB;
-using Solnolia.Common.Contracts.Trace;
 using Solnolia.Common.Contracts.Workspace;
 
 namespace Solnolia.Common.JetViewSystem.TagDbFile

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 using Solnolia.Common.Contracts.Xml;
-using Solnolia.Common.DataTypes.JetViewSystem.ExtendedInputAttributes;
 using Solnolia.Common.Contracts.Conversion;
 
 namespace Solnolia.Common.DataTypes.JetViewSystem.ExtendedInputAttribute

@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using Solnolia.Common.DataTypes.JetViewSystem.Interface;
 
 namespace Solnolia.Common.DataTypes.JetViewSystem.SystemStressFlag
 {

@@ -39,7 +39,10 @@ namespace Solnolia.Common.JetViewSystem.Library.Commands
                     {
                         // For a library, the name is checked against all library names. For other
                         // components, it is checked against the names of their siblings.
-                        newName = ComponentNameHandler.CheckName(LibraryManager.LibraryNames, this.NewName, this.Component.ToDescription());
+                        var usedNames = LibraryManager.LibraryNames;
+                        // The library's own current name does not block it from keeping that name.
+                        usedNames.Remove(lib.Name);
+                        newName = ComponentNameHandler.CheckName(usedNames, this.NewName, this.Component.ToDescription());
                         // The library file is deleted only when CheckName returned a name
                         // different from the one requested.
                         if (!newName.Equals(this.NewName))

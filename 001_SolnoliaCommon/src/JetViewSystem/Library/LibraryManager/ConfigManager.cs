@@ -19,7 +19,7 @@ namespace Solnolia.Common.JetViewSystem.Library.LibraryManager
         /// The file is loaded in the static initializer, so a missing or malformed file throws
         /// TypeInitializationException on first use of the class, not the default value.
         /// </summary>
-        private static readonly XDocument _configSettings = XDocument.Load(Path.Combine(FileUtils.JVSpecialFolder.BinPath, "JetCommon.dll.config"));
+        private static readonly XDocument _configSettings = XDocument.Load(Path.Combine(Contracts.FileUtils.JVSpecialFolder.BinPath, "JetCommon.dll.config"));
 
         public static bool BackupLibraries => GetConfigProperty("BackupLibraries", Settings.Default.BackupLibraries);
 

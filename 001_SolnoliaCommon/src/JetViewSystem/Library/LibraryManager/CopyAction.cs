@@ -12,5 +12,6 @@ public enum CopyAction
   ReplaceSingle = 3,
   ReplaceAll = 4,
   DiscardSingle = 5,
-  DiscardAll = 6
+  DiscardAll = 6,
+  Cancel = CancelCopy
 }

@@ -1,4 +1,3 @@
-using Solnolia.Common.JetViewSystem.Library.ControlDataBinarySerializer;
 using System;
 using System.IO;
 using System.Xml;
@@ -19,8 +18,11 @@ namespace Solnolia.Common.JetViewSystem.Library.Xml
         /// <param name="controlDataXml">Xml data to read</param>
         /// <param name="maxJvsObjects">The maxJvsObjects used to fast fail if too many objects for the platform (i.e. GT3)</param>
         /// <param name="useExcludeArray"></param>
-        public static int CountJvsObjects(string controlDataXml, int maxJvsObjects, bool useExcludeArray)
+        /// <param name="addRootObject">the same flag under the name its library callers use</param>
+        /// <param name="delayAccessedString">the same flag under the name its view callers use</param>
+        public static int CountJvsObjects(string controlDataXml, int maxJvsObjects, bool useExcludeArray = false, bool addRootObject = false, bool delayAccessedString = false)
         {
+            useExcludeArray |= addRootObject || delayAccessedString;
             // -1 means the input is null or the root or Objects element is missing; 0 means the
             // list has no Object element.
             if (controlDataXml == null)

@@ -130,8 +130,7 @@ namespace Solnolia.Common.JetViewSystem.Library.Xml
                         if (oldContent == null)
                             throw new FileLoadException(library.File.FilePathName);
 
-                        // The XPathDocument is built from the string as a URI, not as XML text.
-                        var document = new XPathDocument(oldContent.ToString());
+                        var document = new XPathDocument(new StringReader(oldContent.ToString()));
                         var rootNav = document.CreateNavigator();
                         var parser = GetParser(rootNav, library);
                         // The converted content is produced by the parser chosen from the file's

@@ -6,9 +6,6 @@ using System.Xml;
 using Solnolia.Common.Contracts.Conversion;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.Xml;
-using Solnolia.Common.Ioc;
-using Solnolia.Common.JetViewSystem.Contracts.Operations;
-using Solnolia.Common.JetViewSystem.Operations;
 using Solnolia.Common.JetViewSystem.Platforms;
 
 namespace Solnolia.Common.JetViewSystem.ObjectPool.ISOMacro

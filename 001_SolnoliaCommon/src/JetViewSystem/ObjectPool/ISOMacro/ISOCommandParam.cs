@@ -113,7 +113,31 @@ namespace Solnolia.Common.JetViewSystem.ObjectPool.ISOMacro
       EnumFillAttributes,
 			Float, 
 			EnumGraphicsRepresentation,
-			FontType
+			FontType,
+			TypeInputAttributes,
+			TypeInputNumber,
+			TypeInputString,
+			TypeLanguageCodes,
+			TypeLinkList,
+			TypeNumberVariable,
+			TypeObjectLabel,
+			TypeObjectLabelReferenceList,
+			TypeObjectLabelReferenceListExtended,
+			TypeObjectPointer,
+			TypeOutputList,
+			TypeOutputNumber,
+			TypeOutputString,
+			TypeInteger = Integer,
+			TypeStringEnum = Enum,
+			TypeDataMask = EnumMasks,
+			TypeAlarmMask = EnumAlarmMasks,
+			TypeInputList = EnumListInputs,
+			TypeXColour = Color,
+			TypeBoolean = Bool,
+			TypeLineAttributesBitmap = LineArt,
+			TypeLineAttributes = EnumLineAttributes,
+			TypeFillAttributes = EnumFillAttributes,
+			TypeSingle = Float
 		}
 	}
 }

@@ -3,7 +3,6 @@ using System.Xml;
 using Solnolia.Common.Contracts.Conversion;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.Xml;
-using Solnolia.Common.Ioc;
 
 namespace Solnolia.Common.JetViewSystem.ObjectPool.ISOMacro
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Xml;
 using Solnolia.Common.Contracts.Enum;
-using Solnolia.Common.Contracts.Logging;
 
 namespace Solnolia.Common.JetViewSystem.ObjectPool.ISOMacro
 {

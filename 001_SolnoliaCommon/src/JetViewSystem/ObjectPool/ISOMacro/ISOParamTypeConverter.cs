@@ -10,7 +10,7 @@ namespace Solnolia.Common.JetViewSystem.ObjectPool.ISOMacro
         /// <param name="paramType">nötiger Parametertyp</param>
         /// <param name="searchType">Searchtyp</param>
         /// <returns></returns>
-        public static bool ConvertToJVSSearchType(ISOCommandParam.ParamType paramType, out ObjectFactorySearchType searchType)
+        public static bool ConvertToJVSSearchType(ISOCommandParam.ParamType paramType, ref ObjectFactorySearchType searchType)
         {
             // The initial value is only a placeholder; an unmapped parameter kind never returns
             // it.

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using Solnolia.Common.Components.TagDb.IDEView;
 using Solnolia.Common.Contracts.TagDB;
 
 namespace Solnolia.Common.JetViewSystem.TagDbFile.CompilerHelper

@@ -1,0 +1,9 @@
+namespace Solnolia.Common.Components.CommandTaskHandler
+{
+    /// <summary>
+    /// An object that command transactions run on; transactions on the same source run one after another.
+    /// </summary>
+    public interface ITransactionSource
+    {
+    }
+}
