@@ -2,7 +2,7 @@
 
 using System;
 using NormeTra.UaBase;
-using NormeTra.UaSchema;
+using ThreadPoolSettings = NormeTra.UaSchema.ThreadPoolSettings;
 
 #endregion
 

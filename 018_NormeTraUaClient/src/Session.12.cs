@@ -196,7 +196,7 @@ namespace NormeTra.UaClient
 				}
 				this.CheckSessionState(Session.State.Connected);
 				// Subscriptions can only be moved away from a session that is fully disconnected.
-				if (sourceSession.ConnectionStatus != ConnectionStatus.Disconnected)
+				if (sourceSession.ConnectionStatus != ServerConnectionStatus.Disconnected)
 				{
 					throw new InvalidOperationException("Cannot transfer subscriptions from sessions that have not been disconnected.");
 				}

@@ -143,7 +143,7 @@ namespace NormeTra.UaClient {
                             connectRequest.RequestSettings = DefaultRequestSettings;
                             connectRequest.ServerCertificate = m_serverCertificate;
                             connectRequest.ServerCertificateChain = m_serverCertificateChain;
-                            connectRequest.NamespaceUris = m_currentNamespaceTable;
+                            ((ReconnectAsyncResult)connectRequest).NamespaceUris = m_currentNamespaceTable;
 
                             // load certificate chain.
                             if (endpoint.ServerCertificate != null)
@@ -691,7 +691,7 @@ namespace NormeTra.UaClient {
         /// <param name="serverNonce">The server nonce.</param>
         /// <param name="statusCode">The status code.</param>
         private void CheckAllowInsecureCredentials(string reason, string encryptionAlgorithm, byte[] serverNonce, StatusCode statusCode) {
-            InsecureCredentialsEventHandler handler = m;
+            InsecureCredentialsEventHandler handler = m_InsecureCredentialsEventHandler;
             bool allow = AllowInsecureCredentials;
             // The event is raised only when the setting does not already allow insecure
             // credentials. A handler can grant permission but never take it away.

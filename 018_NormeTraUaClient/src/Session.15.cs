@@ -544,7 +544,7 @@ namespace NormeTra.UaClient
 
             // The handler is copied to a local first, so the null check and the call use the same
             // delegate even if subscribers change in between.
-            ServerConnectionStatusUpdateEventHandler callback = j;
+            ServerConnectionStatusUpdateEventHandler callback = m_ServerConnectionStatusUpdate;
 
             if (callback != null)
             {

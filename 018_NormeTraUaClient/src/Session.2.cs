@@ -69,12 +69,12 @@ namespace NormeTra.UaClient
                 operation.Endpoint = endpoint;
                 // The certificate is checked when the channel is secured, or when a user name
                 // token is going to be sent, even over a channel with no security. With no
-                // certificate it is still checked unless insecure credentials are allowed or m is
-                // set.
+                // certificate it is still checked unless insecure credentials are allowed or an
+                // InsecureCredentials handler is set.
                 if ((endpoint.SecurityMode != MessageSecurityMode.None) ||
                     (UserIdentity != null && UserIdentity.IdentityType == UserIdentityType.UserName))
                 {
-                    if ((operation.ServerCertificate != null) || (!AllowInsecureCredentials && m == null))
+                    if ((operation.ServerCertificate != null) || (!AllowInsecureCredentials && m_InsecureCredentialsEventHandler == null))
                     {
                         ValidateCertificate(operation.ServerCertificate, operation.ServerCertificateChain, endpoint.Server.ApplicationUri,
                             operation.EndpointUrl.ToString(), endpoint.SecurityMode != MessageSecurityMode.None);
@@ -94,7 +94,7 @@ namespace NormeTra.UaClient
                 }
                 // The handler is copied to a local first, so that a handler removed on another
                 // thread cannot cause a null call between the check and the call.
-                UpdateEndpointEventHandler cb = l;
+                UpdateEndpointEventHandler cb = m_UpdateEndpointEventHandler;
                 bool flag = UseDnsNameAndPortFromDiscoveryUrl;
                 if (cb != null)
                 {

@@ -254,6 +254,18 @@ public partial class Session : IDisposable, IMapperContext
     /// Read the values of one or more nodes.
     /// </summary>
     /// <param name="nodesToRead">The nodes to read.</param>
+    /// <param name="maxAge">The maximum age of the values to be read in milliseconds.</param>
+    /// <param name="timestampsToReturn">The timestamps to be returned for each requested dataValue.</param>
+    /// <returns>The values for each attribute requested.</returns>
+    public List<DataValue> Read(IList<ReadValueId> nodesToRead, UInt32 maxAge, TimestampsToReturn timestampsToReturn)
+    {
+        return Read(nodesToRead, maxAge, timestampsToReturn, null);
+    }
+
+    /// <summary>
+    /// Read the values of one or more nodes.
+    /// </summary>
+    /// <param name="nodesToRead">The nodes to read.</param>
     /// <returns>The array of read values for each attribute requested.</returns>
     public List<DataValue> Read(IList<ReadValueId> nodesToRead)
     {
@@ -771,10 +783,10 @@ public partial class Session : IDisposable, IMapperContext
                 }
 
                 // Verify whenever the endpoint supplies a certificate. With no certificate,
-                // verification still runs unless AllowInsecureCredentials is set or m is non-null;
+                // verification still runs unless AllowInsecureCredentials is set or an InsecureCredentials handler is set;
                 // otherwise the password would go out over a channel whose server identity was
                 // never checked.
-                if (serverCertificate != null || (!AllowInsecureCredentials && m == null))
+                if (serverCertificate != null || (!AllowInsecureCredentials && m_InsecureCredentialsEventHandler == null))
                 {
                     // verify the server certificate.
                     ValidateCertificate(serverCertificate, serverCertificateChain, serverApplicationUri, this.EndpointDescription.EndpointUrl, false);

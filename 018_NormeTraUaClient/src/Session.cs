@@ -723,6 +723,15 @@ namespace NormeTra.UaClient
         /// Connects to the specified endpoint.
         /// </summary>
         /// <param name="endpoint">The endpoint.</param>
+        public void Connect(UaBase.EndpointDescription endpoint)
+        {
+            Connect(endpoint, (RequestSettings)null);
+        }
+
+        /// <summary>
+        /// Connects to the specified endpoint.
+        /// </summary>
+        /// <param name="endpoint">The endpoint.</param>
         /// <param name="settings">The settings.</param>
         public void Connect(
             UaBase.EndpointDescription endpoint,

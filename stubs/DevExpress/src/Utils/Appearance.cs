@@ -110,6 +110,29 @@ namespace DevExpress.Utils
             Assign(new AppearanceObject());
         }
 
+        public Brush GetForeBrush(DevExpress.Utils.Drawing.GraphicsCache cache) => new SolidBrush(foreColor.IsEmpty ? SystemColors.ControlText : foreColor);
+
+        public Brush GetBackBrush(DevExpress.Utils.Drawing.GraphicsCache cache) => new SolidBrush(backColor.IsEmpty ? SystemColors.Window : backColor);
+
+        /// <summary>The string format that the alignment and word wrap of TextOptions give.</summary>
+        public StringFormat GetStringFormat()
+        {
+            var format = new StringFormat { Trimming = StringTrimming.EllipsisCharacter };
+            format.Alignment = TextOptions.HAlignment == HorzAlignment.Center ? StringAlignment.Center : TextOptions.HAlignment == HorzAlignment.Far ? StringAlignment.Far : StringAlignment.Near;
+            format.LineAlignment = TextOptions.VAlignment == VertAlignment.Top ? StringAlignment.Near : TextOptions.VAlignment == VertAlignment.Bottom ? StringAlignment.Far : StringAlignment.Center;
+            if (TextOptions.WordWrap != WordWrap.Wrap)
+                format.FormatFlags |= StringFormatFlags.NoWrap;
+            return format;
+        }
+
+        public void DrawString(DevExpress.Utils.Drawing.GraphicsCache cache, string text, Rectangle bounds) => DrawString(cache, text, bounds, GetStringFormat());
+
+        public void DrawString(DevExpress.Utils.Drawing.GraphicsCache cache, string text, Rectangle bounds, StringFormat format)
+        {
+            using (var brush = GetForeBrush(cache))
+                cache.Graphics.DrawString(text ?? "", font ?? Control.DefaultFont, brush, bounds, format);
+        }
+
         /// <summary>Copies the values that are in use onto a cell style.</summary>
         internal void ApplyTo(DataGridViewCellStyle style)
         {
@@ -137,6 +160,7 @@ namespace DevExpress.Utils
     {
         public FormatType FormatType { get; set; }
         public string FormatString { get; set; } = "";
+        public IFormatProvider Format { get; set; }
 
         public virtual string GetDisplayText(object value)
         {
@@ -144,15 +168,16 @@ namespace DevExpress.Utils
                 return "";
             if (FormatType != FormatType.None && !string.IsNullOrEmpty(FormatString) && value is IFormattable formattable)
                 return FormatString.Contains("{")
-                    ? string.Format(CultureInfo.CurrentCulture, FormatString, value)
-                    : formattable.ToString(FormatString, CultureInfo.CurrentCulture);
-            return Convert.ToString(value, CultureInfo.CurrentCulture);
+                    ? string.Format(Format ?? CultureInfo.CurrentCulture, FormatString, value)
+                    : formattable.ToString(FormatString, Format ?? CultureInfo.CurrentCulture);
+            return Convert.ToString(value, Format ?? CultureInfo.CurrentCulture);
         }
 
         public void Assign(FormatInfo source)
         {
             FormatType = source.FormatType;
             FormatString = source.FormatString;
+            Format = source.Format;
         }
     }
 

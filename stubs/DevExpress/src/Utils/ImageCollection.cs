@@ -81,6 +81,11 @@ namespace DevExpress.Utils
             names.Add(name ?? "");
         }
 
+        public void SetKeyName(int index, string name)
+        {
+            names[index] = name ?? "";
+        }
+
         public void Clear()
         {
             InnerList.Clear();

@@ -167,6 +167,11 @@ namespace DevExpress.XtraEditors
 
         internal event EventHandler Changed;
 
+        internal ControlNavigator Navigator;
+
+        /// <summary>Clicks <paramref name="button"/> as the user would.</summary>
+        public void DoClick(NavigatorButtonBase button) => Navigator?.PerformClick(button);
+
         internal NavigatorButtonBase[] All => new NavigatorButtonBase[] { First, PrevPage, Prev, Next, NextPage, Last, Append, Remove, Edit, EndEdit, CancelEdit }
             .Concat(CustomButtons).ToArray();
 
@@ -217,7 +222,7 @@ namespace DevExpress.XtraEditors
 
         public ControlNavigator()
         {
-            Buttons = new NavigatorButtons();
+            Buttons = new NavigatorButtons { Navigator = this };
             Buttons.Changed += (s, e) => Rebuild();
             Controls.Add(strip);
             Height = 24;

@@ -87,7 +87,10 @@ namespace DevExpress.XtraEditors
             Popup?.Invoke(this, EventArgs.Empty);
         }
 
-        public virtual void ClosePopup() => ClosePopup(PopupCloseMode.Normal);
+        /// <summary>How ClosePopup() closes the window.</summary>
+        public PopupCloseMode PopupCloseMode { get; set; }
+
+        public virtual void ClosePopup() => ClosePopup(PopupCloseMode);
 
         public void CancelPopup() => ClosePopup(PopupCloseMode.Cancel);
 

@@ -13,6 +13,8 @@ using DevExpress.XtraEditors.ViewInfo;
 
 namespace DevExpress.XtraEditors.Repository
 {
+    public enum ScrollThumbStyle { Rectangle, ArrowDownRight }
+
     /// <summary>
     /// Settings and event handlers of an editor. Handlers attached here run for every editor made
     /// from the item, and Assign copies them along with the settings.
@@ -602,6 +604,7 @@ namespace DevExpress.XtraEditors.Repository
     {
         public CheckedListBoxItemCollection Items { get; } = new CheckedListBoxItemCollection();
         public char SeparatorChar { get; set; } = ',';
+        public bool AllowMultiSelect { get; set; }
         public bool SelectAllItemVisible { get; set; } = true;
         public object DataSource { get; set; }
         public string DisplayMember { get; set; } = "";
@@ -703,6 +706,7 @@ namespace DevExpress.XtraEditors.Repository
         private PictureSizeMode sizeMode;
         public PictureSizeMode SizeMode { get => sizeMode; set => SetAndNotify(ref sizeMode, value); }
         public bool ShowMenu { get; set; } = true;
+        public int CustomHeight { get; set; }
 
         public override string EditorTypeName => "PictureEdit";
 
@@ -728,7 +732,7 @@ namespace DevExpress.XtraEditors.Repository
         public int Middle { get; set; } = 5;
         public int SmallChange { get; set; } = 1;
         public int LargeChange { get; set; } = 5;
-        public bool ScrollThumbStyle { get; set; }
+        public ScrollThumbStyle ScrollThumbStyle { get; set; }
 
         public override string EditorTypeName => "ZoomTrackBarControl";
 

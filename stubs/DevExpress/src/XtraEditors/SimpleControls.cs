@@ -167,24 +167,61 @@ namespace DevExpress.XtraEditors
 
     public delegate void SplitGroupPanelCollapsingEventHandler(object sender, SplitGroupPanelCollapsingEventArgs e);
 
+    /// <summary>A panel of a SplitContainerControl; with ShowCaption its Text is shown as a caption bar.</summary>
+    [DesignerCategory("code")]
+    public class SplitGroupPanel : GroupControl
+    {
+        private bool showCaption;
+
+        internal SplitGroupPanel()
+        {
+        }
+
+        public bool ShowCaption
+        {
+            get => showCaption;
+            set
+            {
+                showCaption = value;
+                PerformLayout();
+                Invalidate();
+            }
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            if (showCaption)
+                base.OnPaint(e);
+        }
+
+        public override Rectangle DisplayRectangle => showCaption ? base.DisplayRectangle : ClientRectangle;
+    }
+
     /// <summary>
-    /// Two panels side by side (Horizontal) or one above the other, split at SplitterPosition; a
-    /// position set before the control has its size is kept and applied once it fits.
+    /// Two panels side by side (Horizontal) or one above the other, with a splitter between them
+    /// that the mouse drags. SplitterPosition is the size of the fixed panel.
     /// </summary>
     [DesignerCategory("code")]
-    public class SplitContainerControl : SplitContainer
+    public class SplitContainerControl : Control, ISupportInitialize
     {
-        private int splitterPosition = -1;
+        private const int SplitterWidth = 5;
+        private int splitterPosition = 100;
         private bool horizontal = true;
-        private SplitFixedPanel fixedPanel = SplitFixedPanel.Panel1;
         private bool collapsed;
+        private int dragOffset = -1;
 
         public SplitContainerControl()
         {
-            Orientation = Orientation.Vertical;
-            base.FixedPanel = System.Windows.Forms.FixedPanel.Panel1;
-            SplitterMoved += (s, e) => splitterPosition = PositionFromDistance();
+            Panel1 = new SplitGroupPanel { Text = "Panel1" };
+            Panel2 = new SplitGroupPanel { Text = "Panel2" };
+            Controls.Add(Panel1);
+            Controls.Add(Panel2);
+            Size = new Size(400, 200);
         }
+
+        public SplitGroupPanel Panel1 { get; }
+
+        public SplitGroupPanel Panel2 { get; }
 
         public bool Horizontal
         {
@@ -192,35 +229,26 @@ namespace DevExpress.XtraEditors
             set
             {
                 horizontal = value;
-                Orientation = value ? Orientation.Vertical : Orientation.Horizontal;
-                ApplyPosition();
+                PerformLayout();
             }
         }
 
-        public new SplitFixedPanel FixedPanel
-        {
-            get => fixedPanel;
-            set
-            {
-                fixedPanel = value;
-                base.FixedPanel = value == SplitFixedPanel.Panel1 ? System.Windows.Forms.FixedPanel.Panel1
-                    : value == SplitFixedPanel.Panel2 ? System.Windows.Forms.FixedPanel.Panel2 : System.Windows.Forms.FixedPanel.None;
-            }
-        }
+        public SplitFixedPanel FixedPanel { get; set; } = SplitFixedPanel.Panel1;
 
         /// <summary>Size of the fixed panel (of Panel1 when none is fixed).</summary>
         public int SplitterPosition
         {
-            get => splitterPosition >= 0 ? splitterPosition : PositionFromDistance();
+            get => splitterPosition;
             set
             {
-                splitterPosition = value;
-                ApplyPosition();
+                splitterPosition = Math.Max(0, value);
+                PerformLayout();
             }
         }
 
         public SplitCollapsePanel CollapsePanel { get; set; }
 
+        /// <summary>Hides the CollapsePanel and gives its room to the other panel.</summary>
         public bool Collapsed
         {
             get => collapsed;
@@ -236,8 +264,7 @@ namespace DevExpress.XtraEditors
                         return;
                 }
                 collapsed = value;
-                Panel1Collapsed = value && CollapsePanel == SplitCollapsePanel.Panel1;
-                Panel2Collapsed = value && CollapsePanel == SplitCollapsePanel.Panel2;
+                PerformLayout();
             }
         }
 
@@ -245,24 +272,88 @@ namespace DevExpress.XtraEditors
 
         public event SplitGroupPanelCollapsingEventHandler SplitGroupPanelCollapsing;
 
-        private int Extent => Orientation == Orientation.Vertical ? Width : Height;
+        public event EventHandler SplitterPositionChanged;
 
-        private int PositionFromDistance() => fixedPanel == SplitFixedPanel.Panel2 ? Extent - SplitterDistance - SplitterWidth : SplitterDistance;
+        private int Extent => horizontal ? ClientSize.Width : ClientSize.Height;
 
-        private void ApplyPosition()
+        private int Panel1Size
         {
-            if (splitterPosition < 0)
-                return;
-            int distance = fixedPanel == SplitFixedPanel.Panel2 ? Extent - splitterPosition - SplitterWidth : splitterPosition;
-            if (distance >= Panel1MinSize && distance <= Extent - Panel2MinSize - SplitterWidth)
-                SplitterDistance = distance;
+            get
+            {
+                int size = FixedPanel == SplitFixedPanel.Panel2 ? Extent - splitterPosition - SplitterWidth : splitterPosition;
+                return Math.Max(0, Math.Min(size, Extent - SplitterWidth));
+            }
         }
 
-        protected override void OnSizeChanged(EventArgs e)
+        protected override void OnLayout(LayoutEventArgs levent)
         {
-            base.OnSizeChanged(e);
-            if (fixedPanel != SplitFixedPanel.None)
-                ApplyPosition();
+            base.OnLayout(levent);
+            var client = ClientRectangle;
+            bool hide1 = collapsed && CollapsePanel == SplitCollapsePanel.Panel1;
+            bool hide2 = collapsed && CollapsePanel == SplitCollapsePanel.Panel2;
+            Panel1.Visible = !hide1;
+            Panel2.Visible = !hide2;
+            if (hide1 || hide2)
+            {
+                (hide1 ? Panel2 : Panel1).Bounds = client;
+                return;
+            }
+            int first = Panel1Size;
+            if (horizontal)
+            {
+                Panel1.Bounds = new Rectangle(0, 0, first, client.Height);
+                Panel2.Bounds = new Rectangle(first + SplitterWidth, 0, Math.Max(0, client.Width - first - SplitterWidth), client.Height);
+            }
+            else
+            {
+                Panel1.Bounds = new Rectangle(0, 0, client.Width, first);
+                Panel2.Bounds = new Rectangle(0, first + SplitterWidth, client.Width, Math.Max(0, client.Height - first - SplitterWidth));
+            }
+        }
+
+        private bool OnSplitter(Point p)
+        {
+            if (collapsed)
+                return false;
+            int at = horizontal ? p.X : p.Y;
+            return at >= Panel1Size && at < Panel1Size + SplitterWidth;
+        }
+
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            base.OnMouseDown(e);
+            if (e.Button == MouseButtons.Left && OnSplitter(e.Location))
+                dragOffset = (horizontal ? e.X : e.Y) - Panel1Size;
+        }
+
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            base.OnMouseMove(e);
+            Cursor = OnSplitter(e.Location) || dragOffset >= 0 ? (horizontal ? Cursors.VSplit : Cursors.HSplit) : Cursors.Default;
+            if (dragOffset < 0)
+                return;
+            int first = Math.Max(0, Math.Min(Extent - SplitterWidth, (horizontal ? e.X : e.Y) - dragOffset));
+            SplitterPosition = FixedPanel == SplitFixedPanel.Panel2 ? Extent - first - SplitterWidth : first;
+        }
+
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            base.OnMouseUp(e);
+            if (dragOffset >= 0)
+            {
+                dragOffset = -1;
+                SplitterPositionChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        public void BeginInit()
+        {
+        }
+
+        public void EndInit()
+        {
+            Appearance.ApplyTo(this);
+            PerformLayout();
         }
     }
 

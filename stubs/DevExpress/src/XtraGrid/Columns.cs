@@ -12,6 +12,8 @@ namespace DevExpress.XtraGrid.Columns
 {
     public enum AutoFilterCondition { Default, Like, Equals, Contains, BeginsWith, EndsWith, DoesNotContain, DoesNotEqual }
 
+    public enum FixedStyle { None, Left, Right }
+
     public enum FilterPopupMode { Default, List, CheckedList, DateSmart, Date }
 
     public class OptionsColumn
@@ -69,6 +71,15 @@ namespace DevExpress.XtraGrid.Columns
         public ColumnFilterMode FilterMode { get; set; }
         public int GroupIndex { get; set; } = -1;
         public int SortIndex { get; set; } = -1;
+
+        private FixedStyle fixedStyle;
+
+        /// <summary>Left keeps the column in view while the others scroll.</summary>
+        public FixedStyle Fixed
+        {
+            get => fixedStyle;
+            set { fixedStyle = value; Changed(); }
+        }
 
         public ColumnView View { get; internal set; }
 

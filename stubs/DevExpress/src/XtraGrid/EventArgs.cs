@@ -492,14 +492,14 @@ namespace DevExpress.XtraGrid.Views.Grid
 
     public class FilterPopupListBoxEventArgs : EventArgs
     {
-        public FilterPopupListBoxEventArgs(GridColumn column, DevExpress.XtraEditors.ComboBoxEdit comboBox)
+        public FilterPopupListBoxEventArgs(GridColumn column, RepositoryItemComboBox comboBox)
         {
             Column = column;
             ComboBox = comboBox;
         }
 
         public GridColumn Column { get; }
-        public DevExpress.XtraEditors.ComboBoxEdit ComboBox { get; }
+        public RepositoryItemComboBox ComboBox { get; }
     }
 
     public delegate void FilterPopupListBoxEventHandler(object sender, FilterPopupListBoxEventArgs e);
@@ -581,7 +581,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public DefaultBoolean AllowAddRows { get; set; }
         public DefaultBoolean AllowDeleteRows { get; set; }
         public bool AllowIncrementalSearch { get; set; }
-        public bool AllowFixedGroups { get; set; }
+        public DefaultBoolean AllowFixedGroups { get; set; }
         public bool AutoExpandAllGroups { get; set; }
         public bool AutoSelectAllInEditor { get; set; } = true;
         public bool FocusLeaveOnTab { get; set; }
@@ -616,7 +616,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool EnableColumnMenu { get; set; } = true;
         public bool EnableFooterMenu { get; set; } = true;
         public bool EnableGroupPanelMenu { get; set; } = true;
-        public bool ShowAddNewSummaryItem { get; set; }
+        public DefaultBoolean ShowAddNewSummaryItem { get; set; }
         public bool ShowAutoFilterRowItem { get; set; } = true;
         public bool ShowDateTimeGroupIntervalItems { get; set; } = true;
         public bool ShowGroupSortSummaryItems { get; set; } = true;

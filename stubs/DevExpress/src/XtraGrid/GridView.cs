@@ -150,6 +150,11 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         public void InvalidateColumnHeader(GridColumn column) => Display?.Invalidate();
 
+        /// <summary>Shows <paramref name="errorText"/> at the focused row's cell of <paramref name="column"/>, or at the row for no column.</summary>
+        public void SetColumnError(GridColumn column, string errorText) => Display?.SetError(FocusedRowHandle, column, errorText);
+
+        public void ClearColumnErrors() => Display?.ClearErrors();
+
         /// <summary>Opens the window listing the columns to show or hide.</summary>
         public void ColumnsCustomization() => ColumnsCustomization(BaseViewInfo.EmptyPoint);
 
@@ -231,7 +236,7 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
     public enum GridHitTest { None, Row, RowCell, RowIndicator, Column, ColumnButton, ColumnEdge, ColumnPanel, GroupPanel, EmptyRow, FilterPanel, FilterPanelActiveButton, VScrollBar, HScrollBar }
 
     [Flags]
-    public enum GridRowCellState { Default = 0, Focused = 1, Selected = 2, FocusedCell = 4, Dirty = 8, Even = 16, Odd = 32 }
+    public enum GridRowCellState { Default = 0, Focused = 1, Selected = 2, FocusedCell = 4, Dirty = 8, Even = 16, Odd = 32, Pressed = 64 }
 
     public class GridHitInfo
     {
@@ -300,6 +305,8 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
             if (view.IsRowSelected(rowHandle))
                 state |= GridRowCellState.Selected;
             state |= rowHandle % 2 == 0 ? GridRowCellState.Even : GridRowCellState.Odd;
+            if (display != null && display.IsPressed(rowHandle, column))
+                state |= GridRowCellState.Pressed;
             int buttonWidth = Math.Min(18, bounds.Width);
             return new GridCellInfo
             {

@@ -129,6 +129,8 @@ namespace DevExpress.XtraGrid.Views.Base
         {
         }
 
+        public virtual object GetRow(int rowHandle) => null;
+
         public virtual void BeginInit()
         {
             IsLoading = true;
@@ -516,7 +518,7 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public int GetFocusedDataSourceRowIndex() => GetDataSourceRowIndex(focusedRowHandle);
 
-        public object GetRow(int rowHandle) => IsValidRowHandle(rowHandle) ? list[rows[rowHandle]] : null;
+        public override object GetRow(int rowHandle) => IsValidRowHandle(rowHandle) ? list[rows[rowHandle]] : null;
 
         public object GetFocusedRow() => GetRow(focusedRowHandle);
 
