@@ -92,8 +92,8 @@ namespace Solnolia.Common.Contracts.Environment
         {
             get
             {
-                return @"Obdenor Automation\JetWeb\1.0" + System.IO.Path.DirectorySeparatorChar +
-                       @"JetViewSoft" + System.IO.Path.DirectorySeparatorChar +
+                return @"Obdenor Automation\JetWeb\1.0" + '\\' +
+                       @"JetViewSoft" + '\\' +
                        ProductVersionForRegistry;
             }
         }
@@ -112,8 +112,8 @@ namespace Solnolia.Common.Contracts.Environment
                 return RegistryPath;
             }
 
-            return @"SOFTWARE" + System.IO.Path.DirectorySeparatorChar +
-                   RegistryPath + System.IO.Path.DirectorySeparatorChar +
+            return @"SOFTWARE" + '\\' +
+                   RegistryPath + '\\' +
                    @"" + registrySection;
         }
 

@@ -221,7 +221,7 @@ namespace Solnolia.Common.Contracts.RegistryUtils
             {
                 // The path is relative to HKCU and is used by the methods that build
                 // version-specific keys.
-                return	"Software" + Path.DirectorySeparatorChar + @"Contoso Controls\JetWeb\1.0";
+                return	"Software" + '\\' + @"Contoso Controls\JetWeb\1.0";
 
             }
         }
@@ -232,8 +232,8 @@ namespace Solnolia.Common.Contracts.RegistryUtils
         /// </summary>
         internal static void DeleteAllMfcToolbarEntriesFromActualVersionEntry()
         {
-            string sKeyPath = RegistryEntryBase + Path.DirectorySeparatorChar + JVEnvironment.AppName + Path.DirectorySeparatorChar +
-                              JVEnvironment.BuildProductVersionForRegistry(ProductVersionInfo.ProductInfo.Current.Version) + Path.DirectorySeparatorChar +
+            string sKeyPath = RegistryEntryBase + '\\' + JVEnvironment.AppName + '\\' +
+                              JVEnvironment.BuildProductVersionForRegistry(ProductVersionInfo.ProductInfo.Current.Version) + '\\' +
                               ResRegistry.REGISTRY_KEYNAME_MFCWorkspace;
             RegistryKey mfcWorkspaceKey = Registry.CurrentUser.OpenSubKey(sKeyPath, true);
             if (mfcWorkspaceKey == null)
@@ -270,7 +270,7 @@ namespace Solnolia.Common.Contracts.RegistryUtils
             // is not read again.
             _appliedDpi = 1;
 
-            var key = $@"Control Panel{Path.DirectorySeparatorChar}Desktop{Path.DirectorySeparatorChar}WindowMetrics";
+            var key = $@"Control Panel\Desktop\WindowMetrics";
             var rkDwmKey = Registry.CurrentUser.OpenSubKey(key);
             if (rkDwmKey == null) return _appliedDpi;
 

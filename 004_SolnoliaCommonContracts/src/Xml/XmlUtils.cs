@@ -1096,10 +1096,10 @@ namespace Solnolia.Common.Contracts.Xml
         private static bool ShouldSaveFormatted()
         {
 
-            return JVConvert.toBool(Microsoft.Win32.Registry.GetValue(@"HKEY_CURRENT_USER" + System.IO.Path.DirectorySeparatorChar +
-                                                                                                    RegistryUtils.RegistryUtils.RegistryEntryBase + System.IO.Path.DirectorySeparatorChar +
-                                                                                                    "JetViewSoft"                 + System.IO.Path.DirectorySeparatorChar +
-                                                                                                    JVEnvironment.ProductVersionForRegistry         + System.IO.Path.DirectorySeparatorChar +
+            return JVConvert.toBool(Microsoft.Win32.Registry.GetValue(@"HKEY_CURRENT_USER" + '\\' +
+                                                                                                    RegistryUtils.RegistryUtils.RegistryEntryBase + '\\' +
+                                                                                                    "JetViewSoft"                 + '\\' +
+                                                                                                    JVEnvironment.ProductVersionForRegistry         + '\\' +
                                                                                                     "Workspace",
                                                                                                     "FormatXmlBeforeSaving", "false"));
         }

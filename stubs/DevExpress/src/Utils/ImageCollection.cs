@@ -40,6 +40,12 @@ namespace DevExpress.Utils
             Images.Add(image, name);
         }
 
+        /// <summary>Puts <paramref name="image"/> at <paramref name="index"/>; the resource type only says where it came from.</summary>
+        public void InsertImage(Image image, string name, Type resourceType, int index)
+        {
+            Images.Insert(Math.Max(0, Math.Min(index, Images.Count)), image, name);
+        }
+
         /// <summary>The images as an ImageList, for the WinForms controls that show them.</summary>
         internal ImageList ToImageList()
         {
@@ -81,9 +87,17 @@ namespace DevExpress.Utils
             names.Add(name ?? "");
         }
 
+        /// <summary>Names the image at <paramref name="index"/>; an index without an image is ignored.</summary>
         public void SetKeyName(int index, string name)
         {
-            names[index] = name ?? "";
+            if (index >= 0 && index < names.Count)
+                names[index] = name ?? "";
+        }
+
+        public void Insert(int index, Image image, string name)
+        {
+            InnerList.Insert(index, image);
+            names.Insert(index, name ?? "");
         }
 
         public void Clear()

@@ -6,6 +6,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using DevExpress.Utils;
 using DevExpress.Utils.Localization;
 using DevExpress.XtraEditors;
@@ -174,6 +175,8 @@ namespace DevExpress.XtraGrid
             }
         }
 
+        public bool ShowOnlyPredefinedDetails { get; set; }
+
         public event KeyEventHandler ProcessGridKey;
 
         public event EventHandler DataSourceChanged;
@@ -194,6 +197,29 @@ namespace DevExpress.XtraGrid
                 view.GridControl = this;
             return view;
         }
+
+        /// <summary>Writes the main view's visible columns and rows, as shown, to an Excel XML spreadsheet.</summary>
+        public void ExportToXls(string filePath)
+        {
+            if (!(MainView is ColumnView view))
+                return;
+            XNamespace ss = "urn:schemas-microsoft-com:office:spreadsheet";
+            var columns = view.VisibleColumns;
+            var table = new XElement(ss + "Table",
+                new XElement(ss + "Row", columns.Select(c => Cell(ss, c.GetCaption()))));
+            for (int h = 0; h < view.RowCount; h++)
+            {
+                int handle = h;
+                table.Add(new XElement(ss + "Row", columns.Select(c => Cell(ss, view.GetRowCellDisplayText(handle, c)))));
+            }
+            var document = new XDocument(new XProcessingInstruction("mso-application", "progid=\"Excel.Sheet\""),
+                new XElement(ss + "Workbook", new XAttribute(XNamespace.Xmlns + "ss", ss),
+                    new XElement(ss + "Worksheet", new XAttribute(ss + "Name", string.IsNullOrEmpty(view.Name) ? "Sheet1" : view.Name), table)));
+            document.Save(filePath);
+        }
+
+        private static XElement Cell(XNamespace ss, string text) =>
+            new XElement(ss + "Cell", new XElement(ss + "Data", new XAttribute(ss + "Type", "String"), text ?? ""));
 
         public BaseView GetViewAt(Point point) => ClientRectangle.Contains(point) ? MainView : null;
 

@@ -261,7 +261,7 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
         public int RowHandle { get; internal set; }
         public GridColumn Column { get; internal set; }
         public Rectangle Bounds { get; internal set; }
-        public Rectangle CellButtonRect { get; internal set; }
+        public Rectangle CellButtonRect { get; set; }
         public GridRowCellState State { get; internal set; }
         public object CellValue { get; internal set; }
         public BaseEditViewInfo ViewInfo { get; internal set; }

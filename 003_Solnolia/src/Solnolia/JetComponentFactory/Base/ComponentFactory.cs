@@ -1,5 +1,6 @@
 using System;
 using Solnolia.JetComponentFactory.Managed;
+using Solnolia.JetComponentFactory.Native;
 
 namespace Solnolia.JetComponentFactory.Base
 {
@@ -145,6 +146,49 @@ namespace Solnolia.JetComponentFactory.Base
             }
         }
         #endregion GetJetComponentFactory
+        //************************************************
+        #region GetObjectPoolManager
+        public unsafe ObjectPoolManager GetObjectPoolManager()
+        {
+            // The manager is built on first use over the native manager and kept until Dispose.
+            lock (_SyncObject)
+            {
+                if (_Disposed || m_pNativeComponentFactory == null)
+                {
+                    return null;
+                }
+                if (_ObjectPoolManager == null)
+                {
+                    INativeObjectPoolManager* pNativeObjectPoolManager = m_pNativeComponentFactory->GetObjectPoolManager();
+                    if (pNativeObjectPoolManager != null)
+                    {
+                        _ObjectPoolManager = new ObjectPoolManager(pNativeObjectPoolManager);
+                    }
+                }
+                return _ObjectPoolManager;
+            }
+        }
+        #endregion GetObjectPoolManager
+        //************************************************
+        #region GetAcceleratorTable
+        public unsafe JvsAcceleratorTable GetAcceleratorTable()
+        {
+            lock (_SyncObject)
+            {
+                if (_Disposed || m_pNativeComponentFactory == null)
+                {
+                    return null;
+                }
+                if (_acceleratorTable == null)
+                {
+                    _acceleratorTable = new JvsAcceleratorTable();
+                }
+                // Reads the host's table again when its handle changed; a null handle leaves the table empty.
+                _acceleratorTable.LoadAcceleratorsW(m_pNativeComponentFactory->GetAcceleratorTable());
+                return _acceleratorTable;
+            }
+        }
+        #endregion GetAcceleratorTable
         //*************************************************
         #region Dispose
         public void Dispose()

@@ -1,9 +1,5 @@
 using Solnolia.Common.Components.ComponentModel;
-using Solnolia.Common.DataTypes.ManagedInterfaces;
-using Solnolia.Common.DataTypes.ErrorObject;
 using Solnolia.Common.DataTypes.JetViewSystem;
-using Solnolia.Common.DataTypes.Platform;
-using JVCSStructures;
 using System;
 using System.Runtime.InteropServices;
 using Solnolia.JetComponentFactory.Managed;

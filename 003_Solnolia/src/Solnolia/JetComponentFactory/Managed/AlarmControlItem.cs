@@ -18,15 +18,11 @@ using msclr;
 using Microsoft.Win32;
 using Microsoft.CSharp;
 using Solnolia.Common.Contracts;
-using Solnolia.Common.Constants;
 using Solnolia.Common.Contracts.ObjectPoolItems;
 using Solnolia.Common.DataTypes;
-using Solnolia.Common.DataTypes.CommandSystem2;
 using Solnolia.Common.DataTypes.JetViewSystem;
 using Solnolia.Common.Components.ComponentModel;
-using Solnolia.Common.Collections;
-using Solnolia.Common.CompilerAttributes;
-using Solnolia.Common.DataTypes.EcmaScript;
+using Solnolia.JetComponentFactory.Native;
 namespace Solnolia.JetComponentFactory.Managed
 {
 /// <summary>
@@ -80,6 +76,14 @@ public class AlarmControlItem : ObjectPoolItem, IEquatable<AlarmControlItem>
 	{
 		bool result = base.Equals((ObjectPoolItem) other);
 		return result;
+	}
+
+	/// <summary>
+	/// Stores the column settings of the alarm control (XML) in the native object.
+	/// </summary>
+	public void SetColumnsXml(string columnsXml)
+	{
+		SetNativeValue("ColumnsXml", columnsXml);
 	}
 
 	private void InitManagedResources()

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using Solnolia.Common.Components.ComponentModel;
 using Solnolia.Common.Contracts.Enum;
-using JetCommon;
+using Solnolia.JetComponentFactory.Native;
 
 namespace Solnolia.JetComponentFactory.Managed
 {

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using Solnolia.Common.Components.ComponentModel;
 using Solnolia.Common.Contracts.Enum;
-using JetCommon;
+using Solnolia.JetComponentFactory.Native;
 
 namespace Solnolia.JetComponentFactory.Managed
 {
@@ -124,7 +124,7 @@ namespace Solnolia.JetComponentFactory.Managed
             lock (_syncObject)
             {
                 base.CreateManagedProperties();
-                INativeProperty* pNativeProtery = NativeBoolVariable;
+                INativeProperty* pNativeProtery = (INativeProperty*)NativeBoolVariable;
             }
         }
         //****************************************************************

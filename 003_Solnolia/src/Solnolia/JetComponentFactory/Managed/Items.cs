@@ -8,7 +8,6 @@ using Solnolia.Common;
 using Solnolia.Common.Components.ComponentModel;
 using Solnolia.Common.Contracts;
 using Solnolia.Common.Contracts.Enum;
-using Solnolia.Common.Contracts.JetViewSystem;
 using Solnolia.Common.Contracts.ObjectPoolItems;
 using Solnolia.Common.DataTypes.JetViewSystem;
 using Solnolia.Common.JetViewSystem;
@@ -255,6 +254,25 @@ namespace Solnolia.JetComponentFactory.Managed
             }
 
             return returnValue;
+        }
+
+        public virtual Color Color
+        {
+            get
+            {
+                lock (_syncObject)
+                {
+                    return _color1;
+                }
+            }
+            set
+            {
+                lock (_syncObject)
+                {
+                    _color1 = value;
+                }
+                SetNativeValue("Color", value);
+            }
         }
 
         public virtual bool IsTransparent
@@ -553,6 +571,14 @@ namespace Solnolia.JetComponentFactory.Managed
                 {
                     return _color;
                 }
+            }
+            set
+            {
+                lock (_syncObject)
+                {
+                    _color = value;
+                }
+                SetNativeValue("Color", value);
             }
         }
 

@@ -1,5 +1,4 @@
 using Solnolia.Common.Components.ComponentModel;
-using Solnolia.Common.Contracts.Interfaces.FactoryController;
 using Solnolia.Common.DataTypes.JetViewSystem;
 using Solnolia.JetComponentFactory;
 using System;
@@ -8,6 +7,7 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
+using Solnolia.JetComponentFactory.Native;
 
 namespace Solnolia.JetComponentFactory.Managed
 {

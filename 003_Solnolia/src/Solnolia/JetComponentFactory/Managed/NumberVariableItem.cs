@@ -7,6 +7,7 @@ using System.ComponentModel;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using System.Collections;
+using Solnolia.JetComponentFactory.Native;
 
 namespace Solnolia.JetComponentFactory.Managed
 {

@@ -12,6 +12,7 @@ namespace Solnolia.JetComponentFactory.Managed
 	using Solnolia.Common.Components;
 	using Solnolia.Common.Components.ComponentModel;
 	using Solnolia.Common.DataTypes.JetViewSystem;
+	using Solnolia.JetComponentFactory.Native;
 
 	/// <summary>
 	/// <see cref="ObjectLabelReferenceList"/> is the managed representation of <see cref="INativeObjectLabelReferenceList"/> class in

@@ -9,11 +9,6 @@ using Solnolia.Common.Contracts.ObjectPool;
 using Solnolia.Common.Contracts.ObjectPoolItems;
 using Solnolia.Common.DataTypes.JetViewSystem;
 using Solnolia.JetComponentFactory.Native;
-using Solnolia.JetComponentFactory.Native.ObjectPool;
-using Solnolia.JetComponentFactory.Native.ObjectPool.Model.Items;
-using Solnolia.JetComponentFactory.Native.ObjectPool.Model.Items.DataService;
-using Solnolia.JetComponentFactory.Native.PhysicalModel.HardwareData;
-using Solnolia.JetComponentFactory.Native.PhysicalModel.HardwareData.Errors;
 
 namespace Solnolia.JetComponentFactory.Managed
 {

@@ -10,6 +10,7 @@ namespace Solnolia.JetComponentFactory.Managed
 	using Solnolia.Common;
 	using Solnolia.Common.Components.ComponentModel;
 	using Solnolia.Common.DataTypes.JetViewSystem;
+	using Solnolia.JetComponentFactory.Native;
 
 	/// <summary>
 	/// <see cref="ObjectPoolButton"/> is the managed representation of <see cref="INativeButton"/> class in

@@ -22,16 +22,12 @@ using msclr;
 using Microsoft.Win32;
 using Microsoft.CSharp;
 using Solnolia.Common.Contracts;
-using Solnolia.Common.Constants;
 using Solnolia.Common.Contracts.ObjectPoolItems;
 using Solnolia.Common.DataTypes;
-using Solnolia.Common.DataTypes.CommandSystem2;
 using Solnolia.Common.DataTypes.JetViewSystem;
 using Solnolia.Common.Components.ComponentModel;
-using Solnolia.Common.Collections;
-using Solnolia.Common.CompilerAttributes;
-using Solnolia.Common.DataTypes.EcmaScript;
 using System.Xml.Linq;
+using Solnolia.JetComponentFactory.Native;
 namespace Solnolia.JetComponentFactory.Managed
 {
 [TypeConverter(typeof(PropertySorter))]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Solnolia.JetComponentFactory.Native;
 
 namespace Solnolia.JetComponentFactory.Managed
 {

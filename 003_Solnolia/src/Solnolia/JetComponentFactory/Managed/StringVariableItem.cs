@@ -17,6 +17,7 @@ namespace Solnolia.JetComponentFactory.Managed
 	using Solnolia.Common.DataTypes;
 	using Solnolia.Common.DataTypes.JetViewSystem;
 	using Solnolia.Common.DataTypes.Resources;
+	using Solnolia.JetComponentFactory.Native;
 
 	/// <summary>
 	/// <see cref="ObjectVarString"/> is the managed representation of <see cref="INativeVarString"/> class in
@@ -210,8 +211,11 @@ namespace Solnolia.JetComponentFactory.Managed
 		#endregion
 		public string ValueFromResource
 		{
-			// A write-only property shows up in the grid only so the attached editor can open; the
-			// value itself is changed by that editor.
+			// The editor changes the value itself; reading gives the variable's text.
+			get
+			{
+				return Value;
+			}
 			set
 			{
 				// Write Only: Does nothing, only needed to write back to ProxyDataObject.ResourceID
@@ -289,6 +293,30 @@ namespace Solnolia.JetComponentFactory.Managed
 		}
 
 		/// <summary>
+		/// Current text of the variable.
+		/// </summary>
+		[Browsable(false)]
+		public string Value
+		{
+			get { return GetNativeValue<string>("Value", ""); }
+			set { SetNativeValue("Value", value); }
+		}
+
+		/// <summary>
+		/// Maximum length of the source string.
+		/// </summary>
+		[Category("DataSource")]
+		[DisplayName("Max. length")]
+		[Description("Maximum length of the source string.")]
+		[PropertyOrder(43)]
+		[Browsable(true)]
+		public int SourceMaxLen
+		{
+			get { return GetNativeValue<int>("SourceMaxLen", 0); }
+			set { SetNativeValue("SourceMaxLen", value); }
+		}
+
+		/// <summary>
 		/// Check, whether property should be serialized or not.
 		/// </summary>
 		[return: MarshalAs(UnmanagedType.U1)]
@@ -302,6 +330,12 @@ namespace Solnolia.JetComponentFactory.Managed
 		#endregion Properties
 
 		#region Global variables
+
+		[Browsable(false)]
+		public unsafe INativeStringVariable* NativeStringVariable
+		{
+			get { return (INativeStringVariable*)NativeObjectPtr; }
+		}
 
 		/// <summary>
 		/// Static variable to mark an empty <see cref="StringVariableItem"/>.

@@ -6,18 +6,15 @@ using System.ComponentModel;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Solnolia.Common.Components.ComponentModel;
-using Solnolia.Common.Components.JetDataComponents.NativeData;
 using Solnolia.Common.Components.TagDBDataTypes;
-using Solnolia.Common.Components.TypeConverter;
-using Solnolia.Common.Contracts.DataSet;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.ObjectPool;
 using Solnolia.Common.Contracts.Conversion;        
 using Solnolia.Common.DataTypes.Resources;
 using Solnolia.Common.DataTypes.JetViewSystem;
-using Solnolia.Common.Data;
 using Solnolia.Common.JetViewSystem;
 using Solnolia.Common.JetViewSystem.TagDbFile;
+using Solnolia.JetComponentFactory.Native;
 
 namespace Solnolia.JetComponentFactory.Managed
 {
@@ -242,8 +239,7 @@ namespace Solnolia.JetComponentFactory.Managed
          Description("Name of OPC-UA Connection defined within the Hardwaretree")]
         public string SourceOpcUaScopeName
         {
-            // The property has a setter only. The grid can write a scope name but never read it
-            // back from here.
+            get { return GetNativeValue<string>("SourceOpcUaScopeName", ""); }
             set
             {
                 using (AutoLock myLock = new AutoLock(_syncObject))
