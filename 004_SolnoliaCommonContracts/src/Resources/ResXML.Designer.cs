@@ -88,7 +88,7 @@ namespace Solnolia.Common.Contracts.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to JetViewDocument.
+        ///   Looks up a localized string similar to JetView-Document.
         /// </summary>
         public static string JETVIEWDOCUMENT {
             get {

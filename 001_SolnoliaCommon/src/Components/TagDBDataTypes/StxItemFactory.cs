@@ -79,16 +79,16 @@ namespace Solnolia.Common.Components.TagDBDataTypes
             if (string.IsNullOrEmpty(typeName))
                 return StxItemType.Unknown;
 
-            StxItemType type;
-            if(System.Enum.TryParse<StxItemType>(typeName, true, out type))
-                return type;
-            
-            // "Pointer" maps to Unknown, the same result as any other name that fails to parse.
+            // "Pointer" maps to Unknown, before the name lookup, which also knows the name.
             if (typeName.Equals("Pointer",StringComparison.OrdinalIgnoreCase))
             {
                  return StxItemType.Unknown;
             }
 
+            StxItemType type;
+            if(System.Enum.TryParse<StxItemType>(typeName, true, out type))
+                return type;
+            
             return StxItemType.Unknown;
         }
     }

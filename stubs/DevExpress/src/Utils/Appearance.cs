@@ -112,8 +112,6 @@ namespace DevExpress.Utils
 
         public Brush GetForeBrush(DevExpress.Utils.Drawing.GraphicsCache cache) => new SolidBrush(foreColor.IsEmpty ? SystemColors.ControlText : foreColor);
 
-        public Brush GetBackBrush(DevExpress.Utils.Drawing.GraphicsCache cache) => new SolidBrush(backColor.IsEmpty ? SystemColors.Window : backColor);
-
         /// <summary>The string format that the alignment and word wrap of TextOptions give.</summary>
         public StringFormat GetStringFormat()
         {

@@ -138,17 +138,21 @@ namespace DevExpress.Utils
 
     /// <summary>
     /// Shows the tool tips of the controls that use it: fixed texts set with SetToolTip, and for
-    /// other controls whatever GetActiveObjectInfo gives for the point under the mouse.
+    /// other controls whatever GetActiveObjectInfo gives for the point under the mouse. A super tip
+    /// is drawn item by item (images and texts) inside the content margins of its view info.
     /// </summary>
     public class ToolTipController : Component
     {
         private static ToolTipController defaultController;
-        private readonly ToolTip toolTip = new ToolTip();
+        private readonly ToolTip toolTip = new ToolTip { OwnerDraw = true };
         private readonly HashSet<Control> watched = new HashSet<Control>();
         private readonly Dictionary<Control, object> shownObjects = new Dictionary<Control, object>();
+        private ToolTipControllerShowEventArgs current;
 
         public ToolTipController()
         {
+            toolTip.Popup += OnPopup;
+            toolTip.Draw += OnDraw;
         }
 
         public ToolTipController(IContainer container) : this()
@@ -191,13 +195,6 @@ namespace DevExpress.Utils
 
         public string GetToolTip(Control control) => toolTip.GetToolTip(control);
 
-        public void HideHint()
-        {
-            foreach (var control in shownObjects.Keys.ToList())
-                toolTip.Hide(control);
-            shownObjects.Clear();
-        }
-
         /// <summary>Makes the controller ask GetActiveObjectInfo whenever the mouse moves over the control.</summary>
         internal void Watch(Control control)
         {
@@ -225,13 +222,91 @@ namespace DevExpress.Utils
             if (shownObjects.TryGetValue(control, out var shown) && Equals(shown, info.Object))
                 return;
             shownObjects[control] = info.Object;
-            var showInfo = new ToolTipControllerShowEventArgs
+            current = new ToolTipControllerShowEventArgs
             {
                 ToolTip = info.Text, Title = info.Title, SuperTip = info.SuperTip, ToolTipImage = info.ToolTipImage, ToolTipType = info.ToolTipType
             };
-            CalcSize?.Invoke(this, new ToolTipControllerCalcSizeEventArgs(showInfo, Size.Empty));
             var text = info.SuperTip != null && !info.SuperTip.IsEmpty ? info.SuperTip.Text : info.Text;
             toolTip.Show(string.IsNullOrEmpty(text) ? " " : text, control, point.X + 12, point.Y + 18, toolTip.AutoPopDelay);
+        }
+
+        private Padding Margins()
+        {
+            var viewInfo = current?.SuperTip?.GetViewInfo() as ToolTipContainerViewInfo;
+            if (viewInfo == null)
+                return new Padding(4);
+            return DevExpress.Skins.CommonSkins.GetSkin(viewInfo.LookAndFeel)[DevExpress.Skins.CommonSkins.SkinToolTipWindow].ContentMargins.ToPadding();
+        }
+
+        private IEnumerable<object> Parts(ToolTipControllerShowEventArgs info, string fallbackText)
+        {
+            if (info?.SuperTip != null && !info.SuperTip.IsEmpty)
+            {
+                foreach (var item in info.SuperTip.Items.OfType<ToolTipItem>())
+                {
+                    if (item.Image != null)
+                        yield return item.Image;
+                    if (!string.IsNullOrEmpty(item.Text))
+                        yield return item.Text;
+                }
+                yield break;
+            }
+            if (info?.ToolTipImage != null)
+                yield return info.ToolTipImage;
+            yield return info?.ToolTip ?? fallbackText;
+        }
+
+        /// <summary>Sizes the tip to its items plus margins, then lets CalcSize change that.</summary>
+        private void OnPopup(object sender, PopupEventArgs e)
+        {
+            var info = current;
+            if (info == null || !shownObjects.ContainsKey(e.AssociatedControl))
+            {
+                info = null;
+                current = null;
+            }
+            var margins = Margins();
+            int distance = info?.SuperTip?.DistanceBetweenItems ?? 0;
+            int width = 0, height = 0;
+            foreach (var part in Parts(info, toolTip.GetToolTip(e.AssociatedControl)))
+            {
+                var size = part is Image image ? image.Size : TextRenderer.MeasureText(part as string ?? "", SystemFonts.StatusFont);
+                width = Math.Max(width, size.Width);
+                height += (height > 0 ? distance : 0) + size.Height;
+            }
+            var result = new Size(width + margins.Horizontal, height + margins.Vertical);
+            if (info != null)
+            {
+                var calc = new ToolTipControllerCalcSizeEventArgs(info, result);
+                CalcSize?.Invoke(this, calc);
+                result = calc.Size;
+            }
+            e.ToolTipSize = result;
+        }
+
+        private void OnDraw(object sender, DrawToolTipEventArgs e)
+        {
+            e.DrawBackground();
+            e.DrawBorder();
+            var info = current != null && shownObjects.ContainsKey(e.AssociatedControl) ? current : null;
+            var margins = Margins();
+            int y = e.Bounds.Top + margins.Top;
+            int distance = info?.SuperTip?.DistanceBetweenItems ?? 0;
+            foreach (var part in Parts(info, e.ToolTipText))
+            {
+                if (part is Image image)
+                {
+                    e.Graphics.DrawImage(image, e.Bounds.Left + margins.Left, y, image.Width, image.Height);
+                    y += image.Height + distance;
+                }
+                else
+                {
+                    var text = part as string ?? "";
+                    var size = TextRenderer.MeasureText(text, SystemFonts.StatusFont);
+                    TextRenderer.DrawText(e.Graphics, text, SystemFonts.StatusFont, new Point(e.Bounds.Left + margins.Left, y), SystemColors.InfoText);
+                    y += size.Height + distance;
+                }
+            }
         }
 
         protected override void Dispose(bool disposing)

@@ -193,8 +193,6 @@ namespace DevExpress.XtraEditors
 
         public override bool Focused => base.Focused || (InnerControl != null && InnerControl.ContainsFocus);
 
-        public bool EditorContainsFocus => ContainsFocus;
-
         protected override void OnKeyDown(KeyEventArgs e)
         {
             base.OnKeyDown(e);
@@ -253,20 +251,6 @@ namespace DevExpress.XtraEditors
 
         public virtual void DeselectAll()
         {
-        }
-
-        public virtual bool DoValidate()
-        {
-            var e = new CancelEventArgs();
-            OnValidating(e);
-            if (!e.Cancel)
-                OnValidated(EventArgs.Empty);
-            return !e.Cancel;
-        }
-
-        public virtual void SendKey(object message, KeyEventArgs e)
-        {
-            OnKeyDown(e);
         }
 
         public virtual void BeginInit() => properties.BeginInit();
@@ -547,6 +531,9 @@ namespace DevExpress.XtraEditors
                 }
         }
 
+        /// <summary>The buttons shown at the side: those of Properties.</summary>
+        protected virtual System.Collections.Generic.IEnumerable<EditorButton> ShownButtons => Properties.Buttons;
+
         private void RebuildButtons()
         {
             SuspendLayout();
@@ -556,7 +543,7 @@ namespace DevExpress.XtraEditors
                     Controls.RemoveAt(i);
                     old.Dispose();
                 }
-            foreach (var button in Properties.Buttons)
+            foreach (var button in ShownButtons)
             {
                 if (!button.Visible)
                     continue;

@@ -119,8 +119,6 @@ namespace DevExpress.XtraEditors.Controls
                 Add(button);
         }
 
-        public EditorButton VisibleLeft => null;
-
         protected override void InsertItem(int index, EditorButton item)
         {
             base.InsertItem(index, item);

@@ -38,6 +38,14 @@ namespace DevExpress.XtraEditors
 
         public new RepositoryItemPopupBase Properties => (RepositoryItemPopupBase)base.Properties;
 
+        private readonly EditorButton implicitDropDownButton = new EditorButton(ButtonPredefines.Combo);
+
+        /// <summary>The buttons of Properties, with a drop-down button when none of them opens the window.</summary>
+        protected override System.Collections.Generic.IEnumerable<EditorButton> ShownButtons =>
+            Properties.Buttons.Any(b => b.OpensPopup) || CreatesNoPopup ? Properties.Buttons : Properties.Buttons.Concat(new[] { implicitDropDownButton });
+
+        protected virtual bool CreatesNoPopup => false;
+
         /// <summary>The drop-down window while it exists.</summary>
         protected PopupBaseForm PopupForm => popupForm;
 
@@ -251,8 +259,6 @@ namespace DevExpress.XtraEditors
 
         protected override RepositoryItem CreateRepositoryItem() => new RepositoryItemLookUpEdit();
 
-        public object GetSelectedDataRow() => Properties.GetRowByValue(EditValue);
-
         protected override PopupBaseForm CreatePopupForm() => new PopupListBoxForm(this);
 
         protected override void AcceptPopupValue(object value)
@@ -351,6 +357,8 @@ namespace DevExpress.XtraEditors
         protected override RepositoryItem CreateRepositoryItem() => new RepositoryItemCalcEdit();
 
         protected override PopupBaseForm CreatePopupForm() => null;
+
+        protected override bool CreatesNoPopup => true;
 
         public decimal Value
         {

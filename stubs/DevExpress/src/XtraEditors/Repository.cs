@@ -215,7 +215,6 @@ namespace DevExpress.XtraEditors.Repository
         public char PasswordChar { get => passwordChar; set => SetAndNotify(ref passwordChar, value); }
         public bool UseSystemPasswordChar { get; set; }
         public string NullValuePrompt { get; set; } = "";
-        public bool NullValuePromptShowForEmptyValue { get; set; }
         public HorzAlignment HideSelection { get; set; }
 
         public override string EditorTypeName => "TextEdit";
@@ -252,7 +251,6 @@ namespace DevExpress.XtraEditors.Repository
         public bool WordWrap { get => wordWrap; set => SetAndNotify(ref wordWrap, value); }
         public bool AcceptsReturn { get; set; } = true;
         public bool AcceptsTab { get; set; }
-        public int LinesCount { get; set; }
 
         public override string EditorTypeName => "MemoEdit";
 
@@ -324,11 +322,6 @@ namespace DevExpress.XtraEditors.Repository
         private static readonly object QueryCloseUpKey = new object();
         private static readonly object CloseUpEventKey = new object();
         private static readonly object ClosedKey = new object();
-
-        protected RepositoryItemPopupBase()
-        {
-            Buttons.Add(new EditorButton(ButtonPredefines.Combo));
-        }
 
         public bool CloseOnLostFocus { get; set; } = true;
         public bool CloseOnOuterMouseClick { get; set; } = true;
@@ -415,9 +408,6 @@ namespace DevExpress.XtraEditors.Repository
         public bool Sorted { get; set; }
         public DefaultBoolean AllowNullInput { get; set; }
         public int DropDownRows { get; set; } = 7;
-        public int DropDownItemHeight { get; set; }
-        public bool ImmediatePopup { get; set; }
-        public bool CycleOnDblClick { get; set; } = true;
 
         public override string EditorTypeName => "ComboBoxEdit";
 
@@ -458,8 +448,6 @@ namespace DevExpress.XtraEditors.Repository
 
         protected override ComboBoxItemCollection CreateItemCollection() => new ImageComboBoxItemCollection();
 
-        public object SmallImages { get; set; }
-        public object LargeImages { get; set; }
         public HorzAlignment GlyphAlignment { get; set; }
 
         public override string EditorTypeName => "ImageComboBoxEdit";
@@ -480,10 +468,9 @@ namespace DevExpress.XtraEditors.Repository
         public string ValueMember { get; set; } = "";
         public BestFitMode BestFitMode { get; set; }
         public int DropDownRows { get; set; } = 7;
-        public int PopupWidth { get; set; }
 
         /// <summary>The rows of DataSource as a list.</summary>
-        internal IList GetRows() => DataSource == null ? new object[0] : ListBindingHelper.GetList(DataSource) as IList ?? new object[0];
+        internal IList GetRows() => DevExpress.Data.ListHelper.GetList(DataSource, "") ?? new object[0];
 
         internal object GetMember(object row, string member)
         {
@@ -525,7 +512,6 @@ namespace DevExpress.XtraEditors.Repository
     public class RepositoryItemLookUpEdit : RepositoryItemLookUpEditBase
     {
         public LookUpColumnInfoCollection Columns { get; } = new LookUpColumnInfoCollection();
-        public bool ShowHeader { get; set; } = true;
         public bool ShowFooter { get; set; } = true;
 
         public override string EditorTypeName => "LookUpEdit";

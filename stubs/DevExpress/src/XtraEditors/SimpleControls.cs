@@ -27,8 +27,6 @@ namespace DevExpress.XtraEditors
 
         public LabelAutoSizeMode AutoSizeMode { get; set; }
 
-        public bool AllowHtmlString { get; set; }
-
         protected override void OnPaint(PaintEventArgs e)
         {
             Appearance.ApplyTo(this);
@@ -420,8 +418,6 @@ namespace DevExpress.XtraEditors
         }
 
         public object GetItem(int index) => index >= 0 && index < Items.Count ? Items[index] : null;
-
-        public object GetItemValue(int index) => GetItem(index);
 
         public string GetItemText(int index) => GetItemText(GetItem(index));
 

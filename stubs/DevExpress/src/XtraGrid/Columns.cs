@@ -41,7 +41,6 @@ namespace DevExpress.XtraGrid.Columns
         public bool AllowAutoFilter { get; set; } = true;
         public AutoFilterCondition AutoFilterCondition { get; set; }
         public FilterPopupMode FilterPopupMode { get; set; }
-        public bool ImmediateUpdateAutoFilter { get; set; } = true;
     }
 
     /// <summary>A column of a grid view: shows the FieldName member of each row, or unbound data.</summary>
@@ -61,7 +60,6 @@ namespace DevExpress.XtraGrid.Columns
         public int MaxWidth { get; set; }
         public RepositoryItem ColumnEdit { get; set; }
         public UnboundColumnType UnboundType { get; set; }
-        public string UnboundExpression { get; set; } = "";
         public OptionsColumn OptionsColumn { get; } = new OptionsColumn();
         public OptionsColumnFilter OptionsFilter { get; } = new OptionsColumnFilter();
         public AppearanceObject AppearanceCell { get; } = new AppearanceObject();
@@ -137,8 +135,6 @@ namespace DevExpress.XtraGrid.Columns
         public int AbsoluteIndex => View?.Columns.IndexOf(this) ?? -1;
 
         public Type ColumnType => View?.GetColumnType(this) ?? typeof(object);
-
-        public bool IsUnbound => UnboundType != UnboundColumnType.Bound;
 
         public void BestFit() => View?.BestFitColumn(this);
 

@@ -55,7 +55,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public object Row { get; }
         public object Value { get; set; }
         public bool IsGetData { get; }
-        public bool IsSetData => !IsGetData;
     }
 
     public delegate void CustomColumnDataEventHandler(object sender, CustomColumnDataEventArgs e);
@@ -544,9 +543,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public AppearanceObject FocusedRow { get; } = new AppearanceObject();
         public AppearanceObject FocusedCell { get; } = new AppearanceObject();
         public AppearanceObject SelectedRow { get; } = new AppearanceObject();
-        public AppearanceObject HideSelectionRow { get; } = new AppearanceObject();
         public AppearanceObject HeaderPanel { get; } = new AppearanceObject();
-        public AppearanceObject GroupRow { get; } = new AppearanceObject();
         public AppearanceObject Empty { get; } = new AppearanceObject();
         public AppearanceObject ViewCaption { get; } = new AppearanceObject();
     }
@@ -560,15 +557,11 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool ShowAutoFilterRow { get; set; }
         public bool ShowDetailButtons { get; set; } = true;
         public bool ShowFooter { get; set; }
-        public bool ShowHorizontalLines { get; set; } = true;
-        public bool ShowVerticalLines { get; set; } = true;
-        public bool ShowViewCaption { get; set; }
         public bool ColumnAutoWidth { get; set; } = true;
         public bool RowAutoHeight { get; set; }
         public bool EnableAppearanceEvenRow { get; set; }
         public bool EnableAppearanceOddRow { get; set; }
         public bool AllowHtmlDrawGroups { get; set; } = true;
-        public bool AllowCellMerge { get; set; }
         public NewItemRowPosition NewItemRowPosition { get; set; }
         public ShowButtonModeEnum ShowButtonMode { get; set; }
         public ShowFilterPanelMode ShowFilterPanelMode { get; set; }
@@ -585,7 +578,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool AutoExpandAllGroups { get; set; }
         public bool AutoSelectAllInEditor { get; set; } = true;
         public bool FocusLeaveOnTab { get; set; }
-        public bool ImmediateUpdateRowPosition { get; set; } = true;
         public EditorShowMode EditorShowMode { get; set; }
     }
 
@@ -595,7 +587,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public GridMultiSelectMode MultiSelectMode { get; set; }
         public bool EnableAppearanceFocusedCell { get; set; } = true;
         public bool EnableAppearanceFocusedRow { get; set; } = true;
-        public bool EnableAppearanceHideSelection { get; set; } = true;
         public bool InvertSelection { get; set; }
         public bool UseIndicatorForSelection { get; set; } = true;
     }
@@ -638,7 +629,6 @@ namespace DevExpress.XtraGrid.Views.Grid
     {
         public bool StoreAllOptions { get; set; }
         public bool StoreAppearance { get; set; }
-        public bool StoreLayout { get; set; } = true;
         public bool AddNewColumns { get; set; } = true;
         public bool RemoveOldColumns { get; set; } = true;
     }
@@ -648,8 +638,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public OptionsColumnLayout Columns { get; } = new OptionsColumnLayout();
         public bool StoreAllOptions { get; set; }
         public bool StoreAppearance { get; set; }
-        public bool StoreDataSettings { get; set; } = true;
-        public bool StoreVisualOptions { get; set; } = true;
         public bool StoreFormatRules { get; set; }
     }
 
@@ -664,7 +652,6 @@ namespace DevExpress.XtraGrid.Views.Grid
     {
         public bool AutoFocusNewRow { get; set; }
         public bool UseTabKey { get; set; } = true;
-        public bool EnterMoveNextColumn { get; set; }
     }
 
     public class GridOptionsDetail
@@ -674,7 +661,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool ShowDetailTabs { get; set; } = true;
         public bool SmartDetailExpand { get; set; } = true;
         public DetailExpandButtonMode SmartDetailExpandButtonMode { get; set; }
-        public bool EnableMasterViewMode { get; set; } = true;
     }
 
     public class GridOptionsClipboard

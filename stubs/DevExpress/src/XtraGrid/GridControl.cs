@@ -104,8 +104,6 @@ namespace DevExpress.XtraGrid
 
         public RepositoryItemCollection RepositoryItems { get; } = new RepositoryItemCollection();
 
-        public PersistentRepository ExternalRepository { get; set; }
-
         public ControlNavigator EmbeddedNavigator { get; }
 
         public bool UseEmbeddedNavigator
@@ -124,7 +122,7 @@ namespace DevExpress.XtraGrid
             set
             {
                 toolTipController = value;
-                if (MainView is ColumnView view && view.Display != null)
+                if (mainView is ColumnView view && view.Display != null)
                     value?.Watch(view.Display);
             }
         }
@@ -155,6 +153,8 @@ namespace DevExpress.XtraGrid
         }
 
         public BaseView DefaultView => MainView;
+
+        internal bool IsMainView(BaseView view) => mainView == view;
 
         public BaseView FocusedView
         {

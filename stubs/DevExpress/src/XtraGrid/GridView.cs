@@ -49,10 +49,8 @@ namespace DevExpress.XtraGrid.Views.Grid
         public GridOptionsClipboard OptionsClipboard { get; } = new GridOptionsClipboard();
 
         public string NewItemRowText { get; set; } = "";
-        public string GroupPanelText { get; set; } = "";
         public int DetailHeight { get; set; } = 350;
         public int RowHeight { get; set; } = -1;
-        public int IndicatorWidth { get; set; } = -1;
         public ScrollStyleFlags ScrollStyle { get; set; }
         public DrawFocusRectStyle FocusRectStyle { get; set; } = DrawFocusRectStyle.CellFocus;
         public ShowButtonModeEnum ShowButtonMode { get; set; }
@@ -117,16 +115,6 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         public GridViewInfo GetViewInfo() => new GridViewInfo(this);
 
-        public void ExpandMasterRow(int rowHandle)
-        {
-        }
-
-        public void CollapseMasterRow(int rowHandle)
-        {
-        }
-
-        public bool GetMasterRowExpanded(int rowHandle) => false;
-
         public bool IsMasterRowEmpty(int rowHandle)
         {
             var e = new MasterRowEmptyEventArgs(rowHandle, 0);
@@ -140,20 +128,10 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         public int GetChildRowHandle(int rowHandle, int childIndex) => GridControl.InvalidRowHandle;
 
-        public void ExpandAllGroups()
-        {
-        }
-
-        public void CollapseAllGroups()
-        {
-        }
-
         public void InvalidateColumnHeader(GridColumn column) => Display?.Invalidate();
 
         /// <summary>Shows <paramref name="errorText"/> at the focused row's cell of <paramref name="column"/>, or at the row for no column.</summary>
         public void SetColumnError(GridColumn column, string errorText) => Display?.SetError(FocusedRowHandle, column, errorText);
-
-        public void ClearColumnErrors() => Display?.ClearErrors();
 
         /// <summary>Opens the window listing the columns to show or hide.</summary>
         public void ColumnsCustomization() => ColumnsCustomization(BaseViewInfo.EmptyPoint);
@@ -174,17 +152,6 @@ namespace DevExpress.XtraGrid.Views.Grid
                 customizationForm.Show(customizationForm.Owner ?? GridControl?.FindForm());
             customizationForm.Activate();
             ShowCustomizationForm?.Invoke(this, EventArgs.Empty);
-        }
-
-        public void ShowCustomization() => ColumnsCustomization();
-
-        public void HideCustomization() => DestroyCustomization();
-
-        public void DestroyCustomization()
-        {
-            if (CustomizationForm != null)
-                customizationForm.Close();
-            customizationForm = null;
         }
 
         protected virtual CustomizationForm CreateCustomizationForm() => new CustomizationForm(this);
@@ -253,7 +220,6 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
         public bool InColumn => HitTest == GridHitTest.Column || HitTest == GridHitTest.ColumnEdge;
         public bool InColumnPanel => InColumn || HitTest == GridHitTest.ColumnPanel;
         public bool InGroupPanel => HitTest == GridHitTest.GroupPanel;
-        public bool InFilterPanel => HitTest == GridHitTest.FilterPanel || HitTest == GridHitTest.FilterPanelActiveButton;
     }
 
     public class GridCellInfo

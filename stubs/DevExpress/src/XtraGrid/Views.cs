@@ -58,8 +58,6 @@ namespace DevExpress.XtraGrid.Views.Base
 
         protected virtual string ViewName => "BaseView";
 
-        public string BaseInfoName => ViewName;
-
         public bool IsFocusedView => gridControl != null && gridControl.FocusedView == this;
 
         public bool IsLoading { get; private set; }
@@ -254,12 +252,12 @@ namespace DevExpress.XtraGrid.Views.Base
             if (source != null)
             {
                 var dataMember = GridControl?.DataMember ?? "";
-                list = ListBindingHelper.GetList(source, dataMember) as IList;
-                properties = ListBindingHelper.GetListItemProperties(source, dataMember, null);
+                list = ListHelper.GetList(source, dataMember);
+                properties = list == null ? null : ListHelper.GetItemProperties(list);
                 boundList = list as IBindingList;
                 if (boundList != null)
                     boundList.ListChanged += OnListChanged;
-                if (Columns.Count == 0 && GridControl != null && GridControl.MainView == this)
+                if (Columns.Count == 0 && GridControl != null && GridControl.IsMainView(this))
                     PopulateColumns();
             }
             RebuildRows();
@@ -276,7 +274,7 @@ namespace DevExpress.XtraGrid.Views.Base
             }
             if (e.ListChangedType == ListChangedType.PropertyDescriptorAdded || e.ListChangedType == ListChangedType.PropertyDescriptorDeleted
                 || e.ListChangedType == ListChangedType.PropertyDescriptorChanged)
-                properties = ListBindingHelper.GetListItemProperties(DataSource, GridControl?.DataMember ?? "", null);
+                properties = ListHelper.GetItemProperties(list);
             if (e.ListChangedType == ListChangedType.Reset || e.ListChangedType == ListChangedType.ItemDeleted)
                 unboundValues.Clear();
             RebuildRows();
@@ -494,17 +492,9 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public bool IsValidRowHandle(int rowHandle) => rowHandle >= 0 && rowHandle < rows.Count;
 
-        public bool IsDataRow(int rowHandle) => IsValidRowHandle(rowHandle);
-
-        public bool IsNewItemRow(int rowHandle) => rowHandle == GridControl.NewItemRowHandle;
-
         public bool IsFilterRow(int rowHandle) => rowHandle == GridControl.AutoFilterRowHandle;
 
         public bool IsGroupRow(int rowHandle) => false;
-
-        public bool IsFirstRow => focusedRowHandle == 0;
-
-        public bool IsLastRow => focusedRowHandle == rows.Count - 1;
 
         public bool IsLastVisibleRow => focusedRowHandle == rows.Count - 1;
 
@@ -530,8 +520,6 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public object GetRowCellValue(int rowHandle, string fieldName) => GetSourceValue(GetDataSourceRowIndex(rowHandle), Columns.ColumnByFieldName(fieldName), fieldName);
 
-        public object GetListSourceRowCellValue(int listSourceRowIndex, string fieldName) => GetSourceValue(listSourceRowIndex, Columns.ColumnByFieldName(fieldName), fieldName);
-
         public string GetRowCellDisplayText(int rowHandle, GridColumn column)
         {
             int source = GetDataSourceRowIndex(rowHandle);
@@ -543,8 +531,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public object GetFocusedRowCellValue(GridColumn column) => GetRowCellValue(focusedRowHandle, column);
 
         public object GetFocusedRowCellValue(string fieldName) => GetRowCellValue(focusedRowHandle, fieldName);
-
-        public string GetFocusedDisplayText() => GetRowCellDisplayText(focusedRowHandle, focusedColumn);
 
         public object GetFocusedValue() => GetRowCellValue(focusedRowHandle, focusedColumn);
 
@@ -708,18 +694,6 @@ namespace DevExpress.XtraGrid.Views.Base
                 Display.Rows[rowHandle].Selected = true;
         }
 
-        public void UnselectRow(int rowHandle)
-        {
-            if (Display != null && IsValidRowHandle(rowHandle))
-                Display.Rows[rowHandle].Selected = false;
-        }
-
-        public void SelectRange(int startRowHandle, int endRowHandle)
-        {
-            for (int h = Math.Min(startRowHandle, endRowHandle); h <= Math.Max(startRowHandle, endRowHandle); h++)
-                SelectRow(h);
-        }
-
         public void SelectAll() => Display?.SelectAll();
 
         public void ClearSelection() => Display?.ClearSelection();
@@ -742,7 +716,7 @@ namespace DevExpress.XtraGrid.Views.Base
             {
                 if (list.IsFixedSize || list.IsReadOnly)
                     return;
-                var type = ListBindingHelper.GetListItemType(list);
+                var type = ListHelper.GetItemType(list);
                 item = Activator.CreateInstance(type);
                 list.Add(item);
             }
@@ -801,8 +775,6 @@ namespace DevExpress.XtraGrid.Views.Base
         }
 
         public void RefreshRow(int rowHandle) => Display?.InvalidateRowSafe(rowHandle);
-
-        public void RefreshRowCell(int rowHandle, GridColumn column) => Display?.InvalidateRowSafe(rowHandle);
 
         public void InvalidateRows() => Display?.Invalidate();
 
@@ -873,11 +845,7 @@ namespace DevExpress.XtraGrid.Views.Base
             }
         }
 
-        public bool EditingValueModified => ActiveEditor?.IsModified ?? false;
-
         public void ShowEditor() => Display?.BeginEdit(true);
-
-        public void ShowEditorByKey(KeyEventArgs e) => ShowEditor();
 
         public void HideEditor() => Display?.CancelEdit();
 

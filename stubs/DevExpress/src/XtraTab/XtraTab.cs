@@ -14,8 +14,6 @@ namespace DevExpress.XtraTab
             UseVisualStyleBackColor = true;
         }
 
-        public bool PageVisible { get; set; } = true;
-
         public bool PageEnabled
         {
             get => Enabled;

@@ -175,10 +175,7 @@ namespace DevExpress.XtraTreeList
     {
         public bool ShowColumns { get; set; } = true;
         public bool ShowIndicator { get; set; } = true;
-        public bool ShowRoot { get; set; } = true;
         public bool ShowButtons { get; set; } = true;
-        public bool ShowHorzLines { get; set; } = true;
-        public bool ShowVertLines { get; set; } = true;
         public bool ShowAutoFilterRow { get; set; }
         public bool EnableAppearanceEvenRow { get; set; }
         public bool EnableAppearanceOddRow { get; set; }
@@ -193,8 +190,6 @@ namespace DevExpress.XtraTreeList
         public bool EnableFiltering { get; set; }
         public bool AllowIncrementalSearch { get; set; }
         public bool ExpandNodesOnIncrementalSearch { get; set; }
-        public bool PopulateServiceColumns { get; set; }
-        public bool AutoNodeHeight { get; set; } = true;
     }
 
     public class TreeListOptionsSelection
@@ -463,7 +458,7 @@ namespace DevExpress.XtraTreeList
                 return Enumerable.Empty<object>();
             if (dataSource is IVirtualTreeListData root)
                 return GetChildRecords(root, null);
-            var rows = (ListBindingHelper.GetList(dataSource, DataMember) as IEnumerable)?.Cast<object>().ToList() ?? new List<object>();
+            var rows = DevExpress.Data.ListHelper.GetList(dataSource, DataMember)?.Cast<object>().ToList() ?? new List<object>();
             if (string.IsNullOrEmpty(ParentFieldName))
                 return rows;
             var keys = new HashSet<object>(rows.Select(r => GetMember(r, KeyFieldName)).Where(k => k != null));
@@ -482,7 +477,7 @@ namespace DevExpress.XtraTreeList
             if (node == null || dataSource is IVirtualTreeListData || string.IsNullOrEmpty(ParentFieldName))
                 return new List<object>();
             var key = GetMember(record, KeyFieldName);
-            var rows = (ListBindingHelper.GetList(dataSource, DataMember) as IEnumerable)?.Cast<object>() ?? Enumerable.Empty<object>();
+            var rows = DevExpress.Data.ListHelper.GetList(dataSource, DataMember)?.Cast<object>() ?? Enumerable.Empty<object>();
             return key == null ? new List<object>() : rows.Where(r => Equals(GetMember(r, ParentFieldName), key)).ToList();
         }
 
@@ -602,8 +597,6 @@ namespace DevExpress.XtraTreeList
 
         public TreeListNode FindNodeByFieldValue(string fieldName, object value) => Nodes.All().FirstOrDefault(n => Equals(n.GetValue(fieldName), value));
 
-        public TreeListNode FindNodeByKeyID(object key) => FindNodeByFieldValue(KeyFieldName, key);
-
         public void ExpandAll()
         {
             foreach (var node in Nodes.ToList())
@@ -615,10 +608,6 @@ namespace DevExpress.XtraTreeList
         public void BeginUpdate() => tree.BeginUpdate();
 
         public void EndUpdate() => tree.EndUpdate();
-
-        public void BeginUnboundLoad() => BeginUpdate();
-
-        public void EndUnboundLoad() => EndUpdate();
 
         public new void Focus() => tree.Focus();
 

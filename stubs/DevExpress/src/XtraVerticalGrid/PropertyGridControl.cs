@@ -31,15 +31,12 @@ namespace DevExpress.XtraVerticalGrid
         public AppearanceObject FocusedCell { get; } = new AppearanceObject();
         public AppearanceObject FocusedRow { get; } = new AppearanceObject();
         public AppearanceObject Category { get; } = new AppearanceObject();
-        public AppearanceObject RowHeaderPanel { get; } = new AppearanceObject();
-        public AppearanceObject RecordValue { get; } = new AppearanceObject();
         public AppearanceObject Empty { get; } = new AppearanceObject();
     }
 
     public class VGridOptionsView
     {
         public bool ShowFocusedFrame { get; set; } = true;
-        public bool ShowRootCategories { get; set; } = true;
         public bool ShowButtons { get; set; } = true;
     }
 
@@ -168,10 +165,6 @@ namespace DevExpress.XtraVerticalGrid
 
         public int VertScrollPixel { get; set; }
 
-        public int RecordWidth { get; set; } = 100;
-
-        public int RowHeaderWidth { get; set; } = 100;
-
         /// <summary>The rows as shown: each row followed by the children of the expanded ones.</summary>
         public IList<BaseRow> VisibleRows
         {
@@ -272,7 +265,7 @@ namespace DevExpress.XtraVerticalGrid
                     properties = properties.OrderBy(p => p.DisplayName, StringComparer.CurrentCulture).ToList();
                 if (OptionsBehavior.PropertySort == PropertySort.Categorized)
                 {
-                    foreach (var group in properties.GroupBy(p => p.Category ?? "Misc"))
+                    foreach (var group in properties.GroupBy(p => p.Category ?? "Misc").OrderBy(g => g.Key, StringComparer.CurrentCulture))
                     {
                         var category = new CategoryRow(group.Key) { Name = "category" + group.Key };
                         Rows.AddInternal(category);
@@ -471,20 +464,6 @@ namespace DevExpress.XtraVerticalGrid
             }
         }
 
-        public void ExpandAllRows()
-        {
-            foreach (var row in AllRows(Rows))
-                row.SetExpandedInternal(true);
-            grid.ExpandAllGridItems();
-        }
-
-        public void CollapseAllRows()
-        {
-            foreach (var row in AllRows(Rows))
-                row.SetExpandedInternal(false);
-            grid.CollapseAllGridItems();
-        }
-
         public void MakeRowVisible(BaseRow row)
         {
             for (var parent = row?.ParentRow; parent != null; parent = parent.ParentRow)
@@ -510,11 +489,6 @@ namespace DevExpress.XtraVerticalGrid
         {
             grid.Refresh();
             HiddenEditor?.Invoke(this, EventArgs.Empty);
-        }
-
-        public void UpdateFocusedRecord()
-        {
-            grid.Refresh();
         }
 
         public VGridHitInfo CalcHitInfo(Point point)
