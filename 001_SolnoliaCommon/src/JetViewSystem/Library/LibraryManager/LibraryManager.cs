@@ -323,10 +323,11 @@ namespace Solnolia.Common.JetViewSystem.Library.LibraryManager
         /// </summary>
         public void OnLibraryFileChangedByWriter(string libraryFile)
         {
-            // The timer is stopped while the dictionary is updated, so the poll does not compare
-            // against an old time half-way through.
+            // Writers on several threads (caller, queued transactions) and the timer's poll share
+            // the dictionary, so every access to it takes its lock.
             _libraryFileWatcherTimer?.Stop();
             var fi = new FileInfo(libraryFile);
+            lock (_lastWrittenLibraries)
             if (fi.FullName.EndsWith(ResFile.EXT_JLIB))
             {
                 // The entry is removed and added again, so an existing key never makes Add throw.
@@ -347,7 +348,12 @@ namespace Solnolia.Common.JetViewSystem.Library.LibraryManager
             {
                 // A file seen for the first time is only recorded and not reported. Only a later
                 // change to its write time raises OnLibraryChanged.
-                if (_lastWrittenLibraries.TryGetValue(file.FullName, out var lastWriteTime))
+                DateTime lastWriteTime;
+                bool known;
+                lock (_lastWrittenLibraries)
+                    if (!(known = _lastWrittenLibraries.TryGetValue(file.FullName, out lastWriteTime)))
+                        _lastWrittenLibraries.Add(file.FullName, file.LastWriteTime);
+                if (known)
                 {
                     if (file.LastWriteTime != lastWriteTime)
                     {
@@ -361,13 +367,10 @@ namespace Solnolia.Common.JetViewSystem.Library.LibraryManager
                         var fi = new FileInfo(file.FullName);
                         // The write time is read again after the handlers return, so a write made
                         // by a handler is not reported as a new change.
-                        _lastWrittenLibraries[file.FullName] = fi.LastWriteTime;
+                        lock (_lastWrittenLibraries)
+                            _lastWrittenLibraries[file.FullName] = fi.LastWriteTime;
                         _libraryFileWatcherTimer.Start();
                     }
-                }
-                else
-                {
-                    _lastWrittenLibraries.Add(file.FullName, file.LastWriteTime);
                 }
             }
         }
