@@ -313,7 +313,7 @@ namespace Solnolia.Controls.Dialogs.ISOMacroEditor
         /// </summary>
         public static void OnParamChanged(Object s, CellValueChangedEventArgs e, JVPropertyGridControl propertyGrid, ISOCommand populatedCommand, JVProjectItem project)
         {
-            PropertyBag.PropertySpecDescriptor propDescriptor = null;
+            UserControls.PropertyGrid.DynamicProperties.PropertyBag.PropertySpecDescriptor propDescriptor = null;
             try
             {
                 propDescriptor = propertyGrid.

@@ -22,6 +22,14 @@ namespace Solnolia.Controls.UserControls.TreeListView.Tree.NodeControls
             get { return _node; }
         }
 
+        /// <summary>
+        /// The node's Tag as T, or default(T) when it is something else.
+        /// </summary>
+        public T GetNodeTag<T>()
+        {
+            return _node != null && _node.Tag is T ? (T)_node.Tag : default(T);
+        }
+
         #endregion
 
         #region Constructor
