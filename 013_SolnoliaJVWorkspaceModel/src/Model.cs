@@ -6,11 +6,9 @@ using Solnolia.JetComponentFactory.Managed;
 using System.IO;
 using System.Xml;
 using System.Globalization;
-using Solnolia.Common.Components.Sys;
 using System.Collections;
 using System.Collections.Generic;
-using Solnolia.Jet32DotNet.Jet32;
-using Solnolia.Common.Contracts.Device;
+using static Solnolia.Jet32DotNet.Jet32;
 using Solnolia.Common.DataTypes.JetViewSystem;
 using Solnolia.Common.Contracts;
 using Solnolia.JVWorkspaceModel.Hardware;
@@ -23,7 +21,6 @@ using Solnolia.Common.Contracts.Workspace;
 using Solnolia.Common.Contracts.Environment;
 using Solnolia.Common.Contracts.Deployment;
 using Solnolia.Common.Contracts.ResourceManagement;
-using Solnolia.Common.JetViewSystem.Commandlist;
 using Solnolia.Common.JetViewSystem.Compiler;
 using Solnolia.Common.JetViewSystem.Deployment;
 using Solnolia.Common.JetViewSystem.Display;
@@ -31,8 +28,6 @@ using Solnolia.Common.JetViewSystem.Hardware;
 using Solnolia.Common.JetViewSystem.Platforms;
 using Solnolia.Common.JetViewSystem.TagDbFile;
 using Solnolia.Common.Components.Process;
-using Solnolia.Common.Contracts.Compatibility;
-using Solnolia.Common.Contracts.Config;
 using Solnolia.JetComponentFactory.Base;
 using Solnolia.JetUserManagementDotNet;
 using Solnolia.JVWorkspaceModel.Utilities;
@@ -41,16 +36,14 @@ using Solnolia.JVWorkspaceModel.Workspace.Project;
 using Solnolia.Common.Contracts.Conversion;
 using System.Reflection;
 using Solnolia.Common.Contracts.Xml;
-using Solnolia.Common.JetViewSystem.Alarm;
-using Solnolia.Common.Contracts.DebugCommunication;
 using System.Threading.Tasks;
 using System.Threading;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
-using Solnolia.Common.Components.Xml;
 using Solnolia.JVWorkspaceModel.Workspace.AlarmService;
 using System.Drawing;
 using NormeTra.UaBase;
+using Trace = System.Diagnostics.Trace;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Linq;
@@ -1505,10 +1498,10 @@ namespace Solnolia.JVWorkspaceModel
 							return false;
 						
 						// Add Controller
-						JVCommServiceTemplate commServiceTemplate = new JVCommServiceTemplate();
+						JVCommServiceTemplate commServiceTemplate;
 						// The controller is created from the Tag DB communication-service
 						// template. If that template is missing, nothing is added.
-						if (!JVCommServiceTemplates.GetCommunicationServiceTemplate(JET32INTERFACEDotNet.JET32INTERFACE_TAG_DATA, ref commServiceTemplate))
+						if (!JVCommServiceTemplates.GetCommunicationServiceTemplate(JET32INTERFACEDotNet.JET32INTERFACE_TAG_DATA, out commServiceTemplate))
 							return false;
 						
 						JVControllerItem newController = AddHardwareController(projectItem, nameSpace, commServiceTemplate);
@@ -1880,7 +1873,7 @@ namespace Solnolia.JVWorkspaceModel
 
 		public void TraceEvent(JVTraceEventType eventType, int id, string message)
 		{
-			TraceSource.TraceEvent(eventType, id, message);
+			TraceSource.TraceEvent((TraceEventType)eventType, id, message);
 		}
 
 		public void AddDocFormatCompatibilityInfo(Guid guidProject, string sFileName, int nKey, int nRelevance, string xPath)

@@ -295,6 +295,12 @@ namespace Solnolia.Common.Contracts.Conversion
             return value ? "1" : "0";
         }
 
+        /// <summary>1 for true and 0 for false.</summary>
+        public static int ToIntegerValue(this bool value)
+        {
+            return value ? 1 : 0;
+        }
+
         #endregion
 
         #region String

@@ -4,7 +4,6 @@ using System.Xml;
 
 using Solnolia.Common.Contracts;
 using Solnolia.Common.Contracts.Enum;
-using Solnolia.Common.Contracts.Message;
 using Solnolia.Common.Contracts.Workspace;
 using Solnolia.Common.Contracts.Xml;
 using Solnolia.Common.Contracts.Conversion;
@@ -12,7 +11,6 @@ using Solnolia.Common.Components.ComponentModel;
 using Solnolia.Common.DataTypes.JetViewSystem;
 using Solnolia.Common.DataTypes.Resources;
 using Solnolia.JVWorkspaceModel.Workspace;
-using Common=Solnolia.Common.Contracts.Common.Common;
 
 using Solnolia.JVWorkspaceModel.Properties;
 

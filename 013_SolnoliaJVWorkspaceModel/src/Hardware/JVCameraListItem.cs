@@ -5,8 +5,6 @@ using Solnolia.Common.Contracts;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.Workspace;
 using Solnolia.Common.Contracts.Xml;
-using Solnolia.Common.Contracts.Common;
-using Solnolia.Common.Contracts.Message;
 using Solnolia.Common.Contracts.Conversion;
 using Solnolia.Common.Components.ComponentModel;
 using Solnolia.Common.DataTypes.Resources;
@@ -15,7 +13,6 @@ using Solnolia.Common.DataTypes.JetViewSystem;
 using Solnolia.JVWorkspaceModel.Workspace;
 using Solnolia.JVWorkspaceModel.Properties;
 
-using Common = Solnolia.Common.Contracts.Common.Common;
 
 namespace Solnolia.JVWorkspaceModel.Hardware
 {

@@ -1,27 +1,17 @@
 using System;
 using System.Xml;
 using Solnolia.Common.JetViewSystem;
-using Solnolia.Common.Contracts.OpcUa;
 using Solnolia.Common.Contracts.Enum;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
 using Solnolia.JetComponentFactory.Managed;
 using Solnolia.JVWorkspaceModel.Workspace;
-using Solnolia.Common.JetViewSystem.Communication;
-using Solnolia.Common.JetViewSystem.IO.Native;
-using Solnolia.Common.Contracts.Project;
 using Solnolia.Common.Components;
-using Solnolia.Utilities;
 using Solnolia.Common.Contracts.Xml;
 using Solnolia.Common.DataTypes;
 using Solnolia.Common.DataTypes.Resources;
-using Solnolia.Common.DataTypes.Units;
-using NormeTra.UaBase;
-using Solnolia.Common.DataTypes.ComponentModel;
 using Solnolia.Common.JetViewSystem.Platforms;
 using System.Windows.Forms;
-using Solnolia.Common.JetViewSystem.Platform;
-using NotificationPolicy;
 
 
 namespace Solnolia.JVWorkspaceModel.Hardware

@@ -78,7 +78,7 @@ namespace Solnolia.JVWorkspaceModel.Hardware
 			XmlDoc = new XmlDocument();
 			XmlDoc.CreateXmlDeclaration("1.0", null, null);
 
-			XmlElement xmlRoot = XmlDoc.CreateElement(Resources.XPathHardwareRoot);
+			XmlElement xmlRoot = XmlDoc.CreateElement(ResXML.JETVIEWSOFT_HARDWARE_TREE);
 			XmlDoc.AppendChild(xmlRoot);
 
 			// The three lists must exist before SaveToFile or the controller queries run, because
@@ -129,7 +129,7 @@ namespace Solnolia.JVWorkspaceModel.Hardware
 				// LoadItems relies on this to tell them apart by whether a property block is
 				// present.
 				XmlNode tmpParent = XmlDoc
-					.AppendChild(XmlDoc.CreateElement(Resources.XPathHardwareRoot))
+					.AppendChild(XmlDoc.CreateElement(ResXML.JETVIEWSOFT_HARDWARE_TREE))
 					.AppendChild(XmlDoc.CreateElement(ResXML.HARDWARELIST));
 
 				// Only JVDisplayItem entries are written; any other child of the display list is
@@ -416,7 +416,7 @@ namespace Solnolia.JVWorkspaceModel.Hardware
 					"HW-List LoadItems -> ParentXmlNode may not null");
 			}
 
-			if (parentNode.Name != Resources.XPathHardwareRoot)
+			if (parentNode.Name != ResXML.JETVIEWSOFT_HARDWARE_TREE)
 				throw new ApplicationException("Invalid hardware-xml document");
 
 			DataSourceListItem = new JVDataSourceListItem(this, String.Empty, parentNode);

@@ -1,10 +1,10 @@
 using System;
-using Solnolia.Common.JetViewSystem.Communication;
 using System.Xml;
 using Solnolia.Common.Contracts.Xml;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.JVWorkspaceModel.Workspace;
 using NormeTra.UaBase;
+using Trace = System.Diagnostics.Trace;
 using System.Collections.Generic;
 using Solnolia.JetComponentFactory.Managed;
 using Solnolia.JetComponentFactory.Base;
@@ -12,7 +12,6 @@ using System.ComponentModel;
 using Solnolia.Common.Components.ComponentModel;
 using System.Drawing.Design;
 using Solnolia.Common.DataTypes.Resources;
-using Solnolia.Common.Contracts.OpcUa;
 using System.Diagnostics;
 
 

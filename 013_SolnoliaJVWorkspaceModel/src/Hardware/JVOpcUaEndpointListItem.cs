@@ -7,8 +7,6 @@ using System.Runtime.InteropServices;
 using Solnolia.Common.JetViewSystem;
 using System.Diagnostics;
 using Solnolia.Common.DataTypes.Resources;
-using Solnolia.Common.JetViewSystem.Communication;
-using Solnolia.Common.Contracts.OpcUa;
 using Solnolia.Common.Contracts.Enum;
 
 

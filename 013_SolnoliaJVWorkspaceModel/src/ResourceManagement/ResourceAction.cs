@@ -15,5 +15,15 @@ namespace Solnolia.JVWorkspaceModel.ResourceManagement
         ImportFromCsv = 7,
         CutToClipboard = 8,
         PasteFromClipboard = 9,
+        NoChanges = PreallocateResourceIds,
+        Add = RowAdded,
+        ResourceIdAdded = RowAdded,
+        ResourceIdRemoved = RowDeleted,
+        GridRowCellUpdated = RowChanged,
+        ResourceLanguageRemoved = RemoveLanguage,
+        ResourceLanguageAdded = AddLanguage,
+        DefaultLanguageChanged = SetAsDefaultLanguage,
+        ItemCutToClipboard = CutToClipboard,
+        ItemPastedFromClipboard = PasteFromClipboard,
     }
 }

@@ -16,7 +16,6 @@ using Solnolia.Common.DataTypes.Resources;
 using Solnolia.Common.Contracts.ResourceManagement;
 using Solnolia.Common.Contracts.FileUtils;
 using Solnolia.Common.Contracts.Xml;
-using Solnolia.Common.Gpm.Contracts;
 using Solnolia.JetComponentFactory.Base;
 using Solnolia.JetComponentFactory.Managed;
 using Solnolia.JVWorkspaceModel.Hardware;
@@ -526,7 +525,7 @@ public class ResourceManager : ComObjectLoader, IResourceManagerCom, IResourceMa
         }
 
         // ReadOnly
-        if (JetFileUtils.IsFileWriteProtected(fullFileName, showQuestionForReset: true, showMessage: false))
+        if (JetFileUtils.IsFileWriteProtected(fullFileName, false, true))
         {
             return false;
         }
@@ -1141,7 +1140,7 @@ public class ResourceManager : ComObjectLoader, IResourceManagerCom, IResourceMa
             // alarm service file is only renamed on STX JVER platforms.
             ComSink.OnRenameResourceNamespace(oldResourceNamespace, newResourceNamespace);
 
-            if (PlatformIdentification.IsSTXJVERPlatform(_projectItem.Platform, showMessage: false))
+            if (PlatformIdentification.IsSTXJVERPlatform(_projectItem.Platform))
             {
                 _projectItem.AlarmServiceFile.RenameResourceNamespace(oldResourceNamespace, newResourceNamespace);
             }
@@ -1230,7 +1229,7 @@ public class ResourceManager : ComObjectLoader, IResourceManagerCom, IResourceMa
     private void InitializeJverIds(bool reload)
     {
         // The platform check comes first, so reload has no effect on non-JVER platforms.
-        if (!PlatformIdentification.IsJVERPlatform(_projectItem.PlatformType, showMessage: true))
+        if (!PlatformIdentification.IsJVERPlatform(_projectItem.PlatformType))
         {
             return;
         }

@@ -1,12 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Solnolia.Common.DataTypes.BaseTypes;
-using Solnolia.Common.DataTypes.BaseTypes.Object;
 using Solnolia.JetComponentFactory.Managed;
 using Solnolia.Common.Components.CommunicationService;
-using Solnolia.JVWorkspaceModel.API;
-using Solnolia.Common.Collections;
-using Solnolia.Common.Utilities;
 using Solnolia.Common.Contracts.Conversion;
 using Solnolia.Common.DataTypes.Resources;
 

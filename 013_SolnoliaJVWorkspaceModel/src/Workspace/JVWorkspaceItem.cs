@@ -13,9 +13,6 @@ using Solnolia.Common.DataTypes.Resources;
 using Solnolia.Common.JetViewSystem.Display;
 using Solnolia.Common.JetViewSystem.Platforms;
 using Solnolia.JVWorkspaceModel.Hardware;
-using Solnolia.JVWorkspaceModel.Masks;
-using Solnolia.JVWorkspaceModel.Resources;
-using Solnolia.JVWorkspaceModel.UserManagement;
 using Solnolia.JVWorkspaceModel.Workspace.Project;
 using System.Xml;
 using System.Windows.Forms;
@@ -351,7 +348,7 @@ namespace Solnolia.JVWorkspaceModel.Workspace {
                         var elemProject = XmlDoc.CreateElement( "Project" );
                         var projectFile = JetFileUtils.RelativePathTo( sWspPath, ( (JVProjectItem)projectItem ).ItemPath );
                         elemProject.SetAttribute( "Path", projectFile );
-                        elemProject.SetAttribute( "guid", projectItem.Guid.ToString() );
+                        elemProject.SetAttribute( "guid", ( (JVProjectItem)projectItem ).Guid.ToString() );
 
                         if ( XmlDoc.DocumentElement != null ) {
                             XmlDoc.DocumentElement.AppendChild( elemProject );

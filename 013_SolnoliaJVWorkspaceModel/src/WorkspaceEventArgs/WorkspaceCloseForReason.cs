@@ -8,6 +8,8 @@ namespace Solnolia.JVWorkspaceModel.WorkspaceEventArgs
         OpenNew,
         ClosedNormal,
         LoadError,
-        Canceled
+        Canceled,
+        ExitJetVisual,
+        SwitchWorkspace
     }
 }

@@ -85,6 +85,15 @@ namespace Solnolia.Common.Components.CommunicationService
                 return tag;
             return "@" + objectID.ToString(CultureInfo.InvariantCulture) + " - " + name + tag.Substring(m.Length);
         }
+
+        /// <summary>Turns "@id - name..." into "@@pointer..."; other tags come back unchanged.</summary>
+        public string ReplaceObjectIDAndNameWithVarPointer(string tag, IntPtr varPointer)
+        {
+            if (!IsObjectIDString(tag))
+                return tag;
+            int pos = tag.IndexOf("->", StringComparison.Ordinal);
+            return "@@" + varPointer.ToInt64().ToString(CultureInfo.InvariantCulture) + (pos < 0 ? string.Empty : tag.Substring(pos));
+        }
     }
 
     public static class JVCSUtils

@@ -82,6 +82,8 @@ public enum ConversionType
   MacroCmdClearAlarmDlg = updateMacroCmdClearAlarmDlg,
   Grid2Vector = updateGridFormatForVectorPlatform,
   UNSUPPORTEDPLATFORM = updateUnsupportedPlatforms,
+  UNSUPPORTED_PLATFORMS_PROJECT = updateUnsupportedPlatforms,
+  NEEDED = noneOOProjectsToOOProjects,
   AddNeededWorkingsetConversion = updateAddNeededWorkingset,
   NeededWorkingsetConversion = updateAddNeededWorkingset,
   UPDATEANIMATIONPARAMETER = updateAddAnimationParameterForCmd,
@@ -105,5 +107,6 @@ public enum ConversionType
   EVENTS = 0x8000000,
   UNSUPPORTED_DATA_AGGREGATION = 0x10000000,
   UNSUPPORTED_DISPLAYS = 0x20000000,
-  UNSUPPORTED_DPD_MODE_IN_INDICATION_MSG = 0x40000000
+  UNSUPPORTED_DPD_MODE_IN_INDICATION_MSG = 0x40000000,
+  NEED_RT_UPDATE_40 = unchecked((int)0x80000000)
 };

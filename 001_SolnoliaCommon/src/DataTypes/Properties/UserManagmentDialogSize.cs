@@ -26,5 +26,7 @@ public enum UserManagmentDialogSize
   Size16 = 16,
 
   [EnumDescription("Fontsize 18")]
-  Size18 = 18
+  Size18 = 18,
+
+  Size800x480 = 19
 };

@@ -11,7 +11,6 @@ using System.Xml;
 using System.Xml.Linq;
 using Solnolia.Common.Contracts.Xml;
 using Solnolia.Common.DataTypes;
-using Solnolia.Common.DataTypes.Contracts;
 using Solnolia.Common.DataTypes.JetViewSystem;
 using Solnolia.Common.DataTypes.Resources;
 using Solnolia.JetComponentFactory.Managed;

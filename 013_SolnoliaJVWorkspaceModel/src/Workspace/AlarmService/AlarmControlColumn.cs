@@ -7,7 +7,6 @@ using System.Xml.Linq;
 using Solnolia.Common.Contracts.Conversion;
 using Solnolia.Common.Contracts.Extensions;
 using Solnolia.JVWorkspaceModel.Workspace.AlarmService.ValueItems;
-using Solnolia.JVWorkspaceModel.Workspace.Role;
 
 namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService
 {

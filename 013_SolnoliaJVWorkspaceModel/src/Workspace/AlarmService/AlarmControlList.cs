@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Solnolia.Common.Components.Extensions.LinqToObject;
+using Solnolia.Common.Components.Extensions;
 using Solnolia.Common.Contracts.Xml;
 using Solnolia.JetComponentFactory.Managed;
 

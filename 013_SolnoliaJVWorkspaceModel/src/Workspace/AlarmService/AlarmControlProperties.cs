@@ -2,9 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using System.Xml;
 using Solnolia.Common.Contracts.Xml;
-using Solnolia.JetComponentFactory.Common.Net;
 using Solnolia.JetComponentFactory.Managed;
-using Solnolia.JVWorkspaceModel.Workspace.AlarmService.Event;
 using Solnolia.JVWorkspaceModel.Workspace.AlarmService.ValueItems;
 
 namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService

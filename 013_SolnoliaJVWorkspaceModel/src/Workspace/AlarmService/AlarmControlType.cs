@@ -16,5 +16,9 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService
         History = 0,
         [DisplayValue("State list")]
         State = 1,
+        [DisplayValue("History list")]
+        EventList = History,
+        [DisplayValue("State list")]
+        StateList = State,
     };
 }

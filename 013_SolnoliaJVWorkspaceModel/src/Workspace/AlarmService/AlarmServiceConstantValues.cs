@@ -52,6 +52,21 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService
 
             [EnumDescription("Non-Modal")]
             NotModal = 2,
+
+            [EnumDescription("None")]
+            None = No,
+
+            [EnumDescription("Modal")]
+            ModalDlg = Modal,
+
+            [EnumDescription("Non-Modal")]
+            NonModalDlg = NotModal,
+
+            [EnumDescription("Modal")]
+            AlarmServiceToolModal = Modal,
+
+            [EnumDescription("Non-Modal")]
+            AlarmServiceToolNonmodal = NotModal,
         };
     }
 

@@ -9,7 +9,6 @@ using Solnolia.JetComponentFactory.Managed;
 using Solnolia.JVWorkspaceModel.Workspace.AlarmService.TreeNodeItems;
 using System.Drawing;
 using System.Runtime.InteropServices;
-using Solnolia.Common.Components.DataContracts.Enum;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.FileUtils;
 using Solnolia.Common.Contracts.Workspace;

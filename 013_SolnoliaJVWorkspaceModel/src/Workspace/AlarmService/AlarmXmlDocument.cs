@@ -6,7 +6,6 @@ using System.Xml;
 using Solnolia.Common.Components.Extensions;
 using Solnolia.Common.Contracts.Xml;
 using Solnolia.JVWorkspaceModel.Properties;
-using Solnolia.JVWorkspaceModel.Workspace.AlarmService.Event;
 
 namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService
 {

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using System.Xml;
 using Solnolia.JVWorkspaceModel.Workspace.AlarmService.ValueItems;
-using Solnolia.JVWorkspaceModel.Workspace.Role;
 
 namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService
 {

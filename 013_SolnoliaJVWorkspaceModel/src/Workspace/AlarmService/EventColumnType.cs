@@ -56,5 +56,13 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService
         AckInfo = 15, 
         [EnumDescription("State")]
         State = 16,
+        [EnumDescription("Err")]
+        Err = 17,
+        [EnumDescription("Ack")]
+        Ack = 18,
+        [EnumDescription("DelACK")]
+        DelACK = 19,
+        [EnumDescription("Prio")]
+        Prio = 20,
     }
 }

@@ -28,7 +28,6 @@ using Solnolia.JVWorkspaceModel.VersionCompatibility;
 using Solnolia.JVWorkspaceModel.WorkspaceEventArgs;
 using Solnolia.JVWorkspaceModel.Workspace.AlarmService;
 using Solnolia.JVWorkspaceModel.Workspace.AlarmService.TreeNodeItems;
-using Solnolia.JVWorkspaceModel.Workspace.CommService;
 using NotificationPolicy_Contracts.ViewModels;
 using System;
 using System.Collections.Generic;
@@ -329,10 +328,11 @@ namespace Solnolia.JVWorkspaceModel.Workspace.Project
 
         private void DisplayListItem_ActiveDisplayChanged(object sender, ChangeActiveDisplayEventArgs e)
         {
-            JVDisplayTemplate oldDisplayTemplate;
+            JVDisplayTemplate oldDisplayTemplate = null;
             JVDisplayTemplate newDisplayTemplate;
             bool exceptionOccur = false;
-            if(!JVDisplayTemplates.TryGetTemplateByServiceID_RelativePath(e.OldDisplay.ServiceID_RelativePath, out oldDisplayTemplate))
+            // The first display set (none before, e.g. after loading) has no old template either.
+            if(e.OldDisplay == null || !JVDisplayTemplates.TryGetTemplateByServiceID_RelativePath(e.OldDisplay.ServiceID_RelativePath, out oldDisplayTemplate))
             {
                 Model.Instance.TraceEvent(JVTraceEventType.WARNING, 0, "Cannot load old display template");
                 exceptionOccur = true;
@@ -1581,7 +1581,7 @@ namespace Solnolia.JVWorkspaceModel.Workspace.Project
                             iso_devices.Elements(ResXML.ISODEVICE).Remove();
 
                             // Creates "empty" (without GUID) xml-nodes for synchronisation with pool and resources versions
-                            foreach (var display in HardwareItem.DisplayListItem.Items)
+                            foreach (JVDisplayItem display in HardwareItem.DisplayListItem.Items)
                             {
                                 // create element
                                 XElement deviceElement = new XElement(ResXML.ISODEVICE);
@@ -2210,7 +2210,7 @@ namespace Solnolia.JVWorkspaceModel.Workspace.Project
                 return "No hardware available";
 
             // find controller with matching jds name
-            foreach (var jvControllerItem in HardwareItem.DataSourceListItem.ControllerListItem.Items)
+            foreach (JVControllerItem jvControllerItem in HardwareItem.DataSourceListItem.ControllerListItem.Items)
             {
                 if (jvControllerItem.ControllerData.UseTagDBLink)
                 {
@@ -2250,7 +2250,7 @@ namespace Solnolia.JVWorkspaceModel.Workspace.Project
                 return System.Guid.Empty;
 
             // find controller with matching jds name
-            foreach (var jvControllerItem in HardwareItem.DataSourceListItem.ControllerListItem.Items)
+            foreach (JVControllerItem jvControllerItem in HardwareItem.DataSourceListItem.ControllerListItem.Items)
             {
                 if (jvControllerItem.ControllerData.UseTagDBLink)
                 {
@@ -2293,7 +2293,7 @@ namespace Solnolia.JVWorkspaceModel.Workspace.Project
                 return false;
 
             // find controller with matching jds name
-            foreach (var jvControllerItem in HardwareItem.DataSourceListItem.ControllerListItem.Items)
+            foreach (JVControllerItem jvControllerItem in HardwareItem.DataSourceListItem.ControllerListItem.Items)
             {
                 if (jvControllerItem.ControllerData.UseTagDBLink)
                 {

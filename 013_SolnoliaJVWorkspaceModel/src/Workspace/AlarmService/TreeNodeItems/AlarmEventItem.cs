@@ -6,7 +6,6 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Security.Permissions;
 using Solnolia.Common.Components.Extensions;
-using Solnolia.Common.Contracts.Interface;
 using Solnolia.JetComponentFactory.Managed;
 using Solnolia.JetUserManagementDotNet;
 using Solnolia.JVWorkspaceModel.Workspace.AlarmService.ValueItems;

@@ -450,7 +450,7 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService.TreeNodeItems
         {
             CheckState? returnState = CheckState.Unchecked;
 
-            switch (AlarmXmlDocument.GetAttributeValueAsBool(myNode, @"Activated"))
+            switch (AlarmXmlDocument.GetAttributeValueAsBool(myNode, @"Activated", null))
             {
                 case true:
                     returnState = CheckState.Checked;
@@ -462,7 +462,7 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService.TreeNodeItems
 
                 case null:
                 //legacy check (not a bool, but one of CheckState as string)
-                    if (Enum.TryParse(AlarmXmlDocument.GetAttributeValueAsString(myNode, @"Activated"), true, out CheckState legacyStatus))
+                    if (Enum.TryParse(AlarmXmlDocument.GetAttributeValueAsString(myNode, @"Activated", null), true, out CheckState legacyStatus))
                     {
                         returnState = legacyStatus;
                     }

@@ -10,7 +10,6 @@ using Solnolia.Common.Components.Iterator;
 using Solnolia.Common.Components.NamedItem;
 using Solnolia.JetComponentFactory.Managed;
 using Solnolia.Common.Contracts.Extensions;
-using Solnolia.Common.Resources;
 using System.Windows.Forms;
 using Solnolia.Common.Contracts.Conversion;
 

@@ -5,7 +5,6 @@ using Solnolia.Common.Components.Comparer;
 using Solnolia.Common.Components.NamedItem;
 using Solnolia.Common.Contracts.Conversion;
 using Solnolia.Common.Contracts.Extensions;
-using Solnolia.Common.Resources;
 using Solnolia.JVWorkspaceModel.Workspace.AlarmService.ValueItems;
 
 namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService.TreeNodeItems

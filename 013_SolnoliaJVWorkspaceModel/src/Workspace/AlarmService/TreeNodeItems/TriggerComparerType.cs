@@ -42,5 +42,32 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService.TreeNodeItems
 
         [EnumDescription("Leave Range")]
         LeaveRange = 8,
+
+        [EnumDescription("==")]
+        Equal = Equals,
+
+        [EnumDescription("!=")]
+        NotEqual = NotEquals,
+
+        [EnumDescription("<")]
+        Less = Smaller,
+
+        [EnumDescription("<=")]
+        LessEqual = SmallerOrEquals,
+
+        [EnumDescription(">=")]
+        GreaterEqual = GreaterOrEquals,
+
+        [EnumDescription("Enter Range")]
+        RangeBetweenExclusive = EnterRange,
+
+        [EnumDescription("Enter Range")]
+        Rangeinside = EnterRange,
+
+        [EnumDescription("Leave Range")]
+        RangeOutside = LeaveRange,
+
+        [EnumDescription("Leave Range")]
+        Rangeoutside = LeaveRange,
     }
 }

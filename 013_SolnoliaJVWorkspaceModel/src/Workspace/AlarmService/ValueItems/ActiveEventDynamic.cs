@@ -18,6 +18,9 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService.ValueItems
         [DisplayValue("No description")]
         None = 0,
 
+        [DisplayValue("No description")]
+        NotSet = None,
+
         [DisplayValue("Category")]
         CategoryName = 1,
 

@@ -37,6 +37,16 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService.ValueItems
         /// <summary>
         /// double value
         /// </summary>
-        Double = 5
+        Double = 5,
+
+        /// <summary>
+        /// bool value
+        /// </summary>
+        Boolean = Bool,
+
+        /// <summary>
+        /// string value
+        /// </summary>
+        String = 6
     }
 }

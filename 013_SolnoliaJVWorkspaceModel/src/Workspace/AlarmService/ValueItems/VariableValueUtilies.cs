@@ -8,7 +8,6 @@ using System.Runtime.InteropServices;
 using System.Xml;
 using Solnolia.Common.Components.CommunicationService;
 using Solnolia.Common.Contracts.Enum;
-using Solnolia.Common.Contracts.Interface;
 using Solnolia.JetComponentFactory.Managed;
 using Solnolia.JVWorkspaceModel.Workspace.Project;
 
@@ -156,7 +155,7 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService.ValueItems
             // Text without a recognised prefix ends up here too, so "42" gives a numeric value and
             // "abc" gives a string value.
             var numValue = NumericValue.Create(text);
-            return numValue ?? StringValue.Create(text, projectItem);
+            return (ValueItem)numValue ?? StringValue.Create(text, projectItem);
         }
 
         #endregion

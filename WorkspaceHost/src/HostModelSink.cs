@@ -1,0 +1,147 @@
+// Stands in for the native main window's model sink (IJVWorkspaceModelSinkCOM; that program is not in this
+// repository): it does what the host does for the calls the workspace model makes while a workspace is
+// opened, saved and closed, and records the other calls and returns.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Solnolia.Common.Contracts.Enum;
+using Solnolia.Common.Contracts.FileUtils;
+using Solnolia.JetComponentFactory.Base;
+using Solnolia.JetComponentFactory.Native;
+using Solnolia.JVWorkspaceModel;
+
+namespace WorkspaceHost
+{
+    public unsafe class HostModelSink : IJVWorkspaceModelSinkCOM
+    {
+        private readonly INativeComponentFactory* _factory;
+        private readonly Model _model;
+        private int _maskCount;
+
+        public HostModelSink(INativeComponentFactory* factory, Model model)
+        {
+            _factory = factory;
+            _model = model;
+        }
+
+        /// <summary>The names of the calls the model made, in order.</summary>
+        public List<string> Calls { get; } = new List<string>();
+
+        /// <summary>The lines the model wrote to the build and deployment message windows.</summary>
+        public List<string> Messages { get; } = new List<string>();
+
+        private void Record(string name)
+        {
+            Calls.Add(name);
+        }
+
+        /// <summary>The host's native half creates a project's object pool, which 003 then wraps.</summary>
+        private bool CreateObjectPool(Guid guidProject)
+        {
+            _factory->GetObjectPoolManager()->CreateObjectPool(guidProject.ToString(), _model.GetProjectPath(guidProject));
+            return NativeComponents.GetObjectPoolMgr().CreateNewObjectPool(guidProject);
+        }
+
+        public void OnAfterOpenWorkspace(string sWorkspaceFile, bool bForceRefreshViews)
+        {
+            Record("OnAfterOpenWorkspace");
+            IEnumerator projects = _model.GetAllProjectGuids();
+            while (projects.MoveNext())
+            {
+                Guid guidProject = (Guid)projects.Current;
+                if (CreateObjectPool(guidProject))
+                    NativeComponents.GetObjectPoolMgr().LoadObjectPool(guidProject);
+            }
+        }
+
+        public bool OnCreateNewObjectPool(Guid guidProject, string serviceID_RelativePath, string newDisplayName)
+        {
+            Record("OnCreateNewObjectPool");
+            return CreateObjectPool(guidProject);
+        }
+
+        public void OnRemoveObjectPool(Guid guidProject, bool removeFromDisk)
+        {
+            Record("OnRemoveObjectPool");
+            _factory->GetObjectPoolManager()->RemoveObjectPool(guidProject.ToString());
+        }
+
+        /// <summary>The object pool lives in the host's memory only (see stubs/NativeObjectPool).</summary>
+        public bool OnSaveObjectPoolAndMasks(Guid guidProject, bool silent)
+        {
+            Record("OnSaveObjectPoolAndMasks");
+            return true;
+        }
+
+        public void GetNewMaskInfo(Guid guidProject, MaskType maskType, out string sNewMaskName, out int nNewMaskObjectID)
+        {
+            Record("GetNewMaskInfo");
+            nNewMaskObjectID = ++_maskCount;
+            sNewMaskName = "Mask" + _maskCount;
+        }
+
+        /// <summary>The user languages template lies with the ISO languages template of the installation.</summary>
+        public string GetUserLanguagesTemplateDefaultLoaction()
+        {
+            Record("GetUserLanguagesTemplateDefaultLoaction");
+            return JetFileUtils.JVGetPath(FolderID.ISO_LANGUAGES_FOLDER);
+        }
+
+        public void WriteToBuildMessageWindow(string newLine) { Record("WriteToBuildMessageWindow"); Messages.Add(newLine); }
+        public void WriteToDeploymentMessageWindow(string newLine) { Record("WriteToDeploymentMessageWindow"); Messages.Add(newLine); }
+        public void OnProjectModifiedChanged(Guid guidProject, bool bModifiedFlag) { Record("OnProjectModifiedChanged"); }
+        public void OnAfterCloseWorkspace() { Record("OnAfterCloseWorkspace"); }
+        public bool OnCreateNewMaskFile(Guid guidProject, string fullFileName, MaskType maskType, string objectName, int objectID, Guid newMaskGuid, JVDisplayType displayType) { Record("OnCreateNewMaskFile"); return false; }
+        public void OnCreateNewDocument(Guid guidProject, string documentFile) { Record("OnCreateNewDocument"); }
+        public bool OnActiveMaskChanged(Guid guidProject, Guid guidActiveMask) { Record("OnActiveMaskChanged"); return false; }
+        public bool OnActiveExtendedMaskChanged(Guid guidProject, Guid guidActiveMask) { Record("OnActiveExtendedMaskChanged"); return false; }
+        public void OnActiveProjectChanged(Guid guidActiveProject) { Record("OnActiveProjectChanged"); }
+        public void OnDrawBoundaryLinesInwardsChanged(Guid guidProject, bool newValue) { Record("OnDrawBoundaryLinesInwardsChanged"); }
+        public void OnBuildAllProjects() { Record("OnBuildAllProjects"); }
+        public void OnCompile( Guid guidProject) { Record("OnCompile"); }
+        public void OnDeploy(Guid guidProject) { Record("OnDeploy"); }
+        public void OnImportISOObjectPool( Guid guidProject, string isoObjectpoolFullFileName, bool renumberObjectsAfterImport) { Record("OnImportISOObjectPool"); }
+        public void OnCloseDocument(string filePath) { Record("OnCloseDocument"); }
+        public void OnRemoveMaskFromPool(Guid guidProject, string maskFileName) { Record("OnRemoveMaskFromPool"); }
+        public void OnRemoveEventFromObjectItem(Guid guidProject, IntPtr objectPrt, IntPtr eventPtr) { Record("OnRemoveEventFromObjectItem"); }
+        public void OnRemoveEventFromMaskItem(Guid guidProject, Guid guidMask, IntPtr eventPtr) { Record("OnRemoveEventFromMaskItem"); }
+        public bool OnRemoveMacroFromEvent(Guid guidProject, IntPtr objectPtr, IntPtr eventPtr, int macroIdx) { Record("OnRemoveMacroFromEvent"); return false; }
+        public bool OnRemoveObjectFromParentItem(IntPtr parentPtr, IntPtr proxyPtr) { Record("OnRemoveObjectFromParentItem"); return false; }
+        public IntPtr GetTooltipRawImage(Guid guidProject, IntPtr objectPtr) { Record("GetTooltipRawImage"); return default; }
+        public IntPtr GetMetafileHandleForObject(Guid guidProject, IntPtr objectPtr, IntPtr rowBackgroundColor) { Record("GetMetafileHandleForObject"); return default; }
+        public void GetDragDropInfoXML(Guid guidProject, IntPtr objectPtr, out string dragDropXML, out int bitmapHandle) { Record("GetDragDropInfoXML"); dragDropXML = default; bitmapHandle = default; }
+        public void GetMultiDragDropInfoXML(Guid guidProject, IEnumerator objects, out string strDragDropXML, out int lBitmapHandle) { Record("GetMultiDragDropInfoXML"); strDragDropXML = default; lBitmapHandle = default; }
+        public void GetCompEditorBackgroundSettings(out uint colorForeground, out uint colorBackground, out int gridWidth, out int gridHeight) { Record("GetCompEditorBackgroundSettings"); colorForeground = default; colorBackground = default; gridWidth = default; gridHeight = default; }
+        public void UpdateResources(Guid guidProject) { Record("UpdateResources"); }
+        public bool IsValidObjectName(Guid guidProject, IntPtr objectPtr, string newObjectName, out string errorMessage) { Record("IsValidObjectName"); errorMessage = default; return false; }
+        public bool SetObjectName(Guid guidProject, IntPtr objectPtr, string newObjectName, out string errorMessage) { Record("SetObjectName"); errorMessage = default; return false; }
+        public bool SetObjectID(Guid guidProject, IntPtr objectPtr, uint newObjectID, out string errorMessage) { Record("SetObjectID"); errorMessage = default; return false; }
+        public bool SetMaskName(Guid guidProject, Guid guidMask, string newObjectName, out string errorMessage) { Record("SetMaskName"); errorMessage = default; return false; }
+        public bool SetMaskID(Guid guidProject, Guid guidMask, uint newObjectID, out string errorMessage) { Record("SetMaskID"); errorMessage = default; return false; }
+        public void OnFileMoved(Guid projectGuid, string sourceFilePath, string targetFilePath) { Record("OnFileMoved"); }
+        public void NewDisplayAdded(Guid guidProject, string serviceID_RelativePath, string newDisplayName, JVDisplayType newDisplayType) { Record("NewDisplayAdded"); }
+        public void SetActiveDisplay(Guid guidProject, string activeDisplayName) { Record("SetActiveDisplay"); }
+        public void SetExtendedDisplay(Guid guidProject, string activeDisplayName) { Record("SetExtendedDisplay"); }
+        public void DeleteDisplay(Guid guidProject, string deletedDisplayName) { Record("DeleteDisplay"); }
+        public void SaveDisplays(Guid guidProject) { Record("SaveDisplays"); }
+        public bool SetDisplayName(Guid guidProject, string oldName, string newName, out string errorMessage) { Record("SetDisplayName"); errorMessage = default; return false; }
+        public bool ChangeObjectZOrder(Guid guidProject, IntPtr proxyPtr, int newZOrderIdx) { Record("ChangeObjectZOrder"); return false; }
+        public bool ChangeMacroOrder(Guid guidProject, IntPtr oldEventHolderPtr, IntPtr oldEventPtr, int oldMacroIdx, IntPtr newEventHolderPtr, IntPtr newEventPtr, int newMacroIdx) { Record("ChangeMacroOrder"); return false; }
+        public void AddLibMgrControl(Guid guidProject, Guid guidMask, string controlXml, int newZOrderIdx) { Record("AddLibMgrControl"); }
+        public string AddLibMgrMaskToFolder(Guid guidProject, Guid guidMask, string folderPath, string controlXml) { Record("AddLibMgrMaskToFolder"); return default; }
+        public void AddNewVariable(Guid guidProject, JVSVarType varType, bool bSelectIntoPropGrid) { Record("AddNewVariable"); }
+        public bool IsCopyImagesToLocalProjectEnabled(out string localPath) { Record("IsCopyImagesToLocalProjectEnabled"); localPath = default; return false; }
+        public bool DoesEventExists(Guid guidProject, IntPtr eventHolder, string eventName) { Record("DoesEventExists"); return false; }
+        public void ReferencedObjectForAlarmChanged( Guid guidProject, IntPtr addedObjectPoolItemPtr, IntPtr removedObjectPoolItemPtr) { Record("ReferencedObjectForAlarmChanged"); }
+        public void AlarmColumnHeaderFontChanged( Guid guidProject, IntPtr changedColumnHeaderFont) { Record("AlarmColumnHeaderFontChanged"); }
+        public void ScrollbarSizeInPercentChanged( Guid guidProject, int scrollbarSizeInPercent, int scrollbarArrowSizeInPercent) { Record("ScrollbarSizeInPercentChanged"); }
+        public bool IsCameraItemInUse( Guid guidProject, string camaraConfigurationName) { Record("IsCameraItemInUse"); return false; }
+        public void OnCameraItemNameChanged( Guid guidProject, string oldName, string newName) { Record("OnCameraItemNameChanged"); }
+        public void RenameWorkspace(string strOldWorkspaceFullFileName, string strNewWorkspaceFileName, bool bRenameDirectory) { Record("RenameWorkspace"); }
+        public void RenameProject(string strOldProjectFullFileName, string strNewProjectFileName, string strWorkspaceFullFileName, bool bRenameDirectory) { Record("RenameProject"); }
+        public void OpenObjectInComponentEditor( Guid guidProject, IntPtr objectPtr) { Record("OpenObjectInComponentEditor"); }
+        public void OnDeployByFTP_Message( string message) { Record("OnDeployByFTP_Message"); }
+        public void OnDeployByFTP_Progress( int countAllFiles, int countCurrentFiles, int countError) { Record("OnDeployByFTP_Progress"); }
+        public bool OnDeployByFTP_ShouldAbort() { Record("OnDeployByFTP_ShouldAbort"); return false; }
+    }
+}
