@@ -138,4 +138,35 @@ namespace Solnolia.Controls.Annotations
 	public sealed class RazorSectionAttribute : Attribute
 	{
 	}
+	/// <summary>
+	/// Marks a member that is used without a visible caller (reflection, designer, COM).
+	/// </summary>
+	[AttributeUsage(AttributeTargets.All, AllowMultiple = false, Inherited = true)]
+	public sealed class UsedImplicitlyAttribute : Attribute
+	{
+	}
+
+	/// <summary>
+	/// Placed on an attribute: everything marked with that attribute counts as used implicitly.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = true)]
+	public sealed class MeansImplicitUseAttribute : Attribute
+	{
+	}
+
+	/// <summary>
+	/// The marked parameter or member holds a path.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Parameter)]
+	public class PathReferenceAttribute : Attribute
+	{
+	}
+
+	/// <summary>
+	/// Marks the method that raises PropertyChanged with the name of the changed property.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Method)]
+	public sealed class NotifyPropertyChangedInvocatorAttribute : Attribute
+	{
+	}
 }

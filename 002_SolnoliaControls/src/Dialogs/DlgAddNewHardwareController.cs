@@ -7,7 +7,7 @@ using System.Globalization;
 using System.Windows.Forms;
 using Solnolia.Common.JetViewSystem.Hardware;
 using Solnolia.Controls.Configuration;
-using Solnolia.Jet32DotNet.Jet32;
+using static Solnolia.Jet32DotNet.Jet32;
 
 namespace Solnolia.Controls.Dialogs
 {
@@ -84,7 +84,7 @@ namespace Solnolia.Controls.Dialogs
                 newItem.Selected = id == JET32INTERFACEDotNet.JET32INTERFACE_TCPIP_LEGACY;
                 // The template variable is shared across iterations. When the lookup fails, the
                 // item keeps a null Tag, and TryGetNewController returns false for that type.
-                if (JVCommServiceTemplates.GetCommunicationServiceTemplate(id, ref commServiceTemplate))
+                if (JVCommServiceTemplates.GetCommunicationServiceTemplate(id, out commServiceTemplate))
                 {
                     newItem.Tag = commServiceTemplate;
                 }

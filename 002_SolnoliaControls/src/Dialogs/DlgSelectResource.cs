@@ -4,14 +4,13 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using DevExpress.Data.Filtering;
 using DevExpress.Utils;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraGrid;
 
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Controls.Configuration;
-using Solnolia.Controls.UserControls.Resources;
+using Solnolia.Controls.UserControls.SelectResource;
 
 namespace Solnolia.Controls.Dialogs
 {
@@ -31,7 +30,7 @@ namespace Solnolia.Controls.Dialogs
       public string ResourceId { get; private set; }
       public string LocalVariable { get; private set; }
 
-      public DlgSelectResource(System.Guid projectGuid, ResourceType resourceType)
+      public DlgSelectResource(System.Guid projectGuid, ResourceType resourceType = ResourceType.Undefined)
       {
          InitializeComponent();
 
@@ -92,7 +91,7 @@ namespace Solnolia.Controls.Dialogs
           this._buttonOK = new System.Windows.Forms.Button();
           this._labelControlLocalVariable = new DevExpress.XtraEditors.LabelControl();
           this._comboBoxEditLocalVariable = new DevExpress.XtraEditors.ComboBoxEdit();
-          this._ucSelectResourceGrid = new Solnolia.Controls.UserControls.Resources.UCSelectResource();
+          this._ucSelectResourceGrid = new Solnolia.Controls.UserControls.SelectResource.UCSelectResource();
           ((System.ComponentModel.ISupportInitialize)(this._comboBoxEditLocalVariable.Properties)).BeginInit();
           this.SuspendLayout();
           // 

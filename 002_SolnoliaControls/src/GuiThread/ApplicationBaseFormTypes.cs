@@ -1,8 +1,4 @@
 using System.Windows.Forms;
-using Solnolia.Common.Contracts.Components.Workspoace;
-using Solnolia.Common.Components.Windows.Utilities;
-using Solnolia.Common.Contracts.Components;
-using Solnolia.Common.Contracts.Services;
 using System.Runtime.InteropServices;
 
 namespace Solnolia.Controls.GuiThread
@@ -13,6 +9,8 @@ namespace Solnolia.Controls.GuiThread
         None,
         DotNetAppForm,
         CPPChildWindowForm,
-        CPPDialogWindowForm
+        CPPDialogWindowForm,
+        BorderNone,
+        VisibleAtStart
     }
 }

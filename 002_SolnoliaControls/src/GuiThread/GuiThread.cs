@@ -6,7 +6,6 @@ using Solnolia.Common.COM;
 using Solnolia.Common.Components.MsgHandlerControl;
 using System.Threading;
 using System.Runtime.InteropServices;
-using Solnolia.Common.Script.ErrorHandling;
 using System.Linq;
 using Solnolia.Common.Components.Extensions;
 using System.Diagnostics;

@@ -2,7 +2,7 @@ using System;
 
 using System.Runtime.InteropServices;
 
-using Solnolia.Common.COM;
+using Solnolia.Common.Contracts.COM;
 
 namespace Solnolia.Controls.GuiThread
 {

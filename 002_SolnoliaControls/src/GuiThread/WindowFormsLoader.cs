@@ -5,7 +5,6 @@ using System.Runtime.InteropServices;
 using System.Xml.Serialization;
 using Solnolia.Common.COM;
 using Solnolia.Common.DataTypes;
-using Solnolia.Common.Script.ErrorHandling;
 using Solnolia.Common.Components.Extensions;
 using GuiThreadInstance = Solnolia.Controls.GuiThread.GuiThread;
 using System.Windows.Forms;
@@ -39,6 +38,9 @@ namespace Solnolia.Controls.GuiThread
                     return new CppChildWindowForm { Text = appText };
                 case ApplicationBaseFormTypes.CPPDialogWindowForm:
                     return new CPPDialogWindowForm { Text = appText };
+                case ApplicationBaseFormTypes.BorderNone:
+                case ApplicationBaseFormTypes.VisibleAtStart:
+                    return new DotNetAppForm(type) { Text = appText };
                 default:
                     return null;
             }

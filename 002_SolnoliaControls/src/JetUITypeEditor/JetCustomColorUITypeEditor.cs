@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using Solnolia.Common.Components.ComponentModel;
 using Solnolia.Common.Contracts.Color;
-using Solnolia.Common.Globalization;
 using Solnolia.Controls.Dialogs;
 using Solnolia.Controls.UserControls.ColorPicker;
 

@@ -1,10 +1,10 @@
 using System;
 using System.ComponentModel;
 using System.Data;
+using System.Linq;
 using System.Drawing.Design;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
-using DevExpress.Utils.Extensions;
 using Solnolia.Common.Components.ComponentModel;
 using Solnolia.Common.DataTypes.Resources;
 using Solnolia.Controls.UserControls.PointerReferencesProperties;
@@ -82,7 +82,8 @@ namespace Solnolia.Controls.JetUITypeEditor
         // Keeps only items whose type name contains the filter text; a null filter keeps every
         // item of the type.
         if (objectTypeFilter != null)
-          allOfType.Remove(item => !item.TypeName.Contains(objectTypeFilter));
+          foreach (var item in allOfType.Where(item => !item.TypeName.Contains(objectTypeFilter)).ToList())
+            allOfType.Remove(item);
         foreach (var objectPoolItem2 in allOfType)
         {
           var row = dataTable1.NewRow();

@@ -6,7 +6,7 @@ using System.Windows.Forms.Design;
 using Solnolia.Common.Components.ComponentModel;
 using Solnolia.Common.Contracts.ObjectPool;
 using Solnolia.Common.DataTypes.Resources;
-using Solnolia.Controls.UserControls.Resources;
+using Solnolia.Controls.UserControls.SelectResource;
 using Solnolia.JetComponentFactory.Managed;
 
 namespace Solnolia.Controls.JetUITypeEditor

@@ -15,7 +15,6 @@ using Solnolia.Controls.UserControls.PropertyGrid;
 using Solnolia.JetComponentFactory.Managed;
 using Solnolia.JVWorkspaceModel;
 using Solnolia.JVWorkspaceModel.Workspace.Project;
-using Solnolia.JVWorkspaceModel.Workspace.Views;
 
 namespace Solnolia.Controls.JetUITypeEditor
 {

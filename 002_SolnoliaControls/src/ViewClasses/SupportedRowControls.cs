@@ -11,6 +11,11 @@ namespace Solnolia.Controls.ViewClasses
       ComboBoxRow,
       CheckBoxRow,
       ExtendedTextBox,
-      JVComboBox
+      JVComboBox,
+
+      // Other spellings used by the library manager configuration (016).
+      Textbox = TextBoxRow,
+      Checkbox = CheckBoxRow,
+      JVExtendedTextBox = ExtendedTextBox
    }
 }

@@ -1,4 +1,3 @@
-using Solnolia.Controls.DevExpressExtensions.XtraGrid.Columns;
 
 using System;
 

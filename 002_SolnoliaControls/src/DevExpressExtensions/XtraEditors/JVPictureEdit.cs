@@ -7,7 +7,7 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
 using Solnolia.Common.Components.Imaging;
-using Solnolia.JVWorkspaceModel.Model;
+using Solnolia.JVWorkspaceModel;
 using Svg;
 
 namespace Solnolia.Controls.DevExpressExtensions.XtraEditors

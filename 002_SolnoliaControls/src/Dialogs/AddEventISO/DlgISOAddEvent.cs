@@ -1,5 +1,4 @@
 using Solnolia.Controls.Configuration;
-using Solnolia.Common.Contracts.Localization;
 using Solnolia.JetComponentFactory.Managed;
 
 namespace Solnolia.Controls.Dialogs.AddEventISO

@@ -6,7 +6,6 @@ using System.Globalization;
 using System.Windows.Forms;
 
 using Solnolia.JetComponentFactory.Managed;
-using Solnolia.Common.Contracts.Localization;
 using Solnolia.JVWorkspaceModel.Workspace.Project;
 using Solnolia.Common.JetViewSystem.Platforms;
 using Solnolia.Common.Contracts.Conversion;

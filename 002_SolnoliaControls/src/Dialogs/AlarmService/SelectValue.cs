@@ -4,7 +4,7 @@ using Solnolia.Common.JetViewSystem.Platforms;
 using Solnolia.Controls.Dialogs.DlgSelectDynVariable.SelectSTXVariable;
 using Solnolia.Controls.Properties;
 using Solnolia.JetComponentFactory.Managed;
-using Solnolia.JVWorkspaceModel.Model;
+using Solnolia.JVWorkspaceModel;
 using Solnolia.JVWorkspaceModel.Workspace.AlarmService.ValueItems;
 using Solnolia.JVWorkspaceModel.Workspace.Project;
 using System;

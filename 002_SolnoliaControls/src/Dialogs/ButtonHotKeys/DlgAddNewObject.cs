@@ -7,7 +7,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using Solnolia.Common.Contracts.Conversion;
-using Solnolia.Common.JetExpression;
 using Solnolia.JetComponentFactory.Managed;
 using Solnolia.Controls.Configuration;
 

@@ -9,7 +9,7 @@ namespace Solnolia.Controls.Dialogs.DeviceUpdater
         private readonly DeviceUpdaterServiceType _type;
         private readonly object[] _args;
 
-        internal DeviceUpdaterServiceRequest(DeviceUpdaterServiceType type, object[] args)
+        internal DeviceUpdaterServiceRequest(DeviceUpdaterServiceType type, params object[] args)
         {
             _type = type;
             _args = args;

@@ -4,6 +4,7 @@ namespace Solnolia.Controls.Dialogs.DlgOverrideOrUseExistingFile
     {
         None         = 0,
         Override     = 1,
-        UseExisting  = 2
+        UseExisting  = 2,
+        Cancel       = 3
     }
 }

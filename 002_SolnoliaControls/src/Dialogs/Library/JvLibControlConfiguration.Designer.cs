@@ -2,6 +2,7 @@ namespace Solnolia.Controls.Dialogs.Library
 {
     using System;
     using System.Windows.Forms;
+    using Solnolia.Common.JetViewSystem.Library.DataClasses;
 
     public partial class JvLibControlConfiguration
     {

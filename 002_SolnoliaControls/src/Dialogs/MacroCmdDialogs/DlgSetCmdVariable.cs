@@ -4,16 +4,12 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Resources;
 using System.Windows.Forms;
-using Solnolia.Common.Contracts.VariableBrowser;
 using Solnolia.Common.DataTypes.Resources;
 using Solnolia.Controls.Configuration;
 using Solnolia.Controls.Dialogs.DlgSelectDynVariable.SelectSTXVariable;
-using Solnolia.JetComponentFactory.Managed.ObjectProviders;
 using Solnolia.JVWorkspaceModel.Workspace.Project;
-using Solnolia.Common.Managed.VariableBrowser;
 using Solnolia.JetComponentFactory.Managed;
 using Solnolia.Common.Contracts;
-using Solnolia.Controls.Dialogs.DlgVariableSelection;
 
 namespace Solnolia.Controls.Dialogs.MacroCmdDialogs
 {

@@ -5,11 +5,7 @@ using System.Windows.Forms;
 using Solnolia.Controls.Configuration;
 using Solnolia.Controls.Dialogs.DlgSelectDynVariable.SelectSTXVariable;
 using Solnolia.JVWorkspaceModel.Workspace.Project;
-using JetCommon;
-using Solnolia.Controls.Dialogs.DlgVariableSelection;
-using Solnolia.Common.Contracts.VariableBrowser;
 using Solnolia.Common.Contracts;
-using Solnolia.Common.Managed.VariableBrowser;
 
 namespace Solnolia.Controls.Dialogs.MacroCmdDialogs
 {

@@ -15,7 +15,6 @@ using Solnolia.Controls.Dialogs.AlarmService;
 using Solnolia.Controls.Properties;
 using Solnolia.Common.Components.NamedItem;
 
-using DevExpress.Utils.Design;
 
 namespace Solnolia.Controls.UserControls.AlarmService
 {

@@ -1,7 +1,6 @@
 using Solnolia.Common.Contracts.Color;
 using Solnolia.Common.DataTypes.JetViewSystem;
 using Solnolia.Controls.Dialogs;
-using Solnolia.Controls.Extensions;
 using Solnolia.Controls.Properties;
 using Solnolia.Controls.UserControls.TreeListView.Tree;
 using Solnolia.Controls.UserControls.TreeListView.Tree.NodeControls;

@@ -8,7 +8,6 @@ using DevExpress.XtraEditors.Mask;
 
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.PropertyGrid;
-using Solnolia.Common.Contracts.Utils;
 using Solnolia.Common.DataTypes.JetViewSystem;
 using Solnolia.Common.DataTypes.Resources;
 using Solnolia.Controls.Dialogs.DlgTextListInput;
@@ -704,7 +703,7 @@ namespace Solnolia.Controls.UserControls.CustomProperty
       _textEditLength.Name = "_textEditLength";
       _textEditLength.Properties.Mask.BeepOnError = true;
       _textEditLength.Properties.Mask.EditMask = "d";
-      _textEditLength.Properties.Mask.MaskType = MaskType.Numeric;
+      _textEditLength.Properties.Mask.MaskType = DevExpress.XtraEditors.Mask.MaskType.Numeric;
       _textEditLength.Properties.ReadOnly = true;
       _textEditLength.Size = new Size(71, 22);
       _textEditLength.TabIndex = 3;

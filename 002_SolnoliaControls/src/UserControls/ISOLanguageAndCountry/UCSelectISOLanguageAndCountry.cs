@@ -13,7 +13,6 @@ using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Localization;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
-using DevExpress.XtraTreeList;
 using Solnolia.Common.DataTypes.Resources;
 using Solnolia.Controls.DevExpressExtensions.XtraGrid;
 using Solnolia.Controls.DevExpressExtensions.XtraGrid.Views.Grid;

@@ -374,7 +374,7 @@ namespace Solnolia.Controls.UserControls.Library
             var lMessageText = string.Empty;
             if (string.IsNullOrWhiteSpace(e.Label) ||
                 e.Label.Equals(e.Node.Text, StringComparison.CurrentCultureIgnoreCase) ||
-                !ComponentNameHandler.IsValidComponentName(e.Label, ref lMessageText))
+                !ComponentNameHandler.IsValidComponentName(e.Label, out lMessageText))
             {
                 if (!string.IsNullOrEmpty(lMessageText))
                     MessageBox.Show(this, lMessageText, "Attention", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);

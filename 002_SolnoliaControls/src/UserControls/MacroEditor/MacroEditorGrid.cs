@@ -2380,7 +2380,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
             JVDisplayItem activeDisp = this.Project.HardwareItem.DisplayListItem.ActiveDisplay;
             if (activeDisp is not null)
             {
-                JVDisplayTemplates.TryGetTemplateByServiceID_RelativePath(activeDisp.ServiceID_RelativePath, ref dispTemp);
+                JVDisplayTemplates.TryGetTemplateByServiceID_RelativePath(activeDisp.ServiceID_RelativePath, out dispTemp);
             }
 
             if (IsISO)

@@ -4,7 +4,6 @@ using System;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
-using Solnolia.Controls.DynamicChartObjects;
 using Solnolia.Controls.ViewClasses.Tracing;
 
 #endregion

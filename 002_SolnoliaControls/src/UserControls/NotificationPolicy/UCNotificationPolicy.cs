@@ -8,7 +8,7 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Windows.Forms.Integration;
 using DevExpress.Mvvm.Native;
-using Solnolia.Common.Components.Extensions.LinqToObject;
+using Solnolia.Common.Components.Extensions;
 using Solnolia.Common.Components.CommunicationService;
 using Solnolia.Common.Contracts;
 using Solnolia.Common.Contracts.Enum;

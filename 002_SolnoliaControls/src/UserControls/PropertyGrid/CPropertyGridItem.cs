@@ -92,7 +92,12 @@ namespace Solnolia.Controls.UserControls.PropertyGrid
         /// <summary>
         /// A combined language-code and ancountry-code list, e.g. Language:Speaker-code
         /// </summary>
-        TYPE_ISOLANGUAGE_AND_COUNTRYCODE = 43
+        TYPE_ISOLANGUAGE_AND_COUNTRYCODE = 43,
+
+        /// <summary>
+        /// Plain integer; PropertyTableBuilder treats it as TYPE_INT32.
+        /// </summary>
+        TYPE_INT = 44
     };
     #endregion
 
@@ -187,6 +192,15 @@ namespace Solnolia.Controls.UserControls.PropertyGrid.XYGraphPropertyGridHelper
         solid = 0,
 
         [System.ComponentModel.Description("1 - Dashed")]
-        dashed = 1
+        dashed = 1,
+
+        /// <summary>
+        /// Names the XY graph line content uses for the same two values.
+        /// </summary>
+        [System.ComponentModel.Description("0 - Solid")]
+        Line = solid,
+
+        [System.ComponentModel.Description("1 - Dashed")]
+        Point = dashed
     }
 }

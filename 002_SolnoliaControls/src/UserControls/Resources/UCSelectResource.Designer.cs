@@ -1,4 +1,4 @@
-namespace Solnolia.Controls.UserControls.Resources
+namespace Solnolia.Controls.UserControls.SelectResource
 {
     partial class UCSelectResource
     {

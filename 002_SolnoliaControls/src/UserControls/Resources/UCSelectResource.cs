@@ -14,20 +14,14 @@ using DevExpress.XtraGrid.Views.Grid;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.Environment;
 using Solnolia.Common.DataTypes.Resources;
-using Solnolia.Common.Interfaces.Contracts;
-using Solnolia.Common.Localization;
 using Solnolia.Controls.DevExpressExtensions.XtraGrid.Views.Grid;
 using Solnolia.JVWorkspaceModel;
 using Solnolia.JVWorkspaceModel.ResourceManagement;
 using Solnolia.JVWorkspaceModel.Workspace.Project;
-using Solnolia.JVWorkspaceModel.Workspace.Solution;
-using Solnolia.JVWorkspaceModel.Workspace.WorkSpace;
-using Solnolia.Common.Localization.ResourceMessageBox;
-using Solnolia.JVWorkspaceModel.Helper;
 
 #endregion
 
-namespace Solnolia.Controls.UserControls.Resources
+namespace Solnolia.Controls.UserControls.SelectResource
 {
     public partial class UCSelectResource : UserControl
     {

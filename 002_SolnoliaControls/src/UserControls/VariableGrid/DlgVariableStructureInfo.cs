@@ -45,6 +45,19 @@ namespace Solnolia.Controls.UserControls.VariableGrid
 
         #region Event handlers
 
+        /// <summary>
+        /// Shows the variable under a project root node, with its members opened below it.
+        /// </summary>
+        private void DlgVariableStructureInfo_Load(object sender, EventArgs e)
+        {
+            _treeListVariables.SelectImageList = imageListVarIcons;
+            JVVarTreeNode treeNode = new JVVarTreeNode(_project);
+            treeNode.AddChild(_variableItem);
+            _treeListVariables.DataSource = treeNode;
+            _treeListVariables.ForceInitialize();
+            _treeListVariables.ExpandAll();
+        }
+
     
         protected void _treeListVariables_GetSelectImage(object sender, GetSelectImageEventArgs e)
         {

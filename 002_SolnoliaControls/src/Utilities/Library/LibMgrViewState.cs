@@ -8,6 +8,7 @@ namespace Solnolia.Controls.Utilities.Library
     using System.Windows.Forms;
     using Common.Contracts.Environment;
     using Common.DataTypes.JetViewSystem;
+    using Common.DataTypes.Jvs;
     using Common.JetViewSystem.Library.DataClasses;
     using Common.JetViewSystem.Library.LibraryManager;
     using Common.JetViewSystem.Library.Xml;

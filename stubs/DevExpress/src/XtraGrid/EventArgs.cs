@@ -402,11 +402,18 @@ namespace DevExpress.XtraGrid.Views.Grid
             : base(cache, bounds, appearance)
         {
             Column = column;
-            Info = column;
+            Info = new GridColumnInfoArgs { Column = column, Appearance = appearance };
         }
 
         public GridColumn Column { get; }
-        public object Info { get; }
+        public GridColumnInfoArgs Info { get; }
+    }
+
+    /// <summary>What a column header is drawn with.</summary>
+    public class GridColumnInfoArgs
+    {
+        public GridColumn Column { get; set; }
+        public AppearanceObject Appearance { get; set; }
     }
 
     public delegate void ColumnHeaderCustomDrawEventHandler(object sender, ColumnHeaderCustomDrawEventArgs e);

@@ -163,7 +163,13 @@ namespace DevExpress.XtraVerticalGrid
 
         public int TopVisibleRowIndex { get; set; }
 
-        public int VertScrollPixel { get; set; }
+        /// <summary>Scrolls the rows by the given number of pixels.</summary>
+        public void VertScrollPixel(int pixels)
+        {
+            var grid = Controls.Count > 0 ? Controls[0] as ScrollableControl : null;
+            if (grid != null)
+                grid.AutoScrollPosition = new System.Drawing.Point(0, Math.Max(0, -grid.AutoScrollPosition.Y + pixels));
+        }
 
         /// <summary>The rows as shown: each row followed by the children of the expanded ones.</summary>
         public IList<BaseRow> VisibleRows

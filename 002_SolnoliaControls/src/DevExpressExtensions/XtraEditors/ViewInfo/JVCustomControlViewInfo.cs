@@ -7,7 +7,7 @@ namespace Solnolia.Controls.DevExpressExtensions.XtraEditors.ViewInfo
 {
     class JVCustomControlViewInfo : BaseEditViewInfo, IHeightAdaptable
     {
-        JVCustomControlViewInfo(RepositoryItem item)
+        public JVCustomControlViewInfo(RepositoryItem item)
             : base(item)
         {
         }

@@ -3,9 +3,6 @@ using System.Runtime.InteropServices;
 
 using Solnolia.Common.JetViewSystem.Platforms;
 
-using Solnolia.Common.Contracts.Components.Workspoace;
-using Solnolia.Common.Contracts.Components;
-using Solnolia.Common.Contracts.Services;
 
 namespace Solnolia.Controls.Dialogs.DlgSelectDynVariable.SelectSTXVariable
 {

@@ -109,7 +109,7 @@ namespace Solnolia.Controls.Dialogs.DlgSelectDynVariable.SelectSTXVariable
             {
                 var memItem = tagDBItem.TagDBFile.StxMemoryItem;
                 if(memItem != null)
-                    memItem.CalcAbsoluteMemoryToRegisterAddress(tagDBItem, ref _AbsoluteTagDBItemAddress);
+                    memItem.CalcAbsoluteMemoryToRegisterAddress(tagDBItem, out _AbsoluteTagDBItemAddress);
             }
             StxBoolItem boolItem = tagDBItem as StxBoolItem;
             if (boolItem != null)

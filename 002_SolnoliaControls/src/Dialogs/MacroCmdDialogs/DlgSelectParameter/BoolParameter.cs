@@ -5,7 +5,6 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Solnolia.Common.Contracts.Conversion;
-using Solnolia.Controls.Common.EditorControl;
 
 namespace Solnolia.Controls.Dialogs.MacroCmdDialogs.DlgSelectParameter
 {

@@ -7,9 +7,7 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Solnolia.Common.Contracts.Conversion;
 using Solnolia.Common.DataTypes.Resources;
-using Solnolia.Controls.Common.EditorControl;
 using Solnolia.Controls.Properties;
-using Solnolia.Controls.Utility;
 using Solnolia.JetComponentFactory.Managed;
 
 namespace Solnolia.Controls.Dialogs.MacroCmdDialogs.DlgSelectParameter

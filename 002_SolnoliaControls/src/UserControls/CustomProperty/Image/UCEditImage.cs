@@ -3,7 +3,6 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using Solnolia.Common.Components.Imaging;
-using Solnolia.Common.Contracts.Diagnostics;
 using Solnolia.Common.Contracts.FileUtils;
 using Solnolia.JVWorkspaceModel;
 using DevExpress.XtraEditors;

@@ -179,7 +179,7 @@ namespace Solnolia.Controls.UserControls.CustomProperty.Image
                 // Files that fail validation are skipped silently, and errorMessage is overwritten
                 // on each pass. Only valid bitmaps become rows, in the order the dialog returns
                 // them.
-                if (FileValidator.IsValidBitmapFile(fileName, out errorMessage))
+                if (FileValidator.IsValidBitmapFile(fileName, ref errorMessage))
                 {
                     DataRow row = _dataTableImages.NewRow();
                     row[0] = new ListEntry(fileName);

@@ -9,7 +9,6 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using Solnolia.Common.Components.Imaging;
 using Solnolia.Common.Contracts.FileUtils;
-using Solnolia.Common.Utils.ExtensionMethods;
 using Solnolia.Controls.DevExpressExtensions.XtraEditors;
 using Solnolia.JVWorkspaceModel;
 using IContainer = System.ComponentModel.IContainer;

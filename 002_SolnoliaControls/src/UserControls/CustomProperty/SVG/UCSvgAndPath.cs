@@ -10,7 +10,6 @@ using System.Windows.Forms;
 using Svg;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
-using Solnolia.Common.Utils.ExtensionMethods;
 using IContainer = System.ComponentModel.IContainer;
 
 namespace Solnolia.Controls.UserControls.CustomProperty.SVG
@@ -177,7 +176,7 @@ namespace Solnolia.Controls.UserControls.CustomProperty.SVG
         /// Returns null when the cache has no entry, leaving the preview empty. The thumbnail is
         /// sized to the current picture control.
         /// </summary>
-        private Image GetThumbnailImage(string svgPath)
+        private System.Drawing.Image GetThumbnailImage(string svgPath)
         {
             var svgCacheItem = SVGCacheMgr.Get(svgPath);
             return svgCacheItem != null ? svgCacheItem.GetThumbnailImage(_pictureEdit.Width, _pictureEdit.Height) : null;

@@ -4,9 +4,7 @@ namespace Solnolia.Controls.UserControls.PropertyGrid.PropertyBuffer
     using Solnolia.Common.Contracts.Color;
     using Solnolia.Common.Contracts.Conversion;
     using Solnolia.Common.Contracts.Enum;
-    using Solnolia.Common.Contracts.Helper;
     using Solnolia.Common.DataTypes.JetViewSystem;
-    using Solnolia.Common.DataTypes.ObjectPool;
     using Solnolia.Common.DataTypes.Resources;
     using Solnolia.Controls.JetUITypeEditor;
     using Solnolia.Controls.UserControls.PropertyGrid.DynamicProperties;
@@ -21,6 +19,7 @@ namespace Solnolia.Controls.UserControls.PropertyGrid.PropertyBuffer
     using System.Linq;
     using System.Resources;
     using System.Xml;
+    using static System.ComponentModel.TypeConverter;
 
     public class PropertySpecFactory
     {

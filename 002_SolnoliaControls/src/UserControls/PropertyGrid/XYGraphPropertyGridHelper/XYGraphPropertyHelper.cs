@@ -7,7 +7,6 @@ using Solnolia.Controls.JetUITypeEditor;
 using Solnolia.Controls.UserControls.PropertyGrid.PropertyBuffer.RowBuffer;
 using Solnolia.Controls.UserControls.XYGraph;
 using Solnolia.Controls.UserControls.XYGraph.Common;
-using Solnolia.Controls.UserControls.XYGraph.Common.Contracts;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -1,4 +1,3 @@
-using DevExpress.Utils.Win;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Base.ViewInfo;
 using DevExpress.XtraGrid.Views.Grid;

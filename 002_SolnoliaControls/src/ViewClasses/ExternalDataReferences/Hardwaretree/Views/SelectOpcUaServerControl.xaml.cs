@@ -7,7 +7,6 @@ using Solnolia.Controls.ViewClasses.ExternalDataReferences.Hardwaretree.ViewMode
 using Solnolia.JVWorkspaceModel.Hardware;
 using System.Globalization;
 using NormeTra.UaBase;
-using Solnolia.Controls.ViewClasses.ExternalDataReferences.Hardwaretree.Models;
 using DevExpress.Mvvm.POCO;
 
 namespace Solnolia.Controls.ViewClasses.ExternalDataReferences.Hardwaretree.Views

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using Solnolia.Controls.Annotations;
-using Solnolia.JVWorkspaceModel.Jav;
-using Solnolia.JVWorkspaceModel.Workspace.Alarm;
-using Solnolia.JVWorkspaceModel.Workspace.Alarm.Uany;
 using NormeTra.UaBase;
 using NormeTra.UaClient;
 

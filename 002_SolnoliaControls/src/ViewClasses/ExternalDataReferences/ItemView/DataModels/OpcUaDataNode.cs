@@ -9,7 +9,6 @@ using Solnolia.Common.Contracts.Xml;
 using Solnolia.Common.DataTypes.JetViewSystem;
 using Solnolia.Common.DataTypes.Resources;
 using Solnolia.JVWorkspaceModel.Workspace;
-using Solnolia.JVWorkspaceModel.Workspace.Devices;
 using NormeTra.UaBase;
 using NormeTra.UaClient;
 

@@ -8,7 +8,6 @@ using Solnolia.Common.Components.TagDBDataTypes;
 using Solnolia.Common.DataTypes.JetViewSystem;
 using Solnolia.Common.DataTypes.Resources;
 using Solnolia.Common.Contracts.Conversion;
-using Solnolia.Common.Contracts.DbConnection;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.ProductVersionInfo;
 using Solnolia.Common.Contracts.TagDB;
@@ -296,7 +295,7 @@ namespace Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.DataMode
         IStxMemoryItem memoryItem = model.TagDbFile.StxMemoryItem;
         // For %RL items the memory address is converted to a register address when a memory item
         // exists.
-        memoryItem?.CalcAbsoluteMemoryToRegisterAddress(m_stxItem, ref address);
+        memoryItem?.CalcAbsoluteMemoryToRegisterAddress(m_stxItem, out address);
       }
 
       var boolItem = m_stxItem as StxBoolItem;
@@ -464,7 +463,7 @@ namespace Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.DataMode
       // Composites write nothing themselves; only leaves produce elements, at any depth.
       foreach (var child in compositeItem.Children)
       {
-        WriteDndXmlFromNode(writer, child);
+        WriteDndXmlFromNode(writer, child as StxBaseItem);
       }
     }       
   }

@@ -3,7 +3,6 @@ using DevExpress.Mvvm.DataAnnotations;
 using DevExpress.Mvvm.POCO;
 using Solnolia.Controls.ViewClasses.ExternalDataReferences.Hardwaretree.ViewModels;
 using Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.DataModels;
-using Solnolia.JVWorkspaceModel.Jav;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

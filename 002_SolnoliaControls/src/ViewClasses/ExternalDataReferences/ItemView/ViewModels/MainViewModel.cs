@@ -1,8 +1,5 @@
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.POCO;
-using Solnolia.Common.JetViewSystem.EventManager;
-using Solnolia.Common.JetViewSystem.OPCUa.OPCUaClient;
-using Solnolia.Common.JetViewSystem.OPCUa.OPCUaModel;
 using Solnolia.Common.JetViewSystem.TagDbFile;
 using Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.DataModels;
 using Solnolia.JVWorkspaceModel.Workspace;

@@ -169,7 +169,7 @@ namespace Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.WinForms
 			SplashScreenControl.RemoveSplashScreenCtrl(this);
 			var lProject = JVWorkspaceModel.Model.Instance.WorkspaceItem.Projects;
 			if (lProject.Count < 1)
-				SplashScreenControl.CreateSplashScreen(this, "", "No Projects available");
+				SplashScreenControl.CreateSplashScreen(this, "", "No Projects available", null);
 			else
 			{
 				foreach (var project in lProject)

@@ -118,7 +118,7 @@ namespace Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.WinForms
 					// and the Enter key is not locked.
 					if (!string.IsNullOrEmpty(sMsg))
 					{
-						System.Windows.Forms.MessageBox.Show(this, Resources.Please_select_an_item_of_type + sMsg, Resources.MessageBox_Information, MessageBoxButtons.OK, MessageBoxIcon.Information);
+						System.Windows.Forms.MessageBox.Show(this, Properties.Resources.Please_select_an_item_of_type + sMsg, Properties.Resources.MessageBox_Information, MessageBoxButtons.OK, MessageBoxIcon.Information);
 						// lock the enter key for one second
 						m_timeToLockEnterPressed = DateTime.Now.AddSeconds(1);
 					}

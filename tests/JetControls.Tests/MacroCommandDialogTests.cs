@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Solnolia.Controls.Dialogs.MacroCmdDialogs;
+using Xunit;
+
+namespace JetControls.Tests
+{
+    public class MacroCommandDialogTests
+    {
+        private static string EditWithOk(Form dialog)
+        {
+            using (dialog)
+            {
+                dialog.Show();
+                dialog.Controls.OfType<Button>().Single(button => button.Text == "&OK").PerformClick();
+                return ((MacroCommandDialogBase)dialog).MacroCommandLine;
+            }
+        }
+
+        // L4: a command dialog opened on an existing line writes the line back from its fields.
+        [Fact]
+        public void ConditionalExitDialog_RewritesTheEditedLine()
+        {
+            var vars = new List<string> { "counter" };
+            Assert.Equal("ConditionalExitMacro(counter >= 5)", EditWithOk(new DlgConditionalExitMacro("ConditionalExitMacro(counter >= 5)", vars)));
+            // Text that is neither a number nor a variable is written as a quoted literal.
+            Assert.Equal("ConditionalExitMacro(\"a,b\" != counter)", EditWithOk(new DlgConditionalExitMacro("ConditionalExitMacro(\"a,b\" != counter)", vars)));
+        }
+
+        // A comma inside a quoted text is no parameter separator, and the optional display
+        // parameter is left out where there is none.
+        [Fact]
+        public void MessageBoxDialog_KeepsQuotedCommasAndOmitsTheEmptyDisplay()
+        {
+            string line = "MessageBox(\"Hello, world\", \"Title\", \"OK\", \"None\")";
+            Assert.Equal(line, EditWithOk(new DlgCmdMessageBox(line, new List<string>(), null, string.Empty)));
+        }
+    }
+}
