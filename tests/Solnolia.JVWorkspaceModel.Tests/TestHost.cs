@@ -34,7 +34,7 @@ namespace Solnolia.JVWorkspaceModel.Tests
             Write(@"Templates/Platforms/Iso.xml", "<JetView-Configuration PlatformID=\"23\"><Deployment><TargetType Value=\"FTP\"/></Deployment></JetView-Configuration>");
             Write(@"Templates/Resources/Hardware.jrc", "<JVResource ResourceFileType=\"Hardware Resource\"><Languages><Language Name=\"English\" Code=\"en\" Default=\"True\"/></Languages><ISODevices/><Resources/></JVResource>");
             Write(@"Templates/JVER/JVER.xml", "<JVER><Components ScrollbarSizeInPercent=\"100\"/></JVER>");
-            Write(@"Templates/JVER/JVERSystem.jrc", "<JVResource ResourceFileType=\"System Resource\"><Languages/><Resources/></JVResource>");
+            Write(@"Templates/JVER/JVER.jrc", "<JVResource ResourceFileType=\"System Resource\"><Languages/><Resources/></JVResource>");
             Write(@"Templates/JVER/JVERDeviceCE.xml", "<JVERDevice/>");
             Write(@"Templates/UserOptions/UserOptions.jpuo", "<ProjectUserOptions><PropertySheet Name=\"Deployment\"/></ProjectUserOptions>");
             Write(@"Templates/Languages/IsoLanguages.xml", "<Languages><Language Name=\"English\" Code=\"en\"/><Language Name=\"German\" Code=\"de\"/><Language Name=\"French\" Code=\"fr\"/></Languages>");

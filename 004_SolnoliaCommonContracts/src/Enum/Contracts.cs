@@ -156,7 +156,7 @@ public enum FolderID
     JVRESOURCETEMPLATES             = TEMPLATE_RESOURCES,
     RESOURCE_FOLDER                 = TEMPLATE_RESOURCES,
     OS_RESOURCES_FOLDER             = TEMPLATE_JVER,
-    TEMPLATES                       = TEMPLATE,
+    TEMPLATES                       = TEMPLATE_JVER,
     WorkspacePath                   = DEFAULT_PROJECTFOLDER,
     Workspaces                      = DEFAULT_PROJECTFOLDER,
 }

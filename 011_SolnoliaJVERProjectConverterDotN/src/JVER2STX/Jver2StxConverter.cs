@@ -11,7 +11,6 @@ using Solnolia.Common.Contracts.Conversion;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.FileUtils;
 using Solnolia.Common.Contracts.Xml;
-using Solnolia.Common.DocManagement;
 using Solnolia.Common.ProductVersionInfo;
 using Solnolia.Common.JetViewSystem.Platforms;
 using Solnolia.JVERProjectConverterDotNet.Resources;
@@ -34,7 +33,7 @@ namespace Solnolia.JVERProjectConverterDotNet.JVER2STX
 
         #region Constructor
 
-        internal Jver2StxConverter(string strProjectFullFileName, PlatformType newPlatform)
+        internal Jver2StxConverter(string strProjectFullFileName, PlatformType newPlatform = PlatformType.Undefined)
         {
             ProjectFullFileName = strProjectFullFileName;
             Platform = newPlatform;

@@ -89,7 +89,7 @@ namespace Solnolia.JVERProjectConverterDotNet.Singletons
             }
         }
 
-        public void StopLogging(bool showMessageBox)
+        public void StopLogging(bool showMessageBox = false)
         {
             // The summary is written before the file is closed, using the counts gathered so far.
             Log(JVConversionItem.Converter, JVMessagetype.Result, string.Empty);

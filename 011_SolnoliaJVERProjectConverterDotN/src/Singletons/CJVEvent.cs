@@ -1,6 +1,5 @@
 using System.Xml.Serialization;
 using System.Collections.Generic;
-using Solnolia.Common.Contracts.Enum.TagReadWrite;
 
 namespace Solnolia.JVERProjectConverterDotNet.Singletons
 {

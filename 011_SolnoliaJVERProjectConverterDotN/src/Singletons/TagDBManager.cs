@@ -7,11 +7,7 @@ using Solnolia.Common.Contracts.Conversion;
 using Solnolia.Common.Contracts.FileUtils;
 using Solnolia.Common.DataTypes.Resources;
 using Solnolia.Common.Contracts.TagDB;
-using Solnolia.JVWorkspaceModel.Resource;
-using Solnolia.Common.Components.JDEData;
 using Solnolia.Common.Components.TagDBDataTypes;
-using Solnolia.Common.Contracts.LetterCode;
-using Solnolia.Common.Contracts.Enum.TagReadWrite;
 using Solnolia.Common.JetViewSystem.TagDbFile.CompilerHelper;
 
 
@@ -84,7 +80,7 @@ namespace Solnolia.JVERProjectConverterDotNet.Singletons
                     // The dictionary is fetched only after the namespace matches, and the tag
                     // lookup only runs when that fetch returns true.
                     if (sNamespace.IndexOf(curNamespace + ".", StringComparison.OrdinalIgnoreCase) == 0
-                        && jdeFile.GetTagDBFileItemsDict(ref tagItemDict)
+                        && jdeFile.GetTagDBFileItemsDict(out tagItemDict)
                         && tagItemDict.TryGetValue(sTagName, out tagItem)
                         && tagItem != null)
                     {

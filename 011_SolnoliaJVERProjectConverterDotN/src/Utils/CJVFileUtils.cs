@@ -8,7 +8,6 @@ using Solnolia.Common.DataTypes.Resources;
 using Solnolia.JVERProjectConverterDotNet.Resources;
 using Solnolia.JVERProjectConverterDotNet.Singletons;
 using Solnolia.JVERProjectConverterDotNet.XMLConverter;
-using Solnolia.JVWorkspaceModel.Resource;
 using System.ComponentModel;
 
 namespace Solnolia.JVERProjectConverterDotNet.Utils

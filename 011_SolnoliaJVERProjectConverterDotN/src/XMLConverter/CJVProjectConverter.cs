@@ -1818,7 +1818,7 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
             if (InitialRenamingData.RenameDirectory)
             {
                 var targetPath = string.Empty;
-                if (!JetFileUtils.RenameDirectory(InitialRenamingData.OldFullFileName, InitialRenamingData.NewFileName, out targetPath))
+                if (!JetFileUtils.RenameDirectory(InitialRenamingData.OldFullFileName, InitialRenamingData.NewFileName, ref targetPath))
                 {
                     return false;
                 }
@@ -1889,7 +1889,7 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
 
         private bool RenameFile(string fileExtension, ref string newFullFileName)
         {
-            return JetFileUtils.RenameFile(Path.ChangeExtension(InitialRenamingData.OldFullFileName, fileExtension), InitialRenamingData.NewFileName, out newFullFileName);
+            return JetFileUtils.RenameFile(Path.ChangeExtension(InitialRenamingData.OldFullFileName, fileExtension), InitialRenamingData.NewFileName, ref newFullFileName);
         }
 
         internal bool IsProjectPlatformSupported

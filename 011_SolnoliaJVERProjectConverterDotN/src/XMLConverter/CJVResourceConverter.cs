@@ -6,7 +6,6 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
     using Solnolia.Common.Contracts.Enum;
     using Solnolia.Common.Contracts.Environment;
     using Solnolia.Common.Contracts.Extensions;
-    using Solnolia.Common.Contracts.Image;
     using Solnolia.Common.Contracts.Xml;
     using Solnolia.JVERProjectConverterDotNet.Resources;
     using Solnolia.JVERProjectConverterDotNet.Singletons;

@@ -5,13 +5,11 @@ using System.Xml;
 using Solnolia.JVERProjectConverterDotNet.Resources;
 using Solnolia.JVERProjectConverterDotNet.Singletons;
 using Solnolia.JVERProjectConverterDotNet.Utils;
-using Solnolia.Common.Contracts.Time;
 using Solnolia.Common.DataTypes.Resources;
 using System.Windows;
 using Solnolia.Common.DataTypes.JetViewSystem;
 using System.Xml.XPath;
 using Solnolia.Common.Contracts.Xml;
-using Solnolia.Common.Contracts.Constants;
 using Solnolia.Common.Contracts.Enum;
 
 namespace Solnolia.JVERProjectConverterDotNet.XMLConverter

@@ -10,9 +10,7 @@ using Solnolia.JVERProjectConverterDotNet.Resources;
 using Solnolia.JVERProjectConverterDotNet.Singletons;
 using Solnolia.Common.DataTypes.Resources;
 using Solnolia.JVERProjectConverterDotNet.Utils;
-using Solnolia.Common.Contracts.Time;
 using System.Linq;
-using Solnolia.Common.Project.Item;
 using Solnolia.Common.Contracts.Enum;
 
 namespace Solnolia.JVERProjectConverterDotNet.XMLConverter

@@ -5,20 +5,13 @@ using System.IO;
 using System.Xml;
 using Solnolia.Common;
 using Solnolia.Common.Contracts;
-using Solnolia.Common.Contracts.CommunicationService;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.FileUtils;
 using Solnolia.Common.Contracts.Xml;
 using Solnolia.Common.DataTypes.Resources;
-using Solnolia.Common.Workspace;
 using Solnolia.JVERProjectConverterDotNet.Singletons;
 using Solnolia.JVERProjectConverterDotNet.Utils;
 using Solnolia.JVERProjectConverterDotNet.XMLConverter;
-using Solnolia.JVERProjectConverterDotNet.XMLConverter.HMI;
-using Solnolia.JVERProjectConverterDotNet.XMLConverter.JxComm;
-using Solnolia.JVERProjectConverterDotNet.XMLConverter.ObjectyPool;
-using Solnolia.JVERProjectConverterDotNet.XMLConverter.RfidReader;
-using Solnolia.JVERProjectConverterDotNet.XMLConverter.Translator;
 
 namespace Solnolia.JVERProjectConverterDotNet.XMLConverter.Communication
 {

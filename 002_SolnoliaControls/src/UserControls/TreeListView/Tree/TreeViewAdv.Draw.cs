@@ -161,7 +161,7 @@ namespace Solnolia.Controls.UserControls.TreeListView.Tree
 			return new NodeControlInfo(null, Rectangle.Empty, node);
 		}
 
-		internal TreeNodeAdv GetNodeAt(Point point)
+		public TreeNodeAdv GetNodeAt(Point point)
 		{
 			return GetNodeControlInfoAt(point).Node;
 		}

@@ -1,0 +1,86 @@
+using System;
+using System.IO;
+using System.Text;
+using System.Xml;
+using Solnolia.Common.Contracts.Enum;
+using Solnolia.Common.Contracts.FileUtils;
+using Solnolia.Common.DataTypes.JetViewSystem;
+using Xunit;
+
+namespace Solnolia.JVERProjectConverterDotNet.Tests
+{
+    public class ProjectConverterTests
+    {
+        // The paths of the install folders are kept once found, so all tests share one install root.
+        private static readonly string _root = Path.Combine(Path.GetTempPath(), "jverconv-" + Guid.NewGuid().ToString("N"));
+
+        public ProjectConverterTests()
+        {
+            // A program below a JetView\bin\ folder is its own install root. Its Templates folder
+            // holds the system resource template that IsConversionNeeded compares the projects with,
+            // and the (here empty) platform templates folder that a conversion loads.
+            JVSpecialFolder.TestFakeModuleFileName = Path.Combine(_root, "JetView", "bin", "Program", "JetViewSoft.exe");
+            var folders = new JetSpecialFolder();
+            Directory.CreateDirectory(folders.GetFolder(FolderID.TEMPLATE_PLATFORMS));
+            string jver = folders.GetFolder(FolderID.TEMPLATES);
+            Directory.CreateDirectory(jver);
+            File.WriteAllText(Path.Combine(jver, "JVER.jrc"), "<JVResource ProductVersion='5.7.2.7013'><Resources /></JVResource>");
+        }
+
+        /// <summary>A workspace with one ISO project (platform 22, JVERITISO) saved by the given version.</summary>
+        private static string CreateWorkspace(string folder, string version, string objectPoolContent)
+        {
+            string dir = Path.Combine(_root, folder);
+            Directory.CreateDirectory(Path.Combine(dir, "P1"));
+            File.WriteAllText(Path.Combine(dir, "P1", "P1.jvp"), $"<JetView-Project ProductVersion='{version}' PlatformID='22' />");
+            File.WriteAllText(Path.Combine(dir, "P1", "P1.jop"), $"<JVObjectPool Version='1' ProductVersion='{version}'><Objects>{objectPoolContent}</Objects></JVObjectPool>");
+            string workspace = Path.Combine(dir, "Plant.jvw");
+            File.WriteAllText(workspace, $"<JetView-Workspace ProductVersion='{version}' ActiveProject='.\\P1\\P1.jvp'><Project Path='.\\P1\\P1.jvp' /></JetView-Workspace>");
+            return workspace;
+        }
+
+        // W10: a workspace of an older version is checked and converted when it is opened.
+        [Fact]
+        public void OldWorkspaceIsConvertedWhenOpened()
+        {
+            string code = Convert.ToBase64String(Encoding.Unicode.GetBytes("x := Speed[4];"));
+            string workspace = CreateWorkspace("Old", "5.6.0.0",
+                "<Object Class='COutputText' JVS-ID='1000'><PropertySheet Name='TextIOEx'><DynIOEx><DynIOItems><DynIOItem><Property Name='Tag'><Value>Values[10]</Value></Property></DynIOItem></DynIOItems></DynIOEx></PropertySheet></Object>" +
+                $"<Object Class='CMacro' JVS-ID='2000'><PropertySheet Name='Macros'><Property Name='LocalVars'><Value>a[3] : INT</Value></Property><Property Name='Code'><Value>{code}</Value></Property></PropertySheet></Object>");
+
+            var converter = new CJVERProjectConverter();
+            Assert.True(converter.IsConversionNeeded(workspace, out ConversionType type));
+            Assert.Equal(ConversionType.updateRemoveTagDbArraySize, type);
+
+            string directory = Path.GetDirectoryName(workspace);
+            Assert.True(converter.DoConvert(true, workspace, ref directory, type));
+            Assert.Equal(workspace, directory);
+
+            var pool = new XmlDocument();
+            pool.Load(Path.Combine(_root, "Old", "P1", "P1.jop"));
+            Assert.Equal("Values[]", pool.SelectSingleNode("//DynIOItem/Property[@Name='Tag']/Value").InnerText);
+            Assert.Equal("a[] : INT", pool.SelectSingleNode("//Property[@Name='LocalVars']/Value").InnerText);
+            Assert.Equal("x := Speed[];", Encoding.Unicode.GetString(Convert.FromBase64String(pool.SelectSingleNode("//Property[@Name='Code']/Value").InnerText)));
+
+            // The old state is kept in a backup next to the workspace folder, the steps in a log.
+            Assert.Single(Directory.GetFiles(_root, "Plant_Backup_*.zip"));
+            converter.GetMessageCounters(out _, out int errors, out int exceptions, out string log);
+            Assert.Equal(0, errors + exceptions);
+            Assert.True(File.Exists(log));
+        }
+
+        // The version ranges: a project of the current version needs nothing, one from before the
+        // object oriented format only the mandatory conversion to it.
+        [Fact]
+        public void VersionDecidesTheConversion()
+        {
+            string current = CreateWorkspace("Current", "5.7.2.7013", string.Empty);
+            Assert.False(new CJVERProjectConverter().IsConversionNeeded(current, out ConversionType none));
+            Assert.Equal(ConversionType.none, none);
+
+            string old = CreateWorkspace("BeforeOO", "3.5.0.0", string.Empty);
+            Assert.True(new CJVERProjectConverter().IsConversionNeeded(old, out ConversionType type));
+            Assert.Equal(ConversionType.noneOOProjectsToOOProjects, type);
+        }
+    }
+}
