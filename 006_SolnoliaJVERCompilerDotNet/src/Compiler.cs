@@ -19,7 +19,6 @@ using Solnolia.JVERCompilerDotNet.Items.Objects.Variables;
 using System.Threading;
 using Solnolia.JVWorkspaceModel;
 using Solnolia.JVERCompilerDotNet.Items.AlarmServiceCompiler;
-using Solnolia.JVERCompilerDotNet.Items.ReportTemplateCompiler;
 using Solnolia.JVERCompilerDotNet.NotificationPolicy;
 
 namespace Solnolia.JVERCompilerDotNet
@@ -242,7 +241,7 @@ namespace Solnolia.JVERCompilerDotNet
                 var jver = new XmlDocument();
                 try
                 {
-                    jver.Load(ProjectMgr.ProjectPath + "\\JVER.xml");
+                    jver.Load(ProjectMgr.ProjectPath + "/JVER.xml");
                 }
                 catch (Exception e)
                 {
@@ -536,7 +535,7 @@ namespace Solnolia.JVERCompilerDotNet
             if (!m_projectMgr.IsJVERLinux) return;
             if (!PlatformMgr.IsEnabled("NotificationPolicy", false)) return;
             // Output goes to the fixed "output" subfolder of the project path.
-            var notificationPolicyCompiler = new NotificationPolicyCompiler(this.m_objectCompiler, ProjectMgr.ProjectFile, ProjectMgr.ProjectPath + "\\output\\");
+            var notificationPolicyCompiler = new NotificationPolicyCompiler(this.m_objectCompiler, ProjectMgr.ProjectFile, ProjectMgr.ProjectPath + "/output/");
             notificationPolicyCompiler.Compile();
         }
         /// <summary>

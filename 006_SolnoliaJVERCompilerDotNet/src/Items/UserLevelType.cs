@@ -6,6 +6,7 @@ namespace Solnolia.JVERCompilerDotNet.Items
     public enum UserLevelType
     {
         Unknown = 0,
+        Undefined = Unknown,
         Enable = 1,
         Visible = 2
     }

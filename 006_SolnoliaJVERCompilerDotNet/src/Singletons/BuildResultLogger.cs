@@ -4,7 +4,6 @@ using System.Xml;
 using System.Collections.Generic;
 using System.Diagnostics;
 using Solnolia.Common.Contracts.FileUtils;
-using Solnolia.Common.Contracts.Log;
 
 
 namespace Solnolia.JVERCompilerDotNet.Singletons

@@ -3,10 +3,8 @@ using System.IO;
 using System.Collections.Generic;
 
 using System.Diagnostics;
-using Solnolia.Common.DataTypes.SystemSettings;
 using Solnolia.Common.DataTypes.JetViewSystem;
 using Solnolia.Controls.UserControls.OutputWindow;
-using Solnolia.Common.Contracts.Log;
 
 
 namespace Solnolia.JVERCompilerDotNet.Singletons

@@ -6,6 +6,7 @@ namespace Solnolia.JVERCompilerDotNet.Singletons
 	public enum FileType
 	{
 		Unknown = 0,
+		None = Unknown,
 		Mask,
 		Tags,
 		Resource,

@@ -7,7 +7,6 @@ using Solnolia.Common.Contracts.FileUtils;
 using Solnolia.Common.JetViewSystem.Display;
 using Solnolia.JVERCompilerDotNet.Contracts;
 using Solnolia.JVERCompilerDotNet.Items.Objects;
-using Solnolia.JVERCompilerDotNet.Items.Typing;
 using Solnolia.JVERCompilerDotNet.Utils;
 
 namespace Solnolia.JVERCompilerDotNet.Singletons

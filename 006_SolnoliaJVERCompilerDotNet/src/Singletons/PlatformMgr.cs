@@ -205,7 +205,7 @@ namespace Solnolia.JVERCompilerDotNet.Singletons
             return false;
         }
 
-        public static bool IsReadOnlyEnabled(ObjectsBase objectsBase, bool defaultVal)
+        public static bool IsReadOnlyEnabled(ObjectsBase objectsBase, bool defaultVal = false)
         {
             try
             {

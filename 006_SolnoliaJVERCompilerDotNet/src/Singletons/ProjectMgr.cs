@@ -12,21 +12,14 @@ using Solnolia.Common.Contracts.FileUtils;
 using Solnolia.Common.Contracts.Xml;
 using Solnolia.Common.DataTypes.Resources;
 using Solnolia.Common.JetViewSystem.Platforms;
-using Solnolia.Common.Localization;
-using Solnolia.Common.ProjectAndCompileInfo;
 using Solnolia.JetUserManagementDotNet;
 using Solnolia.JVERCompilerDotNet.Contracts;
 using Solnolia.JVERCompilerDotNet.Items;
 using Solnolia.JVERCompilerDotNet.Items.Objects.Macros;
 using Solnolia.JVERCompilerDotNet.Items.Objects.Variables;
-using Solnolia.JVERCompilerDotNet.Items.Objects.View.Page;
-using Solnolia.JVERCompilerDotNet.Items.Objects.Variables.CCX;
 using Solnolia.JVERCompilerDotNet.Items.Objects.Variables.Linux;
 using Solnolia.JVERCompilerDotNet.Singletons.ISODeviceMgr;
-using Solnolia.JVERCompilerDotNet.Singletons.WarningDisabler;
-using Solnolia.JVERCompilerDotNet.Tools;
-using Solnolia.JVERCompilerDotNet.Tools.FormsAccess;
-using Solnolia.Jet32DotNet.Jet32;
+using static Solnolia.Jet32DotNet.Jet32;
 using Solnolia.JVERCompilerDotNet.Properties;
 using Solnolia.JVWorkspaceModel;
 using Solnolia.JVWorkspaceModel.ResourceManagement;
@@ -144,7 +137,7 @@ namespace Solnolia.JVERCompilerDotNet.Singletons
             }
 
             string projectPath = ProjectPath;
-            string jVerXmlSettingsFilePath = projectPath + @"\JVER.xml";
+            string jVerXmlSettingsFilePath = projectPath + @"/JVER.xml";
             if (File.Exists(jVerXmlSettingsFilePath))
             {
                 try
@@ -383,8 +376,6 @@ namespace Solnolia.JVERCompilerDotNet.Singletons
         {
             get
             {
-                // "output" and OutputPath's "/Output" name the same folder only on a
-                // case-insensitive file system.
                 string sOutputPath = Path.Combine(ProjectPath, "output");
                 string sObjectPool = sOutputPath;
                 // Only these platforms use the version 5 object-pool extension; every other
@@ -449,7 +440,7 @@ namespace Solnolia.JVERCompilerDotNet.Singletons
             get
             {
                 FileInfo fipProject = new FileInfo(_projectFile);
-                return fipProject.DirectoryName + @"/Output";
+                return fipProject.DirectoryName + @"/output";
             }
         }
 
@@ -697,8 +688,8 @@ namespace Solnolia.JVERCompilerDotNet.Singletons
         /// </summary>
         public void CopySystemResources()
         {
-            string sourceFilePath = ProjectPath + @"\JVER.jrc";
-            string targetFilePath = OutputPath + @"\JVER.jrt";
+            string sourceFilePath = ProjectPath + @"/JVER.jrc";
+            string targetFilePath = OutputPath + @"/JVER.jrt";
             if (!File.Exists(sourceFilePath))
             {
                 // JVER.jrc success not found
@@ -968,7 +959,7 @@ namespace Solnolia.JVERCompilerDotNet.Singletons
             bool writeOutputCopy = !PlatformMgr.IsEnabled("DisableCleanHardwareFileOnBuild", false);
             if (writeOutputCopy)
             {
-                string sHardwareLocation = Path.GetDirectoryName(sUserManagementFile) + "\\" + sHardwareFileName;
+                string sHardwareLocation = Path.GetDirectoryName(sUserManagementFile) + "/" + sHardwareFileName;
                 if (File.Exists(sHardwareLocation))
                 {
                     var hardwareDoc = new XmlDocument();
@@ -1000,7 +991,7 @@ namespace Solnolia.JVERCompilerDotNet.Singletons
                         // after any exception, the file is copied unchanged below.
                         if (bRemovedNodes)
                         {
-                            string outputTargetPath = this.OutputPath + "\\" + sHardwareFileName;
+                            string outputTargetPath = this.OutputPath + "/" + sHardwareFileName;
                             hardwareDoc.Save(outputTargetPath);
                             return;
                         }
@@ -1017,10 +1008,10 @@ namespace Solnolia.JVERCompilerDotNet.Singletons
 
         public void CopyFileToOutput(string sFile)
         {
-            string sSource = ProjectPath + '\\' + sFile;
+            string sSource = ProjectPath + '/' + sFile;
             if (File.Exists(sSource))
             {
-                string sTarget = OutputPath + '\\' + sFile;
+                string sTarget = OutputPath + '/' + sFile;
                 // The copy is skipped only when both write times match exactly; any difference,
                 // older or newer, replaces the target.
                 if (File.Exists(sTarget))
@@ -1338,7 +1329,7 @@ namespace Solnolia.JVERCompilerDotNet.Singletons
 
             // For the .jst it is no problem, JVERCom is fine not finding this file. 
             // However, for the .joe and .jor the compiler needs a valid size. We copy these from a Server (Ethernet)type project (as this always contains any type of object)
-            byte[] dummyProjectFile = Resources.DummyProjectForOlderVersions;
+            byte[] dummyProjectFile = Properties.Resources.DummyProjectForOlderVersions;
             // Copy the file to the output folder 
             using (FileStream outputFileStream = new FileStream(Path.ChangeExtension(ObjectPoolTargetFile, ResFile.EXT_JOR), FileMode.Create))
             {

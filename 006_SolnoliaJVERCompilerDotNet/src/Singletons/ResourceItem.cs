@@ -82,7 +82,7 @@ namespace Solnolia.JVERCompilerDotNet.Singletons
         // endings alike. An empty value therefore produces no items and an empty ID list.
         string[] items = ResourceValue.Split(separator, StringSplitOptions.RemoveEmptyEntries);
 
-        if (ResourceType.Equals(ResourceType.Strings) || ResourceType.Equals(ResourceType.Text))
+        if (ResourceType.Equals(ResourceType.Strings))
         {
           foreach (var item in items)  // foreach item
           {

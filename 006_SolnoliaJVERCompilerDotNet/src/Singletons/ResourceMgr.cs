@@ -62,7 +62,7 @@ namespace Solnolia.JVERCompilerDotNet.Singletons
         {
             var resourceLanguages = _projectItem.ProjectLanguages;
 
-            foreach (var resourceLanguage in resourceLanguages)
+            foreach (ResourceLanguage resourceLanguage in resourceLanguages)
             {
                 // prepare the file path
                 var sourceFile = FormattedOutputFile(resourceLanguage.LocaleId);

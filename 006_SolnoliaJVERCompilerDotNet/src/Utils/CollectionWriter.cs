@@ -5,7 +5,7 @@ using Solnolia.JVERCompilerDotNet.Contracts;
 using Solnolia.JVERCompilerDotNet.Items;
 using Solnolia.JVERCompilerDotNet.Items.Dynamics;
 using Solnolia.JVERCompilerDotNet.Items.Objects;
-using Solnolia.JVERCompilerDotNet.Items.PainterPath;
+using static Solnolia.JVERCompilerDotNet.Items.PainterPath;
 using Solnolia.JVERCompilerDotNet.Singletons;
 using Solnolia.JVERCompilerDotNet.Singletons.ISODeviceMgr;
 using System;

@@ -38,7 +38,7 @@ namespace Solnolia.JVERCompilerDotNet.Utils
             WriteHeader();
         }
 
-        public ObjectWriter(CompilerStreamWriter writer, ItemType type, int nRID, int nVersion)
+        public ObjectWriter(CompilerStreamWriter writer, ItemType type, int nRID, int nVersion = 1)
         {
             m_writer = writer;
             m_ObjectType = (int)type;

@@ -1297,7 +1297,7 @@ namespace Solnolia.JVERCompilerDotNet.Items.AlarmServiceCompiler
         /// <returns></returns>
         private XmlElement CreateCategoryNode(CategoryItem categoryItem)
         {
-            var categoryElement = categoryItem.WriteToXml(_eventXmlDoc, _eventServiceCategoryListElement);
+            var categoryElement = categoryItem.WriteToXml(_eventXmlDoc, _eventServiceCategoryListElement, true);
 
             // Remove priority inside category element
             var priorityNode = categoryElement.SelectSingleNode("child::Priority");
@@ -1368,7 +1368,7 @@ namespace Solnolia.JVERCompilerDotNet.Items.AlarmServiceCompiler
             if (eventListNode.OwnerDocument == null)
                 return null;
 
-            var eventNode = eventItem.WriteToXml(eventListNode.OwnerDocument, eventListNode as XmlElement);
+            var eventNode = eventItem.WriteToXml(eventListNode.OwnerDocument, eventListNode as XmlElement, true);
 
             if (eventNode == null)
                 return null;
@@ -1449,7 +1449,7 @@ namespace Solnolia.JVERCompilerDotNet.Items.AlarmServiceCompiler
             if (_eventServiceTriggerListElement.OwnerDocument == null || trigger == null)
                 return null;
 
-            var triggerElement = trigger.WriteToXml(_eventServiceTriggerListElement.OwnerDocument, _eventServiceTriggerListElement);
+            var triggerElement = trigger.WriteToXml(_eventServiceTriggerListElement.OwnerDocument, _eventServiceTriggerListElement, true);
 
             // Each value reference is created before the trigger's own Id attribute is set, so
             // values nested in the trigger get their Ids first.

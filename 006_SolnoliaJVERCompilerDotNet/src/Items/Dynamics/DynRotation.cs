@@ -2,7 +2,6 @@ namespace Solnolia.JVERCompilerDotNet.Items.Dynamics
 {
     using System;
     using System.Xml;
-    using Solnolia.Common.Components.DynObjects;
     using Solnolia.Common.Contracts.Conversion;
     using Solnolia.Common.Contracts.Xml;
     using Solnolia.Common.DataTypes.JetViewSystem;

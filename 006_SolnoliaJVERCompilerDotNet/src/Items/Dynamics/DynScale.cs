@@ -3,7 +3,6 @@ namespace Solnolia.JVERCompilerDotNet.Items.Dynamics
     using System;
     using System.Xml;
     using Solnolia.Common.Components.CommunicationService;
-    using Solnolia.Common.Components.DynObjects;
     using Solnolia.Common.Contracts.Conversion;
     using Solnolia.Common.Contracts.Enum;
     using Solnolia.Common.Contracts.Xml;

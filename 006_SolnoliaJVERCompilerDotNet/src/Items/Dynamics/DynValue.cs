@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Xml;
 using Solnolia.Common.Components.CommunicationService;
 using Solnolia.Common.Contracts.Conversion;
+using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.Xml;
 using Solnolia.JVERCompilerDotNet.Contracts;
 using Solnolia.JVERCompilerDotNet.Items.Objects;

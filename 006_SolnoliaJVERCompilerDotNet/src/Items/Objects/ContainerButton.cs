@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Xml;
 using Solnolia.Common.Contracts.Conversion;
 using Solnolia.Common.Contracts.Enum;
-using Solnolia.Common.Contracts.Util;
 using Solnolia.Common.Contracts.Xml;
 using Solnolia.Common.DataTypes.JetViewSystem;
 using Solnolia.JVERCompilerDotNet.Contracts;

@@ -4,9 +4,6 @@ using Solnolia.Common.Contracts.Xml;
 using Solnolia.JVERCompilerDotNet.Singletons;
 using Solnolia.JVERCompilerDotNet.Utils;
 using Solnolia.JVWorkspaceModel.ResourceManagement;
-using Solnolia.NDataModel.Compiler;
-using Solnolia.NDataModel.GUI;
-using Solnolia.NDataModel.Objects;
 using System.Drawing;
 
 namespace Solnolia.JVERCompilerDotNet.Items.Objects

@@ -8,7 +8,6 @@ using Solnolia.Common.Contracts.Conversion;
 using Solnolia.JVERCompilerDotNet.Singletons;
 using Solnolia.JVERCompilerDotNet.Utils;
 using Solnolia.JVERCompilerDotNet.Contracts;
-using Solnolia.JVERCompilerDotNet.Items.Collections;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.Xml;
 using System.Xml;

@@ -3,8 +3,6 @@ using Solnolia.Common.Contracts.Conversion;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.Xml;
 using Solnolia.JVERCompilerDotNet.Utils;
-using Solnolia.NDataModel.Compiler;
-using Solnolia.NDataModel.Objects;
 
 namespace Solnolia.JVERCompilerDotNet.Items.Objects
 {

@@ -6,8 +6,6 @@ using Solnolia.Common.Contracts.Xml;
 using Solnolia.JVERCompilerDotNet.Items.Objects.Variables;
 using Solnolia.JVERCompilerDotNet.Singletons;
 using Solnolia.JVERCompilerDotNet.Utils;
-using Solnolia.NDataModel.Compiler;
-using Solnolia.NDataModel.Objects;
 
 namespace Solnolia.JVERCompilerDotNet.Items.Objects
 {

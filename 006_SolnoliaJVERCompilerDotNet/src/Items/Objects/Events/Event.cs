@@ -251,7 +251,7 @@ namespace Solnolia.JVERCompilerDotNet.Items.Objects.Events
                 List<ISerialize> items = new List<ISerialize>();
                 int counter = m_listParams.Count + 1;
 
-                string[] hiddenParams = PlatformMgr.GetHiddenEventParamter(m_nRID);
+                List<string> hiddenParams = PlatformMgr.GetHiddenEventParamter(m_nRID);
                 foreach (string hiddenParam in hiddenParams)
                 {
                     bool isContained = false;

@@ -10,6 +10,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using AnimationDirection = Solnolia.Controls.Dialogs.MacroCmdDialogs.AnimateDirection;
+using ValueProperty = Solnolia.Common.DataTypes.JetViewSystem.DynamicTargetProperty;
 
 namespace Solnolia.JVERCompilerDotNet.Items.Objects.Macros
 {
@@ -512,7 +514,7 @@ namespace Solnolia.JVERCompilerDotNet.Items.Objects.Macros
             }
             catch (Exception ex)
             {
-                ErrorLogger.Log(3508, m_parent.Parent.RID, m_parent.CmdLine, m_sValue, ex.Message);
+                ErrorLogger.Log(3008, m_parent.Parent.RID, m_parent.CmdLine, m_sValue, ex.Message);
             }
             finally
             {

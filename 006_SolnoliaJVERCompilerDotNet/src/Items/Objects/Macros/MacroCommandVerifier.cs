@@ -1,5 +1,4 @@
 using Solnolia.Common.Contracts.Enum;
-using Solnolia.Common.Contracts.SymbolTable;
 using Solnolia.Common.JetViewSystem.Display;
 using Solnolia.JVERCompilerDotNet.Singletons;
 using Solnolia.JVERCompilerDotNet.Utils;

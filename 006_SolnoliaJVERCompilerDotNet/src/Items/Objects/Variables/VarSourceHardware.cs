@@ -5,7 +5,7 @@ using Solnolia.Common.DataTypes.Resources;
 using Solnolia.Common.JetViewSystem;
 using Solnolia.Common.JetViewSystem.Hardware;
 using Solnolia.Common.JetViewSystem.TagDbFile;
-using Solnolia.Jet32DotNet.Jet32;
+using static Solnolia.Jet32DotNet.Jet32;
 using Solnolia.JVERCompilerDotNet.Contracts;
 using Solnolia.JVERCompilerDotNet.Singletons;
 using Solnolia.JVERCompilerDotNet.Utils;

@@ -3,15 +3,12 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using CompilerItemBase_Contracts;
 using Solnolia.Common.Contracts.Conversion;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.Xml;
 using Solnolia.JVERCompilerDotNet.Contracts;
-using Solnolia.JVERCompilerDotNet.DataHandling;
 using Solnolia.JVERCompilerDotNet.Singletons;
 using Solnolia.JVERCompilerDotNet.Utils;
-using Solnolia.JVERCompilerDotNet.Workspaces;
 using Solnolia.JVWorkspaceModel.ResourceManagement;
 
 namespace Solnolia.JVERCompilerDotNet.Items.Objects.Variables;

@@ -1,15 +1,11 @@
 #nullable enable
 using System.Xml;
-using CompilerItemBase_Contracts;
 using Solnolia.Common.Contracts.Conversion;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.Xml;
-using Solnolia.JVERCompilerDotNet.Compilation;
 using Solnolia.JVERCompilerDotNet.Contracts;
-using Solnolia.JVERCompilerDotNet.Data;
 using Solnolia.JVERCompilerDotNet.Singletons;
 using Solnolia.JVERCompilerDotNet.Utils;
-using Solnolia.JVERCompilerDotNet.Workspaces;
 
 namespace Solnolia.JVERCompilerDotNet.Items.Objects.Variables;
 
