@@ -7,7 +7,6 @@ using Solnolia.Common.DataTypes.Resources;
 using Solnolia.Common.Contracts.Environment;
 using Solnolia.Common.Contracts.FileUtils;
 using Solnolia.Common.Components.CompilerUtils;
-using Solnolia.Common.Components.Platforms;
 using Solnolia.Common.JetViewSystem.Display;
 using Solnolia.Common.JetViewSystem.Platforms;
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Solnolia.Common.Contracts.Environment;
-using Solnolia.Common.Helper;
 using Solnolia.Common.JetViewSystem.Platforms;
 using Solnolia.Controls.UserControls.PropertyGrid;
 using Solnolia.Controls.UserControls.TreeListView.Tree;
@@ -12,9 +11,7 @@ using Solnolia.JVWorkspaceModel;
 using Solnolia.JVWorkspaceModel.Hardware;
 using Solnolia.JVWorkspaceModel.Workspace;
 using Solnolia.JVWorkspaceModel.Workspace.Project;
-using Solnolia.JVWorkspaceView.Images;
 using Solnolia.JVWorkspaceView.TreeViewBase;
-using Solnolia.JVWorkspaceView.Translations;
 using Solnolia.JVWorkspaceView.WorkspaceController;
 
 namespace Solnolia.JVWorkspaceView.HardwareView

@@ -114,7 +114,7 @@ namespace Solnolia.JVWorkspaceView.ResourceView
             {
                 // Any failure in the context setup is only traced. The dialog still opens,
                 // possibly with an empty grid.
-                Model.Instance.TraceEvent(Common.Contracts.Enum.JVTraceEventType.JVERROR, 0, ResResourceManagement.ERROR_LOADING_ISO_LANGUAGES);
+                Model.Instance.TraceEvent(Solnolia.Common.Contracts.Enum.JVTraceEventType.JVERROR, 0, ResResourceManagement.ERROR_LOADING_ISO_LANGUAGES);
             }
         }
 

@@ -50,7 +50,11 @@ namespace Solnolia.JVWorkspaceView.TreeViewBase
             ByNameDescending = 1,
             ByObjectIDAscendending = 2,
             ByObjectIDDescending = 3,
-            Default = ByNameAscendending
+            Default = ByNameAscendending,
+            ObjectName_Ascending = ByNameAscendending,
+            ObjectName_Descending = ByNameDescending,
+            ObjectID_Ascending = ByObjectIDAscendending,
+            ObjectID_Descending = ByObjectIDDescending
         }
 
         public MaskSorting _maskSorting = MaskSorting.ByNameAscendending;

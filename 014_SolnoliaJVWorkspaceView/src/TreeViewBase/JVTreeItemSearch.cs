@@ -70,12 +70,11 @@ namespace Solnolia.JVWorkspaceView.TreeViewBase
             {
                 switch (findOption.FindDialogSearchDirection)
                 {
-                    // The Up direction walks the tree in forward preorder and Down walks it in
-                    // reverse; the names of the direction and the helper are swapped.
-                    case Solnolia.Common.Contracts.Enum.FindDialogSearchDirection.Up:
+                    // Down (= Next) walks the tree in forward preorder and Up (= Previous) in reverse.
+                    case Solnolia.Common.Contracts.Enum.FindDialogSearchDirection.Down:
                         node = MoveForeward(_currentNode);
                         break;
-                    case Solnolia.Common.Contracts.Enum.FindDialogSearchDirection.Down:
+                    case Solnolia.Common.Contracts.Enum.FindDialogSearchDirection.Up:
                         node = MoveBackward(_currentNode);
                         break;
                 }

@@ -42,7 +42,7 @@ using Solnolia.Controls.DevExpressExtensions.XtraGrid;
 using Solnolia.Controls.DevExpressExtensions.XtraGrid.Views.Grid;
 using Solnolia.Controls.Dialogs.DlgSelectDynVariable.SelectSTXVariable;
 using Solnolia.Controls.UserControls.CustomProperty;
-using Solnolia.Controls.UserControls.Resources;
+using Solnolia.Controls.UserControls.SelectResource;
 using Solnolia.Controls.UserControls.VariableGrid;
 using Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.WinFormsDialog;
 using Solnolia.JetComponentFactory.Managed;
@@ -221,7 +221,7 @@ namespace Solnolia.JVWorkspaceView.VariableView
 			}
 		}
 
-		protected void GridViewVariablesPopupMenuShowing(object sender, PopupMenuShowingEventArgs e)
+		protected void GridViewVariablesPopupMenuShowing(object sender, DevExpress.XtraGrid.Views.Grid.PopupMenuShowingEventArgs e)
 		{
 			var gridView = sender as GridView;
 			if (gridView == null)
@@ -633,7 +633,7 @@ namespace Solnolia.JVWorkspaceView.VariableView
 							string sErrMsg = "";
 
 							// Check for global valid init.
-							if (Model.Instance.IsValidObjectName (VarModel.Project.Guid, varItem, sNewName, ref sErrMsg))
+							if (Model.Instance.IsValidObjectName (VarModel.Project.Guid, varItem, sNewName, out sErrMsg))
 							{
 								varItem.Name = sNewName;
 

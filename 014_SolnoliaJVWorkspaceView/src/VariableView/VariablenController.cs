@@ -21,7 +21,6 @@ using Solnolia.JVWorkspaceModel.Hardware;
 using Solnolia.JVWorkspaceModel.Utilities;
 using Solnolia.JVWorkspaceModel.Workspace;
 using Solnolia.JVWorkspaceModel.Workspace.Project;
-using Solnolia.JVWorkspaceModel.Workspace.Project.HardwareList;
 using Solnolia.JVWorkspaceView.Properties;
 using Solnolia.JVWorkspaceView.WorkspaceController;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
 using System.Linq;
-using Solnolia.JVWorkspaceView.JVUtilities;
 using System.Globalization;
 using Solnolia.Common.Contracts;
 using Solnolia.Common.JetViewSystem.Platforms;
@@ -259,7 +258,7 @@ namespace Solnolia.JVWorkspaceView.VariableView
                         // For a resource-backed value the shown text is the resource's text in the
                         // active language, not the variable's own value.
                         Model.Instance.GetResourceManager(GetObjectPool().GetProjectGuid()).
-                            GetResourceValueForActiveLanguage(opVarAccessor.ResourceId, ref valueString, ref type, ref x);
+                            GetResourceValueForActiveLanguage(opVarAccessor.ResourceId, out valueString, out type, out x);
                         row["Value"] = valueString;
                     }
                 break;

@@ -99,7 +99,7 @@ public partial class JVWorkspaceController : Solnolia.Common.COM.ComObjectLoader
                 Delete(view, item);
                 break;
             case "Save":
-                Save(view, item);
+                Save(view, item, false);
                 break;
             case "OpenFolder":
                 OpenFolder(item);

@@ -1,8 +1,6 @@
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.DXErrorProvider;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
-using DevExpress.XtraGrid.Views.Layout;
 using DevExpress.XtraVerticalGrid;
 using DevExpress.XtraVerticalGrid.Rows;
 using System;
@@ -20,20 +18,12 @@ using Solnolia.Common.COM;
 using Solnolia.Common.Contracts;
 using Solnolia.Common.Contracts.COM;
 using Solnolia.Common.Contracts.Enum;
-using Solnolia.Common.Contracts.Enum.MachineView;
 using Solnolia.Common.Contracts.Workspace;
-using Solnolia.Common.Services.Configuration;
 using Solnolia.JetComponentFactory.Managed;
 using Solnolia.JVWorkspaceModel;
 using Solnolia.JVWorkspaceModel.Workspace;
-using Solnolia.JVWorkspaceModel.Workspace.Downloader;
-using Solnolia.JVWorkspaceModel.Workspace.MachineView;
-using Solnolia.JVWorkspaceModel.Workspace.MachineView.ComServices;
 using Solnolia.JVWorkspaceModel.Workspace.Project;
-using Solnolia.JVWorkspaceModel.Workspace.Remote;
 using Solnolia.JVWorkspaceView.Dialogs;
-using Solnolia.JVWorkspaceView.Dialogs.BlockDiagram;
-using Solnolia.JVWorkspaceView.NavigationView;
 
 namespace Solnolia.JVWorkspaceView.WorkspaceController
 {
@@ -64,8 +54,8 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
             {
                 if(MessageBox.Show(
                         GetView(ViewType.WorkspaceView),
-                        Properties.Resources.JVWorkspaceController_MoveFile_The_project_must_be_saved_before_moving_a_file_to_another_location_ + Environment.NewLine + Properties.Resources.JVWorkspaceController_Do_you_want_to_save_now_and_proceed,
-                        Properties.Resources.JVWorkspaceController_MessageBoxTitle_Move_File,
+                        Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_MoveFile_The_project_must_be_saved_before_moving_a_file_to_another_location_ + Environment.NewLine + Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_Do_you_want_to_save_now_and_proceed,
+                        Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_MessageBoxTitle_Move_File,
                         MessageBoxButtons.OKCancel, 
                         MessageBoxIcon.Question) != DialogResult.OK)
                 {
@@ -109,8 +99,8 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
             {
                 DialogResult result = MessageBox.Show(
                     GetView(ViewType.WorkspaceView),
-                    Properties.Resources.JVWorkspaceController_MoveFile_Do_you_want_to_move_the_file_to_the_new_location,
-                    Properties.Resources.JVWorkspaceController_MessageBox_Title_Move_file,
+                    Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_MoveFile_Do_you_want_to_move_the_file_to_the_new_location,
+                    Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_MessageBox_Title_Move_file,
                     MessageBoxButtons.YesNoCancel,
                     MessageBoxIcon.Question);
                 if (result == DialogResult.Cancel)
@@ -134,8 +124,8 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
                 {
                     MessageBox.Show(
                         GetView(ViewType.WorkspaceView),
-                        Properties.Resources.JVWorkspaceController_MoveFile_Cannot_move_file__because_a_file_with_the_same_name_exists_already_at_the_target_location,
-                        Properties.Resources.JVWorkspaceController_MessageBox_Title_Move_file,
+                        Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_MoveFile_Cannot_move_file__because_a_file_with_the_same_name_exists_already_at_the_target_location,
+                        Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_MessageBox_Title_Move_file,
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Error
                     );
@@ -179,8 +169,8 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
 
                     MessageBox.Show(
                         GetView(ViewType.WorkspaceView),
-                        Properties.Resources.JVWorkspaceController_MoveFile_Move_operation_failed,
-                        Properties.Resources.JVWorkspaceController_MessageBox_Title_Move_file,
+                        Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_MoveFile_Move_operation_failed,
+                        Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_MessageBox_Title_Move_file,
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Error
                     );
@@ -566,23 +556,23 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
                     bool syncFilename = false;
                     if (fileItem != null)
                     {
-                        string str = Properties.Resources.JVWorkspaceView_Do_you_want_to_change_the_file_name_too;
+                        string str = Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceView_Do_you_want_to_change_the_file_name_too;
                         if (fileItem.Project.IsModified)
                         {
-                            str += Environment.NewLine + Properties.Resources.JVWorkspaceView_If_you_want_to_change_the_file_names__the_project_is_automatically_saved_;
+                            str += Environment.NewLine + Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceView_If_you_want_to_change_the_file_names__the_project_is_automatically_saved_;
                         }
 
                         string fileExt;
                         if (!JVTypes.TryGetExtensionFromWorkspaceItemType(fileItem.ItemType, out fileExt))
                         {
-                            MessageBox.Show(view, "Unknown item type", Properties.Resources.JVWorkspaceView_NodeName_ValuePushed_Error_changing_mask_file_name);
+                            MessageBox.Show(view, "Unknown item type", Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceView_NodeName_ValuePushed_Error_changing_mask_file_name);
                             return false;
                         }
 
                         DialogResult dlgResult = MessageBox.Show(
                             view,
                             str,
-                            Properties.Resources.JVWorkspaceView_Changing_Object_Name,
+                            Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceView_Changing_Object_Name,
                             MessageBoxButtons.YesNoCancel,
                             MessageBoxIcon.Question);
 
@@ -599,14 +589,14 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
                                 // "msk" is checked as "<folder>\Main.msk".
                                 if (File.Exists(Path.GetDirectoryName(fileItem.ItemPath) + "\\" + Path.GetFileNameWithoutExtension(newObjectName) + "." + fileExt))
                                 {
-                                    MessageBox.Show(view, Properties.Resources.JVWorkspaceView_Cannot_rename_mask_file__because_a_file_with_the_same_name_exists_already_at_the_target_location_, Properties.Resources.JVWorkspaceView_Changing_Object_Name, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                    MessageBox.Show(view, Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceView_Cannot_rename_mask_file__because_a_file_with_the_same_name_exists_already_at_the_target_location_, Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceView_Changing_Object_Name, MessageBoxButtons.OK, MessageBoxIcon.Error);
                                     return false;
                                 }
                                 // A modified project is saved before any renaming, so the project
                                 // is not left with unsaved changes while its file names change.
                                 if (fileItem.Project.IsModified && !fileItem.Project.Save(true, true, false))
                                 {
-                                    MessageBox.Show(view, string.Format(Properties.Resources.JVWorkspaceView_Cannot_save_project_0, fileItem.Project.Name), Solnolia.Controls.Properties.Resources.MessageBox_Error);
+                                    MessageBox.Show(view, string.Format(Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceView_Cannot_save_project_0, fileItem.Project.Name), Solnolia.Controls.Properties.Resources.MessageBox_Error);
                                     return false;
                                 }
                                 syncFilename = true;
@@ -628,7 +618,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
                     // rename can be undone by restoring the object name.
                     if (!Model.Instance.SetObjectName(baseItem, newObjectName, out error))
                     {
-                        MessageBox.Show(error, Properties.Resources.JVWorkspaceView_MessageBox_Title_Cannot_change_the_Object_Name, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show(error, Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceView_MessageBox_Title_Cannot_change_the_Object_Name, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return false;
                     }
                     try
@@ -648,7 +638,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
                         Model.Instance.SetObjectName(baseItem, oldObjectName, out error);//try to setback the object name
                         Model.Instance.TraceEvent(JVTraceEventType.Warning, 0, "Error changing mask file name: " + ex.Message);
                         Console.WriteLine(ex);
-                        MessageBox.Show(view, Properties.Resources.JVWorkspaceView_NodeName_ValuePushed_Error_changing_mask_file_name + ex.Message, Properties.Resources.JVWorkspaceView_NodeName_ValuePushed_Changing_mask_file_name
+                        MessageBox.Show(view, Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceView_NodeName_ValuePushed_Error_changing_mask_file_name + ex.Message, Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceView_NodeName_ValuePushed_Changing_mask_file_name
                             , MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return false;
                     }
@@ -656,7 +646,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
             }
             catch (Exception ex)
             {
-                MessageBox.Show(view, ex.Message, Properties.Resources.JVWorkspaceView_MessageBox_Title_Internal_error_while_changing_the_ObjectName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(view, ex.Message, Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceView_MessageBox_Title_Internal_error_while_changing_the_ObjectName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }
             return true;

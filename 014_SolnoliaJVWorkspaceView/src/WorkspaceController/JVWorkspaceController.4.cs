@@ -8,90 +8,25 @@ using System.Runtime.InteropServices;
 using System.Xml;
  
 using Solnolia.Common;
-using Solnolia.Common.Security;
 using Solnolia.JVWorkspaceView;
-using Solnolia.JVWorkspaceView.Main;
 using Solnolia.JVWorkspaceView.Dialogs;
-using Solnolia.JVWorkspaceView.LogicalMapping;
-using Solnolia.JVWorkspaceView.ModbusEditor;
-using Solnolia.JVWorkspaceView.Dialogs1;
-using Solnolia.JVWorkspaceData;
-using Solnolia.JVProjectData;
 using Solnolia.Common.Contracts;
-using Solnolia.Common.Contracts.Config;
-using Solnolia.Common.Contracts.Controller;
 using Solnolia.Common.Contracts.Environment;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.ObjectPoolItems;
-using Solnolia.Common.Contracts.Service.Import;
-using Solnolia.Common.Contracts.Service.Language;
-using Solnolia.Common.Contracts.Validator;
 using Solnolia.Common.Contracts.Workspace;
 using Solnolia.Common.DataTypes;
-using Solnolia.Common.DataTypes.JetViewSystem.Visu;
+using Solnolia.Common.DataTypes.JetViewSystem;
 using Solnolia.Common.JetViewSystem.Platforms;
-using Solnolia.Common.JetViewSystem.Project;
-using Solnolia.Common.JetViewSystem.Project.Target;
-using Solnolia.Common.JetViewSystem.Tags;
-using Solnolia.Common.Resources;
-using Solnolia.Common.Utils;
-using Solnolia.Common.Utils.UserUtils;
-using Solnolia.Common.ViewModels;
-using Solnolia.Common.ViewModels.EditorDocument;
-using Solnolia.Common.ViewModels.Observer;
-using Solnolia.CommonWin;
-using Solnolia.CommonWin.ModalDialogs;
-using Solnolia.CommonWin.Utils;
-using Solnolia.CommPortDataAccess;
-using Solnolia.JVWorkspaceView.Commands;
-using Solnolia.JVWorkspaceView.Controller;
-using Solnolia.JVWorkspaceView.CurvesView;
-using Solnolia.JVWorkspaceView.Dialogs.GlobalSearch;
-using Solnolia.JVWorkspaceView.Dialogs.Publisher;
-using Solnolia.JVWorkspaceView.Dialogs.TPM;
-using Solnolia.JVWorkspaceView.Dialogs.Visu;
-using Solnolia.JVWorkspaceView.Editor.DotNet.Panels;
-using Solnolia.JVWorkspaceView.LogicalMapping.Project;
-using Solnolia.JVWorkspaceView.NotificationSettings;
-using Solnolia.JVWorkspaceView.PanelNavigation;
 using Solnolia.JVWorkspaceView.Properties;
-using Solnolia.JVWorkspaceView.Visu;
-using Solnolia.JVWorkspaceView.WorkspaceProject;
-using Solnolia.JVWorkspaceView.WorkspaceProject.UIElementsModelCombobox;
-using Solnolia.JVWorkspaceView.WorkspaceSCADAServer;
 using Solnolia.JVERProjectConverterDotNet;
-using Solnolia.JVWorkspaceModel.SourceControl;
-using Solnolia.JVBackups;
-using Solnolia.JVWorkspaceModel.Project.Target;
 using Solnolia.JVWorkspaceModel.Workspace;
 using Solnolia.JVWorkspaceModel.Workspace.Project;
-using Solnolia.JVWorkspaceModel.Workspace.Project.Reports;
-using Solnolia.JVWorkspaceModel.Workspace.Project.Reports.IecSafetyFunctionReference;
-using Solnolia.JVWorkspaceModel.Workspace.Project.Visu;
-using Solnolia.JVWorkspaceView.NotificationPolicy.Editor;
 using Solnolia.JVWorkspaceView;
-using Solnolia.JVWorkspaceView.Controller;
-using Solnolia.JVWorkspaceView.WorkspaceTreeView;
 using Solnolia.JVWorkspaceModel;
-using Solnolia.JVWorkspaceModel.Deployment;
-using UnitTestAdapter;
-using Solnolia.IOSettingsService;
-using Solnolia.CiRunnerSettingsService;
-using Solnolia.SACReports;
-using Solnolia.JVApplicationUpdate;
 using DevExpress.Skins;
-using Solnolia.ContentViewer;
-using Solnolia.JVWorkspaceModel.DocumentViewer;
-using Solnolia.JVWorkspaceView.DocumentViewer;
-using Solnolia.JVDotNetApplications.Dialogs.DefinedVariables;
-using Solnolia.JVWorkspaceModel.SoftwarePackage;
-using Solnolia.JVWorkspaceModel.OmronNx7dc;
-using Solnolia.JVDotNetApplications.Dialogs.Deployment;
-using Solnolia.JVWorkspaceView.SimulationSettings;
-using Solnolia.JVWorkspaceModel.Editors;
 using Solnolia.Common.DataTypes.Resources;
 using Solnolia.JVWorkspaceView.ResourceView;
-using Solnolia.JVWorkspaceView.Editor.DotNet;
 
 namespace Solnolia.JVWorkspaceView.WorkspaceController
 {
@@ -146,7 +81,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
                             // check if conversion is needed 
                             CJVERProjectConverter converter = new CJVERProjectConverter();
                             Solnolia.Common.DataTypes.JetViewSystem.ConversionType resultType = new Solnolia.Common.DataTypes.JetViewSystem.ConversionType();
-                            bool resultValueConversion = converter.IsConversionNeeded(dlg.ProjectPath, ref resultType);
+                            bool resultValueConversion = converter.IsConversionNeeded(dlg.ProjectPath, out resultType);
                             bool hasPlatformsUnsupportedInRRFDesigner = false;
                             if (true == resultValueConversion)
                             {
@@ -282,14 +217,14 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
                             strMessage = strMessage + " \n" + ex.Message;
                         }
                         
-                        Model.Instance.TraceSource.TraceEvent(TraceEventType.Error, 0, Properties.Resources.JVWorkspaceController_AddProject_Error_adding_a_new_project + ": " + strMessage.Replace("\n", " "));
+                        Model.Instance.TraceSource.TraceEvent(TraceEventType.Error, 0, Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_AddProject_Error_adding_a_new_project + ": " + strMessage.Replace("\n", " "));
 
-                        MessageBox.Show(view, strMessage, Properties.Resources.JVWorkspaceController_AddProject_Error_adding_a_new_project, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show(view, strMessage, Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_AddProject_Error_adding_a_new_project, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return;
                     }
                     if (newProject == null)
                     {
-                        MessageBox.Show(view, Properties.Resources.JVWorkspaceController_AddProject_Cannot_add_project, Properties.Resources.JVWorkspaceController_AddProject_Error_adding_a_new_project, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show(view, Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_AddProject_Cannot_add_project, Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_AddProject_Error_adding_a_new_project, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return;
                     }
                     else
@@ -504,7 +439,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
                 }
                 catch (Exception ex)
                 {
-                    MessageBox.Show(view, ex.Message, Properties.Resources.JVWorkspaceController_SetActiveCommService_Set_Active_Communication_Service_failed, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(view, ex.Message, Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_SetActiveCommService_Set_Active_Communication_Service_failed, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
 
@@ -549,7 +484,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
                 var resourceItem = item as JVResourceItem;
                 if (resourceItem == null || resourceItem.Project == null)
                 {
-                    MessageBox.Show(view, ResResourceManagement.CSVEXPORT_PLEASE_SELECT_A_VALID_RESOURCE, Properties.Resources.Text_ExportResourceToCSV, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(view, ResResourceManagement.CSVEXPORT_PLEASE_SELECT_A_VALID_RESOURCE, Solnolia.JVWorkspaceView.Properties.Resources.Text_ExportResourceToCSV, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
 
@@ -584,7 +519,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
 
                 string outMessage;
                 bool success = resourceItem.Project.ResourceManager.ResourceExportToCsv(resourceItem.Guid, languagesNotToExport, dlg.CsvFile, out outMessage);
-                string captionFormatString = String.Format(Properties.Resources.Caption_Export_Format_String, (success ? Properties.Resources.Text_Succeeded : Properties.Resources.Text_Failed));
+                string captionFormatString = String.Format(Solnolia.JVWorkspaceView.Properties.Resources.Caption_Export_Format_String, (success ? Solnolia.JVWorkspaceView.Properties.Resources.Text_Succeeded : Solnolia.JVWorkspaceView.Properties.Resources.Text_Failed));
                 MessageBoxIcon messageBoxIcon = (success ? MessageBoxIcon.None : MessageBoxIcon.Error);
                 MessageBox.Show(view, outMessage, captionFormatString, MessageBoxButtons.OK, messageBoxIcon);
             }
@@ -594,7 +529,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
                 var resourceItem = item as JVResourceItem;
                 if (resourceItem == null || resourceItem.Project == null)
                 {
-                    MessageBox.Show(view, ResResourceManagement.CSVEXPORT_PLEASE_SELECT_A_VALID_RESOURCE, Properties.Resources.Text_ExportResourceToCSV, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(view, ResResourceManagement.CSVEXPORT_PLEASE_SELECT_A_VALID_RESOURCE, Solnolia.JVWorkspaceView.Properties.Resources.Text_ExportResourceToCSV, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
 
@@ -632,7 +567,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
                     if (resource != null)
                         resource.IsModified = true;
                 }
-                string captionFormatString = String.Format(Properties.Resources.Caption_Import_Format_String, (success ? Properties.Resources.Text_Succeeded : Properties.Resources.Text_Failed));
+                string captionFormatString = String.Format(Solnolia.JVWorkspaceView.Properties.Resources.Caption_Import_Format_String, (success ? Solnolia.JVWorkspaceView.Properties.Resources.Text_Succeeded : Solnolia.JVWorkspaceView.Properties.Resources.Text_Failed));
                 MessageBoxIcon messageBoxIcon = (success ? MessageBoxIcon.None : MessageBoxIcon.Error);
                 MessageBox.Show(view, outMessage, captionFormatString, MessageBoxButtons.OK, messageBoxIcon);
             }

@@ -8,7 +8,6 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Linq;
-using DevExpress.XtraEditors.DXErrorProvider;
 using DevExpress.Utils;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
@@ -19,48 +18,30 @@ using Solnolia.Common.Contracts.Environment;
 using Solnolia.Common.Contracts.FileUtils;
 using Solnolia.Common.Contracts.Workspace;
 using Solnolia.Common.Contracts.Xml;
-using Solnolia.Common.Contracts.View;
 using Solnolia.Common.DataTypes.Resources;
 using Solnolia.Common.JetViewSystem.Platforms;
-using Solnolia.JerBase.Collections;
 using Solnolia.JetComponentFactory.Managed;
-using Solnolia.JetComponentFactory.StxEvents;
-using Solnolia.JetComponentFactory.Templates;
 using Solnolia.Common.DataTypes.JetViewSystem;
 using Solnolia.JVERProjectConverterDotNet;
 using Solnolia.JVWorkspaceModel;
-using Solnolia.JVWorkspaceModel.Block;
 using Solnolia.JVWorkspaceModel.IsoLanguageManagement;
 using Solnolia.JVWorkspaceModel.ResourceManagement;
 using Solnolia.JVWorkspaceModel.Workspace;
-using Solnolia.JVWorkspaceModel.Workspace.EVN_JVObject;
-using Solnolia.JVWorkspaceModel.Workspace.OPC;
 using Solnolia.JVWorkspaceModel.Workspace.Project;
-using Solnolia.JVWorkspaceModel.Workspace.Resources;
-using Solnolia.JVWorkspaceModel.Workspace.Terminology;
-using Solnolia.JVWorkspaceModel.Workspace.Tools;
-using Solnolia.JVWorkspaceModel.Workspace.UserManagement.Group;
-using Solnolia.JVWorkspaceModel.Workspace.UserManagement.User;
 using Solnolia.JVWorkspaceView.Dialogs;
 using Solnolia.JVWorkspaceView.Dialogs.AddNewMask;
-using Solnolia.JVWorkspaceView.Dialogs.EditWorkspaceSite;
-using Solnolia.JVWorkspaceView.DocumentView;
 using Solnolia.JVWorkspaceView.WorkspaceView;
-using Solnolia.JVWorkspaceView.WorkspaceView.WizardControls;
 using Solnolia.Controls.Dialogs.AddEventISO;
 using Solnolia.Controls.UserControls.AddEvent;
-using Solnolia.JVWorkspaceView.Dialogs.ResizeForm;
 using Solnolia.Controls.Dialogs.DlgOverrideOrUseExistingFile;
 using Solnolia.Controls.Utilities;
-using Solnolia.JVWorkspaceView.WorkspaceView.DlgMoveWorkspaceItem;
-using Util = Solnolia.Common.Contracts.Xml.Util;
 
 namespace Solnolia.JVWorkspaceView.WorkspaceController
 {
     /// <summary>
     /// Controller class which synchronized the data (workspace objects COM objects) and the views
     /// </summary>
-    public partial class JVWorkspaceController : ComObjectLoader, Common.Contracts.Workspace.IJVWorkspaceController, IJVWorkspaceControllerCOM
+    public partial class JVWorkspaceController : ComObjectLoader, Solnolia.Common.Contracts.Workspace.IJVWorkspaceController, IJVWorkspaceControllerCOM
     {
         /// <summary>
         /// adds a new mask without the guid which is used within the ethernet-interface
@@ -69,7 +50,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
         /// <param name="item">Item (project, visu folder) where the new mask should be stored</param>
         /// <param name="newMask">new Mask</param>
         /// <returns>Result of the Dialog</returns>
-        DialogResult AddMaskWithDialog(Common.Contracts.Workspace.IJVView view, JVItemBase item, out JVFileItem newMask)
+        DialogResult AddMaskWithDialog(Solnolia.Common.Contracts.Workspace.IJVView view, JVItemBase item, out JVFileItem newMask)
         {
             // Shows the multi-display dialog only when the target is a workspace item whose
             // project platform is multi-display; every other target, including items of other
@@ -175,7 +156,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
                 dlgAdd.Hide();
                 Application.DoEvents();
                 MessageBox.Show(view as IWin32Window, 
-                    Properties.Resources.JVWorkspaceController_AddMaskWithDialog, Common.Contracts.Environment.JVEnvironment.AppName,
+                    Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_AddMaskWithDialog, Solnolia.Common.Contracts.Environment.JVEnvironment.AppName,
                     MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return DialogResult.None;
             }
@@ -200,7 +181,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
                 return;
             }
 
-            foreach (Common.Contracts.Workspace.IJVView view in _listViews)
+            foreach (Solnolia.Common.Contracts.Workspace.IJVView view in _listViews)
             {
                 if (view is JVWorkspaceView.WorkspaceView.JVWorkspaceView view1)
                 {
@@ -216,7 +197,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
         /// the extra resources a conversion produces, sharing oldToNewResourceIds and the copy
         /// choice across those calls.
         /// </summary>
-        private void AddResource(Common.Contracts.Workspace.IJVView view, JVItemBase item, bool silent = false, string file = null, Dictionary<string, string> oldToNewResourceIds = null, bool copyToProjectFolder = false)
+        private void AddResource(Solnolia.Common.Contracts.Workspace.IJVView view, JVItemBase item, bool silent = false, string file = null, Dictionary<string, string> oldToNewResourceIds = null, bool copyToProjectFolder = false)
         {
             if (oldToNewResourceIds == null)
             {
@@ -284,7 +265,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
             // Older resource formats are converted first. The converter reports the actual output
             // path relative to the source directory, together with any further resource files it
             // produced. A failed conversion ends the method without a message.
-            if (jverConverter.IsResourceFileConversionNeeded(newFileName, ref conversionType))
+            if (jverConverter.IsResourceFileConversionNeeded(newFileName, out conversionType))
             {
                 var resources = new List<string>();
 
@@ -292,7 +273,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
 
                 if (!jverConverter.DoConvertResourceFile(workspaceItem.Project.ItemPath,
                         workspaceItem.Project.IsoLanguagesManager, newFileName,
-                        ref actualReturnPath, ref converterStdOut, resources,
+                        out actualReturnPath, ref converterStdOut, resources,
                         conversionType, oldToNewResourceIds))
                 {
                     return;
@@ -421,8 +402,8 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
                 // project keeps its modified flag.
                 projectItem.ResourcesFolderItem.Items.Remove(newResourceItem);
                 MessageBox.Show(view as IWin32Window,
-                    Properties.Resources.JVWorkspaceController_AddResource_Cannot_create_or_load_resource_file,
-                    Properties.Resources.JVWorkspaceController_AddResource_Error_creating_or_loading_file, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_AddResource_Cannot_create_or_load_resource_file,
+                    Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_AddResource_Error_creating_or_loading_file, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
 
@@ -457,11 +438,11 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
             }
         }
 
-        private void AddFiles(Common.Contracts.Workspace.IJVView view, JVItemBase item)
+        private void AddFiles(Solnolia.Common.Contracts.Workspace.IJVView view, JVItemBase item)
         {
             OpenFileDialog openFileDlg = new OpenFileDialog();
             openFileDlg.Filter = ResFile.FILTER_ALL_FILES;
-            openFileDlg.Title = Properties.Resources.JVWorkspaceController_AddFile_Open_File;
+            openFileDlg.Title = Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_AddFile_Open_File;
             openFileDlg.Multiselect = true;
             openFileDlg.CheckFileExists = true;
             openFileDlg.InitialDirectory = JVWorkspaceModel.Model.Instance.GetActualFolder();
@@ -473,8 +454,8 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
                 if (!(item is JVWorkspaceItemBase parentItem))
                 {
                     JVWorkspaceModel.Model.Instance.TraceSource.TraceEvent(TraceEventType.Error, 0,
-                        Properties.Resources.JVWorkspaceController_AddFile_Add_File, "Cannot add a file to this item");
-                    MessageBox.Show(view as IWin32Window, Properties.Resources.JVWorkspaceController_AddFile_Cannot_add_a_file_to_this_item, Properties.Resources.JVWorkspaceController_AddFile_Add_File, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_AddFile_Add_File, "Cannot add a file to this item");
+                    MessageBox.Show(view as IWin32Window, Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_AddFile_Cannot_add_a_file_to_this_item, Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_AddFile_Add_File, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
 
@@ -482,7 +463,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
                 {
                     if (openFileDlg.FileNames == null || openFileDlg.FileNames.Count() == 0)
                     {
-                        MessageBox.Show(view as IWin32Window, Properties.Resources.JVWorkspaceController_AddFile_Please_enter_a_valid_filename, openFileDlg.Title, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        MessageBox.Show(view as IWin32Window, Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_AddFile_Please_enter_a_valid_filename, openFileDlg.Title, MessageBoxButtons.OK, MessageBoxIcon.Information);
                         return;
                     }
                     // A single empty name or a tag-database file anywhere in the selection aborts
@@ -494,7 +475,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
 
                         if (string.IsNullOrEmpty(filename))
                         {
-                            MessageBox.Show(view as IWin32Window, Properties.Resources.JVWorkspaceController_AddFile_Please_enter_a_valid_filename, openFileDlg.Title, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                            MessageBox.Show(view as IWin32Window, Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_AddFile_Please_enter_a_valid_filename, openFileDlg.Title, MessageBoxButtons.OK, MessageBoxIcon.Information);
                             return;
                         }
 
@@ -514,18 +495,18 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
                 catch (Exception ex)
                 {
                     JVWorkspaceModel.Model.Instance.TraceSource.TraceEvent(TraceEventType.Error, 0,
-                        Properties.Resources.JVWorkspaceController_AddFile_Add_File, ex.Message);
+                        Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_AddFile_Add_File, ex.Message);
                     MessageBox.Show(view as IWin32Window,
-                        ex.Message, Properties.Resources.JVWorkspaceController_AddFile_Add_File, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        ex.Message, Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_AddFile_Add_File, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
         }
 
-        private void AddTagDb(Common.Contracts.Workspace.IJVView view, JVItemBase item)
+        private void AddTagDb(Solnolia.Common.Contracts.Workspace.IJVView view, JVItemBase item)
         {
             OpenFileDialog openFileDlg = new OpenFileDialog();
             openFileDlg.Filter = ResFile.FILTER_JDE;
-            openFileDlg.Title = Properties.Resources.JVWorkspaceController_AddTagDB_Open_Tag_DB_File;
+            openFileDlg.Title = Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_AddTagDB_Open_Tag_DB_File;
             openFileDlg.Multiselect = false;
             openFileDlg.CheckFileExists = true;
             openFileDlg.InitialDirectory = JVEnvironment.ActualFolder;
@@ -539,10 +520,10 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
                 if (parentItem == null)
                 {
                     JVWorkspaceModel.Model.Instance.TraceSource.TraceEvent(TraceEventType.Error, 0,
-                        Properties.Resources.JVWorkspaceController_AddTagDB_Add_Tag_DB_File + ": ",
-                        Properties.Resources.JVWorkspaceController_AddTagDB_This_item_cannot_get_a_Tag_DB_File);
+                        Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_AddTagDB_Add_Tag_DB_File + ": ",
+                        Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_AddTagDB_This_item_cannot_get_a_Tag_DB_File);
                     MessageBox.Show(view as IWin32Window,
-                        Properties.Resources.JVWorkspaceController_AddTagDB_This_item_cannot_get_a_Tag_DB_File, Properties.Resources.JVWorkspaceController_AddTagDB_Add_Tag_DB_File, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_AddTagDB_This_item_cannot_get_a_Tag_DB_File, Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_AddTagDB_Add_Tag_DB_File, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
 
@@ -550,7 +531,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
                 {
                     if (string.IsNullOrEmpty(fileName))
                     {
-                        MessageBox.Show(view as IWin32Window, Properties.Resources.JVWorkspaceController_AddFile_Please_enter_a_valid_filename, openFileDlg.Title, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        MessageBox.Show(view as IWin32Window, Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_AddFile_Please_enter_a_valid_filename, openFileDlg.Title, MessageBoxButtons.OK, MessageBoxIcon.Information);
                         return;
                     }
 
@@ -636,18 +617,18 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
                                 // with the copy as chosen.
                                 switch (existingFileDialog.DlgOverrideOrUseExistingFileResult)
                                 {
-                                    case DlgOverrideOrUseExistingFile.DlgOverrideOrUseExistingFileResult.
+                                    case DlgOverrideOrUseExistingFileResult.
                                         Override:
                                         // force overwrite existing file by deleting it
                                         File.Delete(conflictingFile);
                                         break;
-                                    case DlgOverrideOrUseExistingFile.DlgOverrideOrUseExistingFileResult.
+                                    case DlgOverrideOrUseExistingFileResult.
                                         UseExisting:
                                         // use the existing tag db file and add it as a config file
                                         fileName = conflictingFile;
                                         doNotShowAsConfigFile = false;
                                         break;
-                                    case DlgOverrideOrUseExistingFile.DlgOverrideOrUseExistingFileResult.
+                                    case DlgOverrideOrUseExistingFileResult.
                                         Cancel:
                                         // cancel adding the tag db file
                                         return;
@@ -656,9 +637,8 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
                         }
                     }
 
-                    // The original item is passed to the model, not parentItem, and on success the
-                    // project node is refreshed as well as the view.
-                    JVFileItem newItem = JVWorkspaceModel.Model.Instance.AddTagDBFile(item, fileName, doNotShowAsConfigFile);
+                    // On success the project node is refreshed as well as the view.
+                    JVFileItem newItem = JVWorkspaceModel.Model.Instance.AddTagDBFile(parentItem, fileName, doNotShowAsConfigFile);
 
                     if (newItem != null)
                     {
@@ -669,13 +649,13 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
                 catch (Exception ex)
                 {
                     JVWorkspaceModel.Model.Instance.TraceSource.TraceEvent(TraceEventType.Error, 0,
-                        Properties.Resources.JVWorkspaceController_AddTagDB_Add_Tag_DB_File + ": ", ex.Message);
-                    MessageBox.Show(view as IWin32Window, ex.Message, Properties.Resources.JVWorkspaceController_AddTagDB_Add_Tag_DB_File, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_AddTagDB_Add_Tag_DB_File + ": ", ex.Message);
+                    MessageBox.Show(view as IWin32Window, ex.Message, Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_AddTagDB_Add_Tag_DB_File, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
         }
 
-        private void AddEvent(Common.Contracts.Workspace.IJVView view, JVItemBase item)
+        private void AddEvent(Solnolia.Common.Contracts.Workspace.IJVView view, JVItemBase item)
         {
             JVObjectItem objectItem = item as JVObjectItem;
             JVFileItem fileItem = item as JVFileItem;
@@ -709,7 +689,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
         /// <param name="view"></param>
         /// <param name="objectPoolItem"></param>
         /// <param name="newEvent"></param>
-        public void AddEvent(Common.Contracts.Workspace.IJVView view, ObjectPoolItem objectPoolItem, out ObjectPoolItem newEvent)
+        public void AddEvent(Solnolia.Common.Contracts.Workspace.IJVView view, ObjectPoolItem objectPoolItem, out ObjectPoolItem newEvent)
         {
             newEvent = null;
 

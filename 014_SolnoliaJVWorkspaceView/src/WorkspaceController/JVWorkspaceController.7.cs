@@ -76,7 +76,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
                     string.Format("You must save your changes before deleting a mask \nSave project '{0}' now?",
                         projItem.Name.Trim('*')), JVEnvironment.AppName,
                     MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk) &&
-                !projItem.Save(true, true))
+                !projItem.Save(true, true, false))
                 return;
 
             // If the model refuses to remove the mask, nothing is saved or redrawn.
@@ -85,7 +85,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
 
             // The removal is saved right away; the tree is redrawn and the parent selected only
             // when that save succeeds.
-            if (projItem.Save(true, true))
+            if (projItem.Save(true, true, false))
             {
                 view.RedrawItem(fileItem.Project);
                 view.Redraw();
@@ -112,7 +112,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
             {
                 // Passing true as the second argument forces the save even if nothing is marked
                 // modified.
-                projItem.Save(bSilent, true); //here we must force the saving. The user has pressed the save button and is awaiting the result
+                projItem.Save(bSilent, true, false); //here we must force the saving. The user has pressed the save button and is awaiting the result
                 //force update of the tooltip with menu
                 UpdateItem(projItem);
                 return;

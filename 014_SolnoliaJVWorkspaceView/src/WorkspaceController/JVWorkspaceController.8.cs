@@ -6,60 +6,31 @@ using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using DevExpress.Data.Filtering;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
-using DevExpress.XtraGrid.Views.Layout;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraVerticalGrid;
-using Solnolia.Common.Components.Configuration.XmlConfig;
 using Solnolia.Common.Components.FtpClient;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.Workspace;
 using Solnolia.Common.COM;
-using Solnolia.Common.DataTypes.JetViewSystem.DisplayDataDialog;
 using Solnolia.Common.DataTypes.JetViewSystem.SystemStressFlag;
-using Solnolia.Common.DataTypes.JetViewSystem.VariableMembersEdit;
 using Solnolia.Common.JetViewSystem.Display;
-using Solnolia.Common.JetViewSystem.JVVariableIdentifier;
 using Solnolia.Common.JetViewSystem.Platforms;
 using Solnolia.Controls.Dialogs;
 using Solnolia.Controls.Dialogs.ButtonHotKeys;
 using Solnolia.Controls.Dialogs.DeviceUpdater;
-using Solnolia.Controls.ExternalTargetSelectionDialog;
-using Solnolia.Controls.Templates.Dialogs;
 using Solnolia.Controls.UserControls;
-using Solnolia.Controls.UserControls.CodingOfBit;
 using Solnolia.Controls.UserControls.PropertyGrid;
 using Solnolia.Controls.ViewClasses.ExternalDataReferences.Hardwaretree.WinFormsDialog;
-using Solnolia.Controls.VisualVariableGrid.GridFunctions.Dialogs.Filterdialog;
-using Solnolia.Controls.VisualVariableGrid.GridFunctions.Dialogs.MemoryRangeFilter;
-using Solnolia.Controls.VisualVariableGrid.GridFunctions.Dialogs.TemplateApplyingOnVariablesDialog;
-using Solnolia.Controls.VisualVariableGrid.GridFunctions.Filter;
-using Solnolia.Controls.VisualVariableGrid.VariableChange.interfaces;
-using Solnolia.DataClasses.DeviceVariableHandling;
-using Solnolia.DataClasses.DeviceVariableHandling.Dto;
-using Solnolia.DataClasses.DeviceVariableHandling.Events;
-using Solnolia.DataClasses.DeviceVariableHandling.ListItems;
-using Solnolia.DataClasses.DeviceVariableHandling.TagDBItems;
-using Solnolia.DataClasses.JetViewSystem.DisplayData;
-using Solnolia.DataClasses.JetViewSystem.ExternalData;
-using Solnolia.DataClasses.JetViewSystem.ExternalReferencesImport;
-using Solnolia.DataClasses.JetViewSystem.ProjectCreation;
-using Solnolia.InrangeSimulator.Dialogs;
 using Solnolia.JetComponentFactory.Managed;
 using Solnolia.JVWorkspaceModel;
 using Solnolia.JVWorkspaceModel.Hardware;
-using Solnolia.JVWorkspaceModel.Us;
-using Solnolia.JVWorkspaceModel.Us.SimulationDetails;
 using Solnolia.JVWorkspaceModel.Workspace;
 using Solnolia.JVWorkspaceModel.Workspace.Project;
 using Solnolia.JVWorkspaceView.Dialogs;
-using Solnolia.JVWorkspaceView.WorkspaceController.Common;
-using Solnolia.JVWorkspaceView.WorkspaceController.Winchill;
 using Solnolia.JVWorkspaceView.WorkspaceView;
-using Solnolia.NotificationPolicies.UI;
 
 namespace Solnolia.JVWorkspaceView.WorkspaceController
 {
@@ -128,7 +99,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
             }
             catch(Exception e)
             {
-                MessageBox.Show(view, Properties.Resources.JVWorkspaceController_AddDisplay_Cannot_add_new_Display + Environment.NewLine + e.Message, Properties.Resources.JVWorkspaceController_AddDisplay_Add_Display_Failed, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(view, Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_AddDisplay_Cannot_add_new_Display + Environment.NewLine + e.Message, Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_AddDisplay_Add_Display_Failed, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -142,7 +113,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
             if (displayItem == null)
                 return;
 
-            if (DlgDontShowMeAgain.Show((IWin32Window)GetView(ViewType.Workspace), @"Delete display", Properties.Resources.JVWorkspaceController_DeleteDisplay_Do_you_really_want_to_delete_the_selected_display, Properties.Resources.JVWorkspaceController_DeleteDisplay_Delete_Display + displayItem.Name, MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == DialogResult.Cancel)
+            if (DlgDontShowMeAgain.Show((IWin32Window)GetView(ViewType.Workspace), @"Delete display", Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_DeleteDisplay_Do_you_really_want_to_delete_the_selected_display, Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_DeleteDisplay_Delete_Display + displayItem.Name, MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == DialogResult.Cancel)
             {
                 return;
             }
@@ -293,7 +264,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
             }
             catch (Exception ex)
             {
-                MessageBox.Show(view, string.Format(Properties.Resources.JVWorkspaceController_OpcUaEndpoint_0, ex.Message), Properties.Resources.JVWorkspaceController_AddController_Add_OpcUaEndpoint_Failed, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(view, string.Format(Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_OpcUaEndpoint_0, ex.Message), Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_AddController_Add_OpcUaEndpoint_Failed, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -313,7 +284,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
             List<VariableItem> variableItems = opcUaEndpointItem.GetReferencedVariables();
             if (variableItems.Count > 0)
             {
-                if (MessageBox.Show(view, Properties.Resources.JVWorkspaceController_DeleteOpcUa_There_is_at_least_one_Variable__which_uses_this_connection__Do_You_want_to_delete_the_connection_anyway, Properties.Resources.JVWorkspaceController_DeleteOpcUa_Delete_Connection + opcUaEndpointItem.Name, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
+                if (MessageBox.Show(view, Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_DeleteOpcUa_There_is_at_least_one_Variable__which_uses_this_connection__Do_You_want_to_delete_the_connection_anyway, Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_DeleteOpcUa_Delete_Connection + opcUaEndpointItem.Name, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
                 {
                     return;
                 }
@@ -327,7 +298,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
             }
 
             // Show messagebox for security
-            if (warningShown && DlgDontShowMeAgain.Show((IWin32Window)view, "Delete OPC-UA Connection", Properties.Resources.JVWorkspaceController_DeleteOpcUa_Do_you_really_want_to_delete_the_selected_Connection, Properties.Resources.JVWorkspaceController_DeleteOpcUa_Delete_Connection + opcUaEndpointItem.Name, MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == DialogResult.Cancel)
+            if (warningShown && DlgDontShowMeAgain.Show((IWin32Window)view, "Delete OPC-UA Connection", Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_DeleteOpcUa_Do_you_really_want_to_delete_the_selected_Connection, Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_DeleteOpcUa_Delete_Connection + opcUaEndpointItem.Name, MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == DialogResult.Cancel)
             {
                 return;
             }
@@ -356,7 +327,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
             }
             catch (Exception ex)
             {
-                MessageBox.Show(view, $"Cannot delete Controller '{opcUaEndpointItem.Name}':\n{ex.Message}", Properties.Resources.JVWorkspaceController_DeleteController_Delete_Controller_Failed, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(view, $"Cannot delete Controller '{opcUaEndpointItem.Name}':\n{ex.Message}", Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_DeleteController_Delete_Controller_Failed, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 

@@ -9,70 +9,20 @@ using System.Windows.Forms;
 using Solnolia.Common.COM;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.Environment;
-using Solnolia.Common.Contracts.MessageManager;
-using Solnolia.Common.Contracts.Project;
 using Solnolia.Common.Contracts.Workspace;
 using Solnolia.Common.DataTypes;
 using Solnolia.Common.DataTypes.JetViewSystem;
-using Solnolia.Common.DataTypes.VariableHandling;
-using Solnolia.Common.DataTypes.ViewDefiniton;
 using Solnolia.Common.JetViewSystem.Platforms;
-using Solnolia.Common.OpcUa;
-using Solnolia.Common.XMLSerializer;
-using Solnolia.Controls.CellEditor;
-using Solnolia.Controls.ViewManagement;
-using Solnolia.Controls.ViewManagement.ViewInterface;
-using Solnolia.JVERProjectConverter.Common;
-using Solnolia.JVERProjectConverter.DataTypes.SanyProject;
-using Solnolia.JVERProjectConverter.DataTypes.SanyProject.RTS;
-using Solnolia.JVERProjectConverter.Views.ProjectVersionComponents;
-using Solnolia.JVSSkinProject.Dialogs;
-using Solnolia.JVSSkinProject.Dialogs.CreateBackup;
-using Solnolia.JVSSkinProject.Dialogs.DisplayView;
-using Solnolia.JVSSkinProject.Dialogs.StringTableEditor;
-using Solnolia.JVSSkinProject.Workspace;
 using Solnolia.JVWorkspaceModel;
-using Solnolia.JVWorkspaceModel.FileSaving;
-using Solnolia.JVWorkspaceModel.FileSaving.JVFormat;
 using Solnolia.JVWorkspaceModel.Hardware;
-using Solnolia.JVWorkspaceModel.Model_for_FileLoading;
-using Solnolia.JVWorkspaceModel.NotLoadedFiles;
 using Solnolia.JVWorkspaceModel.Workspace;
 using Solnolia.JVWorkspaceModel.Workspace.Project;
-using Solnolia.JVWorkspaceModel.Workspace.SystemText;
-using Solnolia.JVWorkspaceModel.Workspace.TagDB;
-using Solnolia.JVWorkspaceModel.Workspace.VisuResources;
 using Solnolia.JVWorkspaceView.Dialogs.FindObject;
-using Solnolia.JVWorkspaceView.Dialogs.OpcUaSelection;
-using Solnolia.JVWorkspaceView.Dialogs.ProjectProperties;
-using Solnolia.JVWorkspaceView.Dialogs.VisuApplicationView;
-using Solnolia.JVWorkspaceView.FindInFiles;
-using Solnolia.JVWorkspaceView.FindInFiles.COM;
-using Solnolia.JVWorkspaceView.Help;
-using Solnolia.JVWorkspaceView.Help.Controls;
-using Solnolia.JVWorkspaceView.Interfaces;
-using Solnolia.JVWorkspaceView.ItemViewers;
-using Solnolia.JVWorkspaceView.ItemViewers.Linkage;
-using Solnolia.JVWorkspaceView.MaskView;
-using Solnolia.JVWorkspaceView.MaskView.Dialogs;
-using Solnolia.JVWorkspaceView.MaskView.GraphicEditor.SimGraphicEditor;
-using Solnolia.JVWorkspaceView.SmartTage;
-using Solnolia.JVWorkspaceView.TagDBEditor;
 using Solnolia.JVWorkspaceView.VariableView;
-using Solnolia.JVWorkspaceView.WorkspaceController.ArcGIS;
-using Solnolia.JVWorkspaceView.WorkspaceStart;
-using Solnolia.JVWorkspaceView.WorkspaceStart.Compatibility;
-using Solnolia.JVWorkspaceView.WorkspaceStart.LicenseView;
 using Solnolia.JVWorkspaceView.WorkspaceView;
-using Solnolia.JVWorkspaceView.WorkspaceView.Dialogs.AddVariableToComponent;
-using Solnolia.JVWorkspaceView.WorkspaceView.Dialogs.FileConverter;
-using Solnolia.JVWorkspaceView.WorkspaceView.Dialogs.WorkspaceSettings;
-using Solnolia.JVWorkspaceView.WsView.Dialogs.LinkNotifier;
-using JVWorkspaceView.Dialogs.Auxiliary;
-using JVWorkspaceView.Dialogs.LicenseView;
-using JVWorkspaceView.Dialogs.OpcUaSelection;
 using Microsoft.Win32;
 using TreeListView = Solnolia.Controls.UserControls.TreeListView;
+using WorkspaceEventArgs = Solnolia.JVWorkspaceModel.WorkspaceEventArgs;
 
 namespace Solnolia.JVWorkspaceView.WorkspaceController
 {
@@ -234,7 +184,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
             // user to it for details.
             ShowDockWnd(DockWndType.Error, true);
 
-            MessageBox.Show(theView, Properties.Resources.JVWorkspaceController_OnShowNotExistingFiles_Some_file_s__couldn_t_be_loaded__For_more_details_have_a_look_at_the_Messages_window, JVEnvironment.AppName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            MessageBox.Show(theView, Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_OnShowNotExistingFiles_Some_file_s__couldn_t_be_loaded__For_more_details_have_a_look_at_the_Messages_window, JVEnvironment.AppName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 
         }
 
@@ -650,7 +600,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
                                 if (menuItem.Tag != null && menuItem.Tag.ToString() == "Delete")
                                 {
                                     menuItem.Enabled = directoryEmpty;
-                                    menuItem.ToolTipText = !directoryEmpty ? Properties.Resources.JVWorkspaceController_AdjustContextMenu_JVFileItem_Cannot_delete__because_the_folder_is_not_empty_ : string.Empty;
+                                    menuItem.ToolTipText = !directoryEmpty ? Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_AdjustContextMenu_JVFileItem_Cannot_delete__because_the_folder_is_not_empty_ : string.Empty;
                                 }
                             }
                         }

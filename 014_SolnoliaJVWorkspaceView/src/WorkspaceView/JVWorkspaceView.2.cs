@@ -11,27 +11,15 @@ using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.Workspace;
 using Solnolia.Common.DataTypes.JetViewSystem;
 using Solnolia.Common.DataTypes.Resources;
-using Solnolia.Common.DataTypes.Serialization;
 using Solnolia.Common.JetViewSystem.Platforms;
-using Solnolia.Common.JetViewSystem.Projects;
-using Solnolia.Common.JetViewSystem.Workspace;
-using Solnolia.Common.Languages;
-using Solnolia.Common.Utilities;
-using Solnolia.Contracts.Common.JetViewSystem.ControlBase;
 using Solnolia.Controls.UserControls.TreeListView.Tree;
-using Solnolia.Controls.UserControls.VirtualROVector;
 using Solnolia.JetComponentFactory.Managed;
-using Solnolia.Solnolia.JVPManager.Action;
-using Solnolia.JVWorkspaceModel.Model;
+using Solnolia.JVWorkspaceModel;
 using Solnolia.JVWorkspaceModel.Workspace;
-using Solnolia.JVWorkspaceModel.Workspace.Folder;
 using Solnolia.JVWorkspaceModel.Workspace.Project;
 using Solnolia.JVWorkspaceView.WorkspaceController;
-using Solnolia.VisuDesigner.Common.Codesys;
-using Solnolia.VisuDesigner.Common.Utilities;
 
 using DataFormats = System.Windows.Forms.DataFormats;
-using File = Solnolia.JVWorkspaceModel.Workspace.File;
 
 namespace Solnolia.JVWorkspaceView.WorkspaceView
 {

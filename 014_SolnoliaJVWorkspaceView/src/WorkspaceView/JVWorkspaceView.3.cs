@@ -7,39 +7,34 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 
 using Solnolia.JVWorkspaceModel;
-using Solnolia.JVWorkspaceModel.ComExtensions;
-using Solnolia.JVWorkspaceModel.ComSink;
-using Solnolia.JVWorkspaceModel.Function.FunctionCapabilities;
-using Solnolia.JVWorkspaceModel.Function.FunctionCapabilities.Counter;
-using Solnolia.JVWorkspaceModel.Function.FunctionCapabilities.Timer;
 using Solnolia.JVWorkspaceModel.Workspace;
-using Solnolia.JVWorkspaceModel.Workspace.Controller;
-using Solnolia.JVWorkspaceModel.Workspace.Document;
-using Solnolia.JVWorkspaceModel.Workspace.Function.FunctionBlock;
-using Solnolia.JVWorkspaceModel.Workspace.ModuleManager;
 using Solnolia.JVWorkspaceModel.Workspace.Project;
-using Solnolia.JVWorkspaceModel.Workspace.Unit;
-using Solnolia.JVWorkspaceModel.Workspace.Variables;
 using Solnolia.JVWorkspaceModel.WorkspaceEventArgs;
 using Solnolia.JVWorkspaceView.Dialogs;
 using Solnolia.JVWorkspaceView.Dialogs.FindObject;
 using Solnolia.JVWorkspaceView.TreeViewBase;
 using Solnolia.JVWorkspaceView.WorkspaceController;
 using Solnolia.Common.Contracts.Enum;
-using Solnolia.Common.Contracts.Variables;
 using Solnolia.Common.Contracts.Workspace;
 using Solnolia.Controls.UserControls.TreeListView.Tree;
 using Solnolia.Controls.UserControls.TreeListView.Tree.NodeControls;
 using Solnolia.Common.Contracts.Tracing;
 using Solnolia.JVWorkspaceView.WorkspaceView;
-using Solnolia.JVWorkspaceModel.Dxf;
-using Solnolia.Common.Contracts.Dxf;
 
 
 namespace Solnolia.JVWorkspaceView.WorkspaceView
 {
     public partial class JVWorkspaceView : UserControl, IJVWorkspaceView
     {
+        private JVTreeItemSearch _searchHelper;
+        private JVFindObjectByBookmark _findObjectByBookmark;
+        private bool _lockOnSelectionChange = true;
+        private bool _bKeyEnterIsDown;
+        private TraceSource _traceSource;
+        private IJVItemBase _lastAddedItem;
+        private JVItemBase _contextPrevTreeItem;
+        private JVItemBase _contextNextTreeItem;
+        private Font _boldFont;
 
         #region Private methods
 
@@ -359,7 +354,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
                         // The GDI bitmap handle from the host is freed right after the Bitmap is
                         // built from it.
                         bitmap = Image.FromHbitmap(tooltipImagePtr);
-                        DeleteObject(tooltipImagePtr);
+                        JVWorkspaceController.DeleteObject(tooltipImagePtr);
                     }
                     if (bitmap != null)
                     {

@@ -3,39 +3,16 @@ using System.Runtime.InteropServices;
 using System.Timers;
 using System.Windows.Forms;
 using Solnolia.Common;
-using Solnolia.Common.Contracts.Document;
-using Solnolia.Common.Contracts.Error;
-using Solnolia.Common.Contracts.Exceptions;
-using Solnolia.Common.Contracts.Projects;
-using Solnolia.Common.Contracts.Utilities;
 using Solnolia.Common.Contracts.Workspace;
-using Solnolia.Common.JVDotNetApplications;
-using Solnolia.Common.Logging;
-using Solnolia.Common.Models.Error;
-using Solnolia.Common.Models.ObjectModel;
-using Solnolia.Common.Utility.ERPProjectConverter;
 using Solnolia.Controls.UserControls.TreeListView.Tree;
 using Solnolia.JetComponentFactory.Managed;
 using Solnolia.JVWorkspaceModel;
-using Solnolia.JVWorkspaceModel.Files;
 using Solnolia.JVWorkspaceModel.Workspace;
-using Solnolia.JVWorkspaceModel.Workspace.FileSystem;
 using Solnolia.JVWorkspaceModel.Workspace.Project;
-using Solnolia.JVWorkspaceModel.Workspace.StatusLog;
-using Solnolia.JVWorkspaceView.Functions;
-using Solnolia.JVWorkspaceView.Functions.Commands;
-using Solnolia.JVWorkspaceView.Functions.Dialogs;
 using Solnolia.JVWorkspaceView.Properties;
 using Solnolia.JVWorkspaceView.TreeViewBase;
 using Solnolia.JVWorkspaceView.WorkspaceController;
-using Solnolia.JVWorkspaceView.WorkspaceDialog;
-using Solnolia.JVWorkspaceView.WorkspaceDialog.LibraryWizard;
-using Solnolia.JVWorkspaceView.WorkspaceDialog.LogAnalyzer;
-using Solnolia.JVWorkspaceView.WorkspaceDialog.ProjectItem;
-using Solnolia.JVWorkspaceView.WorkspaceDialog.ProjectSettings;
-using ActiveControlChangedEventArgs = Solnolia.Common.ActiveControlChangedEventArgs;
 using MessageBox = System.Windows.Forms.MessageBox;
-using ServiceSettings = Solnolia.JVWorkspaceView.WorkspaceDialog.ProjectSettings.ServiceSettings;
 
 namespace Solnolia.JVWorkspaceView.WorkspaceView
 {
@@ -100,6 +77,12 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
 			public int Right;       // x position of lower-right corner
 			public int Bottom;      // y position of lower-right corner
 		}
+
+		[DllImport("user32.dll")]
+		private static extern bool GetWindowRect(System.IntPtr hWnd, ref RECT lpRect);
+
+		[DllImport("user32.dll")]
+		private static extern bool MoveWindow(System.IntPtr hWnd, int x, int y, int nWidth, int nHeight, bool bRepaint);
 
 		#endregion
 	}

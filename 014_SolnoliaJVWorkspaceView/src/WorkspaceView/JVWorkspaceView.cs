@@ -4,81 +4,19 @@ using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
-using Solnolia.Common.Contracts.ComObjectManagment;
-using Solnolia.Common.Contracts.Dotnet;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.Workspace;
-using Solnolia.Common.Custom.Controls;
-using Solnolia.Common.DataTypes.ObjectDefinition;
-using Solnolia.Common.DataTypes.PropertyGrid;
 using Solnolia.Common.JetViewSystem.Platforms;
 using Solnolia.JetComponentFactory.Managed;
-using Solnolia.JetCommon.ComObjectManagment;
-using Solnolia.JetCommon.Version;
-using Solnolia.JetControls;
 using Solnolia.JVERProjectConverterDotNet;
-using Solnolia.JVSSkinProject.Helpers;
 using Solnolia.JVWorkspaceModel;
-using Solnolia.JVWorkspaceModel.Interfaces.Workspace;
-using Solnolia.JVWorkspaceModel.VisualisationTabItem;
 using Solnolia.JVWorkspaceModel.Workspace;
 using Solnolia.JVWorkspaceModel.Workspace.Project;
-using Solnolia.Objects.JetViewSystem;
-using Solnolia.JetCommon.JetViewSystem;
-using Solnolia.Common.CodeAnalysis.Settings;
-using Solnolia.Common.CodeAnalysis.Settings.Enum;
-using Solnolia.Common.Contracts.HelperNative;
-using Solnolia.Common.DataTypes.Communication;
-using Solnolia.Common.CodeAnalysis.Settings.Settings;
-using Solnolia.Common.Contracts.Platforms;
-using Solnolia.Common.Contracts.Custom.Controls;
-using Solnolia.Common.Contracts.Workspace.VisuTabItem;
 using Solnolia.Common.DataTypes.JetViewSystem;
-using Solnolia.Common.Display.Markup;
 using Solnolia.Controls.UserControls.TreeListView.Tree;
 using Solnolia.Controls.UserControls.TreeListView.Tree.NodeControls;
-using Solnolia.Controls.UserControls.TreeListView.Tree.NodeControls.EditControls;
-using Solnolia.Controls.UserControls.TreeListView.TreeList.NodeControls;
-using Solnolia.VisualizationTabEditor;
-using Solnolia.VisualizationTabEditor.TextEditor;
-using Solnolia.Common.CodeAnalysis.Settings.Interfaces;
-using Solnolia.Common.DataTypes.Classes;
-using Solnolia.Common.DataTypes.Lists;
-using Solnolia.Common.Contracts.Communication.Protocol;
-using Solnolia.CommunicationTool;
-using Solnolia.Common.Dependency;
-using Solnolia.Common.Contracts.Interfaces.Custom;
-using Solnolia.Common.DataTypes.DialogTypes;
-using Solnolia.Common.Planning;
-using Solnolia.Common.AutomationML.Contracts;
 using System.Data.SqlClient;
-using Solnolia.JVWorkspaceModel.Workspace.Export.Project;
-using Solnolia.JVWorkspaceModel.Interfaces.Export;
-using Solnolia.JVWorkspaceModel.Connections;
-using Solnolia.VisualizationTabEditor.Properties;
-using Solnolia.JVWorkspaceModel.ExportImportProperty;
-using Solnolia.JVWorkspaceModel.Workspace.PropertyGridObjects;
-using Solnolia.Common.Contracts.Workspace.Export;
-using Solnolia.JVWorkspaceModel.Workspace.Export;
-using Solnolia.JVWorkspaceModel.Connections.Export;
-using Solnolia.Common.JetViewSystem.Hardware.JVET;
-using Solnolia.JVERProject.JVER_Types;
-using Solnolia.Common.DataTypes.ResourceManager;
 using Solnolia.Common.DataTypes;
-using Solnolia.Common.DataTypes.Events;
-using Solnolia.Objects.JetViewSystem.Macros;
-using Solnolia.Controls.UserControls.TreeListView.TreeList;
-using Solnolia.Common.JetViewSystem.Platforms.Converters;
-using Solnolia.Common.Communication.Modbus.TCP.Editor;
-using Solnolia.Common.Communication.Modbus.TCP.TagDb;
-using Solnolia.Common.Communication.Modbus.TCP.TransferTable;
-using Solnolia.JVERProjectConverterDotNet.Platforms;
-using Solnolia.JVWorkspaceModel.Modbus.TagDb;
-using Solnolia.JVWorkspaceModel.Modbus.TagDb.Import.Project;
-using Solnolia.Common.Communication.Modbus.TCP.TagDb.Import;
-using Solnolia.Controls.UserControls.TreeListView.Tree.NodeControls.EditControls.Comparer;
-using Solnolia.VisualizationTabEditor.VisualisationTabItem;
-using Solnolia.JVWorkspaceModel.ClipBoardData.ObjectDefinitions;
 
 namespace Solnolia.JVWorkspaceView.WorkspaceView
 {
@@ -664,9 +602,9 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
 
 			// Search next bookmarked
 			Solnolia.Controls.UserControls.TreeListView.Tree.TreeNodeAdv nextNode;
-			FindOperationResult found = _searchHelper.Search(selectedNode, _findObjectByBookmark, out nextNode);
+			TreeViewBase.JVTreeItemSearch.Result found = _searchHelper.Search(selectedNode, _findObjectByBookmark, out nextNode);
 			// When no bookmark is found, the selection stays where it was and no message is shown.
-			if (found == FindOperationResult.Found)
+			if (found == TreeViewBase.JVTreeItemSearch.Result.Found)
 			{
 				// Highlight found node
 				_treeView.SelectedNode = nextNode;

@@ -13,7 +13,6 @@ using Solnolia.JetComponentFactory.Managed;
 using Solnolia.JVWorkspaceModel;
 using Solnolia.JVWorkspaceModel.Workspace;
 using Solnolia.JVWorkspaceModel.Workspace.Project;
-using Solnolia.JVWorkspaceView.Functions.Commands;
 using Solnolia.JVWorkspaceView.TreeViewBase;
 using Solnolia.JVWorkspaceView.WorkspaceController;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using Solnolia.Common.COM;
+using Solnolia.Common.Contracts.COM;
 using Solnolia.Controls.GuiThread;
 
 namespace Solnolia.JVDotNetApplications.ComInterfaces

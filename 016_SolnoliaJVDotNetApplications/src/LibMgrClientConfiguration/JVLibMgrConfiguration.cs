@@ -595,7 +595,7 @@ namespace Solnolia.JVDotNetApplications.LibMgrClientConfiguration
             string[] arrFieldNames = null;
             Object[] arrFieldValues = null;
             int count = -1;
-            count = m_CommonPopertyTLP.ReturnRows(ref arrFieldNames, ref arrFieldValues);
+            count = m_CommonPopertyTLP.ReturnRows(out arrFieldNames, out arrFieldValues);
             if (count < 0)
                 return false;
 
@@ -682,7 +682,7 @@ namespace Solnolia.JVDotNetApplications.LibMgrClientConfiguration
             Object[] arrFieldValues = null;
             int count = -1;
 
-            count = m_ShortcutsTLP.ReturnRows(ref arrFieldNames, ref arrFieldValues);
+            count = m_ShortcutsTLP.ReturnRows(out arrFieldNames, out arrFieldValues);
             if (count < 0)
                 return false;
 

@@ -1,8 +1,3 @@
-using Solnolia.Common.DataTypes.Exceptions;
-using Solnolia.Common.DataTypes.Structs;
-using Solnolia.Common.Debugging.Logger;
-using Solnolia.Common.JetViewSystem.Idents;
-using Solnolia.Common.JetViewSystem.ObjectModel.Objects;
 using Solnolia.JVDotNetApplications.Dialogs;
 using System;
 using System.Diagnostics.CodeAnalysis;

@@ -379,7 +379,7 @@ namespace Solnolia.JVWorkspaceView.Views.ObjectLabelReferenceList
             {
                 // A failed lookup is traced and the entry is shown without an image instead of
                 // breaking the list box.
-                Model.Instance.TraceEvent(Common.Contracts.Enum.JVTraceEventType.Error, 0, string.Format("Cannot get tooltip for {0}. {1}", strg, ex.Message));
+                Model.Instance.TraceEvent(Solnolia.Common.Contracts.Enum.JVTraceEventType.Error, 0, string.Format("Cannot get tooltip for {0}. {1}", strg, ex.Message));
                 return;
             }
             

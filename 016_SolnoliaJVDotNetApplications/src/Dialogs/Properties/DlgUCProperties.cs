@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Solnolia.Common;
 using Solnolia.Common.Components.ComponentModel;
-using Solnolia.Common.Components.Favorites;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.DataTypes.Properties;
 using Solnolia.Common.JetViewSystem.Compiler;
@@ -14,7 +13,6 @@ using Solnolia.Controls.Configuration;
 using Solnolia.Controls.Dialogs;
 using Solnolia.Controls.UserControls.PropertyPageTree;
 using Solnolia.JetUserManagementDotNet;
-using Solnolia.JVDotNetApplications.Resources;
 using Solnolia.JVWorkspaceModel;
 using Solnolia.JVWorkspaceModel.Workspace.Project;
 

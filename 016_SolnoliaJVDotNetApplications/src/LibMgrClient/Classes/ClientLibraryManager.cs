@@ -12,6 +12,7 @@ using System.Runtime.InteropServices;
 using System.Text;
 using Solnolia.JVDotNetApplications.LibMgrClient.ViewClasses;
 using Solnolia.Common.DataTypes.JetViewSystem;
+using Solnolia.Common.DataTypes.Jvs;
 using Solnolia.JVDotNetApplications.Properties;
 using Solnolia.Controls.GuiThread;
 using Solnolia.Controls.Dialogs.Library;

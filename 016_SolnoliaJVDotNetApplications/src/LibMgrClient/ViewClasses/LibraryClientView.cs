@@ -1,6 +1,5 @@
 namespace Solnolia.JVDotNetApplications.LibMgrClient.ViewClasses
 {
-    using Solnolia.Common.Contracts.Assistant;
     using Solnolia.Common.JetViewSystem.Library.Commands;
     using Solnolia.Common.JetViewSystem.Library.DataClasses;
     using Solnolia.Common.JetViewSystem.Library.LibraryManager;

@@ -1,9 +1,7 @@
 using System;
 using System.Threading;
-using Solnolia.Common.Contracts.Error;
 using Solnolia.Common.JetViewSystem.Library.LibraryManager;
 using Solnolia.Controls.GuiThread;
-using Solnolia.Common.Contracts.Language;
 
 namespace Solnolia.JVDotNetApplications.ProjectMgr.ControllerClasses
 {

@@ -2,7 +2,6 @@ using Solnolia.Common.Components.ComponentModel;
 using Solnolia.Common.Components.FileUtils;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.FileUtils;
-using Solnolia.Common.DataTypes.Attributes;
 using Solnolia.Common.DataTypes.Properties;
 using Solnolia.Common.DataTypes.Resources;
 using Solnolia.Common.JetViewSystem.Compiler;
@@ -166,6 +165,17 @@ namespace Solnolia.JVDotNetApplications.Dialogs.Properties.Compiler
             if (!PlatformIdentification.IsISOPlatform(_platformType, true))
             {
                 AddPropertyToFilter("AddCommand17ToObjectPool");
+            }
+        }
+
+        /// <summary>
+        /// The StxS font option is shown only on the STX S platform.
+        /// </summary>
+        private void FilterStxSProperties()
+        {
+            if (!_platformType.Equals(PlatformType.JVERSTXS))
+            {
+                AddPropertyToFilter("UseDejaVuSansMono");
             }
         }
 

@@ -12,36 +12,22 @@ using System.Xml;
 using Solnolia.Common.Components.ComponentModel;
 using Solnolia.Common.Components.FileUtils;
 using Solnolia.Common.Contracts;
-using Solnolia.Common.Contracts.CAN;
 using Solnolia.Common.Contracts.Conversion;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.Extensions;
-using Solnolia.Common.Contracts.FTP;
 using Solnolia.Common.Contracts.FileUtils;
-using Solnolia.Common.Contracts.Networking;
-using Solnolia.Common.Contracts.UnitConversion;
 using Solnolia.Common.Contracts.Xml;
 using Solnolia.Common.DataTypes.JetViewSystem;
 using Solnolia.Common.DataTypes.Properties;
 using Solnolia.Common.DataTypes.Resources;
-using Solnolia.Common.Definitions.Constants;
 using Solnolia.Common.JetViewSystem.Deployment;
 using Solnolia.Common.JetViewSystem.Platforms;
 using Solnolia.Controls.JetUITypeEditor;
 using Solnolia.Controls.UserControls.PropertyPageTree;
-using Solnolia.Controls.UserControls.SimpleInputControls;
-using Solnolia.JVDotNetApplications.Dialogs.InputDlg;
 using Solnolia.JVDotNetApplications.Dialogs.Properties.Deployment.Jet32ScanCANDevice;
-using Solnolia.JVDotNetApplications.JVProjectUtils;
 using Solnolia.JVWorkspaceModel;
-using Solnolia.JVWorkspaceModel.Common.Interfaces;
-using Solnolia.JVWorkspaceModel.ExternalTools;
 using Solnolia.JVWorkspaceModel.ResourceManagement;
 using Solnolia.JVWorkspaceModel.Workspace.Project;
-using Solnolia.JVWorkspaceModel.Workspace.Project.CProject;
-using Solnolia.JVWorkspaceModel.Workspace.Project.LSProject;
-using Solnolia.JVWorkspaceModel.Workspace.Project.RSProject;
-using Solnolia.JVWorkspaceModel.Workspace.WorkspaceItem;
 using System.Xml.Linq;
 using StandardValuesCollection = System.ComponentModel.TypeConverter.StandardValuesCollection;
 
@@ -565,7 +551,12 @@ namespace Solnolia.JVDotNetApplications.Dialogs.Properties.Deployment
 			_scalingAspectRatioModeStringCollection = new StringCollection();
 			foreach (ScalingAspectRatioMode mode in Enum.GetValues(typeof (ScalingAspectRatioMode)))
 			{
-				_scalingAspectRatioModeStringCollection.Add(new EnumType<ScalingAspectRatioMode>(mode).ToDescription());
+				// Another spelling of a mode already listed gives the same description once.
+				string description = new EnumType<ScalingAspectRatioMode>(mode).ToDescription();
+				if (!_scalingAspectRatioModeStringCollection.Contains(description))
+				{
+					_scalingAspectRatioModeStringCollection.Add(description);
+				}
 			}
 
 
@@ -1230,9 +1221,13 @@ namespace Solnolia.JVDotNetApplications.Dialogs.Properties.Deployment
 					BaudrateTypeCAN baudrateType = (BaudrateTypeCAN) obj;
 
 					EnumType<BaudrateTypeCAN> baudrate = new EnumType<BaudrateTypeCAN>(baudrateType);
+					// Keyed by description; another spelling of a rate already listed (same value,
+					// same description) is skipped.
+					if (BaudrateValuesMapCAN.ContainsKey(baudrate.Description))
+					{
+						continue;
+					}
 					typeList.Add(baudrate);
-					// Keyed by description, so two enum values with the same description make Add
-					// throw.
 					BaudrateValuesMapCAN.Add(baudrate.Description, baudrate);
 				}
 				// The grid lists these EnumType items; Baudrate's setter then looks up the chosen

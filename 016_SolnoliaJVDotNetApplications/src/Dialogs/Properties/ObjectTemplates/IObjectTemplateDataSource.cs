@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Runtime.InteropServices;
-using Solnolia.Common.JetViewSystem.Idents;
 using Solnolia.Controls.Dialogs;
 
 namespace Solnolia.JVDotNetApplications.Dialogs.Properties.ObjectTemplates

@@ -1,8 +1,6 @@
 using System.Drawing.Design;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using Solnolia.Common.DataTypes.Attributes;
-using Solnolia.Common.DataTypes.Descriptors;
 using Solnolia.Controls.Dialogs;
 using Solnolia.Controls.JetUITypeEditor;
 using Solnolia.Controls.UserControls.PropertyGrid;

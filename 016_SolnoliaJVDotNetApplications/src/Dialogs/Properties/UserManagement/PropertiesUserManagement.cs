@@ -1,5 +1,4 @@
 using System.Runtime.InteropServices;
-using Solnolia.Common.Contracts.DataTypes;
 using Solnolia.Controls.UserControls.PropertyPageTree;
 using Solnolia.Common.DataTypes.Properties;
 using Solnolia.JetUserManagementDotNet;
