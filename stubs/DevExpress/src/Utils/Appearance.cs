@@ -87,7 +87,7 @@ namespace DevExpress.Utils
 
         public Font Font
         {
-            get => font;
+            get => font ?? Control.DefaultFont;
             set { font = value; Options.UseFont = true; }
         }
 

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 
 namespace DevExpress.Utils
 {
-    public class ImageCollection : Component
+    public class ImageCollection : Component, ISupportInitialize
     {
         public ImageCollection()
         {
@@ -33,6 +33,14 @@ namespace DevExpress.Utils
                     for (int i = 0; i < value.Images.Count; i++)
                         Images.Add(value.Images[i], value.Names[i]);
             }
+        }
+
+        public void BeginInit()
+        {
+        }
+
+        public void EndInit()
+        {
         }
 
         public void InsertImage(Image image, string name)

@@ -445,14 +445,14 @@ namespace DevExpress.XtraEditors.Controls
 
     public class CheckedListBoxItemCollection : Collection<CheckedListBoxItem>
     {
-        public void Add(object value) => Add(new CheckedListBoxItem(value));
+        public void Add(object value) => base.Add(value as CheckedListBoxItem ?? new CheckedListBoxItem(value));
 
-        public void Add(object value, string description) => Add(new CheckedListBoxItem(value, description));
+        public void Add(object value, string description) => base.Add(new CheckedListBoxItem(value, description));
 
         public void AddRange(CheckedListBoxItem[] items)
         {
             foreach (var item in items)
-                Add(item);
+                base.Add(item);
         }
     }
 }

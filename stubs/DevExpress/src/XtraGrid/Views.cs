@@ -414,12 +414,20 @@ namespace DevExpress.XtraGrid.Views.Base
         /// <summary>Adds a column for each member of the data source's rows.</summary>
         public void PopulateColumns()
         {
-            if (properties == null)
+            PopulateColumns(null);
+        }
+
+        /// <summary>Adds a column for each member of the given source's rows (the bound source's when null).</summary>
+        public void PopulateColumns(object dataSource)
+        {
+            IList source = dataSource == null ? null : ListHelper.GetList(dataSource, "");
+            PropertyDescriptorCollection sourceProperties = source == null ? properties : ListHelper.GetItemProperties(source);
+            if (sourceProperties == null)
                 return;
             BeginUpdate();
             Columns.Clear();
             int index = 0;
-            foreach (PropertyDescriptor property in properties)
+            foreach (PropertyDescriptor property in sourceProperties)
             {
                 if (typeof(IList).IsAssignableFrom(property.PropertyType) && property.PropertyType != typeof(byte[]))
                     continue;
@@ -428,11 +436,6 @@ namespace DevExpress.XtraGrid.Views.Base
                 column.VisibleIndex = property.IsBrowsable ? index++ : -1;
             }
             EndUpdate();
-        }
-
-        public void PopulateColumns(object dataSource)
-        {
-            PopulateColumns();
         }
 
         internal Type GetColumnType(GridColumn column)

@@ -302,7 +302,7 @@ namespace DevExpress.XtraVerticalGrid
             var editor = DefaultEditors[property.PropertyType];
             if (editor != null)
                 row.Properties.RowEdit = editor.Edit;
-            if (property.Converter != null && property.Converter.GetPropertiesSupported())
+            if (property.Converter != null && property.Converter.GetPropertiesSupported(new PGridDataModeHelper.Context(owner, property)))
             {
                 object value = null;
                 try
@@ -1023,7 +1023,7 @@ namespace DevExpress.XtraVerticalGrid.Data
             return descriptor == null ? null : new Context(PropertyGrid.GetOwner(row, 0), descriptor);
         }
 
-        private sealed class Context : ITypeDescriptorContext
+        internal sealed class Context : ITypeDescriptorContext
         {
             public Context(object instance, PropertyDescriptor descriptor)
             {
