@@ -266,12 +266,18 @@ namespace DevExpress.XtraVerticalGrid
             var target = SelectedObject;
             if (target != null)
             {
-                var properties = TypeDescriptor.GetProperties(target).Cast<PropertyDescriptor>().Where(p => p.IsBrowsable).ToList();
+                var converter = TypeDescriptor.GetConverter(target);
+                var source = converter.GetPropertiesSupported() ? converter.GetProperties(target) : TypeDescriptor.GetProperties(target);
+                var properties = source.Cast<PropertyDescriptor>().Where(p => p.IsBrowsable).ToList();
                 if (OptionsBehavior.PropertySort != PropertySort.NoSort)
                     properties = properties.OrderBy(p => p.DisplayName, StringComparer.CurrentCulture).ToList();
-                if (OptionsBehavior.PropertySort == PropertySort.Categorized)
+                if (OptionsBehavior.PropertySort != PropertySort.Alphabetical)
                 {
-                    foreach (var group in properties.GroupBy(p => p.Category ?? "Misc").OrderBy(g => g.Key, StringComparer.CurrentCulture))
+                    // Unsorted rows keep their categories in the order the properties come.
+                    var groups = properties.GroupBy(p => p.Category ?? "Misc");
+                    if (OptionsBehavior.PropertySort == PropertySort.Categorized)
+                        groups = groups.OrderBy(g => g.Key, StringComparer.CurrentCulture);
+                    foreach (var group in groups)
                     {
                         var category = new CategoryRow(group.Key) { Name = "category" + group.Key };
                         Rows.AddInternal(category);
@@ -419,13 +425,15 @@ namespace DevExpress.XtraVerticalGrid
             return Descendants(root).FirstOrDefault(i => FindRow(i) == row);
         }
 
+        /// <summary>The items shown below <paramref name="item"/>; as in the grid, a collapsed row's children are not read.</summary>
         private static IEnumerable<GridItem> Descendants(GridItem item)
         {
             foreach (GridItem child in item.GridItems)
             {
                 yield return child;
-                foreach (var d in Descendants(child))
-                    yield return d;
+                if (child.Expanded || child.GridItemType == GridItemType.Category)
+                    foreach (var d in Descendants(child))
+                        yield return d;
             }
         }
 
@@ -462,7 +470,7 @@ namespace DevExpress.XtraVerticalGrid
                 root = root.Parent;
             if (root == null)
                 return;
-            foreach (var item in Descendants(root).ToList())
+            foreach (var item in Descendants(root))
             {
                 var row = FindRow(item);
                 if (row != null && item.Expandable && item.Expanded != row.Expanded)
