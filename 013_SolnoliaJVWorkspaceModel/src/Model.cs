@@ -76,6 +76,7 @@ namespace Solnolia.JVWorkspaceModel
 		#region members
 
 		private bool _connectedToExecuteProcessHandler;
+		private bool _connectedToPostDeploymentHandler;
 
 		private JVWorkspaceItem _workspaceItem;
 		private IJVWorkspaceModelSinkCOM m_ModelSink;
@@ -180,10 +181,13 @@ namespace Solnolia.JVWorkspaceModel
             if (deploymentOptions == null || string.IsNullOrEmpty(deploymentOptions.PostDeploymentCommand))
                 return;
 
-            if (!this._connectedToExecuteProcessHandler)
+            if (!this._connectedToPostDeploymentHandler)
             {
+                // The lines of ExecuteProcess go to one window: the build's handler is dropped.
+                ExecuteProcess.NewLineReceived -= this.PostBuildExecuteProcessNewLineReceived;
+                _connectedToExecuteProcessHandler = false;
                 ExecuteProcess.NewLineReceived += this.PostDeploymentExecuteProcessNewLineReceived;
-                _connectedToExecuteProcessHandler = true;
+                _connectedToPostDeploymentHandler = true;
             }
 
             // Directory macros are wrapped in double quotes, so paths with spaces stay one
@@ -222,6 +226,8 @@ namespace Solnolia.JVWorkspaceModel
 
             if (!this._connectedToExecuteProcessHandler)
             {
+                ExecuteProcess.NewLineReceived -= this.PostDeploymentExecuteProcessNewLineReceived;
+                _connectedToPostDeploymentHandler = false;
                 ExecuteProcess.NewLineReceived += this.PostBuildExecuteProcessNewLineReceived;
                 _connectedToExecuteProcessHandler = true;
             }
@@ -832,12 +838,13 @@ namespace Solnolia.JVWorkspaceModel
 			if (objectPoolManager != null)
 				objectPoolManager.ObjectPoolLoaded -= OnObjectPoolLoaded;
 
-			// Both post-step line handlers are removed and the flag is reset. The next
+			// Both post-step line handlers are removed and their flags are reset. The next
 			// StartPostBuild or StartPostDeployment call then subscribes again.
 			ExecuteProcess.NewLineReceived -= this.PostDeploymentExecuteProcessNewLineReceived;
             ExecuteProcess.NewLineReceived -= this.PostBuildExecuteProcessNewLineReceived;
 
 			_connectedToExecuteProcessHandler = false;
+			_connectedToPostDeploymentHandler = false;
 		}
 
 		/// <summary>

@@ -21,6 +21,7 @@ namespace Solnolia.JVWorkspaceModel.Tests
         // An installation under ...\JetView\bin\ is its own root (JetFileUtils.JVGetPath).
         public static readonly string Install = Path.Combine(Root, "JetView", "bin", "Install");
         public static readonly List<string> BuildMessages = new List<string>();
+        public static readonly List<string> DeploymentMessages = new List<string>();
         public static readonly Model Model;
         private static readonly INativeComponentFactory* NativeFactory;
 
@@ -95,6 +96,10 @@ namespace Solnolia.JVWorkspaceModel.Tests
                 case "WriteToBuildMessageWindow":
                     lock (BuildMessages)
                         BuildMessages.Add((string)call.Args[0]);
+                    break;
+                case "WriteToDeploymentMessageWindow":
+                    lock (BuildMessages)
+                        DeploymentMessages.Add((string)call.Args[0]);
                     break;
                 case "OnSaveObjectPoolAndMasks":
                     result = true;

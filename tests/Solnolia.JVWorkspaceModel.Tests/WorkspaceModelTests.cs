@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -185,10 +186,28 @@ namespace Solnolia.JVWorkspaceModel.Tests
             Assert.StartsWith("End Post Build", messages.Last());
         }
 
-        private static string[] Messages()
+        private static string[] Messages(List<string> window = null)
         {
             lock (TestHost.BuildMessages)
-                return TestHost.BuildMessages.ToArray();
+                return (window ?? TestHost.BuildMessages).ToArray();
+        }
+
+        [Fact]
+        public void W13_PostDeploymentAfterPostBuild_ReportsToTheDeploymentWindowOnly()
+        {
+            var project = NewProject(out _);
+            project.ProjectUserOptions.CompilerOptions.PostBuildCommand = "echo built";
+            project.ProjectUserOptions.DeploymentOptions.PostDeploymentCommand = "echo deployed";
+            Model.StartPostBuild(project.Guid);
+            for (int i = 0; i < 100 && !Messages().Any(m => m.StartsWith("End Post Build")); i++)
+                Thread.Sleep(100);
+
+            Model.StartPostDeployment(project.Guid);
+
+            for (int i = 0; i < 100 && !Messages(TestHost.DeploymentMessages).Any(m => m.StartsWith("End Post Deployment")); i++)
+                Thread.Sleep(100);
+            Assert.Contains(Messages(TestHost.DeploymentMessages), m => m.Trim() == "deployed");
+            Assert.DoesNotContain(Messages(), m => m.Trim() == "deployed" || m.StartsWith("End Post Deployment"));
         }
 
         [Fact]

@@ -336,8 +336,9 @@ namespace Solnolia.JVERCompilerDotNet.Utils
                 PlotSTXObjectInstance(sb, vb);
             }
 
-            // Working set is a single object, not a list, so it is written directly.
-            PlotSTXObjectInstance(sb, ObjectCompiler.m_This.WorkingSet);
+            // Working set is a single object, not a list, so it is written directly; a pool may have none.
+            if (ObjectCompiler.m_This.WorkingSet != null)
+                PlotSTXObjectInstance(sb, ObjectCompiler.m_This.WorkingSet);
 
             foreach (Macro m in ObjectCompiler.m_This.Macros)
             {

@@ -67,7 +67,8 @@ namespace Solnolia.JetComponentFactory.Native
         }
 
         /// <summary>
-        /// Called by the host when a project is created or opened; an existing pool is returned as it is.
+        /// Called by the host when a project is created or opened; an existing pool is returned as it is, a new
+        /// one holds the objects of the project's .jop file when there is one.
         /// </summary>
         public INativeObjectPool* CreateObjectPool(string projectGuid, string projectFullFileName)
         {
@@ -78,7 +79,9 @@ namespace Solnolia.JetComponentFactory.Native
                 IntPtr ptr;
                 if (!impl.Pools.TryGetValue(key, out ptr))
                 {
-                    ptr = NativeHeap.Add(new NativeObjectPoolImpl(key, projectFullFileName));
+                    NativeObjectPoolImpl pool = new NativeObjectPoolImpl(key, projectFullFileName);
+                    NativeObjectPoolFile.Load(pool);
+                    ptr = NativeHeap.Add(pool);
                     impl.Pools.Add(key, ptr);
                 }
                 return (INativeObjectPool*)ptr.ToPointer();

@@ -172,6 +172,14 @@ namespace Solnolia.JetComponentFactory.Native
             Impl.Modified = modified;
         }
 
+        /// <summary>
+        /// Writes the pool to the project's .jop file (see NativeObjectPoolFile) and clears its modified flag.
+        /// </summary>
+        public void Save()
+        {
+            NativeObjectPoolFile.Save(Impl);
+        }
+
         public void AddObserver(NativeObjectObserver* pObserver)
         {
             NativeObjectPoolImpl impl = Impl;

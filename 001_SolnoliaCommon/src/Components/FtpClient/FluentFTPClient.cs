@@ -28,11 +28,11 @@ namespace Solnolia.Common.Components.FtpClient
             _CountCurrentFiles = 0;
             _CountError = 0;
 
-            // Anonymous login is expressed as empty user name and password, overriding whatever
+            // Anonymous login is FTP's user "anonymous" (RFC 1635), overriding whatever
             // credentials were passed in.
             if (Anonymous) {
-                _UserName = "";
-                _Password = "";
+                _UserName = "anonymous";
+                _Password = "anonymous";
             }
         }
 

@@ -1758,7 +1758,7 @@ namespace Solnolia.JVWorkspaceModel.Workspace.Project
             {
                 // An explicit value, including one from the setter, wins. Otherwise the relative
                 // "OutputFolder" attribute is made absolute, and if it is absent the default is
-                // "<ProjectPath>Output".
+                // "<ProjectPath>output", the folder the compiler (006) writes.
                 if (_sOutputFolder != null)
                     return _sOutputFolder;
 
@@ -1771,7 +1771,7 @@ namespace Solnolia.JVWorkspaceModel.Workspace.Project
                 }
 
                 // The default is cached, so later changes to the attribute are not seen.
-                return _sOutputFolder ?? (_sOutputFolder = ProjectPath + "Output");
+                return _sOutputFolder ?? (_sOutputFolder = ProjectPath + "output");
             }
             set { _sOutputFolder = value; }
         }
@@ -1970,7 +1970,7 @@ namespace Solnolia.JVWorkspaceModel.Workspace.Project
             _scrollbarArrowSizeInPercent = 100;
 
             // ProjectPath always ends in "/" and uses forward slashes, for example "C:\Proj\A.jvp"
-            // gives "C:/Proj/"; OutputFolder appends "Output" directly and relies on that trailing
+            // gives "C:/Proj/"; OutputFolder appends "output" directly and relies on that trailing
             // slash.
             var path = Path.GetDirectoryName(ItemPath);
             if (path != null)
