@@ -50,6 +50,8 @@ namespace Solnolia.JetComponentFactory.Native
                 obj.TypeName = typeName;
                 obj.ObjectId = id;
                 obj.Name = typeName + id;
+                // The XPath of the object's template node in its platform template, where its events are listed.
+                obj.Properties["PlatformManagerEventQuery"] = "Components/Component[@Name='" + typeName + "']";
                 obj.Ptr = NativeHeap.Add(obj);
                 Objects.Add(obj);
                 Modified = true;

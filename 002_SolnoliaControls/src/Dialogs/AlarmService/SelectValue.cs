@@ -226,10 +226,6 @@ namespace Solnolia.Controls.Dialogs.AlarmService
             MessageBox.Show(str.ToString(), @"Attention!");
         }
 
-        /// <summary>
-        /// Variable values are not listed here, so typed variables are rejected even when Variable
-        /// is allowed.
-        /// </summary>
         private static bool ControlHasOption(Control combobox, ValueItem newValue)
         {
             if (combobox == null)
@@ -245,6 +241,11 @@ namespace Solnolia.Controls.Dialogs.AlarmService
             var options = GetOptions(combobox);
 
             if (newValue is TagValue && options.HasFlag(SelectValueOptions.Tag))
+            {
+                return true;
+            }
+
+            if (newValue is VariableValue && options.HasFlag(SelectValueOptions.Variable))
             {
                 return true;
             }
