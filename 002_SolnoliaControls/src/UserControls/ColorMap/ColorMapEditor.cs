@@ -24,6 +24,7 @@ namespace Solnolia.Controls.UserControls.ColorMap
         string _colorsMonoChrome;
         string _colors16;
         string _colors256;
+        int _shownNumberOfColors = -1;
         private IContainer components;
         private UCColorMapping _userControlColorMapping;
         private Label label1;
@@ -37,11 +38,11 @@ namespace Solnolia.Controls.UserControls.ColorMap
         protected string WindowTitle { get; set; }
 
         /// <summary>
-        /// The getter returns WindowTitle, not the text of the control itself.
+        /// The getter returns WindowTitle (empty while unset), not the text of the control itself.
         /// </summary>
         public override string Text
         {
-            get { return this.WindowTitle; }
+            get { return this.WindowTitle ?? string.Empty; }
         }
 
         /// <summary>
@@ -96,6 +97,7 @@ namespace Solnolia.Controls.UserControls.ColorMap
             int index = currentSelectedItem.IndexOf('-');
             if (index > 0)
                 numberOfColors = currentSelectedItem.Substring(0, index).toInt();
+            _shownNumberOfColors = numberOfColors;
 
             switch (numberOfColors)
             {
@@ -115,9 +117,8 @@ namespace Solnolia.Controls.UserControls.ColorMap
 
         private void SaveLastMapping()
         {
-            // The slot is chosen by how many colors the grid holds, so a mapping with another
-            // count is not stored.
-            switch (_userControlColorMapping.MappedColorsCount)
+            // The slot is the one of the colour type shown (every mapping holds all 256 colours).
+            switch (_shownNumberOfColors)
             {
                 case 2:
                     this._colorsMonoChrome = _userControlColorMapping.ColorMapping;
