@@ -1,16 +1,60 @@
+using System;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using DevExpress.XtraGrid;
+using DevExpress.XtraGrid.Views.Grid;
 using Solnolia.Controls.Dialogs.ISOMacroEditor;
+using Solnolia.Controls.Dialogs.MacroCmdDialogs;
+using Solnolia.Controls.UserControls.MacroEditor;
 using Solnolia.JetComponentFactory.Managed;
 using Xunit;
 
 namespace JetControls.Tests
 {
     [Collection("host")]
-    public class MacroEditorTests
+    public class MacroEditorTests : IMacroEditorSink
     {
         private readonly Host _host;
         public MacroEditorTests(Host host) { _host = host; }
+
+        // L4: the host shows a macro in the editor grid; Return on a command line opens its command dialog,
+        // whose OK writes the line back, and the grid saves the macro.
+        [Fact]
+        public void MacroEditorGrid_EditsALineInItsCommandDialog()
+        {
+            var macro = (MacroItem)MacroItem.CreateNewObject(Host.Pool(_host.Stx), false);
+            macro.Code = "\nMessageBox(\"Hello, world\", \"Title\", \"OK\", \"None\")\n\n";
+            using (var form = new Form())
+            {
+                var grid = new MacroEditorGrid { Dock = DockStyle.Fill };
+                form.Controls.Add(grid);
+                form.Show();
+                grid.Init(this, Guid.Empty, true);
+                grid.SetMacroCode((int)macro.ObjectId, "", "");
+                var view = (GridView)Host.Find<GridControl>(grid).MainView;
+                view.FocusedRowHandle = 0;
+                view.FocusedColumn = view.Columns["Command"];
+                string shown = null;
+                EventHandler close = null;
+                close = (s, e) =>
+                {
+                    var dialog = Application.OpenForms.OfType<MacroCommandDialogBase>().FirstOrDefault();
+                    if (dialog == null)
+                        return;
+                    Application.Idle -= close;
+                    shown = dialog.GetType().Name;
+                    Host.Find<ComboBox>(dialog, c => c.Text.Contains("Hello, world")).Text = "Bye";
+                    Host.Find<Button>(dialog, b => b.Text == "&OK").PerformClick();
+                };
+                Application.Idle += close;
+                Control display = Host.Find<DataGridView>(grid);
+                typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(display, new object[] { new KeyEventArgs(Keys.Return) });
+                Assert.Equal("DlgCmdMessageBox", shown);
+                grid.SaveAll();
+            }
+            Assert.Equal("\nMessageBox(\"Bye\", \"Title\", \"OK\", \"None\")\n\n", macro.Code);
+        }
 
         // L4 (ISO): the ISO macro editor lists the commands of the macro and adds one from the platform's command templates.
         [Fact]
@@ -30,5 +74,16 @@ namespace JetControls.Tests
             Assert.Equal("<Macro><Commands><Command id=\"160\" subid=\"1\"><Params><Param Name=\"Object\" Type=\"1\">5</Param><Param Name=\"Show\" Type=\"14\">0</Param></Params></Command>"
                 + "<Command id=\"173\" subid=\"1\"><Params><Param Name=\"Mask\" Type=\"1\">0</Param></Params></Command></Commands></Macro>", macro.Code);
         }
+
+        string IMacroEditorSink.GetMacroList() => "";
+        string IMacroEditorSink.BuildEditExternVarList(int nMacroObjectId, string sCurrentExternVars, string sMacroCode, string sLocalVars) => sCurrentExternVars;
+        Guid IMacroEditorSink.GetProjectGuid() => _host.Stx.Guid;
+        void IMacroEditorSink.SetParent(IntPtr parent) { }
+        void IMacroEditorSink.AddNewMarco(string sNewName, int nNewObjectId) { }
+        void IMacroEditorSink.ChangeModified(bool bModified) { }
+        void IMacroEditorSink.ChangeCurrentMacro(int nMacroObjectId) { }
+        void IMacroEditorSink.Reload() { }
+        void IMacroEditorSink.SelectMacro() { }
+        void IMacroEditorSink.ReplaceMacro() { }
     }
 }

@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using Solnolia.Common.Contracts.Enum;
+using Solnolia.Controls.Dialogs;
+using Solnolia.Controls.UserControls.ColorMap;
+using Solnolia.Controls.UserControls.ColorPalette;
+using Solnolia.Controls.UserControls.CustomProperty;
+using Xunit;
+
+namespace JetControls.Tests
+{
+    [Collection("host")]
+    public class CustomPropertyTests
+    {
+        public CustomPropertyTests(Host host) { }
+
+        private static string Map(string color) => string.Join("|", Enumerable.Repeat(color, 256));
+
+        // L6: the editors the host opens for custom properties: text, image and SVG lists shown and given back,
+        // a colour map switched between its colour types, a palette read back, a colour picked in the colour dialog.
+        [Fact]
+        public void CustomPropertyEditors_EditListsColourMapPaletteAndColour()
+        {
+            using (var form = new Form())
+            {
+                var list = new UCEditCustomProperty();
+                var map = new ColorMapEditor();
+                var palette = new ColorPaletteEditor();
+                form.Controls.AddRange(new Control[] { list, map, palette });
+                map.SetColorTypeSelection("2-Colors\n16-Colors\n256-Colors", "16-Colors");
+                map.SetMappingMonochrome(Map("#FFFFFF"));
+                map.SetMapping16Colors(Map("#FF0000"));
+                map.SetMapping256Colors(Map("#00FF00"));
+                form.Show();
+
+                foreach (ResourceType type in new[] { ResourceType.TextList, ResourceType.ImageList, ResourceType.SvgList })
+                {
+                    list.Initialize("a.svg\nb.svg", "", type);
+                    Assert.Equal("a.svg\nb.svg", list.GetResult());
+                }
+
+                // Leaving the 16-colour map keeps it in its own slot; the 256-colour map stays as it was.
+                Host.Find<ComboBox>(map).SelectedItem = "2-Colors";
+                Assert.Equal("2-Colors", map.GetColorType());
+                Assert.Equal(Map("#FF0000"), map.GetMapping16Colors());
+                Assert.Equal(Map("#00FF00"), map.GetMapping256Colors());
+
+                palette.SetColorPalette("#80FF0010|#FF00FF00|bad");
+                Assert.Equal("#80FF0010|#FF00FF00", palette.GetColorPalette());
+            }
+            using (var dialog = new JetColorDialog { Colors = new List<Color> { Color.Black, Color.Lime }, SelectedColor = Color.Black })
+            {
+                dialog.Show();
+                Host.Find<Button>(dialog, b => b.BackColor.ToArgb() == Color.Lime.ToArgb()).PerformClick();
+                Assert.Equal(DialogResult.OK, dialog.DialogResult);
+                Assert.Equal(Color.Lime.ToArgb(), dialog.SelectedColor.ToArgb());
+            }
+        }
+    }
+}
