@@ -1,0 +1,51 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Solnolia.Common.DataTypes.JetViewSystem;
+using Solnolia.Controls.UserControls.PropertyGrid;
+using Xunit;
+
+namespace JetControls.Tests
+{
+    [Collection("host")]
+    public class AlarmServiceTests
+    {
+        private readonly Host _host;
+        public AlarmServiceTests(Host host) { _host = host; }
+
+        // W6: a variable typed into the source of an STX trigger is taken (it was refused as not allowed).
+        [Fact]
+        public void TriggerDialog_TakesATypedVariableAsSource()
+        {
+            var speed = Host.Pool(_host.Stx).CreateNewObject(NativeObjectType.NumberVariable, false);
+            bool refused = false;
+            EventHandler closeMessageBox = (s, e) =>
+            {
+                var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+                refused |= box != null;
+                box?.Close();
+            };
+            Application.Idle += closeMessageBox;
+            try
+            {
+                // EditItemDlgHandler's dialog of a trigger (internal to 002).
+                Type dialogType = typeof(JVPropertyGridControl).Assembly.GetType("Solnolia.Controls.Dialogs.AlarmService.DlgTrigger");
+                using (var dlg = (Form)Activator.CreateInstance(dialogType, _host.Stx.AlarmServiceFile, null))
+                {
+                    dlg.Show();
+                    var source = Host.Find<ComboBox>(dlg, c => c.Name == "comboBox_Source");
+                    source.Text = "Variable: @" + speed.ObjectId + " - " + speed.Name;
+                    typeof(Control).GetMethod("OnLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(source, new object[] { EventArgs.Empty });
+                    Application.DoEvents();
+                    Assert.False(refused);
+                    Assert.Equal("VariableValue", source.SelectedItem?.GetType().Name);
+                }
+            }
+            finally
+            {
+                Application.Idle -= closeMessageBox;
+            }
+        }
+    }
+}
