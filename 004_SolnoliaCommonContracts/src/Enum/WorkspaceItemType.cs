@@ -69,6 +69,7 @@ namespace Solnolia.Common.Contracts.Enum
         WorkspaceItemProject = Project,
         JVProject = Project,
         ProjectType = Project,
+        INSTALLER = Project,
         JvWorkspaceFile = Workspace,
         WorkspaceItem = Workspace,
         FolderType = Folder,
@@ -161,7 +162,6 @@ namespace Solnolia.Common.Contracts.Enum
         BVP = 82,
         DPC = 83,
         ICD = 84,
-        INSTALLER = 85,
         SAFETY_CONFIGURATOR = 86,
         VirtualDirectory = 87
     }

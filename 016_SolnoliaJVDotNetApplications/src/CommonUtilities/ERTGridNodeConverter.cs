@@ -230,7 +230,7 @@ namespace Solnolia.JVDotNetApplications.CommonUtilities
 
                                                 GridCell cellClient = m_dictVirtualGrid[LongClientCell];
 
-                                                if (cellClient.DynIOLinkID > 0) // client has already a linked dynio (list)
+                                                if (cellClient.DynIOLinkID > 0 && cellClient.DynIOLinkID != cell.DynIOLinkID) // client has already a linked dynio (list), not the master's own
                                                 {
                                                     if (!m_dictDynNodes.ContainsKey(cellClient.DynIOLinkID))
                                                     {
