@@ -27,12 +27,12 @@ namespace Solnolia.JVERProjectConverterDotNet.Tests
             File.WriteAllText(Path.Combine(jver, "JVER.jrc"), "<JVResource ProductVersion='5.7.2.7013'><Resources /></JVResource>");
         }
 
-        /// <summary>A workspace with one ISO project (platform 22, JVERITISO) saved by the given version.</summary>
-        private static string CreateWorkspace(string folder, string version, string objectPoolContent)
+        /// <summary>A workspace with one project (by default ISO: platform 22, JVERITISO) saved by the given version.</summary>
+        private static string CreateWorkspace(string folder, string version, string objectPoolContent, string platform = "22", string projectItems = "")
         {
             string dir = Path.Combine(_root, folder);
             Directory.CreateDirectory(Path.Combine(dir, "P1"));
-            File.WriteAllText(Path.Combine(dir, "P1", "P1.jvp"), $"<JetView-Project ProductVersion='{version}' PlatformID='22' />");
+            File.WriteAllText(Path.Combine(dir, "P1", "P1.jvp"), $"<JetView-Project ProductVersion='{version}' PlatformID='{platform}'>{projectItems}</JetView-Project>");
             File.WriteAllText(Path.Combine(dir, "P1", "P1.jop"), $"<JVObjectPool Version='1' ProductVersion='{version}'><Objects>{objectPoolContent}</Objects></JVObjectPool>");
             string workspace = Path.Combine(dir, "Plant.jvw");
             File.WriteAllText(workspace, $"<JetView-Workspace ProductVersion='{version}' ActiveProject='.\\P1\\P1.jvp'><Project Path='.\\P1\\P1.jvp' /></JetView-Workspace>");
@@ -67,6 +67,22 @@ namespace Solnolia.JVERProjectConverterDotNet.Tests
             converter.GetMessageCounters(out _, out int errors, out int exceptions, out string log);
             Assert.Equal(0, errors + exceptions);
             Assert.True(File.Exists(log));
+            // The converted workspace carries the current version, so it is not converted again.
+            Assert.False(new CJVERProjectConverter().IsConversionNeeded(workspace, out _));
+        }
+
+        // Outside ISO, a project needs a working set: an Application mask in its visualisation
+        // folder. Older projects have no such folder at all.
+        [Fact]
+        public void ProjectWithoutApplicationMaskNeedsAWorkingSet()
+        {
+            string old = CreateWorkspace("NoVisu", "5.7.2.7013", string.Empty, "12");
+            Assert.True(new CJVERProjectConverter().IsConversionNeeded(old, out ConversionType type));
+            Assert.Equal(ConversionType.updateAddNeededWorkingset, type);
+
+            string current = CreateWorkspace("WithApplication", "5.7.2.7013", string.Empty, "12", "<Item NodeName='Visualisation'><Item Path='.\\App.jvi' /></Item>");
+            File.WriteAllText(Path.Combine(_root, "WithApplication", "P1", "App.jvi"), "<JetView-Document><PropertySheets><PropertySheet Name='General'><Property Name='MaskType'>6</Property></PropertySheet></PropertySheets></JetView-Document>");
+            Assert.False(new CJVERProjectConverter().IsConversionNeeded(current, out _));
         }
 
         // The version ranges: a project of the current version needs nothing, one from before the

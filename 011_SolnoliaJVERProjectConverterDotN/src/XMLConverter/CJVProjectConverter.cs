@@ -2172,8 +2172,8 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
                 return false;
             }
 
-            // Single throws unless exactly one visualisation folder exists.
-            foreach (var object2 in xDoc.Root.Elements(ResXML.ITEM).Single(p => p.Attribute(ResXML.NODENAME) != null && p.Attribute(ResXML.NODENAME).Value.Equals(ResXML.VISUALISATION)).Elements())
+            // A project without a visualisation folder (older projects) has no working set.
+            foreach (var object2 in xDoc.Root.Elements(ResXML.ITEM).Where(p => p.Attribute(ResXML.NODENAME) != null && p.Attribute(ResXML.NODENAME).Value.Equals(ResXML.VISUALISATION)).Elements())
             {
                 //read the graphics.jvi file for screen type
                 var path = object2.Attribute(ResXML.PATH).Value;
@@ -2183,7 +2183,7 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
                     var xDTemp = XDocument.Load(str);
                     if (xDTemp.Root != null)
                     {
-                        var elements = xDTemp.Root.Elements(ResXML.PROPERTYSHEETS).Single(p => p.Attribute(ResXML.NAME).Value.Equals(ResXML.GENERAL)).Elements(ResXML.PROPERTY).Where(p => p.Attribute(ResXML.NAME).Value.Equals(ResXML.MASKTYPE));
+                        var elements = xDTemp.Root.Elements(ResXML.PROPERTYSHEETS).Elements(ResXML.PROPERTYSHEET).Single(p => p.Attribute(ResXML.NAME).Value.Equals(ResXML.GENERAL)).Elements(ResXML.PROPERTY).Where(p => p.Attribute(ResXML.NAME).Value.Equals(ResXML.MASKTYPE));
                         if (!elements.Any())
                         {
                             // The first mask without a mask type property ends the search with

@@ -80,8 +80,10 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
                     var VisuRootNode = variablesXmlDoc.DocumentElement;
                     int conversionNodeCountOnDataChange = 0;
                     // Mask files and the alarm service file are saved by their own methods. The
-                    // visu document itself is only read here and never written back.
+                    // visu document is written back with the current product version.
                     RemoveTagDbArraySizeConversion_ConvertOnDataChangeEventsFromMaskFiles(VisuRootNode, ref conversionNodeCountOnDataChange);
+                    SetProduktVersion(VisuRootNode);
+                    Solnolia.Common.Contracts.Xml.XmlUtils.SaveFormatted(variablesXmlDoc, visuFilePath);
 
                     int conversionNodeCountAlarmService = 0;
                     RemoveTagDbArraySizeConversion_ConvertAlarmServiceFile(visuFilePath, ref conversionNodeCountAlarmService);
@@ -147,6 +149,7 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
             finally
             {
                 System.IO.Directory.SetCurrentDirectory(currentDirectory);
+                SaveDocument();
             }
 
             // This always returns true, so in Convert it never clears an earlier failure.
