@@ -806,7 +806,6 @@ public enum ResourceFileType
 
 [ComVisible(true)]
 [Guid("055B1FD5-BC03-4BCF-922B-9D7FF219D6FE")]
-[Flags]
 public enum ResourceType
 {
     NONE                       = 0x0000,

@@ -417,7 +417,6 @@ namespace Solnolia.JVWorkspaceView.ResourceView
                     RemoveResourceLanguages();
                     break;
                 case ResourceLanguageHandlingContext.workspaceTreeExportCsv:
-                    ExportLanguagesToCsv();
                     string extension = Path.GetExtension(CsvFile);
                     // GetExtension returns null only for a null path, so a null CsvFile skips
                     // validation.
@@ -431,6 +430,7 @@ namespace Solnolia.JVWorkspaceView.ResourceView
                             DialogResult = DialogResult.None;
                         }
                     }
+                    if (DialogResult == DialogResult.OK) ExportLanguagesToCsv();
                     break;
             }
         }

@@ -141,7 +141,7 @@ namespace Solnolia.Common.DataTypes.Resources {
         }
         
         /// <summary>
-        ///   Sucht eine lokalisierte Zeichenfolge, die Successfully exported %0 lines! ähnelt.
+        ///   Sucht eine lokalisierte Zeichenfolge, die Successfully exported {0} to {1}! ähnelt.
         /// </summary>
         public static string CSVEXPORT_SUCCESS {
             get {
@@ -159,8 +159,7 @@ namespace Solnolia.Common.DataTypes.Resources {
         }
         
         /// <summary>
-        ///   Sucht eine lokalisierte Zeichenfolge, die Unable to import resource file %0
-        ///with error: %1 ähnelt.
+        ///   Sucht eine lokalisierte Zeichenfolge, die Unable to import resource file {0} ähnelt.
         /// </summary>
         public static string CSVIMPORT_INVALID_FILE {
             get {
@@ -169,7 +168,7 @@ namespace Solnolia.Common.DataTypes.Resources {
         }
         
         /// <summary>
-        ///   Sucht eine lokalisierte Zeichenfolge, die Line %0: missing line separator in file %1 ähnelt.
+        ///   Sucht eine lokalisierte Zeichenfolge, die Missing line separator in the system info line ähnelt.
         /// </summary>
         public static string CSVIMPORT_MISSING_SYSTEMINFO {
             get {
@@ -178,7 +177,7 @@ namespace Solnolia.Common.DataTypes.Resources {
         }
         
         /// <summary>
-        ///   Sucht eine lokalisierte Zeichenfolge, die No valid resource ids have been found in %0 ähnelt.
+        ///   Sucht eine lokalisierte Zeichenfolge, die No valid resource ids have been found ähnelt.
         /// </summary>
         public static string CSVIMPORT_NO_DISPLAYS_IN_SOURCE {
             get {
@@ -187,8 +186,8 @@ namespace Solnolia.Common.DataTypes.Resources {
         }
         
         /// <summary>
-        ///   Sucht eine lokalisierte Zeichenfolge, die No valid languages have been found in %0
-        ///Expected at least one language (ID 1 to ID 25) in line  %0:  -&gt; no import ähnelt.
+        ///   Sucht eine lokalisierte Zeichenfolge, die No valid languages have been found
+        ///Expected at least one language (ID 1 to ID 25) -&gt; no import ähnelt.
         /// </summary>
         public static string CSVIMPORT_NO_LANGUAGES_IN_SOURCE {
             get {
@@ -197,7 +196,7 @@ namespace Solnolia.Common.DataTypes.Resources {
         }
         
         /// <summary>
-        ///   Sucht eine lokalisierte Zeichenfolge, die Successfully imported %0 lines! ähnelt.
+        ///   Sucht eine lokalisierte Zeichenfolge, die Successfully imported {0} into {1}! ähnelt.
         /// </summary>
         public static string CSVIMPORT_SUCCESS {
             get {
@@ -206,7 +205,7 @@ namespace Solnolia.Common.DataTypes.Resources {
         }
         
         /// <summary>
-        ///   Sucht eine lokalisierte Zeichenfolge, die Resource file %1 has unknown resource namespace %3 ähnelt.
+        ///   Sucht eine lokalisierte Zeichenfolge, die Resource file has unknown resource file type {0} ähnelt.
         /// </summary>
         public static string CSVIMPORT_UNKNOWN_RESOURCEFILETYPE {
             get {
@@ -215,7 +214,7 @@ namespace Solnolia.Common.DataTypes.Resources {
         }
         
         /// <summary>
-        ///   Sucht eine lokalisierte Zeichenfolge, die Resource file %0 is not a %2 file ähnelt.
+        ///   Sucht eine lokalisierte Zeichenfolge, die Resource file {0} is not a {1} file ähnelt.
         /// </summary>
         public static string CSVIMPORT_WRONG_RESOURCEFILETYPE {
             get {
@@ -602,7 +601,7 @@ namespace Solnolia.Common.DataTypes.Resources {
         }
         
         /// <summary>
-        ///   Sucht eine lokalisierte Zeichenfolge, die Skipping invalid resource ID in line %0 ähnelt.
+        ///   Sucht eine lokalisierte Zeichenfolge, die Skipping invalid resource ID {0} in line {1} ähnelt.
         /// </summary>
         public static string SKIP_INVALID_RESOURCEID_IN_LINE {
             get {
@@ -611,7 +610,7 @@ namespace Solnolia.Common.DataTypes.Resources {
         }
         
         /// <summary>
-        ///   Sucht eine lokalisierte Zeichenfolge, die Skipping missing resource ID in line %0 ähnelt.
+        ///   Sucht eine lokalisierte Zeichenfolge, die Skipping missing resource ID in line {0} ähnelt.
         /// </summary>
         public static string SKIP_MISSING_RESOURCEID_IN_LINE {
             get {
