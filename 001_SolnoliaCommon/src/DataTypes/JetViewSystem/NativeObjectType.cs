@@ -51,6 +51,7 @@ public enum NativeObjectType
   UserAreaPanel,
   UserAreaWindow,
   Variable,
+  ObjectLabelReferenceList,
   eAlarmControls = AlarmControl,
   MACRO = Macro,
   eMacroFigure = Macro,

@@ -76,6 +76,8 @@ public partial class ObjectPoolItem
 				return new StructVariableItem((INativeVariable*)pObject, objectPool);
 			case NativeObjectType.XYGraph:
 				return new XYGraphItem(pObject, objectPool);
+			case NativeObjectType.ObjectLabelReferenceList:
+				return new ObjectLabelReferenceList((INativeObjectLabelReferenceList*)pObject, objectPool);
 			default:
 				return new ObjectPoolItem(pObject, objectPool);
 		}
