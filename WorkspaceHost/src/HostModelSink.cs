@@ -1,14 +1,16 @@
 // Stands in for the native main window's model sink (IJVWorkspaceModelSinkCOM; that program is not in this
 // repository): it does what the host does for the calls the workspace model makes while a workspace is
-// opened, saved and closed, and records the other calls and returns.
+// opened, saved and closed, updates the views after a workspace opened, and records the other calls and returns.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.FileUtils;
+using Solnolia.Common.Contracts.Workspace;
 using Solnolia.JetComponentFactory.Base;
 using Solnolia.JetComponentFactory.Native;
 using Solnolia.JVWorkspaceModel;
+using Solnolia.JVWorkspaceView.WorkspaceController;
 
 namespace WorkspaceHost
 {
@@ -23,6 +25,9 @@ namespace WorkspaceHost
             _factory = factory;
             _model = model;
         }
+
+        /// <summary>The workspace controller whose views the host updates after a workspace opened.</summary>
+        public JVWorkspaceController Controller { get; set; }
 
         /// <summary>The names of the calls the model made, in order.</summary>
         public List<string> Calls { get; } = new List<string>();
@@ -52,6 +57,8 @@ namespace WorkspaceHost
                 if (CreateObjectPool(guidProject))
                     NativeComponents.GetObjectPoolMgr().LoadObjectPool(guidProject);
             }
+            _model.FireOnObjectPoolsLoaded();
+            Controller?.UpdateViews(ViewUpdateHint.WorkspaceLoaded);
         }
 
         public bool OnCreateNewObjectPool(Guid guidProject, string serviceID_RelativePath, string newDisplayName)

@@ -1,15 +1,29 @@
 // Stands in for the native main window that loads the .NET side of the design tool (not in this
-// repository): it starts the parts in the host's order, hands them its sinks, gives later parts a
-// window to dock their views into, and opens the workspace named on the command line.
+// repository): it starts the parts in the host's order, hands them its sinks, docks their views,
+// offers the host's commands in its menu, opens the workspace named on the command line and shuts
+// the parts down in the host's order.
 using System;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.FileUtils;
+using Solnolia.Common.Contracts.Workspace;
+using Solnolia.Controls.UserControls.MessageLogger;
+using Solnolia.Controls.UserControls.OutputWindow;
+using Solnolia.Controls.UserControls.PropertyGrid;
 using Solnolia.JetComponentFactory.Base;
 using Solnolia.JetComponentFactory.Native;
+using Solnolia.JVDotNetApplications.LibMgrClient.ViewClasses;
+using Solnolia.JVDotNetApplications.LibMgrClientConfiguration;
+using Solnolia.JVDotNetApplications.ProjectMgr;
 using Solnolia.JVWorkspaceModel;
+using Solnolia.JVWorkspaceView.HardwareView;
+using Solnolia.JVWorkspaceView.VariableView;
+using Solnolia.JVWorkspaceView.WorkspaceController;
+using Solnolia.JVWorkspaceView.WorkspaceView;
 
 namespace WorkspaceHost
 {
@@ -18,24 +32,77 @@ namespace WorkspaceHost
         /// <summary>The host's native half: one component factory over the object pool per process.</summary>
         private static INativeComponentFactory* _factory;
 
+        private readonly TabControl _trees = new TabControl { Dock = DockStyle.Fill };
+        private readonly TabControl _documents = new TabControl { Dock = DockStyle.Fill };
+        private readonly TabControl _bottom = new TabControl { Dock = DockStyle.Fill };
+        private readonly Panel _properties = new Panel { Dock = DockStyle.Fill };
+
         public MainWindow()
         {
             Text = "Solnolia";
-            Size = new Size(1024, 768);
+            Size = new Size(1280, 900);
+
+            SplitContainer center = new SplitContainer { Dock = DockStyle.Fill, Orientation = Orientation.Horizontal };
+            center.Panel1.Controls.Add(_documents);
+            center.Panel2.Controls.Add(_bottom);
+            SplitContainer right = new SplitContainer { Dock = DockStyle.Fill };
+            right.Panel1.Controls.Add(center);
+            right.Panel2.Controls.Add(_properties);
+            SplitContainer side = new SplitContainer { Dock = DockStyle.Fill };
+            side.Panel1.Controls.Add(_trees);
+            side.Panel2.Controls.Add(right);
+            Controls.Add(side);
+            Controls.Add(CreateMenu());
+            center.SplitterDistance = 560;
+            right.SplitterDistance = 640;
+            side.SplitterDistance = 320;
         }
+
+        public CCWProjectMgr ProjectMgr { get; private set; }
+
+        public HostJvsCallbackSink JvsSink { get; private set; }
 
         public Model Model { get; private set; }
 
         public HostModelSink ModelSink { get; private set; }
 
+        public JVWorkspaceController Controller { get; private set; }
+
+        public HostControllerSink ControllerSink { get; private set; }
+
+        public JVWorkspaceView WorkspaceView { get; private set; }
+
+        public JVHardwareView HardwareView { get; private set; }
+
+        public VariableGridView VariableGrid { get; private set; }
+
+        public HostVariableGridSink VariableGridSink { get; } = new HostVariableGridSink();
+
+        public JVPropertyGridControl PropertyGrid { get; private set; }
+
+        public HostPropertyGridSink PropertyGridSink { get; } = new HostPropertyGridSink();
+
+        public MessageLoggerCtrl MessageLogger { get; private set; }
+
+        /// <summary>002's output window; null where it cannot be created (WPF in an ElementHost, not under Mono).</summary>
+        public Control OutputWindow { get; private set; }
+
+        /// <summary>016's component library view; null where it cannot be created (WPF in an ElementHost, not under Mono).</summary>
+        public Control LibraryView { get; private set; }
+
         /// <summary>
-        /// The host's start-up: the component factory over the native object pool, then the workspace
-        /// model with its sink, then the workspace to open (none when the name is null or empty).
+        /// The host's start-up: 016's .NET singletons with the host's callback sink, the component factory
+        /// over the native object pool, the workspace model with its sink, the workspace controller with its
+        /// sink, the docked views, then the workspace to open (none when the name is null or empty).
         /// </summary>
         public bool Start(string workspaceFile)
         {
             // Under Mono the process's main module is the runtime; the installation (Templates) is this program's folder.
             JVSpecialFolder.TestFakeModuleFileName = typeof(MainWindow).Assembly.Location;
+            ProjectMgr = new CCWProjectMgr();
+            JvsSink = new HostJvsCallbackSink();
+            ProjectMgr.CreateDotNetSingletons(Marshal.GetIUnknownForObject(JvsSink), false);
+
             if (_factory == null)
                 _factory = INativeComponentFactory.Create(IntPtr.Zero);
             ComponentFactory.CreateJetComponentFactory(_factory);
@@ -45,20 +112,159 @@ namespace WorkspaceHost
             ModelSink = new HostModelSink(_factory, Model);
             Model.SetComSink(Marshal.GetIUnknownForObject(ModelSink));
 
+            Controller = new JVWorkspaceController();
+            Controller.Initialize();
+            ControllerSink = new HostControllerSink(this);
+            Controller.SetComSink(Marshal.GetIUnknownForObject(ControllerSink));
+            ModelSink.Controller = Controller;
+
+            DockViews();
+
             if (string.IsNullOrEmpty(workspaceFile))
                 return true;
             return Model.LoadWorkspace(Path.GetFullPath(workspaceFile), true);
         }
 
+        /// <summary>
+        /// The workspace and hardware trees and the component library on the left, the documents in the middle
+        /// with the variable grid, the messages and the build output below them, the object properties on the right.
+        /// </summary>
+        private void DockViews()
+        {
+            WorkspaceView = new JVWorkspaceView { Dock = DockStyle.Fill };
+            HardwareView = new JVHardwareView { Dock = DockStyle.Fill };
+            VariableGrid = new VariableGridView { Dock = DockStyle.Fill };
+            ((IVariableGridView)VariableGrid).InitSink(VariableGridSink);
+            PropertyGrid = new JVPropertyGridControl { Dock = DockStyle.Fill };
+            PropertyGrid.SetSink(PropertyGridSink);
+            MessageLogger = new MessageLoggerCtrl { Dock = DockStyle.Fill };
+            OutputWindow = CreateWpfView(() => new UCOutputWindow());
+            LibraryView = CreateWpfView(() => new LibraryClientView());
+
+            DockView(_trees, "Workspace", WorkspaceView);
+            DockView(_trees, "Hardware", HardwareView);
+            DockView(_trees, "Library", LibraryView);
+            DockView(_bottom, "Variables", VariableGrid);
+            DockView(_bottom, "Messages", MessageLogger);
+            DockView(_bottom, "Output", OutputWindow);
+            _properties.Controls.Add(PropertyGrid);
+        }
+
+        /// <summary>A view that hosts WPF in an ElementHost: where that type cannot load (Mono), it is traced and left out.</summary>
+        private static Control CreateWpfView(Func<Control> create)
+        {
+            try
+            {
+                Control view = create();
+                view.Dock = DockStyle.Fill;
+                return view;
+            }
+            catch (TypeLoadException e)
+            {
+                Trace.WriteLine("WorkspaceHost: view not created: " + e.Message);
+                return null;
+            }
+        }
+
+        private static void DockView(TabControl tabs, string title, Control view)
+        {
+            if (view != null)
+                tabs.TabPages.Add(new TabPage(title) { Name = title, Controls = { view } });
+        }
+
+        /// <summary>Shows the document's page; false when it is not open.</summary>
+        public bool SelectDocument(string documentFile)
+        {
+            if (!_documents.TabPages.ContainsKey(documentFile))
+                return false;
+            _documents.SelectedTab = _documents.TabPages[documentFile];
+            return true;
+        }
+
+        /// <summary>Opens the document's control as a new page.</summary>
+        public void AddDocument(string documentFile, Control control)
+        {
+            control.Dock = DockStyle.Fill;
+            TabPage page = new TabPage(Path.GetFileName(documentFile)) { Name = documentFile, Controls = { control } };
+            _documents.TabPages.Add(page);
+            _documents.SelectedTab = page;
+        }
+
+        /// <summary>Shows or hides the docked message window.</summary>
+        public void ShowMessageLogger(bool show)
+        {
+            MessageLogger.Visible = show;
+            if (show)
+                _bottom.SelectedTab = _bottom.TabPages["Messages"];
+        }
+
+        /// <summary>The host's menu: each item calls one command of the controller or the model.</summary>
+        private MenuStrip CreateMenu()
+        {
+            MenuStrip menu = new MenuStrip { Dock = DockStyle.Top };
+            menu.Items.Add(new ToolStripMenuItem("File", null,
+                new ToolStripMenuItem("New workspace", null, (s, e) => Controller.CreateNewWorkspace()),
+                new ToolStripMenuItem("Add project", null, (s, e) => Controller.AddNewProject()),
+                new ToolStripMenuItem("Open workspace", null, (s, e) => OpenWorkspace()),
+                new ToolStripMenuItem("Save", null, (s, e) => Model.SaveWorkspace(true, false)),
+                new ToolStripMenuItem("Close workspace", null, (s, e) => Model.CloseWorkspace())));
+            menu.Items.Add(new ToolStripMenuItem("Edit", null,
+                new ToolStripMenuItem("Find", null, (s, e) => Controller.ShowFindByNameDialog(FindDialogSearchIn.Project)),
+                new ToolStripMenuItem("Find next", null, (s, e) => Controller.FindByName(FindDialogSearchDirection.FindNext)),
+                new ToolStripMenuItem("Go to object id", null, (s, e) => Controller.OnCommand(WorkspaceView, null, "GotoObject")),
+                new ToolStripMenuItem("Toggle bookmark", null, (s, e) => Controller.DoBookmarkToggle()),
+                new ToolStripMenuItem("Next bookmark", null, (s, e) => Controller.DoBookmarkNext(true)),
+                new ToolStripMenuItem("Previous bookmark", null, (s, e) => Controller.DoBookmarkNext(false)),
+                new ToolStripMenuItem("Delete all bookmarks", null, (s, e) => Controller.DoDeleteAllBookmarks())));
+            menu.Items.Add(new ToolStripMenuItem("Project", null,
+                new ToolStripMenuItem("Properties", null, (s, e) => Controller.ShowProperties(Controller.GetSelectedFileItem(ViewType.Workspace))),
+                new ToolStripMenuItem("Hotkeys", null, (s, e) => Controller.EditProjectHotkeys(Model.GetActiveProjectGuid())),
+                new ToolStripMenuItem("Update device", null, (s, e) => Controller.UpdateDevice(Marshal.GetIUnknownForObject(JvsSink))),
+                new ToolStripMenuItem("Library configuration", null, (s, e) => new JVLibMgrConfigurationLoader().CreateAndShowDotNetWindow())));
+            menu.Items.Add(new ToolStripMenuItem("Build", null,
+                new ToolStripMenuItem("Build", null, (s, e) => Model.Compile(Model.GetActiveProject())),
+                new ToolStripMenuItem("Build all", null, (s, e) => Model.BuildAll()),
+                new ToolStripMenuItem("Deploy", null, (s, e) => Model.Deploy(Model.GetActiveProject()))));
+            return menu;
+        }
+
+        private void OpenWorkspace()
+        {
+            using (OpenFileDialog dialog = new OpenFileDialog { Filter = "Workspace (*.jvw)|*.jvw" })
+            {
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                    Model.LoadWorkspace(dialog.FileName, true);
+            }
+        }
+
+        /// <summary>
+        /// The host's shut-down: the variable grid saves its layout, then the workspace closes, the controller and
+        /// the model are disposed, and 016's .NET singletons last.
+        /// </summary>
+        private void Stop()
+        {
+            if (Model == null)
+                return;
+            ((IVariableGridView)VariableGrid).BeforeUnload();
+            Model.CloseWorkspace();
+            Controller.Dispose();
+            Model.Dispose();
+            Model = null;
+            ProjectMgr.DisposeDotNetSingletons(30000);
+        }
+
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
-            if (Model != null)
-            {
-                Model.CloseWorkspace();
-                Model.Dispose();
-                Model = null;
-            }
+            Stop();
             base.OnFormClosed(e);
+        }
+
+        /// <summary>A window that was never shown closes without the closed event.</summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                Stop();
+            base.Dispose(disposing);
         }
     }
 }

@@ -88,8 +88,10 @@ namespace Solnolia.Common.COM
 			if (_comSink == null)
 				return;
 
-			// Drops the runtime callable wrapper reference so the COM object can be released.
-			Marshal.ReleaseComObject(_comSink);
+			// Drops the runtime callable wrapper reference so the COM object can be released; a
+			// managed sink has no such wrapper.
+			if (Marshal.IsComObject(_comSink))
+				Marshal.ReleaseComObject(_comSink);
 			_comSink = null;
 		}
 	}

@@ -81,6 +81,7 @@ namespace Solnolia.Controls.GuiThread
         #region Variables
         private Thread _thread;
         private readonly ManualResetEvent _initialized = new ManualResetEvent(false);
+        private readonly ApplicationContext _context = new ApplicationContext();
         #endregion
 
         #region Construstor and Destructor
@@ -105,14 +106,19 @@ namespace Solnolia.Controls.GuiThread
         /// <summary>
         /// Resetting the init event first makes later WaitWhileInit calls block instead of
         /// reporting a thread that is shutting down; ExitThread then ends the current
-        /// Application.Run.
+        /// Application.Run of the loop's context.
         /// </summary>
         protected override void OnDisposing() // mutli-thread steSave
         {
             _initialized.Reset();
             ReleaseJvsCallbackSink();
 
-            Application.ExitThread();
+            // The quit message goes to the window of the loop's main form (created hidden here):
+            // without one, Mono posts it to a window of the process's first UI thread, and this loop
+            // would never end.
+            _context.MainForm = new Form();
+            var mainWindow = _context.MainForm.Handle;
+            _context.ExitThread();
         }
 
         /// <summary>
@@ -311,7 +317,7 @@ namespace Solnolia.Controls.GuiThread
                 {
                     try
                     {
-                        Application.Run();
+                        Application.Run(_context);
                     }
                     catch (Exception ex)
                     {

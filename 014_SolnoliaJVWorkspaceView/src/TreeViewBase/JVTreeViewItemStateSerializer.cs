@@ -134,8 +134,8 @@ namespace Solnolia.JVWorkspaceView.TreeViewBase
             // Item elements carry no name, so they match tree nodes only by position; reordering
             // children between sessions maps state onto the wrong nodes.
             xmlNode.SetAttribute("Expanded", treeNode.IsExpanded ? "true" : "false");
-            object o = tree.NodeBookmark.GetValue(treeNode);
-            // A missing bookmark value counts as not bookmarked.
+            object o = tree.NodeBookmark?.GetValue(treeNode);
+            // A missing bookmark value, or a tree without bookmarks (the hardware tree), counts as not bookmarked.
             bool bookmarked = o != null && (bool)o;
 
             xmlNode.SetAttribute("Bookmarked", bookmarked ? "true" : "false");
@@ -243,7 +243,7 @@ namespace Solnolia.JVWorkspaceView.TreeViewBase
             // value.
             treeNode.IsExpanded = JVConvert.toBool(XmlUtils.GetXmlNodeAttribute(xmlNode, "Expanded"));
             bool bookmarked = JVConvert.toBool(XmlUtils.GetXmlNodeAttribute(xmlNode, "Bookmarked"));
-            tree.NodeBookmark.SetValue(treeNode, bookmarked);
+            tree.NodeBookmark?.SetValue(treeNode, bookmarked);
 
             // Without saved children there is nothing to walk, so unread children are not loaded.
             if (xmlNode.ChildNodes.Count < 1) // reached children

@@ -23,6 +23,7 @@ namespace Solnolia.JVWorkspaceView.VariableView
             {
                 m_Thread = new Thread(new ParameterizedThreadStart(ThreadRun));
                 m_Thread.Priority = ThreadPriority.Lowest;
+                m_Thread.IsBackground = true;
                 m_Thread.Start(this);
             }
         }

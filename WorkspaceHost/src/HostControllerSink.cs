@@ -1,0 +1,102 @@
+// Stands in for the native main window's workspace controller sink (IJVWorkspaceControllerSinkCOM, handed to
+// 014's JVWorkspaceController; that program is not in this repository): it answers which views are docked,
+// opens a document's control, shows or hides a docked view, and records the other calls and returns.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using Solnolia.Common.Contracts.Deployment;
+using Solnolia.Common.Contracts.Enum;
+using Solnolia.Common.Contracts.Workspace;
+using Solnolia.Controls.UserControls.AlarmService;
+using Solnolia.Controls.UserControls.NotificationPolicy;
+using Solnolia.JVWorkspaceModel;
+using Solnolia.JVWorkspaceView.ResourceView;
+using Solnolia.JVWorkspaceView.WorkspaceController;
+
+namespace WorkspaceHost
+{
+    public class HostControllerSink : IJVWorkspaceControllerSinkCOM
+    {
+        private readonly MainWindow _host;
+
+        public HostControllerSink(MainWindow host)
+        {
+            _host = host;
+        }
+
+        /// <summary>The names of the calls the controller made, in order.</summary>
+        public List<string> Calls { get; } = new List<string>();
+
+        /// <summary>The host's sink of the alarm service editors.</summary>
+        public HostAlarmCtrlSink AlarmSink { get; } = new HostAlarmCtrlSink();
+
+        private void Record(string name)
+        {
+            Calls.Add(name);
+        }
+
+        /// <summary>The workspace tree, the hardware tree and the variable grid are docked in the main window.</summary>
+        public bool IsViewDocked(ViewType vt)
+        {
+            Record("IsViewDocked");
+            return vt == ViewType.Workspace || vt == ViewType.Hardware || vt == ViewType.VariableView;
+        }
+
+        /// <summary>
+        /// Opens the document in its control as a page of the main window: a resource file in the resource grid,
+        /// an alarm service in the alarm editor, a notification policy in its editor. The last two learn the
+        /// workspace only from the objects-pools-loaded event, so the host fires it again for them.
+        /// </summary>
+        public void OnOpenDocument(Guid guidProject, string documentFile)
+        {
+            Record("OnOpenDocument");
+            if (_host.SelectDocument(documentFile))
+                return;
+            switch (Path.GetExtension(documentFile).ToLowerInvariant())
+            {
+                case ".jrc":
+                    ResourceGrid grid = new ResourceGrid();
+                    _host.AddDocument(documentFile, grid);
+                    ((IResourceGrid)grid).InitGrid(Model.Instance.GetProjectFromGuid(guidProject).FindItemGuidFromPath(documentFile), guidProject, _host.Handle);
+                    break;
+                case ".jas":
+                    AlarmCtrl alarmCtrl = new AlarmCtrl();
+                    ((IAlarmCtrl)alarmCtrl).SetSink(AlarmSink);
+                    _host.AddDocument(documentFile, alarmCtrl);
+                    Model.Instance.FireOnObjectPoolsLoaded();
+                    break;
+                case ".jnp":
+                    _host.AddDocument(documentFile, new UCNotificationPolicy());
+                    Model.Instance.FireOnObjectPoolsLoaded();
+                    break;
+            }
+        }
+
+        public void OnShowDockingWindow(DockWndType dockWndType, bool bShow)
+        {
+            Record("OnShowDockingWindow");
+            if (dockWndType == DockWndType.MessageLogger)
+                _host.ShowMessageLogger(bShow);
+        }
+
+        public void OnDisplaySelected(Guid guidProject, string selecteDisplayName) { Record("OnDisplaySelected"); }
+        public void OnOpenTagDBFile(Guid guidProject, Guid guidTagDBItem) { Record("OnOpenTagDBFile"); }
+        public void OnAddNewProject(string projectFullFileName, string sDisplayTemplate, int platformId, bool bCreateNewWorkspace) { Record("OnAddNewProject"); }
+        public void OnObjectSelectionChanged(Guid guidProject, Guid guidMask, IEnumerator context) { Record("OnObjectSelectionChanged"); }
+        public void OnEditObjectItem(Guid guidProject, Guid guidMask, IEnumerator context) { Record("OnEditObjectItem"); }
+        public void OnAddMacroToEvent(Guid guidProject, IntPtr objectPtr, IntPtr eventPtr) { Record("OnAddMacroToEvent"); }
+        public void OnLoadObjectPool(Guid guidProject, ViewUpdateHint hint) { Record("OnLoadObjectPool"); }
+        public void OnMouseOverObjectItem(Guid guidProject, IntPtr objectPtr) { Record("OnMouseOverObjectItem"); }
+        public void OnShowResourceIdUsage(Guid guidProject, Guid guidResource, string resourceNamspaceAndId, IEnumerator objectPoolItems) { Record("OnShowResourceIdUsage"); }
+        public void OnRefreshResourceGrid(Guid guidProject, Guid guidResource) { Record("OnRefreshResourceGrid"); }
+        public void OnRefreshMacroEditors(IntPtr macroPtr) { Record("OnRefreshMacroEditors"); }
+        public void OnShowHardwareVariableReferences(string hardwareName, Guid guidHardware, Guid guidProject, IEnumerator references) { Record("OnShowHardwareVariableReferences"); }
+        public void OnAddDynamicToComponent(Guid guidProject, IntPtr MaskPtr, IntPtr ObjectPtr, IntPtr ProxyPtr, IntPtr VariablePtr, DynamicType dynType, string EndPoint) { Record("OnAddDynamicToComponent"); }
+        public void OnFindObjectByName(IJVFindObjectByNameData findObjectByNameData) { Record("OnFindObjectByName"); }
+        public void OnDeploymentOptionsChanged(IDeploymentOptions options) { Record("OnDeploymentOptionsChanged"); }
+        public void OnFinishedEditProjectHotkeys(Guid guidProject, string sXMLResult) { Record("OnFinishedEditProjectHotkeys"); }
+        public void OnObjectMultiSelectionChanged(Guid guidProject, Guid guidMask, IEnumerator selectedObjects) { Record("OnObjectMultiSelectionChanged"); }
+        public void OnFolderNameChanged(Guid guidProject, string sNewFolderName, string sOldFolderName) { Record("OnFolderNameChanged"); }
+    }
+}
