@@ -2,8 +2,9 @@ using System;
 using System.Collections;
 using System.Linq;
 using System.Windows.Forms;
+using Solnolia.Common.DataTypes.JetViewSystem;
 using Solnolia.Controls.UserControls.PropertyGrid;
-using Solnolia.Controls.UserControls.PropertyGrid.DynamicProperties;
+using Solnolia.JetComponentFactory.Managed;
 using Xunit;
 
 namespace JetControls.Tests
@@ -12,40 +13,30 @@ namespace JetControls.Tests
     public class PropertyGridTests : IPropertyGridSink
     {
         private readonly Host _host;
-        private string _change;
         public PropertyGridTests(Host host) { _host = host; }
 
-        // L5: the host fills the grid with the selected object's properties row by row; a value the user
-        // changes goes back to the host with the row's category, id and the object.
+        // L5: the host selects a variable of the project in the main frame's grid; its properties show,
+        // and a value changed in the grid changes the pool object.
         [Fact]
-        public void PropertyGrid_SendsAChangedValueToTheHost()
+        public void PropertyGrid_ChangesTheSelectedPoolObject()
         {
+            var speed = (VariableItem)Host.Pool(_host.Stx).CreateNewObject(NativeObjectType.NumberVariable, false);
             using (var form = new Form())
             {
                 var grid = new JVPropertyGridControl { Dock = DockStyle.Fill };
                 form.Controls.Add(grid);
                 form.Show();
                 grid.SetSink(this);
-                int category = grid.AddBufferedGridCategory("Data");
-                grid.AddBufferedGridItem(category, "Caption", PropertyType.TYPE_TEXT, "", "Start", 101, 0, "Caption", null);
-                grid.InitFromBuffer(_host.Stx.Guid, (IntPtr)0x1234);
-                grid.ShowPropertyTables();
+                grid.SetNativeObjects(_host.Stx.Guid, new[] { (int)speed.RawObjectPtr }, true);
 
-                var row = grid.PropGrid.VisibleRows.Single(r => r.Properties.Caption == "Caption");
-                Assert.Equal("Start", grid.PropGrid.GetCellValue(row, 0));
+                var row = grid.PropGrid.VisibleRows.Single(r => r.Properties.Caption == "Group");
                 grid.PropGrid.FocusedRow = row;
-                grid.PropGrid.SetCellValue(row, "Stop");
+                grid.PropGrid.SetCellValue(row, "Drives");
             }
-            Assert.Equal("1 Data Caption 101 4660 Stop", _change);
+            Assert.Equal("Drives", speed.Group);
         }
 
-        public void OnPropertyChange(int lCategory, string sCategory, IEnumerator enumObjectPtr, string sPropertyName, int dispid, object NewValue, object NewValue2, out int plResult)
-        {
-            enumObjectPtr.MoveNext();
-            _change = string.Join(" ", lCategory, sCategory, sPropertyName, dispid, enumObjectPtr.Current, NewValue);
-            plResult = 0;
-        }
-
+        public void OnPropertyChange(int lCategory, string sCategory, IEnumerator enumObjectPtr, string sPropertyName, int dispid, object NewValue, object NewValue2, out int plResult) { plResult = 0; }
         public void OnBeforeObjectChange() { }
         public void OnEnablePropGrid(bool enable) { }
     }
