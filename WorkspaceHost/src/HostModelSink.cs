@@ -1,9 +1,12 @@
 // Stands in for the native main window's model sink (IJVWorkspaceModelSinkCOM; that program is not in this
 // repository): it does what the host does for the calls the workspace model makes while a workspace is
-// opened, saved and closed, updates the views after a workspace opened, and records the other calls and returns.
+// opened, saved and closed, updates the views after a workspace opened, saves the object pools, builds and
+// deploys, and records the other calls and returns.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Threading.Tasks;
+using Solnolia.Common.Contracts.Deployment;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.FileUtils;
 using Solnolia.Common.Contracts.Workspace;
@@ -77,6 +80,7 @@ namespace WorkspaceHost
         public bool OnSaveObjectPoolAndMasks(Guid guidProject, bool silent)
         {
             Record("OnSaveObjectPoolAndMasks");
+            _factory->GetObjectPoolManager()->GetObjectPool(guidProject.ToString())->Save();
             return true;
         }
 
@@ -104,9 +108,51 @@ namespace WorkspaceHost
         public bool OnActiveExtendedMaskChanged(Guid guidProject, Guid guidActiveMask) { Record("OnActiveExtendedMaskChanged"); return false; }
         public void OnActiveProjectChanged(Guid guidActiveProject) { Record("OnActiveProjectChanged"); }
         public void OnDrawBoundaryLinesInwardsChanged(Guid guidProject, bool newValue) { Record("OnDrawBoundaryLinesInwardsChanged"); }
-        public void OnBuildAllProjects() { Record("OnBuildAllProjects"); }
-        public void OnCompile( Guid guidProject) { Record("OnCompile"); }
-        public void OnDeploy(Guid guidProject) { Record("OnDeploy"); }
+        private HostCompilerCallback _compiler;
+
+        /// <summary>The host's compiler callback; it runs 006's compiler (W11).</summary>
+        public HostCompilerCallback Compiler => _compiler ?? (_compiler = new HostCompilerCallback(this, _model));
+
+        /// <summary>The running or last build (W11).</summary>
+        public Task BuildTask { get; private set; }
+
+        public void OnBuildAllProjects()
+        {
+            Record("OnBuildAllProjects");
+            List<Guid> projects = new List<Guid>();
+            IEnumerator guids = _model.GetAllProjectGuids();
+            while (guids.MoveNext())
+                projects.Add((Guid)guids.Current);
+            BuildTask = Compiler.Build(projects);
+        }
+
+        public void OnCompile(Guid guidProject)
+        {
+            Record("OnCompile");
+            BuildTask = Compiler.Build(new[] { guidProject });
+        }
+
+        /// <summary>The running or last deployment (W12).</summary>
+        public Task DeployTask { get; private set; }
+
+        /// <summary>
+        /// Uploads the project's output folder to the FTP target of its deployment settings through the
+        /// workspace controller on a worker task, then starts the post-deployment step (W12, W13).
+        /// </summary>
+        public void OnDeploy(Guid guidProject)
+        {
+            Record("OnDeploy");
+            IDeploymentOptions options = _model.GetDeploymentSettings(guidProject);
+            if (options == null || options.GetTargetType() != DeploymentTargetType.FTP)
+                return;
+            string outputFolder = _model.GetProjectOutputFolder(guidProject);
+            DeployTask = Task.Run(() =>
+            {
+                Controller.DepolyFolderByFTP(options.GetFTP_HostName(), options.GetFTP_UserID(), options.GetFTP_Password(), options.GetFTP_PassiveMode(),
+                    options.GetFTP_Anonymous(), (int)options.GetFTP_TimeoutInMilliseconds(), false, outputFolder, options.GetFTP_LocalPath(), string.Empty);
+                _model.StartPostDeployment(guidProject);
+            });
+        }
         public void OnImportISOObjectPool( Guid guidProject, string isoObjectpoolFullFileName, bool renumberObjectsAfterImport) { Record("OnImportISOObjectPool"); }
         public void OnCloseDocument(string filePath) { Record("OnCloseDocument"); }
         public void OnRemoveMaskFromPool(Guid guidProject, string maskFileName) { Record("OnRemoveMaskFromPool"); }
@@ -147,8 +193,17 @@ namespace WorkspaceHost
         public void RenameWorkspace(string strOldWorkspaceFullFileName, string strNewWorkspaceFileName, bool bRenameDirectory) { Record("RenameWorkspace"); }
         public void RenameProject(string strOldProjectFullFileName, string strNewProjectFileName, string strWorkspaceFullFileName, bool bRenameDirectory) { Record("RenameProject"); }
         public void OpenObjectInComponentEditor( Guid guidProject, IntPtr objectPtr) { Record("OpenObjectInComponentEditor"); }
-        public void OnDeployByFTP_Message( string message) { Record("OnDeployByFTP_Message"); }
-        public void OnDeployByFTP_Progress( int countAllFiles, int countCurrentFiles, int countError) { Record("OnDeployByFTP_Progress"); }
+        public void OnDeployByFTP_Message(string message)
+        {
+            Record("OnDeployByFTP_Message");
+            WriteToDeploymentMessageWindow(message);
+        }
+
+        public void OnDeployByFTP_Progress(int countAllFiles, int countCurrentFiles, int countError)
+        {
+            Record("OnDeployByFTP_Progress");
+            WriteToDeploymentMessageWindow("File " + countCurrentFiles + " of " + countAllFiles + ", " + countError + " error(s)\n");
+        }
         public bool OnDeployByFTP_ShouldAbort() { Record("OnDeployByFTP_ShouldAbort"); return false; }
     }
 }

@@ -1,0 +1,125 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using JetCommon.Tests;
+using Solnolia.Common.Contracts.Enum;
+using Solnolia.Common.Contracts.FileUtils;
+using Solnolia.Common.DataTypes.JetViewSystem;
+using Solnolia.Common.JetViewSystem.Display;
+using Solnolia.JetComponentFactory.Base;
+using Solnolia.JetComponentFactory.Native;
+using Solnolia.JVWorkspaceModel.Workspace;
+using Solnolia.JVWorkspaceModel.Workspace.Project;
+using Xunit;
+
+namespace WorkspaceHost.Tests
+{
+    public unsafe class BuildTests
+    {
+        static BuildTests()
+        {
+            // post-build and post-deployment commands run through "cmd /C": the stand-in in stubs/cmd
+            string bin = Path.GetDirectoryName(typeof(BuildTests).Assembly.Location);
+            Environment.SetEnvironmentVariable("PATH", Path.GetFullPath(Path.Combine(bin, "../../../../../stubs/cmd")) + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
+        }
+
+        /// <summary>A new workspace with the project Line1 in the host's window.</summary>
+        internal static JVProjectItem NewProject(MainWindow host, out string workspaceFile)
+        {
+            workspaceFile = Path.Combine(Path.GetTempPath(), "whb-" + Guid.NewGuid().ToString("N"), "Plant.jvw");
+            Assert.True(host.Model.CreateNewWorkspace(workspaceFile));
+            host.Model.CreateWorkspace(workspaceFile);
+            return host.Model.WorkspaceItem.AddProject(Path.Combine(Path.GetDirectoryName(workspaceFile), "Line1", "Line1.jvp"),
+                PlatformType.JVERSTXPC, JVDisplayTemplates.Items.First(), "Display1", false, false, true, true);
+        }
+
+        internal static void WaitFor(MainWindow host, string line)
+        {
+            for (int i = 0; i < 300 && !host.ModelSink.Messages.ToArray().Any(m => m.StartsWith(line)); i++)
+                Thread.Sleep(100);
+        }
+
+        // W11 (and W1's reopen of the object pool): the host's Build on a saved project with a start mask (the host's
+        // mask document and pool object) and a few objects writes the runtime files and reports to the build window.
+        [Fact]
+        public void Build_OfAReopenedProject_WritesTheRuntimeFiles_AndReportsToTheBuildWindow()
+        {
+            string workspaceFile;
+            using (MainWindow maker = new MainWindow())
+            {
+                Assert.True(maker.Start(null));
+                JVProjectItem project = NewProject(maker, out workspaceFile);
+                var pool = NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(project.Guid);
+                string maskFile = Path.Combine(project.ProjectPath, "Mask1.jvi");
+                File.WriteAllText(maskFile, "<JetView-Document><PropertySheets/></JetView-Document>");
+                var mask = new JVFileItem(project.VisuFolderItem, maskFile, null, WorkspaceItemType.Unknown) { Guid = Guid.NewGuid() };
+                project.VisuFolderItem.Items.Add(mask);
+                var nativeMask = (INativeBaseObject*)pool.GetNativeObjectPool()->AddMask(mask.Guid.ToString(), (int)NativeObjectType.Mask, "Mask");
+                nativeMask->SetProperty("Path", JetFileUtils.RelativePathTo(project.ProjectPath, maskFile));
+                project.StartPage = mask;
+                pool.CreateNewObject(NativeObjectType.FillStyle, false);
+                pool.CreateNewObject(NativeObjectType.NumberVariable, false);
+                project.ProjectUserOptions.CompilerOptions.PostBuildCommand = "echo built";
+                project.ProjectUserOptions.Save(project.ItemPath, project.Platform);
+                Assert.True(maker.Model.SaveWorkspace(true, true));
+                maker.Close();
+            }
+
+            using (MainWindow host = new MainWindow())
+            {
+                Assert.True(host.Start(workspaceFile));
+                JVProjectItem project = host.Model.GetActiveProject();
+                Assert.True(host.Model.Compile(project));
+                WaitFor(host, "End Post Build");
+
+                string output = Path.Combine(project.ProjectPath, "output");
+                Assert.True(File.Exists(Path.Combine(output, "Line1.jor")));
+                Assert.True(File.Exists(Path.Combine(output, "JVER.xml")));
+                Assert.DoesNotContain("<Error ", File.ReadAllText(Path.Combine(project.ProjectPath, "obj", "BuildResults.xml")));
+                Assert.Contains("\nBuild finished. 0 Error(s)", string.Concat(host.ModelSink.Messages));
+                Assert.Contains(host.ModelSink.Messages, m => m.Trim() == "built");
+                host.Close();
+            }
+        }
+    }
+
+    public class DeployTests : IClassFixture<FtpServer>
+    {
+        private readonly FtpServer _ftp;
+
+        public DeployTests(FtpServer ftp)
+        {
+            _ftp = ftp;
+        }
+
+        // W12: the host's Deploy uploads the project's output folder to the FTP target of its deployment settings
+        // (anonymous login), shows the upload in the deployment window and runs the post-deployment step.
+        [Fact]
+        public void Deploy_UploadsTheOutputFolderByFtp_AndRunsThePostDeploymentStep()
+        {
+            using (MainWindow host = new MainWindow())
+            {
+                Assert.True(host.Start(null));
+                JVProjectItem project = BuildTests.NewProject(host, out _);
+                var options = project.ProjectUserOptions.DeploymentOptions;
+                options.TargetType = DeploymentTargetType.FTP;
+                options.FTPHostName = "127.0.0.1";
+                options.FTPAnonymous = true;
+                options.FTPLocalPath = "/upload/Line1";
+                options.FTPTimeoutInMilliseconds = 5000;
+                options.PostDeploymentCommand = "echo deployed";
+                Directory.CreateDirectory(project.OutputFolder);
+                File.WriteAllText(Path.Combine(project.OutputFolder, "Line1.jor"), "object pool");
+
+                Assert.True(host.Model.Deploy(project));
+                BuildTests.WaitFor(host, "End Post Deployment");
+
+                Assert.Equal("object pool", File.ReadAllText(Path.Combine(_ftp.Upload, "Line1", "Line1.jor")));
+                Assert.Contains("(1) \"/upload/Line1/Line1.jor\" (11 Bytes)\n", host.ModelSink.Messages);
+                Assert.Contains(host.ModelSink.Messages, m => m.Trim() == "deployed");
+                host.Close();
+            }
+        }
+    }
+}
