@@ -14,9 +14,9 @@ using System.Threading;
 using System.Threading.Tasks;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.Tracing;
-using Solnolia.Controls.UserControls.OutputWindow;
 using Solnolia.Common.DataTypes.JetViewSystem;
 using Solnolia.Common.JetViewSystem.Platforms;
+using Solnolia.Controls.UserControls.OutputWindow;
 using Solnolia.JetComponentFactory.Native;
 using Solnolia.JVERCompilerDotNet;
 using Solnolia.JVERCompilerDotNet.Contracts;
@@ -29,6 +29,7 @@ namespace WorkspaceHost
         private readonly HostModelSink _modelSink;
         private readonly Model _model;
         private readonly JverCompilerDotNet _compiler = new JverCompilerDotNet();
+        private readonly AutoResetEvent _finished = new AutoResetEvent(false);
         private int _platformId;
 
         public HostCompilerCallback(HostModelSink modelSink, Model model)
@@ -53,18 +54,18 @@ namespace WorkspaceHost
                 foreach (Guid guidProject in guids)
                 {
                     ProjectGuid = guidProject;
+                    _finished.Reset();
                     _compiler.DoExecute(_model.GetProjectPath(guidProject));
                     while (_compiler.IsRunning())
                         Thread.Sleep(100);
+                    // The finish message follows the end of the build's task; a faulted build sends none.
+                    _finished.WaitOne(1000);
                 }
             });
         }
 
         /// <summary>The project of the running build.</summary>
         public Guid ProjectGuid { get; set; }
-
-        /// <summary>The error count of the last build.</summary>
-        public int ErrorCount { get; private set; }
 
         public void SetPlatform(int platformId)
         {
@@ -85,6 +86,8 @@ namespace WorkspaceHost
                 _modelSink.WriteToBuildMessageWindow(text);
             if (type == LogInfoType.InfoFinished)
                 _model.StartPostBuild(ProjectGuid);
+            if (type == LogInfoType.InfoFinished || type == LogInfoType.InfoAbortion)
+                _finished.Set();
         }
 
         public string Base64Decode(string sText)
@@ -94,7 +97,6 @@ namespace WorkspaceHost
 
         public void SetErrorCount(int errorCount)
         {
-            ErrorCount = errorCount;
             string text = "Build of " + _model.GetProjectFromGuid(ProjectGuid)?.Name + " finished: " + errorCount + " error(s)";
             OutputListController.AddItem(ProjectGuid, -1, (int)(errorCount > 0 ? LogInfoType.Error : LogInfoType.Information), text, 0);
             TraceLoggerListener.Instance.WriteToMessageWindow(errorCount > 0 ? TraceEventType.Error : TraceEventType.Information, 0, text);
