@@ -11,6 +11,7 @@ for dll in tests/*.Tests/bin/Debug/net48/*.Tests.dll; do
   [ -f "$dll" ] || continue
   out=$(cd "$(dirname "$dll")" && xvfb-run -a mono "$runner" "$(basename "$dll")" -noappdomain -parallel none 2>&1)
   echo "$out" | grep -vE '^\s*$' | tail -n 40
+  echo "$out" | grep -A 12 '\[FAIL\]'
   line=$(echo "$out" | grep -oE 'Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+, Skipped: [0-9]+' | tail -1)
   if [ -z "$line" ]; then failed=$((failed+1)); continue; fi
   read -r t e f s <<<"$(echo "$line" | grep -oE '[0-9]+' | tr '\n' ' ')"
