@@ -67,7 +67,10 @@ namespace WorkspaceHost
                     Model.Instance.FireOnObjectPoolsLoaded();
                     break;
                 case ".jnp":
-                    _host.AddDocument(documentFile, new UCNotificationPolicy());
+                    // The editor hosts WPF, whose WinForms bridge Mono lacks: it is made in a lambda, so that only
+                    // opening a policy meets the missing type, not the JIT of this method for every document.
+                    Func<System.Windows.Forms.Control> createPolicyEditor = () => new UCNotificationPolicy();
+                    _host.AddDocument(documentFile, createPolicyEditor());
                     Model.Instance.FireOnObjectPoolsLoaded();
                     break;
             }
