@@ -1,18 +1,28 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.JetViewSystem.Display;
+using Solnolia.Controls.UserControls.TreeListView.Tree;
 using Solnolia.JetComponentFactory.Base;
+using Solnolia.JVWorkspaceModel.Workspace.Project;
 using Xunit;
 
 namespace WorkspaceHost.Tests
 {
     public class StartTests
     {
-        // S1 (first steps) and the load half of W1: the host's start-up opens the workspace named on the command line.
+        private static IEnumerable<Control> AllControls(Control control)
+        {
+            return control.Controls.Cast<Control>().SelectMany(child => AllControls(child).Prepend(child));
+        }
+
+        // S1 and the load half of W1: the host's start-up opens the workspace named on the command line, its docked
+        // workspace tree shows the workspace's project, and the window closes without an exception.
         [Fact]
-        public void StartUp_OpensTheWorkspaceOfTheCommandLine_WithItsProjectAndObjectPool()
+        public void StartUp_OpensTheWorkspaceOfTheCommandLine_InTheDockedTree_AndClosesCleanly()
         {
             string workspaceFile = Path.Combine(Path.GetTempPath(), "wh-" + Guid.NewGuid().ToString("N"), "Plant.jvw");
             Guid guidProject;
@@ -34,7 +44,9 @@ namespace WorkspaceHost.Tests
                 Assert.Equal("Line1", window.Model.GetActiveProject().Name);
                 Assert.NotNull(NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(guidProject));
                 Assert.Contains("OnAfterOpenWorkspace", window.ModelSink.Calls);
-                window.Close();
+                TreeViewAdv tree = AllControls(window.WorkspaceView).OfType<TreeViewAdv>().Single();
+                Assert.Equal(new[] { "Line1" }, tree.AllNodes.Select(node => node.Tag).OfType<JVProjectItem>().Select(project => project.Name));
+                Assert.Null(Record.Exception(() => window.Close()));
             }
         }
     }

@@ -201,8 +201,10 @@ namespace Solnolia.JVWorkspaceView.ResourceView
             if (disposing)
             {
                 // The layout is saved while ProjectItem and the grid views are still alive.
-                // Disposing the components first would lose it.
-                WriteResourceLayout();
+                // Disposing the components first would lose it. A grid that InitGrid never set up
+                // has no layout to save.
+                if (Resource != null)
+                    WriteResourceLayout();
 
                 // SetParentHandle attached this NativeWindow to a window owned by the host.
                 // ReleaseHandle detaches it without destroying that window.

@@ -17,12 +17,12 @@ namespace Solnolia.Common.Components.MsgHandlerControl {
         protected abstract void OnDisposing();
 
         /// <summary>
-        /// Disposal is skipped entirely when no handle exists, and is re-posted to the UI thread
-        /// when called from elsewhere; the gate plus the flag make OnDisposing and base disposal
-        /// run at most once.
+        /// Disposal is skipped entirely when no handle exists or the control is disposed already
+        /// (the finalizer's call at process exit), and is re-posted to the UI thread when called
+        /// from elsewhere; the gate plus the flag make OnDisposing and base disposal run at most once.
         /// </summary>
         protected override void Dispose(bool disposing) {
-            if (!IsHandleCreated)
+            if (!IsHandleCreated || _disposed)
                 return;
             if (InvokeRequired) {
                 // BeginInvoke rather than Invoke, so a worker thread never blocks waiting on a
