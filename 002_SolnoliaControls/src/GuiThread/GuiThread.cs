@@ -217,7 +217,9 @@ namespace Solnolia.Controls.GuiThread
 
             try
             {
-                Marshal.ReleaseComObject(JvsCallbackSink);
+                // A managed sink (the host's own object) has no COM wrapper to release.
+                if (Marshal.IsComObject(JvsCallbackSink))
+                    Marshal.ReleaseComObject(JvsCallbackSink);
             }
             catch (Exception ex)
             {
