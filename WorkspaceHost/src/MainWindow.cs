@@ -11,11 +11,13 @@ using System.Windows.Forms;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.FileUtils;
 using Solnolia.Common.Contracts.Workspace;
+using Solnolia.Common.DataTypes.JetViewSystem;
 using Solnolia.Controls.UserControls.MessageLogger;
 using Solnolia.Controls.UserControls.OutputWindow;
 using Solnolia.Controls.UserControls.PropertyGrid;
 using Solnolia.JetComponentFactory.Base;
 using Solnolia.JetComponentFactory.Native;
+using Solnolia.JVERProjectConverterDotNet;
 using Solnolia.JVDotNetApplications.LibMgrClient.ViewClasses;
 using Solnolia.JVDotNetApplications.LibMgrClientConfiguration;
 using Solnolia.JVDotNetApplications.ProjectMgr;
@@ -93,7 +95,8 @@ namespace WorkspaceHost
         /// <summary>
         /// The host's start-up: 016's .NET singletons with the host's callback sink, the component factory
         /// over the native object pool, the workspace model with its sink, the workspace controller with its
-        /// sink, the docked views, then the workspace to open (none when the name is null or empty).
+        /// sink, the docked views, then the workspace to open (none when the name is null or empty), converted
+        /// first when it is of an older version.
         /// </summary>
         public bool Start(string workspaceFile)
         {
@@ -122,7 +125,28 @@ namespace WorkspaceHost
 
             if (string.IsNullOrEmpty(workspaceFile))
                 return true;
-            return Model.LoadWorkspace(Path.GetFullPath(workspaceFile), true);
+            return LoadWorkspace(workspaceFile);
+        }
+
+        /// <summary>
+        /// Opens a workspace as the host does (command line and Open): one of an older version is converted
+        /// first (011), and the converted workspace is opened. The converter's outcome and its log go to the messages.
+        /// </summary>
+        private bool LoadWorkspace(string workspaceFile)
+        {
+            workspaceFile = Path.GetFullPath(workspaceFile);
+            CJVERProjectConverter converter = new CJVERProjectConverter();
+            if (converter.IsConversionNeeded(workspaceFile, out ConversionType conversionType))
+            {
+                string directory = Path.GetDirectoryName(workspaceFile);
+                bool converted = converter.DoConvert(true, workspaceFile, ref directory, conversionType);
+                converter.GetMessageCounters(out _, out int errors, out int exceptions, out string log);
+                Model.TraceEvent(converted ? JVTraceEventType.Information : JVTraceEventType.Error, 0,
+                    $"Conversion of {workspaceFile} ({conversionType}) {(converted ? "done" : "failed")}: {errors + exceptions} error(s), log {log}");
+                if (converted)
+                    workspaceFile = directory;
+            }
+            return Model.LoadWorkspace(workspaceFile, true);
         }
 
         /// <summary>
@@ -233,7 +257,7 @@ namespace WorkspaceHost
             using (OpenFileDialog dialog = new OpenFileDialog { Filter = "Workspace (*.jvw)|*.jvw" })
             {
                 if (dialog.ShowDialog(this) == DialogResult.OK)
-                    Model.LoadWorkspace(dialog.FileName, true);
+                    LoadWorkspace(dialog.FileName);
             }
         }
 
