@@ -72,17 +72,24 @@ namespace Solnolia.JVERProjectConverterDotNet.Tests
         }
 
         // Outside ISO, a project needs a working set: an Application mask in its visualisation
-        // folder. Older projects have no such folder at all.
+        // folder. Older projects have no such folder at all. The conversion adds the mask, and
+        // the next check finds it.
         [Fact]
-        public void ProjectWithoutApplicationMaskNeedsAWorkingSet()
+        public void ProjectWithoutApplicationMaskGetsAWorkingSet()
         {
             string old = CreateWorkspace("NoVisu", "5.7.2.7013", string.Empty, "12");
             Assert.True(new CJVERProjectConverter().IsConversionNeeded(old, out ConversionType type));
             Assert.Equal(ConversionType.updateAddNeededWorkingset, type);
 
-            string current = CreateWorkspace("WithApplication", "5.7.2.7013", string.Empty, "12", "<Item NodeName='Visualisation'><Item Path='.\\App.jvi' /></Item>");
-            File.WriteAllText(Path.Combine(_root, "WithApplication", "P1", "App.jvi"), "<JetView-Document><PropertySheets><PropertySheet Name='General'><Property Name='MaskType'>6</Property></PropertySheet></PropertySheets></JetView-Document>");
-            Assert.False(new CJVERProjectConverter().IsConversionNeeded(current, out _));
+            string workspace = CreateWorkspace(Path.Combine("Masks", "DataMask"), "5.7.2.7013", "<Object Class='CDataMask' JVS-ID='1'><PropertySheet Name='Model'><Property Name='Path'><Value>.\\M1.jvi</Value></Property></PropertySheet></Object>");
+            string project = Path.Combine(_root, "Masks", "DataMask", "P1");
+            File.WriteAllText(Path.Combine(project, "P1.jvp"), "<JetView-Project ProductVersion='5.7.2.7013' PlatformID='12' StartPage='.\\M1.jvi'><Item NodeName='Visualisation'><Item Path='.\\M1.jvi' /></Item></JetView-Project>");
+            File.WriteAllText(Path.Combine(project, "M1.jvi"), "<JetView-Document><PropertySheets><PropertySheet Name='General'><Property Name='MaskType'><Value>1</Value></Property></PropertySheet></PropertySheets></JetView-Document>");
+            var converter = new CJVERProjectConverter();
+            Assert.True(converter.IsConversionNeeded(workspace, out type));
+            string directory = Path.GetDirectoryName(workspace);
+            converter.DoConvert(true, workspace, ref directory, type);
+            Assert.False(new CJVERProjectConverter().IsConversionNeeded(workspace, out _));
         }
 
         // The version ranges: a project of the current version needs nothing, one from before the

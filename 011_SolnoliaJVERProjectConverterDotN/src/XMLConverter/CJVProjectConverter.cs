@@ -2183,7 +2183,7 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
                     var xDTemp = XDocument.Load(str);
                     if (xDTemp.Root != null)
                     {
-                        var elements = xDTemp.Root.Elements(ResXML.PROPERTYSHEETS).Elements(ResXML.PROPERTYSHEET).Single(p => p.Attribute(ResXML.NAME).Value.Equals(ResXML.GENERAL)).Elements(ResXML.PROPERTY).Where(p => p.Attribute(ResXML.NAME).Value.Equals(ResXML.MASKTYPE));
+                        var elements = xDTemp.Root.Elements(ResXML.PROPERTYSHEETS).Elements(ResXML.PROPERTYSHEET).Where(p => p.Attribute(ResXML.NAME).Value.Equals(ResXML.GENERAL)).Elements(ResXML.PROPERTY).Where(p => p.Attribute(ResXML.NAME).Value.Equals(ResXML.MASKTYPE));
                         if (!elements.Any())
                         {
                             // The first mask without a mask type property ends the search with
