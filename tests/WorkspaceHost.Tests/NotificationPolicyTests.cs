@@ -10,19 +10,22 @@ using NotificationPolicy_Impl.Converter;
 using NotificationPolicy_Impl.Models;
 using NotificationPolicy_Impl.UiModels;
 using NotificationPolicy_Impl.ViewModels;
-using NotificationPolicyCompiler_Impl;
 using Solnolia.Common.Components.CommunicationService;
-using Solnolia.Common.Contracts.Compiler;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.UserManagement;
 using Solnolia.Common.JetViewSystem.Display;
-using Solnolia.Common.JetViewSystem.Platforms;
+using Solnolia.Common.Contracts.FileUtils;
+using Solnolia.Common.DataTypes.JetViewSystem;
+using Solnolia.JetComponentFactory.Base;
+using Solnolia.JetComponentFactory.Managed;
+using Solnolia.JetComponentFactory.Native;
+using Solnolia.JVWorkspaceModel.Workspace;
 using Solnolia.JVWorkspaceModel.Workspace.Project;
 using Xunit;
 
 namespace WorkspaceHost.Tests
 {
-    public class NotificationPolicyTests : IObjectValidator, IMessageHandler, IImageHandler
+    public unsafe class NotificationPolicyTests
     {
         /// <summary>
         /// What 002's UCNotificationPolicy.InitProject does for a JVER Linux project when the workspace or its
@@ -43,70 +46,65 @@ namespace WorkspaceHost.Tests
         }
 
         // W14: a project on the JVER Linux platform keeps its notification settings (Notifications.xml) and items
-        // (.jnp) when saved and opened again, and the build's policy compiler writes both to its output folder.
+        // (.jnp) when saved and opened again, and the host's Build compiles them into its output folder.
         [Fact]
-        public void LinuxProject_SavesReloadsAndCompilesItsNotificationPolicy()
+        public void LinuxProject_SavesReloadsAndBuildsItsNotificationPolicy()
         {
             string workspaceFile = Path.Combine(Path.GetTempPath(), "whnp-" + Guid.NewGuid().ToString("N"), "Plant.jvw");
-            using (MainWindow window = new MainWindow())
+            using (MainWindow maker = new MainWindow())
             {
-                Assert.True(window.Start(null));
-                Assert.True(window.Model.CreateNewWorkspace(workspaceFile));
-                window.Model.CreateWorkspace(workspaceFile);
-                JVProjectItem project = window.Model.WorkspaceItem.AddProject(Path.Combine(Path.GetDirectoryName(workspaceFile), "Line1", "Line1.jvp"),
+                Assert.True(maker.Start(null));
+                Assert.True(maker.Model.CreateNewWorkspace(workspaceFile));
+                maker.Model.CreateWorkspace(workspaceFile);
+                JVProjectItem project = maker.Model.WorkspaceItem.AddProject(Path.Combine(Path.GetDirectoryName(workspaceFile), "Line1", "Line1.jvp"),
                     PlatformType.JVERSTXVECTORLinux, JVDisplayTemplates.Items.First(), "Display1", false, false, true, true);
-                Assert.True(JVPlatformMgr.GetPlatformTemplate(project.PlatformType).IsNotificationPolicyEnabled());
+                // The start mask: the host's mask document and pool object.
+                var pool = NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(project.Guid);
+                string maskFile = Path.Combine(project.ProjectPath, "Mask1.jvi");
+                File.WriteAllText(maskFile, "<JetView-Document><PropertySheets/></JetView-Document>");
+                var mask = new JVFileItem(project.VisuFolderItem, maskFile, null, WorkspaceItemType.Unknown) { Guid = Guid.NewGuid() };
+                project.VisuFolderItem.Items.Add(mask);
+                var nativeMask = (INativeBaseObject*)pool.GetNativeObjectPool()->AddMask(mask.Guid.ToString(), (int)NativeObjectType.Mask, "Mask");
+                nativeMask->SetProperty("Path", JetFileUtils.RelativePathTo(project.ProjectPath, maskFile));
+                project.StartPage = mask;
+
                 InitProject(project);
                 var settings = project.NotificationSettingsService;
                 var dialog = settings.GetDefaultDialogSettings();
                 dialog.WindowSize = new Size(320, 160);
+                // The alarm window's styles that 014 gives a new project on a JVER Linux platform.
+                dialog.FillAttribute = (FillStyleItem)pool.CreateNewObject(NativeObjectType.FillStyleItem, false);
+                dialog.LineAttribute = (LineStyleItem)pool.CreateNewObject(NativeObjectType.LineStyleItem, false);
+                dialog.FontAttribute = (FontItem)pool.CreateNewObject(NativeObjectType.FontItem, false);
                 settings.SetNotificationSettings(new NotificationSettings(settings.GetDefaultGeneralSettings(), dialog));
-
                 // The grid of the editor adds the row that its view model makes.
                 var editor = new VMMain(new UiNotificationItemFactory(), (selected, modules, changed) => { });
                 editor.SetModel(project.NotificationItemsService.GetNotificationItems());
                 var row = new NewRowArgs();
                 editor.AddingNewRow(row);
                 var item = (IUiNotificationItem)row.Item;
-                item.TriggerItems.Add(new UiNotificationItemTrigger(NotificationTriggerType.Set, "Speed", NotificationTriggerComparer.Equal, "1", ""));
+                item.TriggerItems.Add(new UiNotificationItemTrigger(NotificationTriggerType.Set, "1", NotificationTriggerComparer.Equal, "1", ""));
                 editor.Items.Add(item);
-                Assert.True(window.Model.SaveWorkspace(true, true));
-                window.Model.CloseWorkspace();
+                Assert.True(maker.Model.SaveWorkspace(true, true));
+                maker.Close();
+            }
 
-                Assert.True(window.Model.LoadWorkspace(workspaceFile, true));
-                project = window.Model.WorkspaceItem.Projects.Single();
+            using (MainWindow host = new MainWindow())
+            {
+                Assert.True(host.Start(workspaceFile));
+                JVProjectItem project = host.Model.GetActiveProject();
                 InitProject(project);
                 Assert.Equal(new Size(320, 160), project.NotificationSettingsService.GetNotificationSettings().DialogSettings.WindowSize);
-                var loaded = project.NotificationItemsService.GetNotificationItems().Items.Single();
-                Assert.Equal("Speed", loaded.TriggerItems.Single().SourceVariable);
+                Assert.Equal("1", project.NotificationItemsService.GetNotificationItems().Items.Single().TriggerItems.Single().SourceVariable);
 
-                // As 006 Compiler.CompileNotificationPolicy calls it during the build.
-                string output = project.ProjectPath + "output/";
-                Directory.CreateDirectory(output);
-                Assert.True(new NPCompilerFactory().Create(project.ItemPath, output, this, this, this, null, null).Execute());
-                Assert.Contains("<Value>Speed</Value>", File.ReadAllText(output + "Line1.jnp"));
-                Assert.True(File.Exists(output + "Notifications.xml"));
-                window.Close();
+                Assert.True(host.Model.Compile(project));
+                BuildTests.WaitFor(host, "\nBuild finished");
+                Assert.Contains("\nBuild finished. 0 Error(s)", string.Concat(host.ModelSink.Messages));
+                string output = Path.Combine(project.ProjectPath, "output");
+                Assert.Contains("<Value>1</Value>", File.ReadAllText(Path.Combine(output, "Line1.jnp")));
+                Assert.True(File.Exists(Path.Combine(output, "Notifications.xml")));
+                host.Close();
             }
         }
-
-        private class Result : IValidatorResult, IRuntimeTriggerValue
-        {
-            public int ErrorCode { get; set; }
-            public bool Succeeded => ErrorCode == 0;
-            public bool IsOPVariable { get; set; }
-            public string Value { get; set; }
-            public uint BitMask { get; set; }
-            public int StructureItemAccessPathRID { get; set; }
-        }
-
-        public IValidatorResult Validate(ValidatorType type, uint objectId) => new Result();
-        public IRuntimeTriggerValue ValidateSourceValue(string sourceValue) => new Result { Value = sourceValue };
-        public IValidatorResult ValidateJetLevel(uint level) => new Result();
-        public IValidatorResult ValidateResourceId(string resourceId, out int id) { id = 0; return new Result(); }
-        public bool CreateResizedCopyOfImage(uint objectId, Size size) => true;
-        public void ShowInfo(string message) { }
-        public void ShowWarning(int messageCode, params object[] paramList) { }
-        public void ShowError(int messageCode, params object[] paramList) => Assert.Fail("error " + messageCode);
     }
 }
