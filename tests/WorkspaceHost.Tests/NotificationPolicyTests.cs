@@ -61,7 +61,7 @@ namespace WorkspaceHost.Tests
                 // The start mask: the host's mask document and pool object.
                 var pool = NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(project.Guid);
                 string maskFile = Path.Combine(project.ProjectPath, "Mask1.jvi");
-                File.WriteAllText(maskFile, "<JetView-Document><PropertySheets/></JetView-Document>");
+                File.WriteAllText(maskFile, "<JetView-Document><PropertySheets><PropertySheet Name='General'><Property Name='MaskType'><Value>1</Value></Property></PropertySheet></PropertySheets></JetView-Document>");
                 var mask = new JVFileItem(project.VisuFolderItem, maskFile, null, WorkspaceItemType.Unknown) { Guid = Guid.NewGuid() };
                 project.VisuFolderItem.Items.Add(mask);
                 var nativeMask = (INativeBaseObject*)pool.GetNativeObjectPool()->AddMask(mask.Guid.ToString(), (int)NativeObjectType.Mask, "Mask");
