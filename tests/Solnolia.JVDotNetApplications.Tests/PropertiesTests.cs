@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using NotificationPolicy_Impl.ViewModels;
 using Solnolia.Common.Contracts.Enum;
-using Solnolia.Common.DataTypes.Properties;
 using Solnolia.Common.JetViewSystem.Display;
 using Solnolia.Controls.UserControls.PropertyGrid;
 using Solnolia.Controls.UserControls.PropertyPageTree;
@@ -17,8 +16,21 @@ namespace Solnolia.JVDotNetApplications.Tests
 {
     public class PropertiesTests
     {
-        // W8: Properties on a JVER Linux project, opened as 014 opens it (DocType is the item's type), shows
-        // every page; a change on the ER page enables Apply, which writes the project's JVER.xml.
+        /// <summary>Acts on the properties dialog once the host's Properties command has shown it.</summary>
+        private static void OnDialog(Action<DlgUCProperties> act)
+        {
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                if (!(Application.OpenForms.Cast<Form>().LastOrDefault() is DlgUCProperties dlg) || !dlg.Visible) return;
+                timer.Dispose();
+                act(dlg);
+            };
+            timer.Start();
+        }
+
+        // W8: the host's Properties command on a JVER Linux project (014 passes the item's type as DocType)
+        // shows every page; a change on the ER page enables Apply, which writes the project's JVER.xml.
         [Fact]
         public void ProjectProperties_ShowEveryPage_AndApplyWritesTheProjectFiles()
         {
@@ -33,23 +45,22 @@ namespace Solnolia.JVDotNetApplications.Tests
                 // The host's notification policy view gives a Linux project its settings service when the workspace opens.
                 project.NotificationSettingsService = new VMNotificatonSettingsService(new VMFileReadWriteService(), project, project.ObjectPoolInterface, (guid, readOnly) => { });
                 project.NotificationSettingsService.ReadNotificationSettings();
-                var parameter = new PropertiesDotNetParameter(project.Guid)
+                string[] pages = null;
+                bool applyEnabled = false;
+                OnDialog(dlg =>
                 {
-                    DocType = project.ItemType, PlatformID = project.PlatformType, ItemPath = project.ItemPath, ProjectPath = project.ItemPath
-                };
-
-                using (var dlg = new DlgUCProperties(parameter, project.ProjectUserOptions.DeploymentOptions, project.ProjectUserOptions.CompilerOptions))
-                {
-                    dlg.Show();
-                    var pages = ((TreeView)dlg.Controls.Find("m_TreePropertyPages", true).Single()).Nodes.Cast<TreeNode>().ToList();
-                    Assert.Equal(new[] { "General", "Deployment", "ER", "User Management", "Notifications", "Object Templates", "Compiler" }, pages.Select(n => n.Name));
-
-                    var grid = (JVPropertyGridControl)((PropertyPageBase)pages[2].Tag).PropertyPageControl.Controls.Find("m_PropertyGridJVER", true).Single();
-                    object jver = grid.PropGrid.SelectedObject;
-                    TypeDescriptor.GetProperties(jver)["IP_Address"].SetValue(jver, "127.0.0.1");
-                    Assert.True(dlg.m_ButtonApply.Enabled);
+                    var nodes = ((TreeView)dlg.Controls.Find("m_TreePropertyPages", true).Single()).Nodes.Cast<TreeNode>().ToList();
+                    pages = nodes.Select(n => n.Name).ToArray();
+                    var grid = (JVPropertyGridControl)((PropertyPageBase)nodes.Single(n => n.Name == "ER").Tag).PropertyPageControl.Controls.Find("m_PropertyGridJVER", true).Single();
+                    TypeDescriptor.GetProperties(grid.PropGrid.SelectedObject)["IP_Address"].SetValue(grid.PropGrid.SelectedObject, "127.0.0.1");
+                    applyEnabled = dlg.m_ButtonApply.Enabled;
                     dlg.m_ButtonApply.PerformClick();
-                }
+                    dlg.m_ButtonOK.PerformClick();
+                });
+                window.Controller.ShowProperties(project.Guid);
+
+                Assert.Equal(new[] { "General", "Deployment", "ER", "User Management", "Notifications", "Object Templates", "Compiler" }, pages);
+                Assert.True(applyEnabled);
                 Assert.Contains("IP-Address=\"127.0.0.1\"", File.ReadAllText(Path.Combine(dir, "Line1", "JVER.xml")));
                 window.Close();
             }
