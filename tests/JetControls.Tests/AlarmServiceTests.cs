@@ -43,7 +43,7 @@ namespace JetControls.Tests
                     typeof(Control).GetMethod("OnLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(source, new object[] { EventArgs.Empty });
                     Application.DoEvents();
                     Assert.False(refused);
-                    Assert.Equal("VariableValue", source.SelectedItem?.GetType().Name);
+                    Assert.Equal("Variable: @" + speed.ObjectId + " - " + speed.Name, source.SelectedItem?.ToString());
                 }
             }
             finally

@@ -446,6 +446,18 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService.ValueItems
                 Trace.WriteLine("TagValue.Create -> No project!");
             }
 
+            // Typed text takes the "Variable: " prefix, which is cut off; the selection dialog's
+            // tag string comes without one.
+            string value;
+            if (CheckTypeInfo(text, DisplayTypeName, out value))
+            {
+                text = value;
+            }
+            else if (HasTypeInfo(text))
+            {
+                return null;
+            }
+
             // Project must be assigned before Name, because the Name setter resolves the variable
             // only when a project is set.
             return new VariableValue
