@@ -18,7 +18,7 @@ namespace JetControls.Tests
 
         private static string Map(string color) => string.Join("|", Enumerable.Repeat(color, 256));
 
-        // L6: the editors the host opens for custom properties: text, image and SVG lists shown and given back,
+        // L6: the editors the host opens for custom properties: text, image and SVG lists shown, moved up and given back,
         // a colour map switched between its colour types, a palette read back, a colour picked in the colour dialog.
         [Fact]
         public void CustomPropertyEditors_EditListsColourMapPaletteAndColour()
@@ -39,6 +39,10 @@ namespace JetControls.Tests
                 {
                     list.Initialize("a.svg\nb.svg", "", type);
                     Assert.Equal("a.svg\nb.svg", list.GetResult());
+                    var grid = Host.Find<DevExpress.XtraGrid.GridControl>(list, g => g.Visible);
+                    ((DevExpress.XtraGrid.Views.Base.ColumnView)grid.MainView).FocusedRowHandle = 1;
+                    grid.EmbeddedNavigator.Buttons.DoClick(grid.EmbeddedNavigator.Buttons.CustomButtons[0]);
+                    Assert.Equal("b.svg\na.svg", list.GetResult());
                 }
 
                 // Leaving the 16-colour map keeps it in its own slot; the 256-colour map stays as it was.

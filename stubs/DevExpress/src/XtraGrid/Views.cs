@@ -186,7 +186,8 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public IList<GridColumn> SortedColumns => sortedColumns.ToList();
 
-        public object DataSource => GridControl?.DataSource;
+        /// <summary>The bound list as the view reads it: for a DataTable its DataView.</summary>
+        public object DataSource => list as IBindingList ?? GridControl?.DataSource;
 
         public int RowCount => rows.Count;
 
