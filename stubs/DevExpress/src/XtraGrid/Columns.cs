@@ -145,6 +145,14 @@ namespace DevExpress.XtraGrid.Columns
         public override string ToString() => GetCaption();
     }
 
+    /// <summary>A view's visible columns; an index outside them gives null.</summary>
+    public class GridColumnReadOnlyCollection : ReadOnlyCollection<GridColumn>
+    {
+        internal GridColumnReadOnlyCollection(IList<GridColumn> columns) : base(columns) { }
+
+        public new GridColumn this[int index] => index >= 0 && index < Count ? base[index] : null;
+    }
+
     public class GridColumnCollection : Collection<GridColumn>
     {
         private readonly ColumnView view;
