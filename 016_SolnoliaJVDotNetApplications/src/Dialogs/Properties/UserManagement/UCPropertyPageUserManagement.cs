@@ -114,8 +114,8 @@ namespace Solnolia.JVDotNetApplications.Dialogs.Properties.UserManagement
             // edited.
             newColumn.DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing;
             newColumn.DataSource = m_JetUserManagement.JetLevelList.LevelList;
-            newColumn.DisplayMember = UserManagement.COMBODESCRIPTION;
-            newColumn.ValueMember = UserManagement.LEVEL;
+            newColumn.DisplayMember = nameof(JetLevel.ComboDescription);
+            newColumn.ValueMember = nameof(JetLevel.Level);
             m_DataGridViewUserManagement.Columns.Insert(nCol, newColumn);            
         }
         
