@@ -182,11 +182,12 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public GridColumnCollection Columns { get; }
 
-        public IList<GridColumn> VisibleColumns => Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex).ToList();
+        public GridColumnReadOnlyCollection VisibleColumns => new GridColumnReadOnlyCollection(Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex).ToList());
 
         public IList<GridColumn> SortedColumns => sortedColumns.ToList();
 
-        public object DataSource => GridControl?.DataSource;
+        /// <summary>The bound list as the view reads it: for a DataTable its DataView.</summary>
+        public object DataSource => list as IBindingList ?? GridControl?.DataSource;
 
         public int RowCount => rows.Count;
 
