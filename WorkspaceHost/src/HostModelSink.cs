@@ -87,8 +87,82 @@ namespace WorkspaceHost
         public void GetNewMaskInfo(Guid guidProject, MaskType maskType, out string sNewMaskName, out int nNewMaskObjectID)
         {
             Record("GetNewMaskInfo");
-            nNewMaskObjectID = ++_maskCount;
-            sNewMaskName = "Mask" + _maskCount;
+            INativeObjectPool* pool = NativePool(guidProject);
+            nNewMaskObjectID = 1;
+            for (int i = 0; i < pool->GetObjectCount(); i++)
+                nNewMaskObjectID = Math.Max(nNewMaskObjectID, (int)pool->GetObjectAt(i)->GetObjectId() + 1);
+            do
+                sNewMaskName = "Mask" + ++_maskCount;
+            while (!IsNameFree(pool, null, sNewMaskName));
+        }
+
+        /// <summary>The native half of the project's object pool.</summary>
+        private INativeObjectPool* NativePool(Guid guidProject)
+        {
+            return _factory->GetObjectPoolManager()->GetObjectPool(guidProject.ToString());
+        }
+
+        /// <summary>The pool's rule for names: not empty and no other object's.</summary>
+        private static bool IsNameFree(INativeObjectPool* pool, INativeBaseObject* self, string name)
+        {
+            if (string.IsNullOrEmpty(name))
+                return false;
+            for (int i = 0; i < pool->GetObjectCount(); i++)
+            {
+                INativeBaseObject* other = pool->GetObjectAt(i);
+                if (other != self && !other->IsMarkedToDelete() && other->GetName() == name)
+                    return false;
+            }
+            return true;
+        }
+
+        /// <summary>The managed item of a native object (or mask) of the project's pool.</summary>
+        private static Solnolia.JetComponentFactory.Managed.ObjectPoolItem PoolItem(Guid guidProject, IntPtr objectPtr)
+        {
+            return NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(guidProject)?.GetObjectPoolItem(objectPtr);
+        }
+
+        /// <summary>Renames the object through its managed item, which the native pool asks first; false when refused.</summary>
+        private static bool Rename(Solnolia.JetComponentFactory.Managed.ObjectPoolItem item, string newName, out string errorMessage)
+        {
+            errorMessage = null;
+            if (item != null)
+                item.Name = newName;
+            if (item != null && item.Name == newName)
+                return true;
+            errorMessage = "The name \"" + newName + "\" is empty or is used by another object.";
+            return false;
+        }
+
+        /// <summary>Gives the object the id through its managed item, which the native pool asks first; false when refused.</summary>
+        private static bool Renumber(Solnolia.JetComponentFactory.Managed.ObjectPoolItem item, uint newId, out string errorMessage)
+        {
+            errorMessage = null;
+            if (item != null)
+                item.ObjectId = newId;
+            if (item != null && item.ObjectId == newId)
+                return true;
+            errorMessage = "The object id " + newId + " is 0 or is used by another object.";
+            return false;
+        }
+
+        /// <summary>The project's mask of the document; null when there is none.</summary>
+        private INativeBaseObject* FindMask(Guid guidProject, string maskFile)
+        {
+            INativeObjectPool* pool = NativePool(guidProject);
+            for (int i = 0; i < pool->GetObjectCount(); i++)
+            {
+                INativeBaseObject* obj = pool->GetObjectAt(i);
+                if (!obj->IsMarkedToDelete() && string.Equals(obj->GetProperty("Path") as string, RelativePath(guidProject, maskFile), StringComparison.OrdinalIgnoreCase))
+                    return obj;
+            }
+            return null;
+        }
+
+        /// <summary>A path as the project keeps it: relative to the project's folder.</summary>
+        private string RelativePath(Guid guidProject, string file)
+        {
+            return JetFileUtils.RelativePathTo(_model.GetProjectFromGuid(guidProject).ProjectPath, file);
         }
 
         /// <summary>The user languages template lies with the ISO languages template of the installation.</summary>
@@ -102,7 +176,18 @@ namespace WorkspaceHost
         public void WriteToDeploymentMessageWindow(string newLine) { Record("WriteToDeploymentMessageWindow"); Messages.Add(newLine); }
         public void OnProjectModifiedChanged(Guid guidProject, bool bModifiedFlag) { Record("OnProjectModifiedChanged"); }
         public void OnAfterCloseWorkspace() { Record("OnAfterCloseWorkspace"); }
-        public bool OnCreateNewMaskFile(Guid guidProject, string fullFileName, MaskType maskType, string objectName, int objectID, Guid newMaskGuid, JVDisplayType displayType) { Record("OnCreateNewMaskFile"); return false; }
+
+        /// <summary>Writes the new mask's document and adds the mask, with its name, id and document, to the project's pool.</summary>
+        public bool OnCreateNewMaskFile(Guid guidProject, string fullFileName, MaskType maskType, string objectName, int objectID, Guid newMaskGuid, JVDisplayType displayType)
+        {
+            Record("OnCreateNewMaskFile");
+            System.IO.File.WriteAllText(fullFileName, "<JetView-Document MaskType=\"" + (int)maskType + "\"/>");
+            INativeBaseObject* mask = (INativeBaseObject*)NativePool(guidProject)->AddMask(newMaskGuid.ToString(), (int)Solnolia.Common.DataTypes.JetViewSystem.NativeObjectType.Mask, "Mask");
+            mask->SetProperty("Path", RelativePath(guidProject, fullFileName));
+            mask->SetProperty("MaskType", (int)maskType);
+            return mask->SetName(objectName) && mask->SetObjectId((uint)objectID);
+        }
+
         public void OnCreateNewDocument(Guid guidProject, string documentFile) { Record("OnCreateNewDocument"); }
         public bool OnActiveMaskChanged(Guid guidProject, Guid guidActiveMask) { Record("OnActiveMaskChanged"); return false; }
         public bool OnActiveExtendedMaskChanged(Guid guidProject, Guid guidActiveMask) { Record("OnActiveExtendedMaskChanged"); return false; }
@@ -155,23 +240,77 @@ namespace WorkspaceHost
         }
         public void OnImportISOObjectPool( Guid guidProject, string isoObjectpoolFullFileName, bool renumberObjectsAfterImport) { Record("OnImportISOObjectPool"); }
         public void OnCloseDocument(string filePath) { Record("OnCloseDocument"); }
-        public void OnRemoveMaskFromPool(Guid guidProject, string maskFileName) { Record("OnRemoveMaskFromPool"); }
+
+        /// <summary>Deletes the mask of the document from the project's pool.</summary>
+        public void OnRemoveMaskFromPool(Guid guidProject, string maskFileName)
+        {
+            Record("OnRemoveMaskFromPool");
+            INativeBaseObject* mask = FindMask(guidProject, maskFileName);
+            if (mask != null)
+                NativePool(guidProject)->DeleteObject(mask);
+        }
+
         public void OnRemoveEventFromObjectItem(Guid guidProject, IntPtr objectPrt, IntPtr eventPtr) { Record("OnRemoveEventFromObjectItem"); }
         public void OnRemoveEventFromMaskItem(Guid guidProject, Guid guidMask, IntPtr eventPtr) { Record("OnRemoveEventFromMaskItem"); }
         public bool OnRemoveMacroFromEvent(Guid guidProject, IntPtr objectPtr, IntPtr eventPtr, int macroIdx) { Record("OnRemoveMacroFromEvent"); return false; }
-        public bool OnRemoveObjectFromParentItem(IntPtr parentPtr, IntPtr proxyPtr) { Record("OnRemoveObjectFromParentItem"); return false; }
+
+        /// <summary>Takes the object's reference (its proxy) out of the parent's children.</summary>
+        public bool OnRemoveObjectFromParentItem(IntPtr parentPtr, IntPtr proxyPtr)
+        {
+            Record("OnRemoveObjectFromParentItem");
+            return parentPtr != IntPtr.Zero && ((INativeBaseObject*)parentPtr)->RemoveChild((INativeBaseObject*)proxyPtr);
+        }
+
         public IntPtr GetTooltipRawImage(Guid guidProject, IntPtr objectPtr) { Record("GetTooltipRawImage"); return default; }
         public IntPtr GetMetafileHandleForObject(Guid guidProject, IntPtr objectPtr, IntPtr rowBackgroundColor) { Record("GetMetafileHandleForObject"); return default; }
         public void GetDragDropInfoXML(Guid guidProject, IntPtr objectPtr, out string dragDropXML, out int bitmapHandle) { Record("GetDragDropInfoXML"); dragDropXML = default; bitmapHandle = default; }
         public void GetMultiDragDropInfoXML(Guid guidProject, IEnumerator objects, out string strDragDropXML, out int lBitmapHandle) { Record("GetMultiDragDropInfoXML"); strDragDropXML = default; lBitmapHandle = default; }
         public void GetCompEditorBackgroundSettings(out uint colorForeground, out uint colorBackground, out int gridWidth, out int gridHeight) { Record("GetCompEditorBackgroundSettings"); colorForeground = default; colorBackground = default; gridWidth = default; gridHeight = default; }
         public void UpdateResources(Guid guidProject) { Record("UpdateResources"); }
-        public bool IsValidObjectName(Guid guidProject, IntPtr objectPtr, string newObjectName, out string errorMessage) { Record("IsValidObjectName"); errorMessage = default; return false; }
-        public bool SetObjectName(Guid guidProject, IntPtr objectPtr, string newObjectName, out string errorMessage) { Record("SetObjectName"); errorMessage = default; return false; }
-        public bool SetObjectID(Guid guidProject, IntPtr objectPtr, uint newObjectID, out string errorMessage) { Record("SetObjectID"); errorMessage = default; return false; }
-        public bool SetMaskName(Guid guidProject, Guid guidMask, string newObjectName, out string errorMessage) { Record("SetMaskName"); errorMessage = default; return false; }
-        public bool SetMaskID(Guid guidProject, Guid guidMask, uint newObjectID, out string errorMessage) { Record("SetMaskID"); errorMessage = default; return false; }
-        public void OnFileMoved(Guid projectGuid, string sourceFilePath, string targetFilePath) { Record("OnFileMoved"); }
+
+        public bool IsValidObjectName(Guid guidProject, IntPtr objectPtr, string newObjectName, out string errorMessage)
+        {
+            Record("IsValidObjectName");
+            errorMessage = null;
+            if (IsNameFree(NativePool(guidProject), (INativeBaseObject*)objectPtr, newObjectName))
+                return true;
+            errorMessage = "The name \"" + newObjectName + "\" is empty or is used by another object.";
+            return false;
+        }
+
+        public bool SetObjectName(Guid guidProject, IntPtr objectPtr, string newObjectName, out string errorMessage)
+        {
+            Record("SetObjectName");
+            return Rename(PoolItem(guidProject, objectPtr), newObjectName, out errorMessage);
+        }
+
+        public bool SetObjectID(Guid guidProject, IntPtr objectPtr, uint newObjectID, out string errorMessage)
+        {
+            Record("SetObjectID");
+            return Renumber(PoolItem(guidProject, objectPtr), newObjectID, out errorMessage);
+        }
+
+        public bool SetMaskName(Guid guidProject, Guid guidMask, string newObjectName, out string errorMessage)
+        {
+            Record("SetMaskName");
+            return Rename(PoolItem(guidProject, (IntPtr)NativePool(guidProject)->GetMask(guidMask.ToString())), newObjectName, out errorMessage);
+        }
+
+        public bool SetMaskID(Guid guidProject, Guid guidMask, uint newObjectID, out string errorMessage)
+        {
+            Record("SetMaskID");
+            return Renumber(PoolItem(guidProject, (IntPtr)NativePool(guidProject)->GetMask(guidMask.ToString())), newObjectID, out errorMessage);
+        }
+
+        /// <summary>A mask's document moved: the mask names its new place.</summary>
+        public void OnFileMoved(Guid projectGuid, string sourceFilePath, string targetFilePath)
+        {
+            Record("OnFileMoved");
+            INativeBaseObject* mask = FindMask(projectGuid, sourceFilePath);
+            if (mask != null)
+                mask->SetProperty("Path", RelativePath(projectGuid, targetFilePath));
+        }
+
         public void NewDisplayAdded(Guid guidProject, string serviceID_RelativePath, string newDisplayName, JVDisplayType newDisplayType) { Record("NewDisplayAdded"); }
         public void SetActiveDisplay(Guid guidProject, string activeDisplayName) { Record("SetActiveDisplay"); }
         public void SetExtendedDisplay(Guid guidProject, string activeDisplayName) { Record("SetExtendedDisplay"); }
@@ -182,7 +321,23 @@ namespace WorkspaceHost
         public bool ChangeMacroOrder(Guid guidProject, IntPtr oldEventHolderPtr, IntPtr oldEventPtr, int oldMacroIdx, IntPtr newEventHolderPtr, IntPtr newEventPtr, int newMacroIdx) { Record("ChangeMacroOrder"); return false; }
         public void AddLibMgrControl(Guid guidProject, Guid guidMask, string controlXml, int newZOrderIdx) { Record("AddLibMgrControl"); }
         public string AddLibMgrMaskToFolder(Guid guidProject, Guid guidMask, string folderPath, string controlXml) { Record("AddLibMgrMaskToFolder"); return default; }
-        public void AddNewVariable(Guid guidProject, JVSVarType varType, bool bSelectIntoPropGrid) { Record("AddNewVariable"); }
+
+        /// <summary>Creates a variable of the type in the project's object pool.</summary>
+        public void AddNewVariable(Guid guidProject, JVSVarType varType, bool bSelectIntoPropGrid)
+        {
+            Record("AddNewVariable");
+            Solnolia.Common.DataTypes.JetViewSystem.NativeObjectType type;
+            switch (varType)
+            {
+                case JVSVarType.Bool: type = Solnolia.Common.DataTypes.JetViewSystem.NativeObjectType.BoolVariable; break;
+                case JVSVarType.String: type = Solnolia.Common.DataTypes.JetViewSystem.NativeObjectType.StringVariable; break;
+                case JVSVarType.Array: type = Solnolia.Common.DataTypes.JetViewSystem.NativeObjectType.ArrayVariable; break;
+                case JVSVarType.Struct: type = Solnolia.Common.DataTypes.JetViewSystem.NativeObjectType.StructVariable; break;
+                default: type = Solnolia.Common.DataTypes.JetViewSystem.NativeObjectType.NumberVariable; break;
+            }
+            NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(guidProject).CreateNewObject(type, false);
+        }
+
         public bool IsCopyImagesToLocalProjectEnabled(out string localPath) { Record("IsCopyImagesToLocalProjectEnabled"); localPath = default; return false; }
         public bool DoesEventExists(Guid guidProject, IntPtr eventHolder, string eventName) { Record("DoesEventExists"); return false; }
         public void ReferencedObjectForAlarmChanged( Guid guidProject, IntPtr addedObjectPoolItemPtr, IntPtr removedObjectPoolItemPtr) { Record("ReferencedObjectForAlarmChanged"); }

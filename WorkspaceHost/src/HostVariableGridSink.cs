@@ -20,7 +20,16 @@ namespace WorkspaceHost
 
         public void SetParent(IntPtr parent) { Record("SetParent"); }
         public void OnAddNewVariable(Guid projectGuid, JVSVarType type, bool bSelectIntoPropGrid) { Record("OnAddNewVariable"); }
-        public void OnRemoveVariables(Guid projectGuid, IEnumerator Items) { Record("OnRemoveVariables"); }
+
+        /// <summary>Deletes the variables (their native pointers) from the project's object pool.</summary>
+        public unsafe void OnRemoveVariables(Guid projectGuid, IEnumerator Items)
+        {
+            Record("OnRemoveVariables");
+            Solnolia.JetComponentFactory.Native.INativeObjectPool* pool = Solnolia.JetComponentFactory.Base.NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(projectGuid).GetNativeObjectPool();
+            while (Items.MoveNext())
+                pool->DeleteObject((Solnolia.JetComponentFactory.Native.INativeBaseObject*)(int)Items.Current);
+        }
+
         public void OnDropFromExternalDataItems(Guid projectGuid, string sData) { Record("OnDropFromExternalDataItems"); }
         public void OnVarNameChanged(Guid guidProject, IntPtr pVarPointer) { Record("OnVarNameChanged"); }
         public void OnVarIDChanged(Guid guidProject, IntPtr pVarPointer) { Record("OnVarIDChanged"); }

@@ -1,0 +1,106 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Solnolia.Common.Contracts.Enum;
+using Solnolia.Common.JetViewSystem.Display;
+using Solnolia.Controls.UserControls.TreeListView.Tree;
+using Solnolia.Controls.UserControls.TreeListView.Tree.NodeControls;
+using Solnolia.JVWorkspaceModel.Workspace;
+using Solnolia.JVWorkspaceModel.Workspace.Project;
+using Solnolia.JVWorkspaceView.Dialogs.AddNewMask;
+using Xunit;
+
+namespace WorkspaceHost.Tests
+{
+    public class WorkspaceViewTests
+    {
+        /// <summary>The host started on a saved workspace with one new project Line1.</summary>
+        private static MainWindow Open(out JVProjectItem project)
+        {
+            string workspaceFile = Path.Combine(Path.GetTempPath(), "wh-" + Guid.NewGuid().ToString("N"), "Plant.jvw");
+            using (MainWindow maker = new MainWindow())
+            {
+                Assert.True(maker.Start(null));
+                Assert.True(maker.Model.CreateNewWorkspace(workspaceFile));
+                maker.Model.CreateWorkspace(workspaceFile);
+                maker.Model.WorkspaceItem.AddProject(Path.Combine(Path.GetDirectoryName(workspaceFile), "Line1", "Line1.jvp"),
+                    PlatformType.JVERSTXPC, JVDisplayTemplates.Items.First(), "Display1", false, false, true, true);
+                Assert.True(maker.Model.SaveWorkspace(true, true));
+                maker.Close();
+            }
+            MainWindow window = new MainWindow();
+            Assert.True(window.Start(workspaceFile));
+            project = window.Model.GetActiveProject();
+            return window;
+        }
+
+        /// <summary>Acts on the next modal form of the type (a message box: "MessageBoxForm") once it shows.</summary>
+        private static void OnDialog<T>(Action<T> act, string typeName = null) where T : Form
+        {
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && (typeName == null || f.GetType().Name == typeName));
+                if (form == null)
+                    return;
+                timer.Dispose();
+                act(form);
+            };
+            timer.Start();
+        }
+
+        /// <summary>Answers the next message boxes, in turn.</summary>
+        private static void AnswerMessageBoxes(params DialogResult[] answers)
+        {
+            int next = 0;
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                Form box = Application.OpenForms.OfType<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm");
+                if (box == null)
+                    return;
+                box.DialogResult = answers[next++];
+                if (next == answers.Length)
+                    timer.Dispose();
+            };
+            timer.Start();
+        }
+
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        // W2: add a mask from the tree's context menu, rename it in the tree, move it into a folder, delete it.
+        [Fact]
+        public void W2_TreeContextMenu_AddsRenamesMovesAndDeletesAMask()
+        {
+            using (MainWindow window = Open(out JVProjectItem project))
+            {
+                OnDialog<DlgAddMask>(d => d.AcceptButton.PerformClick());
+                window.Controller.OnCommand(window.WorkspaceView, project, "AddMask");
+                JVFileItem mask = project.VisuFolderItem.Items.OfType<JVFileItem>().Single(i => i.ItemType == WorkspaceItemType.MaskFile);
+                Assert.True(File.Exists(mask.ItemPath));
+
+                // the name typed into the tree's name column; the file keeps its name
+                AnswerMessageBoxes(DialogResult.No);
+                TreeViewAdv tree = Field<TreeViewAdv>(window.WorkspaceView, "_treeView");
+                Field<NodeTextBox>(window.WorkspaceView, "_nodeName").SetValue(tree.FindNodeByTag(mask), "Main");
+                Assert.Equal("Main", mask.ObjectName);
+
+                window.Model.AddFolder(project.VisuFolderItem, "Sub", false, out JVFileItem folder);
+                AnswerMessageBoxes(DialogResult.OK, DialogResult.Yes);
+                window.Controller.MoveFile(mask, folder);
+                Assert.Same(folder, mask.Parent);
+                Assert.True(File.Exists(mask.ItemPath));
+
+                OnDialog<Form>(f => f.DialogResult = DialogResult.OK, "DlgDontShowMeAgain");
+                window.Controller.OnCommand(window.WorkspaceView, mask, "Delete");
+                Assert.Empty(folder.Items);
+                window.Close();
+            }
+        }
+    }
+}
