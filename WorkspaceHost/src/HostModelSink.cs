@@ -122,26 +122,28 @@ namespace WorkspaceHost
             return NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(guidProject)?.GetObjectPoolItem(objectPtr);
         }
 
-        /// <summary>Renames the object through its managed item, which the native pool asks first; false when refused.</summary>
-        private static bool Rename(Solnolia.JetComponentFactory.Managed.ObjectPoolItem item, string newName, out string errorMessage)
+        /// <summary>Renames the native object when the pool allows the name; its managed item keeps the new name.</summary>
+        private static bool Rename(Guid guidProject, INativeBaseObject* obj, string newName, out string errorMessage)
         {
             errorMessage = null;
-            if (item != null)
-                item.Name = newName;
-            if (item != null && item.Name == newName)
+            if (obj != null && obj->SetName(newName))
+            {
+                PoolItem(guidProject, (IntPtr)obj)?.ChangeName(newName);
                 return true;
+            }
             errorMessage = "The name \"" + newName + "\" is empty or is used by another object.";
             return false;
         }
 
-        /// <summary>Gives the object the id through its managed item, which the native pool asks first; false when refused.</summary>
-        private static bool Renumber(Solnolia.JetComponentFactory.Managed.ObjectPoolItem item, uint newId, out string errorMessage)
+        /// <summary>Gives the native object the id when the pool allows it; its managed item keeps the new id.</summary>
+        private static bool Renumber(Guid guidProject, INativeBaseObject* obj, uint newId, out string errorMessage)
         {
             errorMessage = null;
-            if (item != null)
-                item.ObjectId = newId;
-            if (item != null && item.ObjectId == newId)
+            if (obj != null && obj->SetObjectId(newId))
+            {
+                PoolItem(guidProject, (IntPtr)obj)?.ChangeObjectId(newId);
                 return true;
+            }
             errorMessage = "The object id " + newId + " is 0 or is used by another object.";
             return false;
         }
@@ -281,25 +283,25 @@ namespace WorkspaceHost
         public bool SetObjectName(Guid guidProject, IntPtr objectPtr, string newObjectName, out string errorMessage)
         {
             Record("SetObjectName");
-            return Rename(PoolItem(guidProject, objectPtr), newObjectName, out errorMessage);
+            return Rename(guidProject, (INativeBaseObject*)objectPtr, newObjectName, out errorMessage);
         }
 
         public bool SetObjectID(Guid guidProject, IntPtr objectPtr, uint newObjectID, out string errorMessage)
         {
             Record("SetObjectID");
-            return Renumber(PoolItem(guidProject, objectPtr), newObjectID, out errorMessage);
+            return Renumber(guidProject, (INativeBaseObject*)objectPtr, newObjectID, out errorMessage);
         }
 
         public bool SetMaskName(Guid guidProject, Guid guidMask, string newObjectName, out string errorMessage)
         {
             Record("SetMaskName");
-            return Rename(PoolItem(guidProject, (IntPtr)NativePool(guidProject)->GetMask(guidMask.ToString())), newObjectName, out errorMessage);
+            return Rename(guidProject, (INativeBaseObject*)NativePool(guidProject)->GetMask(guidMask.ToString()), newObjectName, out errorMessage);
         }
 
         public bool SetMaskID(Guid guidProject, Guid guidMask, uint newObjectID, out string errorMessage)
         {
             Record("SetMaskID");
-            return Renumber(PoolItem(guidProject, (IntPtr)NativePool(guidProject)->GetMask(guidMask.ToString())), newObjectID, out errorMessage);
+            return Renumber(guidProject, (INativeBaseObject*)NativePool(guidProject)->GetMask(guidMask.ToString()), newObjectID, out errorMessage);
         }
 
         /// <summary>A mask's document moved: the mask names its new place.</summary>

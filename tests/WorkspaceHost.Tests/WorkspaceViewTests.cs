@@ -10,6 +10,8 @@ using Solnolia.Controls.UserControls.TreeListView.Tree.NodeControls;
 using Solnolia.JVWorkspaceModel.Workspace;
 using Solnolia.JVWorkspaceModel.Workspace.Project;
 using Solnolia.JVWorkspaceView.Dialogs.AddNewMask;
+using DevExpress.XtraGrid.Views.Grid;
+using Solnolia.Controls.Dialogs;
 using Xunit;
 
 namespace WorkspaceHost.Tests
@@ -99,6 +101,36 @@ namespace WorkspaceHost.Tests
                 OnDialog<Form>(f => f.DialogResult = DialogResult.OK, "DlgDontShowMeAgain");
                 window.Controller.OnCommand(window.WorkspaceView, mask, "Delete");
                 Assert.Empty(folder.Items);
+                window.Close();
+            }
+        }
+
+        // W5: the variable grid adds a variable to the project's pool, lists it, and removes it.
+        [Fact]
+        public void W5_VariableGrid_AddsListsAndRemovesAVariable()
+        {
+            using (MainWindow window = Open(out JVProjectItem project))
+            {
+                OnDialog<DlgAddNewVar>(d =>
+                {
+                    Field<Control>(d, "txtName").Text = "Speed";
+                    Field<Button>(d, "btnOK").PerformClick();
+                });
+                Field<ToolStripMenuItem>(window.VariableGrid, "_toolStripMenuItemAddNew").PerformClick();
+                Application.DoEvents();
+                GridView grid = Field<GridView>(window.VariableGrid, "_gridViewVariables");
+                // the DevExpress stand-in's grid does not follow a row added to its table
+                window.VariableGrid.RefreshGridView();
+                Assert.Equal(1, grid.RowCount);
+                Assert.Equal("Speed", grid.GetRowCellDisplayText(0, "Name"));
+
+                grid.SelectRow(0);
+                AnswerMessageBoxes(DialogResult.OK);
+                Field<ToolStripMenuItem>(window.VariableGrid, "_toolStripMenuItemRemove").PerformClick();
+                Application.DoEvents();
+                window.VariableGrid.RefreshGridView();
+                Assert.Equal(0, grid.RowCount);
+                Assert.DoesNotContain(project.ObjectPool.GetAllVariables(), v => v.Name == "Speed");
                 window.Close();
             }
         }
