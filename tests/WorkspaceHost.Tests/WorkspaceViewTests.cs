@@ -12,6 +12,9 @@ using Solnolia.JVWorkspaceModel.Workspace.Project;
 using Solnolia.JVWorkspaceView.Dialogs.AddNewMask;
 using DevExpress.XtraGrid.Views.Grid;
 using Solnolia.Controls.Dialogs;
+using Solnolia.Common.DataTypes.JetViewSystem;
+using Solnolia.JetComponentFactory.Managed;
+using Solnolia.JVWorkspaceView.Views.ObjectLabelReferenceList;
 using Xunit;
 
 namespace WorkspaceHost.Tests
@@ -131,6 +134,20 @@ namespace WorkspaceHost.Tests
                 window.VariableGrid.RefreshGridView();
                 Assert.Equal(0, grid.RowCount);
                 Assert.DoesNotContain(project.ObjectPool.GetAllVariables(), v => v.Name == "Speed");
+                window.Close();
+            }
+        }
+
+        // L13: the host shows a project's label-reference-list object in its list control.
+        [Fact]
+        public void L13_ObjectLabelReferenceList_IsShownForThePoolObject()
+        {
+            using (MainWindow window = Open(out JVProjectItem project))
+            {
+                ObjectPoolItem list = project.ObjectPool.CreateNewObject(NativeObjectType.ObjectLabelReferenceList, false);
+                ObjectLabelReferenceListCtrl control = new ObjectLabelReferenceListCtrl();
+                window.Controls.Add(control);
+                Assert.True(control.Show(project.Guid, list.ObjectPtr));
                 window.Close();
             }
         }
