@@ -98,7 +98,35 @@ namespace WorkspaceHost
         public void OnAddDynamicToComponent(Guid guidProject, IntPtr MaskPtr, IntPtr ObjectPtr, IntPtr ProxyPtr, IntPtr VariablePtr, DynamicType dynType, string EndPoint) { Record("OnAddDynamicToComponent"); }
         public void OnFindObjectByName(IJVFindObjectByNameData findObjectByNameData) { Record("OnFindObjectByName"); }
         public void OnDeploymentOptionsChanged(IDeploymentOptions options) { Record("OnDeploymentOptionsChanged"); }
-        public void OnFinishedEditProjectHotkeys(Guid guidProject, string sXMLResult) { Record("OnFinishedEditProjectHotkeys"); }
+
+        /// <summary>
+        /// Applies the edited hot keys to the project's pool: each button's or soft key's "HotKey" and each of its
+        /// events' "KeyCode", the native values the dialog reads back; an empty result (cancelled) changes nothing.
+        /// </summary>
+        public unsafe void OnFinishedEditProjectHotkeys(Guid guidProject, string sXMLResult)
+        {
+            Record("OnFinishedEditProjectHotkeys");
+            if (string.IsNullOrEmpty(sXMLResult))
+                return;
+            System.Xml.XmlDocument result = new System.Xml.XmlDocument();
+            result.LoadXml(sXMLResult);
+            foreach (System.Xml.XmlElement node in result.SelectNodes("RootNode/object"))
+            {
+                Solnolia.JetComponentFactory.Native.INativeBaseObject* obj = (Solnolia.JetComponentFactory.Native.INativeBaseObject*)new IntPtr(long.Parse(node.GetAttribute("ObjectPtr")));
+                if (node.HasAttribute("KeyCode"))
+                    obj->SetProperty("HotKey", int.Parse(node.GetAttribute("KeyCode")));
+                foreach (System.Xml.XmlElement eventNode in node.SelectNodes("Events/Event"))
+                {
+                    for (int i = 0; i < obj->GetChildCount(); i++)
+                    {
+                        if (obj->GetChildAt(i)->GetName() == eventNode.GetAttribute("EventName"))
+                            obj->GetChildAt(i)->SetProperty("KeyCode", int.Parse(eventNode.GetAttribute("KeyCode")));
+                    }
+                }
+            }
+            Solnolia.JetComponentFactory.Base.NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(guidProject).Modified = true;
+        }
+
         public void OnObjectMultiSelectionChanged(Guid guidProject, Guid guidMask, IEnumerator selectedObjects) { Record("OnObjectMultiSelectionChanged"); }
         public void OnFolderNameChanged(Guid guidProject, string sNewFolderName, string sOldFolderName) { Record("OnFolderNameChanged"); }
     }

@@ -15,6 +15,9 @@ using Solnolia.Controls.Dialogs;
 using Solnolia.Common.DataTypes.JetViewSystem;
 using Solnolia.JetComponentFactory.Managed;
 using Solnolia.JVWorkspaceView.Views.ObjectLabelReferenceList;
+using System.Data;
+using DevExpress.XtraGrid;
+using Solnolia.Controls.Dialogs.ButtonHotKeys;
 using Xunit;
 
 namespace WorkspaceHost.Tests
@@ -148,6 +151,45 @@ namespace WorkspaceHost.Tests
                 ObjectLabelReferenceListCtrl control = new ObjectLabelReferenceListCtrl();
                 window.Controls.Add(control);
                 Assert.True(control.Show(project.Guid, list.ObjectPtr));
+                window.Close();
+            }
+        }
+
+        /// <summary>Clicks the item of the host's menu.</summary>
+        private static void ClickMenu(MainWindow window, string text)
+        {
+            window.Controls.OfType<MenuStrip>().Single().Items.OfType<ToolStripMenuItem>()
+                .SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>()).Single(i => i.Text == text).PerformClick();
+        }
+
+        // L3: a soft key's hot key, chosen from the platform template's keys in the dialog of the host's menu, is
+        // applied by the host to the project's pool and is there after saving and reopening.
+        [Fact]
+        public void L3_ProjectHotkeys_AreAppliedByTheHostAndKeptAfterReopening()
+        {
+            string workspaceFile;
+            uint softKeyId;
+            using (MainWindow window = Open(out JVProjectItem project))
+            {
+                ObjectPoolItem softKey = project.ObjectPool.CreateNewObject(NativeObjectType.SoftKey, false);
+                softKeyId = softKey.ObjectId;
+                OnDialog<DlgEditProjectHotkeys>(d =>
+                {
+                    // the row the dialog's Add and the key columns make
+                    ((DataTable)Field<GridControl>(d, "gridControlHotKeys").DataSource).Rows.Add(softKey.Name, softKey.ObjectId, "Softkey", "F1", 112, "None", 0, "");
+                    Field<Button>(d, "btnOK").PerformClick();
+                });
+                ClickMenu(window, "Hotkeys");
+                Assert.Equal(112, ((ObjectPoolSoftkey)softKey).HotKey);
+                Assert.True(window.Model.SaveWorkspace(true, true));
+                workspaceFile = window.Model.WorkspaceItem.ItemPath;
+                window.Close();
+            }
+
+            using (MainWindow window = new MainWindow())
+            {
+                Assert.True(window.Start(workspaceFile));
+                Assert.Equal(112, ((ObjectPoolSoftkey)window.Model.GetActiveProject().ObjectPool.GetObjectPoolItemById(softKeyId)).HotKey);
                 window.Close();
             }
         }
