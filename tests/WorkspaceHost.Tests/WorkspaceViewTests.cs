@@ -18,6 +18,9 @@ using Solnolia.JVWorkspaceView.Views.ObjectLabelReferenceList;
 using System.Data;
 using DevExpress.XtraGrid;
 using Solnolia.Controls.Dialogs.ButtonHotKeys;
+using Solnolia.Common.DataTypes.Resources;
+using Solnolia.JVWorkspaceView.Dialogs;
+using Solnolia.JVWorkspaceView.ResourceView;
 using Xunit;
 
 namespace WorkspaceHost.Tests
@@ -190,6 +193,39 @@ namespace WorkspaceHost.Tests
             {
                 Assert.True(window.Start(workspaceFile));
                 Assert.Equal(112, ((ObjectPoolSoftkey)window.Model.GetActiveProject().ObjectPool.GetObjectPoolItemById(softKeyId)).HotKey);
+                window.Close();
+            }
+        }
+
+        // W4: a resource added from the tree with a text; the resource file added again from the tree is opened by the
+        // host in its resource grid, which shows the text's type and id.
+        [Fact]
+        public void W4_ResourceGrid_OpenedByTheHost_ShowsTheTypeAndIdOfAText()
+        {
+            using (MainWindow window = Open(out JVProjectItem project))
+            {
+                OnDialog<DlgAddResource>(d => { d.Controls.OfType<TextBox>().Single().Text = "Texts.jrc"; d.AcceptButton.PerformClick(); });
+                window.Controller.OnCommand(window.WorkspaceView, project, "AddResource");
+                JVResourceItem texts = project.ResourcesFolderItem.Items.OfType<JVResourceItem>().Single(r => Path.GetFileName(r.ItemPath) == "Texts.jrc");
+                DataTable rows = project.ResourceManager.GetResource(texts.Guid).DataTableResources;
+                DataRow text = rows.NewRow();
+                text[ResXML.TYPE] = ResourceType.Text.ToString();
+                text[ResXML.ID] = "ID_START";
+                text["English"] = "Start";
+                rows.Rows.Add(text);
+                project.ResourceManager.GetResource(texts.Guid).IsModified = true;
+                Assert.True(project.Save(true, true, false));
+
+                string shared = Path.Combine(Path.GetDirectoryName(project.ProjectPath.TrimEnd('/', '\\')), "Shared.jrc");
+                File.Copy(texts.ItemPath, shared);
+                OnDialog<DlgAddResource>(d => { d.Controls.OfType<TextBox>().Single().Text = shared; d.Controls.OfType<CheckBox>().Single().Checked = false; d.AcceptButton.PerformClick(); });
+                window.Controller.OnCommand(window.WorkspaceView, project, "AddResource");
+                ResourceGrid grid = window.Controls.Find(shared, true).Single().Controls.OfType<ResourceGrid>().Single();
+                GridView view = Field<GridView>(grid, "_resourceGridView");
+                Assert.Equal(1, view.RowCount);
+                Assert.Equal("ID_START", view.GetRowCellDisplayText(0, ResXML.ID));
+                Assert.Equal(ResourceType.Text, (ResourceType)Enum.Parse(typeof(ResourceType), view.GetRowCellDisplayText(0, ResXML.TYPE)));
+                Assert.DoesNotContain(",", view.GetRowCellDisplayText(0, ResXML.TYPE));
                 window.Close();
             }
         }
