@@ -21,6 +21,7 @@ using Solnolia.Controls.Dialogs.ButtonHotKeys;
 using Solnolia.Common.DataTypes.Resources;
 using Solnolia.JVWorkspaceView.Dialogs;
 using Solnolia.JVWorkspaceView.ResourceView;
+using Solnolia.JVWorkspaceView.Dialogs.FindObject;
 using Xunit;
 
 namespace WorkspaceHost.Tests
@@ -226,6 +227,44 @@ namespace WorkspaceHost.Tests
                 Assert.Equal("ID_START", view.GetRowCellDisplayText(0, ResXML.ID));
                 Assert.Equal(ResourceType.Text, (ResourceType)Enum.Parse(typeof(ResourceType), view.GetRowCellDisplayText(0, ResXML.TYPE)));
                 Assert.DoesNotContain(",", view.GetRowCellDisplayText(0, ResXML.TYPE));
+                window.Close();
+            }
+        }
+
+        // W7: find by name and go to object id from the host's menu over two masks; a bookmark toggled and found again.
+        [Fact]
+        public void W7_FindByNameGotoObjectIdAndBookmarks_SelectTheMasksInTheTree()
+        {
+            using (MainWindow window = Open(out JVProjectItem project))
+            {
+                for (int i = 0; i < 2; i++)
+                {
+                    OnDialog<DlgAddMask>(d => d.AcceptButton.PerformClick());
+                    window.Controller.OnCommand(window.WorkspaceView, project, "AddMask");
+                }
+                JVFileItem[] masks = project.VisuFolderItem.Items.OfType<JVFileItem>().Where(i => i.ItemType == WorkspaceItemType.MaskFile).ToArray();
+                Assert.Equal(2, masks.Length);
+                window.WorkspaceView.SelectItem(project);
+
+                ClickMenu(window, "Find");
+                DlgFindObjectByName find = Application.OpenForms.OfType<DlgFindObjectByName>().Single();
+                find.FindObjectByNameData.ObjectName = masks[1].ObjectName;
+                ClickMenu(window, "Find next");
+                Assert.Same(masks[1], window.WorkspaceView.GetSelectedItem());
+                find.Close();
+
+                window.WorkspaceView.SelectItem(project);
+                ClickMenu(window, "Go to object id");
+                DlgGotoObjectId gotoId = Application.OpenForms.OfType<DlgGotoObjectId>().Single();
+                gotoId.Controls.OfType<TextBox>().Single().Text = masks[0].ObjectID;
+                gotoId.AcceptButton.PerformClick();
+                Assert.Same(masks[0], window.WorkspaceView.GetSelectedItem());
+                gotoId.Close();
+
+                ClickMenu(window, "Toggle bookmark");
+                window.WorkspaceView.SelectItem(project);
+                ClickMenu(window, "Next bookmark");
+                Assert.Same(masks[0], window.WorkspaceView.GetSelectedItem());
                 window.Close();
             }
         }
