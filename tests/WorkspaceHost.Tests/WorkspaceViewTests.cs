@@ -1,0 +1,272 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Solnolia.Common.Contracts.Enum;
+using Solnolia.Common.JetViewSystem.Display;
+using Solnolia.Controls.UserControls.TreeListView.Tree;
+using Solnolia.Controls.UserControls.TreeListView.Tree.NodeControls;
+using Solnolia.JVWorkspaceModel.Workspace;
+using Solnolia.JVWorkspaceModel.Workspace.Project;
+using Solnolia.JVWorkspaceView.Dialogs.AddNewMask;
+using DevExpress.XtraGrid.Views.Grid;
+using Solnolia.Controls.Dialogs;
+using Solnolia.Common.DataTypes.JetViewSystem;
+using Solnolia.JetComponentFactory.Managed;
+using Solnolia.JVWorkspaceView.Views.ObjectLabelReferenceList;
+using System.Data;
+using DevExpress.XtraGrid;
+using Solnolia.Controls.Dialogs.ButtonHotKeys;
+using Solnolia.Common.DataTypes.Resources;
+using Solnolia.JVWorkspaceView.Dialogs;
+using Solnolia.JVWorkspaceView.ResourceView;
+using Solnolia.JVWorkspaceView.Dialogs.FindObject;
+using Xunit;
+
+namespace WorkspaceHost.Tests
+{
+    public class WorkspaceViewTests
+    {
+        /// <summary>The host started on a saved workspace with one new project Line1.</summary>
+        private static MainWindow Open(out JVProjectItem project)
+        {
+            string workspaceFile = Path.Combine(Path.GetTempPath(), "wh-" + Guid.NewGuid().ToString("N"), "Plant.jvw");
+            using (MainWindow maker = new MainWindow())
+            {
+                Assert.True(maker.Start(null));
+                Assert.True(maker.Model.CreateNewWorkspace(workspaceFile));
+                maker.Model.CreateWorkspace(workspaceFile);
+                maker.Model.WorkspaceItem.AddProject(Path.Combine(Path.GetDirectoryName(workspaceFile), "Line1", "Line1.jvp"),
+                    PlatformType.JVERSTXPC, JVDisplayTemplates.Items.First(), "Display1", false, false, true, true);
+                Assert.True(maker.Model.SaveWorkspace(true, true));
+                maker.Close();
+            }
+            MainWindow window = new MainWindow();
+            Assert.True(window.Start(workspaceFile));
+            project = window.Model.GetActiveProject();
+            return window;
+        }
+
+        /// <summary>Acts on the next modal form of the type (a message box: "MessageBoxForm") once it shows.</summary>
+        private static void OnDialog<T>(Action<T> act, string typeName = null) where T : Form
+        {
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && (typeName == null || f.GetType().Name == typeName));
+                if (form == null)
+                    return;
+                timer.Dispose();
+                act(form);
+            };
+            timer.Start();
+        }
+
+        /// <summary>Answers the next message boxes, in turn.</summary>
+        private static void AnswerMessageBoxes(params DialogResult[] answers)
+        {
+            int next = 0;
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                Form box = Application.OpenForms.OfType<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm");
+                if (box == null)
+                    return;
+                box.DialogResult = answers[next++];
+                if (next == answers.Length)
+                    timer.Dispose();
+            };
+            timer.Start();
+        }
+
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        // W2: add a mask from the tree's context menu, rename it in the tree, move it into a folder, delete it.
+        [Fact]
+        public void W2_TreeContextMenu_AddsRenamesMovesAndDeletesAMask()
+        {
+            using (MainWindow window = Open(out JVProjectItem project))
+            {
+                OnDialog<DlgAddMask>(d => d.AcceptButton.PerformClick());
+                window.Controller.OnCommand(window.WorkspaceView, project, "AddMask");
+                JVFileItem mask = project.VisuFolderItem.Items.OfType<JVFileItem>().Single(i => i.ItemType == WorkspaceItemType.MaskFile);
+                Assert.True(File.Exists(mask.ItemPath));
+
+                // the name typed into the tree's name column; the file keeps its name
+                AnswerMessageBoxes(DialogResult.No);
+                TreeViewAdv tree = Field<TreeViewAdv>(window.WorkspaceView, "_treeView");
+                Field<NodeTextBox>(window.WorkspaceView, "_nodeName").SetValue(tree.FindNodeByTag(mask), "Main");
+                Assert.Equal("Main", mask.ObjectName);
+
+                window.Model.AddFolder(project.VisuFolderItem, "Sub", false, out JVFileItem folder);
+                AnswerMessageBoxes(DialogResult.OK, DialogResult.Yes);
+                window.Controller.MoveFile(mask, folder);
+                Assert.Same(folder, mask.Parent);
+                Assert.True(File.Exists(mask.ItemPath));
+
+                OnDialog<Form>(f => f.DialogResult = DialogResult.OK, "DlgDontShowMeAgain");
+                window.Controller.OnCommand(window.WorkspaceView, mask, "Delete");
+                Assert.Empty(folder.Items);
+                window.Close();
+            }
+        }
+
+        // W5: the variable grid adds a variable to the project's pool, lists it, and removes it.
+        [Fact]
+        public void W5_VariableGrid_AddsListsAndRemovesAVariable()
+        {
+            using (MainWindow window = Open(out JVProjectItem project))
+            {
+                OnDialog<DlgAddNewVar>(d =>
+                {
+                    Field<Control>(d, "txtName").Text = "Speed";
+                    Field<Button>(d, "btnOK").PerformClick();
+                });
+                Field<ToolStripMenuItem>(window.VariableGrid, "_toolStripMenuItemAddNew").PerformClick();
+                Application.DoEvents();
+                GridView grid = Field<GridView>(window.VariableGrid, "_gridViewVariables");
+                // the DevExpress stand-in's grid does not follow a row added to its table
+                window.VariableGrid.RefreshGridView();
+                Assert.Equal(1, grid.RowCount);
+                Assert.Equal("Speed", grid.GetRowCellDisplayText(0, "Name"));
+
+                grid.SelectRow(0);
+                AnswerMessageBoxes(DialogResult.OK);
+                Field<ToolStripMenuItem>(window.VariableGrid, "_toolStripMenuItemRemove").PerformClick();
+                Application.DoEvents();
+                window.VariableGrid.RefreshGridView();
+                Assert.Equal(0, grid.RowCount);
+                Assert.DoesNotContain(project.ObjectPool.GetAllVariables(), v => v.Name == "Speed");
+                window.Close();
+            }
+        }
+
+        // L13: the host shows a project's label-reference-list object in its list control.
+        [Fact]
+        public void L13_ObjectLabelReferenceList_IsShownForThePoolObject()
+        {
+            using (MainWindow window = Open(out JVProjectItem project))
+            {
+                ObjectPoolItem list = project.ObjectPool.CreateNewObject(NativeObjectType.ObjectLabelReferenceList, false);
+                ObjectLabelReferenceListCtrl control = new ObjectLabelReferenceListCtrl();
+                window.Controls.Add(control);
+                Assert.True(control.Show(project.Guid, list.ObjectPtr));
+                window.Close();
+            }
+        }
+
+        /// <summary>Clicks the item of the host's menu.</summary>
+        private static void ClickMenu(MainWindow window, string text)
+        {
+            window.Controls.OfType<MenuStrip>().Single().Items.OfType<ToolStripMenuItem>()
+                .SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>()).Single(i => i.Text == text).PerformClick();
+        }
+
+        // L3: a soft key's hot key, chosen from the platform template's keys in the dialog of the host's menu, is
+        // applied by the host to the project's pool and is there after saving and reopening.
+        [Fact]
+        public void L3_ProjectHotkeys_AreAppliedByTheHostAndKeptAfterReopening()
+        {
+            string workspaceFile;
+            uint softKeyId;
+            using (MainWindow window = Open(out JVProjectItem project))
+            {
+                ObjectPoolItem softKey = project.ObjectPool.CreateNewObject(NativeObjectType.SoftKey, false);
+                softKeyId = softKey.ObjectId;
+                OnDialog<DlgEditProjectHotkeys>(d =>
+                {
+                    // the row the dialog's Add and the key columns make
+                    ((DataTable)Field<GridControl>(d, "gridControlHotKeys").DataSource).Rows.Add(softKey.Name, softKey.ObjectId, "Softkey", "F1", 112, "None", 0, "");
+                    Field<Button>(d, "btnOK").PerformClick();
+                });
+                ClickMenu(window, "Hotkeys");
+                Assert.Equal(112, ((ObjectPoolSoftkey)softKey).HotKey);
+                Assert.True(window.Model.SaveWorkspace(true, true));
+                workspaceFile = window.Model.WorkspaceItem.ItemPath;
+                window.Close();
+            }
+
+            using (MainWindow window = new MainWindow())
+            {
+                Assert.True(window.Start(workspaceFile));
+                Assert.Equal(112, ((ObjectPoolSoftkey)window.Model.GetActiveProject().ObjectPool.GetObjectPoolItemById(softKeyId)).HotKey);
+                window.Close();
+            }
+        }
+
+        // W4: a resource added from the tree with a text; the resource file added again from the tree is opened by the
+        // host in its resource grid, which shows the text's type and id.
+        [Fact]
+        public void W4_ResourceGrid_OpenedByTheHost_ShowsTheTypeAndIdOfAText()
+        {
+            using (MainWindow window = Open(out JVProjectItem project))
+            {
+                OnDialog<DlgAddResource>(d => { d.Controls.OfType<TextBox>().Single().Text = "Texts.jrc"; d.AcceptButton.PerformClick(); });
+                window.Controller.OnCommand(window.WorkspaceView, project, "AddResource");
+                JVResourceItem texts = project.ResourcesFolderItem.Items.OfType<JVResourceItem>().Single(r => Path.GetFileName(r.ItemPath) == "Texts.jrc");
+                DataTable rows = project.ResourceManager.GetResource(texts.Guid).DataTableResources;
+                DataRow text = rows.NewRow();
+                text[ResXML.TYPE] = ResourceType.Text.ToString();
+                text[ResXML.ID] = "ID_START";
+                text["English"] = "Start";
+                rows.Rows.Add(text);
+                project.ResourceManager.GetResource(texts.Guid).IsModified = true;
+                Assert.True(project.Save(true, true, false));
+
+                string shared = Path.Combine(Path.GetDirectoryName(project.ProjectPath.TrimEnd('/', '\\')), "Shared.jrc");
+                File.Copy(texts.ItemPath, shared);
+                OnDialog<DlgAddResource>(d => { d.Controls.OfType<TextBox>().Single().Text = shared; d.Controls.OfType<CheckBox>().Single().Checked = false; d.AcceptButton.PerformClick(); });
+                window.Controller.OnCommand(window.WorkspaceView, project, "AddResource");
+                ResourceGrid grid = window.Controls.Find(shared, true).Single().Controls.OfType<ResourceGrid>().Single();
+                GridView view = Field<GridView>(grid, "_resourceGridView");
+                Assert.Equal(1, view.RowCount);
+                Assert.Equal("ID_START", view.GetRowCellDisplayText(0, ResXML.ID));
+                Assert.Equal(ResourceType.Text, (ResourceType)Enum.Parse(typeof(ResourceType), view.GetRowCellDisplayText(0, ResXML.TYPE)));
+                Assert.DoesNotContain(",", view.GetRowCellDisplayText(0, ResXML.TYPE));
+                window.Close();
+            }
+        }
+
+        // W7: find by name and go to object id from the host's menu over two masks; a bookmark toggled and found again.
+        [Fact]
+        public void W7_FindByNameGotoObjectIdAndBookmarks_SelectTheMasksInTheTree()
+        {
+            using (MainWindow window = Open(out JVProjectItem project))
+            {
+                for (int i = 0; i < 2; i++)
+                {
+                    OnDialog<DlgAddMask>(d => d.AcceptButton.PerformClick());
+                    window.Controller.OnCommand(window.WorkspaceView, project, "AddMask");
+                }
+                JVFileItem[] masks = project.VisuFolderItem.Items.OfType<JVFileItem>().Where(i => i.ItemType == WorkspaceItemType.MaskFile).ToArray();
+                Assert.Equal(2, masks.Length);
+                window.WorkspaceView.SelectItem(project);
+
+                ClickMenu(window, "Find");
+                DlgFindObjectByName find = Application.OpenForms.OfType<DlgFindObjectByName>().Single();
+                find.FindObjectByNameData.ObjectName = masks[1].ObjectName;
+                ClickMenu(window, "Find next");
+                Assert.Same(masks[1], window.WorkspaceView.GetSelectedItem());
+                find.Close();
+
+                window.WorkspaceView.SelectItem(project);
+                ClickMenu(window, "Go to object id");
+                DlgGotoObjectId gotoId = Application.OpenForms.OfType<DlgGotoObjectId>().Single();
+                gotoId.Controls.OfType<TextBox>().Single().Text = masks[0].ObjectID;
+                gotoId.AcceptButton.PerformClick();
+                Assert.Same(masks[0], window.WorkspaceView.GetSelectedItem());
+                gotoId.Close();
+
+                ClickMenu(window, "Toggle bookmark");
+                window.WorkspaceView.SelectItem(project);
+                ClickMenu(window, "Next bookmark");
+                Assert.Same(masks[0], window.WorkspaceView.GetSelectedItem());
+                window.Close();
+            }
+        }
+    }
+}
