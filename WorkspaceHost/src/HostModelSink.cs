@@ -10,6 +10,7 @@ using Solnolia.Common.Contracts.Deployment;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.FileUtils;
 using Solnolia.Common.Contracts.Workspace;
+using Solnolia.Common.DataTypes.Resources;
 using Solnolia.JetComponentFactory.Base;
 using Solnolia.JetComponentFactory.Native;
 using Solnolia.JVWorkspaceModel;
@@ -183,7 +184,9 @@ namespace WorkspaceHost
         public bool OnCreateNewMaskFile(Guid guidProject, string fullFileName, MaskType maskType, string objectName, int objectID, Guid newMaskGuid, JVDisplayType displayType)
         {
             Record("OnCreateNewMaskFile");
-            System.IO.File.WriteAllText(fullFileName, "<JetView-Document MaskType=\"" + (int)maskType + "\"/>");
+            // The mask document in the shape the model reads its mask type from (its General property sheet).
+            System.IO.File.WriteAllText(fullFileName, string.Format(ResXML.NEW_MASK_DOCUMENT_TEMPLATE, "5.7.2.7013", objectID, (int)maskType,
+                System.IO.Path.ChangeExtension(_model.GetProjectPath(guidProject), "jop"), 0));
             INativeBaseObject* mask = (INativeBaseObject*)NativePool(guidProject)->AddMask(newMaskGuid.ToString(), (int)Solnolia.Common.DataTypes.JetViewSystem.NativeObjectType.Mask, "Mask");
             mask->SetProperty("Path", RelativePath(guidProject, fullFileName));
             mask->SetProperty("MaskType", (int)maskType);
@@ -191,7 +194,12 @@ namespace WorkspaceHost
         }
 
         public void OnCreateNewDocument(Guid guidProject, string documentFile) { Record("OnCreateNewDocument"); }
-        public bool OnActiveMaskChanged(Guid guidProject, Guid guidActiveMask) { Record("OnActiveMaskChanged"); return false; }
+        /// <summary>The project's active (start) mask is taken when the project's pool holds the mask.</summary>
+        public bool OnActiveMaskChanged(Guid guidProject, Guid guidActiveMask)
+        {
+            Record("OnActiveMaskChanged");
+            return NativePool(guidProject)->GetMask(guidActiveMask.ToString()) != null;
+        }
         public bool OnActiveExtendedMaskChanged(Guid guidProject, Guid guidActiveMask) { Record("OnActiveExtendedMaskChanged"); return false; }
         public void OnActiveProjectChanged(Guid guidActiveProject) { Record("OnActiveProjectChanged"); }
         public void OnDrawBoundaryLinesInwardsChanged(Guid guidProject, bool newValue) { Record("OnDrawBoundaryLinesInwardsChanged"); }
