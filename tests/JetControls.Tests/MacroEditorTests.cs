@@ -40,7 +40,8 @@ namespace JetControls.Tests
                 close = (s, e) =>
                 {
                     var dialog = Application.OpenForms.OfType<MacroCommandDialogBase>().FirstOrDefault();
-                    if (dialog == null)
+                    // the dialog's controls are edited once they have their windows (Mono resets a text set before)
+                    if (dialog == null || !dialog.Visible || !dialog.Controls.Cast<Control>().All(c => c.IsHandleCreated))
                         return;
                     Application.Idle -= close;
                     shown = dialog.GetType().Name;
