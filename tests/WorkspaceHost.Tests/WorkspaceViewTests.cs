@@ -199,7 +199,8 @@ namespace WorkspaceHost.Tests
         }
 
         // W4: a resource added from the tree with a text; the resource file added again from the tree is opened by the
-        // host in its resource grid, which shows the text's type and id.
+        // host in its resource grid, which shows the text's type and id; a row and a language added there, the language
+        // deleted, the texts exported to CSV and imported again, and the new row's runtime id in the .jfi after saving.
         [Fact]
         public void W4_ResourceGrid_OpenedByTheHost_ShowsTheTypeAndIdOfAText()
         {
@@ -227,8 +228,47 @@ namespace WorkspaceHost.Tests
                 Assert.Equal("ID_START", view.GetRowCellDisplayText(0, ResXML.ID));
                 Assert.Equal(ResourceType.Text, (ResourceType)Enum.Parse(typeof(ResourceType), view.GetRowCellDisplayText(0, ResXML.TYPE)));
                 Assert.DoesNotContain(",", view.GetRowCellDisplayText(0, ResXML.TYPE));
+
+                // a row added in the grid gets a runtime id; a language added and deleted with the language dialog
+                view.FocusedColumn = view.Columns["English"];
+                view.AddNewRow();
+                string newId = view.GetRowCellDisplayText(1, ResXML.ID);
+                OnDialog<DlgResourceLanguageHandling>(d => TickLanguage(d, "German"));
+                ((IResourceGrid)grid).AddLanguage();
+                Assert.NotNull(view.Columns.ColumnByFieldName("German"));
+                OnDialog<DlgResourceLanguageHandling>(d => TickLanguage(d, "German"));
+                ((IResourceGrid)grid).DeleteLanguage();
+                Assert.Null(view.Columns.ColumnByFieldName("German"));
+
+                // CSV export from the tree, a text changed in the file, imported again from the tree
+                JVResourceItem item = project.ResourcesFolderItem.Items.OfType<JVResourceItem>().Single(r => r.ItemPath == shared);
+                OnDialog<DlgResourceLanguageHandling>(d => TickLanguage(d, "English"));
+                AnswerMessageBoxes(DialogResult.OK, DialogResult.OK);
+                window.Controller.OnCommand(window.WorkspaceView, item, "ExportResourceToCSV");
+                string csv = Path.Combine(project.ProjectPath, item.Name + ".csv");
+                File.WriteAllText(csv, File.ReadAllText(csv).Replace("\"Start\"", "\"Go\""), System.Text.Encoding.Unicode);
+                OnDialog<Form>(f =>
+                {
+                    Control[] all = f.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>().Prepend(c)).ToArray();
+                    all.OfType<ComboBox>().ElementAt(1).Text = csv;
+                    all.OfType<Button>().Single(b => b.Text == "Open").PerformClick();
+                }, "DialogForm");
+                window.Controller.OnCommand(window.WorkspaceView, item, "ImportResourceFromCSV");
+                Assert.Equal("Go", view.GetRowCellDisplayText(0, "English"));
+
+                Assert.True(project.Save(true, true, false));
+                Assert.Contains(">Shared::" + newId + "<", File.ReadAllText(Path.ChangeExtension(project.ItemPath, ".jfi")));
                 window.Close();
             }
+        }
+
+        /// <summary>Ticks the language in the language dialog and closes it with OK.</summary>
+        private static void TickLanguage(DlgResourceLanguageHandling dialog, string language)
+        {
+            GridView languages = Field<GridView>(dialog, "_jvGridViewLanguages");
+            int row = Enumerable.Range(0, languages.RowCount).Single(i => (string)languages.GetRowCellValue(i, ResXML.NAME) == language);
+            languages.SetRowCellValue(row, Field<DevExpress.XtraGrid.Columns.GridColumn>(dialog, "_gridColumnSelected"), true);
+            Field<Button>(dialog, "_buttonOK").PerformClick();
         }
 
         // W7: find by name and go to object id from the host's menu over two masks; a bookmark toggled and found again.

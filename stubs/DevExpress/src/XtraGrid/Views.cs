@@ -555,13 +555,15 @@ namespace DevExpress.XtraGrid.Views.Base
                 SetMember(GetDataSourceRowIndex(rowHandle), fieldName, value);
         }
 
+        /// <summary>Raises CellValueChanging, as the grid does for a user's edit only.</summary>
+        internal void RaiseCellValueChanging(int rowHandle, GridColumn column, object value) => CellValueChanging?.Invoke(this, new CellValueChangedEventArgs(rowHandle, column, value));
+
         /// <summary>Writes <paramref name="value"/> to the row's member (or unbound store) and raises CellValueChanged.</summary>
         public void SetRowCellValue(int rowHandle, GridColumn column, object value)
         {
             int source = GetDataSourceRowIndex(rowHandle);
             if (source < 0 || column == null)
                 return;
-            CellValueChanging?.Invoke(this, new CellValueChangedEventArgs(rowHandle, column, value));
             var property = properties?.Find(column.FieldName, true);
             if (column.UnboundType != UnboundColumnType.Bound || property == null)
             {
