@@ -10,6 +10,10 @@ using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.Workspace;
 using Solnolia.Controls.UserControls.AlarmService;
 using Solnolia.Controls.UserControls.NotificationPolicy;
+using Solnolia.Controls.UserControls.MacroEditor;
+using Solnolia.JetComponentFactory.Base;
+using Solnolia.JetComponentFactory.Managed;
+using Solnolia.JetComponentFactory.Native;
 using Solnolia.JVWorkspaceModel;
 using Solnolia.JVWorkspaceView.ResourceView;
 using Solnolia.JVWorkspaceView.WorkspaceController;
@@ -88,7 +92,21 @@ namespace WorkspaceHost
         public void OnAddNewProject(string projectFullFileName, string sDisplayTemplate, int platformId, bool bCreateNewWorkspace) { Record("OnAddNewProject"); }
         public void OnObjectSelectionChanged(Guid guidProject, Guid guidMask, IEnumerator context) { Record("OnObjectSelectionChanged"); }
         public void OnEditObjectItem(Guid guidProject, Guid guidMask, IEnumerator context) { Record("OnEditObjectItem"); }
-        public void OnAddMacroToEvent(Guid guidProject, IntPtr objectPtr, IntPtr eventPtr) { Record("OnAddMacroToEvent"); }
+
+        /// <summary>Adds a new macro to the event and opens it in the macro editor grid as a page of the main window.</summary>
+        public unsafe void OnAddMacroToEvent(Guid guidProject, IntPtr objectPtr, IntPtr eventPtr)
+        {
+            Record("OnAddMacroToEvent");
+            ObjectPool pool = NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(guidProject);
+            ObjectPoolItem macro = MacroItem.CreateNewObject(pool, false);
+            ((INativeBaseObject*)eventPtr)->AddChild((INativeBaseObject*)macro.RawObjectPtr);
+            pool.Modified = true;
+            MacroEditorGrid editor = new MacroEditorGrid();
+            _host.AddDocument(macro.Name, editor);
+            editor.Init(new HostMacroEditorSink(guidProject), Guid.Empty, true);
+            editor.SetEvent(eventPtr);
+            editor.SetMacroCode((int)macro.ObjectId, "", "");
+        }
         public void OnLoadObjectPool(Guid guidProject, ViewUpdateHint hint) { Record("OnLoadObjectPool"); }
         public void OnMouseOverObjectItem(Guid guidProject, IntPtr objectPtr) { Record("OnMouseOverObjectItem"); }
         public void OnShowResourceIdUsage(Guid guidProject, Guid guidResource, string resourceNamspaceAndId, IEnumerator objectPoolItems) { Record("OnShowResourceIdUsage"); }

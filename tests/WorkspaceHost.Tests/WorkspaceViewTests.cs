@@ -22,6 +22,8 @@ using Solnolia.Common.DataTypes.Resources;
 using Solnolia.JVWorkspaceView.Dialogs;
 using Solnolia.JVWorkspaceView.ResourceView;
 using Solnolia.JVWorkspaceView.Dialogs.FindObject;
+using Solnolia.Controls.UserControls.AddEvent;
+using Solnolia.Controls.UserControls.MacroEditor;
 using Xunit;
 
 namespace WorkspaceHost.Tests
@@ -85,9 +87,10 @@ namespace WorkspaceHost.Tests
             return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
 
-        // W2: add a mask from the tree's context menu, rename it in the tree, move it into a folder, delete it.
+        // W2: add a mask, a tag-DB file, an event and a macro from the tree's context menu; rename the mask in the
+        // tree, move it into a folder, delete it.
         [Fact]
-        public void W2_TreeContextMenu_AddsRenamesMovesAndDeletesAMask()
+        public void W2_TreeContextMenu_AddsItemsAndRenamesMovesAndDeletesAMask()
         {
             using (MainWindow window = Open(out JVProjectItem project))
             {
@@ -95,6 +98,26 @@ namespace WorkspaceHost.Tests
                 window.Controller.OnCommand(window.WorkspaceView, project, "AddMask");
                 JVFileItem mask = project.VisuFolderItem.Items.OfType<JVFileItem>().Single(i => i.ItemType == WorkspaceItemType.MaskFile);
                 Assert.True(File.Exists(mask.ItemPath));
+
+                // a tag-DB file chosen in the file dialog
+                string jde = Path.Combine(Path.GetDirectoryName(project.ItemPath), "Plant.jde");
+                File.WriteAllText(jde, "<JetSym-DeclarationExport FileVersion='3.3' Language='STX'><Project Name='Plant' Namespace='Plant'><STXItems Type='Scope' Name='Plant'/></Project></JetSym-DeclarationExport>");
+                OnDialog<Form>(f => { f.Controls.OfType<ComboBox>().Single(c => c.Text == "").Text = jde; f.Controls.OfType<Button>().Single(b => b.Text == "Open").PerformClick(); }, "DialogForm");
+                window.Controller.OnCommand(window.WorkspaceView, project, "AddTagDB");
+                Assert.Equal("Plant", project.Items.OfType<JVTagDbFileItem>().Single().TagDBFile.JetSymProjectNamespace);
+
+                // an event of the platform template on a button of the mask (the item as the tree's model makes it), a macro on it
+                ObjectPoolItem button = project.ObjectPool.CreateNewObject(NativeObjectType.Button, false);
+                JVObjectItem buttonItem = new JVObjectItem(mask, button);
+                string events = null;
+                OnDialog<DlgStxAddEvent>(d => { events = string.Join(",", ((ListBox)d.Controls.Find("listBoxEvents", true).Single()).Items.Cast<object>()); d.AcceptButton.PerformClick(); });
+                window.Controller.OnCommand(window.WorkspaceView, buttonItem, "AddEvent");
+                Assert.Equal("OnPress,OnRelease", events);
+                ObjectPoolItem onPress = project.ObjectPool.GetNativeChildObjects(button).Single();
+                window.Show();
+                window.Controller.OnCommand(window.WorkspaceView, new JVObjectItem(buttonItem, onPress), "AddMacro");
+                MacroItem macro = (MacroItem)project.ObjectPool.GetNativeChildObjects(onPress).Single();
+                Assert.Equal((int)macro.ObjectId, window.Controls.Find(macro.Name, true).Single().Controls.OfType<MacroEditorGrid>().Single().GetMacroID());
 
                 // the name typed into the tree's name column; the file keeps its name
                 AnswerMessageBoxes(DialogResult.No);
