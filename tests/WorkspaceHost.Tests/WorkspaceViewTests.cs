@@ -92,8 +92,10 @@ namespace WorkspaceHost.Tests
         [Fact]
         public void W2_TreeContextMenu_AddsItemsAndRenamesMovesAndDeletesAMask()
         {
+            string workspaceFile;
             using (MainWindow window = Open(out JVProjectItem project))
             {
+                workspaceFile = window.Model.WorkspaceItem.ItemPath;
                 OnDialog<DlgAddMask>(d => d.AcceptButton.PerformClick());
                 window.Controller.OnCommand(window.WorkspaceView, project, "AddMask");
                 JVFileItem mask = project.VisuFolderItem.Items.OfType<JVFileItem>().Single(i => i.ItemType == WorkspaceItemType.MaskFile);
@@ -134,6 +136,14 @@ namespace WorkspaceHost.Tests
                 OnDialog<Form>(f => f.DialogResult = DialogResult.OK, "DlgDontShowMeAgain");
                 window.Controller.OnCommand(window.WorkspaceView, mask, "Delete");
                 Assert.Empty(folder.Items);
+                Assert.True(window.Model.SaveWorkspace(true, true));
+                window.Close();
+            }
+            // the tag-DB file is there after reopening
+            using (MainWindow window = new MainWindow())
+            {
+                Assert.True(window.Start(workspaceFile));
+                Assert.True(window.Model.GetActiveProject().Items.OfType<JVTagDbFileItem>().Single().TagDBFile.FileExists);
                 window.Close();
             }
         }

@@ -731,7 +731,7 @@ namespace Solnolia.JVWorkspaceModel.Workspace.Project
 
                     if (!string.IsNullOrEmpty(itemPath))
                     {
-                        fileName = JVPath.Canonicalize(Path.Combine(ProjectPath, itemPath)).ToLower().Replace("\\", "/");
+                        fileName = JVPath.Canonicalize(Path.Combine(ProjectPath, itemPath)).Replace("\\", "/");
                     }
 
                     var type = JVTypes.GetFileTypeFromPath(fileName);
