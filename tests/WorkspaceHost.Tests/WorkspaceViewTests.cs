@@ -126,6 +126,7 @@ namespace WorkspaceHost.Tests
                 TreeViewAdv tree = Field<TreeViewAdv>(window.WorkspaceView, "_treeView");
                 Field<NodeTextBox>(window.WorkspaceView, "_nodeName").SetValue(tree.FindNodeByTag(mask), "Main");
                 Assert.Equal("Main", mask.ObjectName);
+                Assert.NotNull(tree.FindNodeByTag(project.Items.OfType<JVTagDbFileItem>().Single()));
 
                 window.Model.AddFolder(project.VisuFolderItem, "Sub", false, out JVFileItem folder);
                 AnswerMessageBoxes(DialogResult.OK, DialogResult.Yes);
