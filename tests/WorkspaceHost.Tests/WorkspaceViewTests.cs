@@ -22,6 +22,7 @@ using Solnolia.Common.DataTypes.Resources;
 using Solnolia.JVWorkspaceView.Dialogs;
 using Solnolia.JVWorkspaceView.ResourceView;
 using Solnolia.JVWorkspaceView.Dialogs.FindObject;
+using Solnolia.JVWorkspaceModel.Hardware;
 using Xunit;
 
 namespace WorkspaceHost.Tests
@@ -265,6 +266,45 @@ namespace WorkspaceHost.Tests
                 window.WorkspaceView.SelectItem(project);
                 ClickMenu(window, "Next bookmark");
                 Assert.Same(masks[0], window.WorkspaceView.GetSelectedItem());
+                window.Close();
+            }
+        }
+
+        // W3: a display and a camera added from the hardware view's context menus beside the controller are saved in the
+        // project's .jhw and there after the host starts again on the workspace.
+        [Fact]
+        public void W3_HardwareView_AddsADisplayAndACamera_KeptAfterReopening()
+        {
+            string workspaceFile;
+            using (MainWindow window = Open(out JVProjectItem project))
+            {
+                TreeViewAdv tree = Field<TreeViewAdv>(window.HardwareView, "m_TreeView");
+                void Click(object item, string command)
+                {
+                    tree.SelectedNode = tree.FindNodeByTag(item);
+                    tree.ContextMenuStrip.Items.OfType<ToolStripItem>().Single(i => (string)i.Tag == command).PerformClick();
+                }
+                OnDialog<DlgAddNewHardwareDisplay>(d =>
+                {
+                    Field<TextBox>(d, "textBox_DisplayName").Text = "Display2";
+                    Field<ListView>(d, "listView_DisplayType").Items[0].Selected = true;
+                    d.AcceptButton.PerformClick();
+                });
+                Click(project.HardwareItem.DisplayListItem, "AddDisplay");
+                Click(project.HardwareItem.CameraListItem, "AddCamera");
+                Assert.Contains(project.HardwareItem.DisplayListItem.Items, d => d.Name == "Display2");
+                Assert.Contains(project.HardwareItem.CameraListItem.Items, c => c.Name == "Camera1");
+                Assert.True(window.Model.SaveWorkspace(true, true));
+                workspaceFile = window.Model.WorkspaceItem.ItemPath;
+                window.Close();
+            }
+
+            using (MainWindow window = new MainWindow())
+            {
+                Assert.True(window.Start(workspaceFile));
+                JVHardwareItem hardware = window.Model.GetActiveProject().HardwareItem;
+                Assert.Contains(hardware.DisplayListItem.Items, d => d.Name == "Display2");
+                Assert.Contains(hardware.CameraListItem.Items, c => c.Name == "Camera1");
                 window.Close();
             }
         }

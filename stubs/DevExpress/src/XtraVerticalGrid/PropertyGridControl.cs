@@ -205,7 +205,7 @@ namespace DevExpress.XtraVerticalGrid
             get => selectedObjects;
             set
             {
-                selectedObjects = value ?? new object[0];
+                selectedObjects = value?.Where(o => o != null).ToArray() ?? new object[0];
                 DataManager.SetDataSource(selectedObjects);
                 var wrappers = selectedObjects.Select(o => (object)new ValidatingWrapper(this, o)).ToArray();
                 syncing = true;
