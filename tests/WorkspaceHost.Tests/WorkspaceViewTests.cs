@@ -270,10 +270,10 @@ namespace WorkspaceHost.Tests
             }
         }
 
-        // W3: a display and a camera added from the hardware view's context menus beside the controller are saved in the
-        // project's .jhw and there after the host starts again on the workspace.
+        // W3: a display, a controller and a camera added from the hardware view's context menus are saved in the project's
+        // .jhw and there after the host starts again on the workspace. (The OPC UA dialog holds a WPF ElementHost: not under Mono.)
         [Fact]
-        public void W3_HardwareView_AddsADisplayAndACamera_KeptAfterReopening()
+        public void W3_HardwareView_AddsADisplayControllerAndCamera_KeptAfterReopening()
         {
             string workspaceFile;
             using (MainWindow window = Open(out JVProjectItem project))
@@ -291,6 +291,14 @@ namespace WorkspaceHost.Tests
                     d.AcceptButton.PerformClick();
                 });
                 Click(project.HardwareItem.DisplayListItem, "AddDisplay");
+                OnDialog<DlgAddNewHardwareController>(d =>
+                {
+                    Field<TextBox>(d, "textBox_ControllerName").Text = "PLC1";
+                    Field<ListView>(d, "listView_ControllerType").Items[0].Selected = true;
+                    d.AcceptButton.PerformClick();
+                });
+                tree.FindNodeByTag(project.HardwareItem.DataSourceListItem).Expand();
+                Click(project.HardwareItem.DataSourceListItem.ControllerListItem, "AddController");
                 Click(project.HardwareItem.CameraListItem, "AddCamera");
                 Assert.Contains(project.HardwareItem.DisplayListItem.Items, d => d.Name == "Display2");
                 Assert.Contains(project.HardwareItem.CameraListItem.Items, c => c.Name == "Camera1");
@@ -305,6 +313,7 @@ namespace WorkspaceHost.Tests
                 JVHardwareItem hardware = window.Model.GetActiveProject().HardwareItem;
                 Assert.Contains(hardware.DisplayListItem.Items, d => d.Name == "Display2");
                 Assert.Contains(hardware.CameraListItem.Items, c => c.Name == "Camera1");
+                Assert.Contains(hardware.DataSourceListItem.ControllerListItem.Items, c => c.Name == "PLC1");
                 window.Close();
             }
         }
