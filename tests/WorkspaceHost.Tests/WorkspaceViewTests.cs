@@ -24,6 +24,7 @@ using Solnolia.JVWorkspaceView.ResourceView;
 using Solnolia.JVWorkspaceView.Dialogs.FindObject;
 using Solnolia.Controls.UserControls.AddEvent;
 using Solnolia.Controls.UserControls.MacroEditor;
+using Solnolia.JVWorkspaceModel.Hardware;
 using Xunit;
 
 namespace WorkspaceHost.Tests
@@ -339,6 +340,54 @@ namespace WorkspaceHost.Tests
                 window.WorkspaceView.SelectItem(project);
                 ClickMenu(window, "Next bookmark");
                 Assert.Same(masks[0], window.WorkspaceView.GetSelectedItem());
+                window.Close();
+            }
+        }
+
+        // W3: a display, a controller and a camera added from the hardware view's context menus are saved in the project's
+        // .jhw and there after the host starts again on the workspace. (The OPC UA dialog holds a WPF ElementHost: not under Mono.)
+        [Fact]
+        public void W3_HardwareView_AddsADisplayControllerAndCamera_KeptAfterReopening()
+        {
+            string workspaceFile;
+            using (MainWindow window = Open(out JVProjectItem project))
+            {
+                TreeViewAdv tree = Field<TreeViewAdv>(window.HardwareView, "m_TreeView");
+                void Click(object item, string command)
+                {
+                    tree.SelectedNode = tree.FindNodeByTag(item);
+                    tree.ContextMenuStrip.Items.OfType<ToolStripItem>().Single(i => (string)i.Tag == command).PerformClick();
+                }
+                OnDialog<DlgAddNewHardwareDisplay>(d =>
+                {
+                    Field<TextBox>(d, "textBox_DisplayName").Text = "Display2";
+                    Field<ListView>(d, "listView_DisplayType").Items[0].Selected = true;
+                    d.AcceptButton.PerformClick();
+                });
+                Click(project.HardwareItem.DisplayListItem, "AddDisplay");
+                OnDialog<DlgAddNewHardwareController>(d =>
+                {
+                    Field<TextBox>(d, "textBox_ControllerName").Text = "PLC1";
+                    Field<ListView>(d, "listView_ControllerType").Items[0].Selected = true;
+                    d.AcceptButton.PerformClick();
+                });
+                tree.FindNodeByTag(project.HardwareItem.DataSourceListItem).Expand();
+                Click(project.HardwareItem.DataSourceListItem.ControllerListItem, "AddController");
+                Click(project.HardwareItem.CameraListItem, "AddCamera");
+                Assert.Contains(project.HardwareItem.DisplayListItem.Items, d => d.Name == "Display2");
+                Assert.Contains(project.HardwareItem.CameraListItem.Items, c => c.Name == "Camera1");
+                Assert.True(window.Model.SaveWorkspace(true, true));
+                workspaceFile = window.Model.WorkspaceItem.ItemPath;
+                window.Close();
+            }
+
+            using (MainWindow window = new MainWindow())
+            {
+                Assert.True(window.Start(workspaceFile));
+                JVHardwareItem hardware = window.Model.GetActiveProject().HardwareItem;
+                Assert.Contains(hardware.DisplayListItem.Items, d => d.Name == "Display2");
+                Assert.Contains(hardware.CameraListItem.Items, c => c.Name == "Camera1");
+                Assert.Contains(hardware.DataSourceListItem.ControllerListItem.Items, c => c.Name == "PLC1");
                 window.Close();
             }
         }
