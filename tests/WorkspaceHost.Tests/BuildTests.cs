@@ -4,11 +4,9 @@ using System.Linq;
 using System.Threading;
 using JetCommon.Tests;
 using Solnolia.Common.Contracts.Enum;
-using Solnolia.Common.Contracts.FileUtils;
 using Solnolia.Common.DataTypes.JetViewSystem;
 using Solnolia.Common.JetViewSystem.Display;
 using Solnolia.JetComponentFactory.Base;
-using Solnolia.JetComponentFactory.Native;
 using Solnolia.JVWorkspaceModel.Workspace;
 using Solnolia.JVWorkspaceModel.Workspace.Project;
 using Xunit;
@@ -25,13 +23,13 @@ namespace WorkspaceHost.Tests
         }
 
         /// <summary>A new workspace with the project Line1 in the host's window.</summary>
-        internal static JVProjectItem NewProject(MainWindow host, out string workspaceFile)
+        internal static JVProjectItem NewProject(MainWindow host, out string workspaceFile, bool addNeededMasks = false)
         {
             workspaceFile = Path.Combine(Path.GetTempPath(), "whb-" + Guid.NewGuid().ToString("N"), "Plant.jvw");
             Assert.True(host.Model.CreateNewWorkspace(workspaceFile));
             host.Model.CreateWorkspace(workspaceFile);
             return host.Model.WorkspaceItem.AddProject(Path.Combine(Path.GetDirectoryName(workspaceFile), "Line1", "Line1.jvp"),
-                PlatformType.JVERSTXPC, JVDisplayTemplates.Items.First(), "Display1", false, false, true, true);
+                PlatformType.JVERSTXPC, JVDisplayTemplates.Items.First(), "Display1", false, addNeededMasks, true, true);
         }
 
         internal static void WaitFor(MainWindow host, string line)
@@ -49,15 +47,10 @@ namespace WorkspaceHost.Tests
             using (MainWindow maker = new MainWindow())
             {
                 Assert.True(maker.Start(null));
-                JVProjectItem project = NewProject(maker, out workspaceFile);
+                // the masks its platform needs, made by the host as for the program's Add project; the first is the start mask
+                JVProjectItem project = NewProject(maker, out workspaceFile, true);
+                Assert.True(maker.Model.SetActiveMask((JVFileItem)project.VisuFolderItem.Items[0]));
                 var pool = NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(project.Guid);
-                string maskFile = Path.Combine(project.ProjectPath, "Mask1.jvi");
-                File.WriteAllText(maskFile, "<JetView-Document><PropertySheets/></JetView-Document>");
-                var mask = new JVFileItem(project.VisuFolderItem, maskFile, null, WorkspaceItemType.Unknown) { Guid = Guid.NewGuid() };
-                project.VisuFolderItem.Items.Add(mask);
-                var nativeMask = (INativeBaseObject*)pool.GetNativeObjectPool()->AddMask(mask.Guid.ToString(), (int)NativeObjectType.Mask, "Mask");
-                nativeMask->SetProperty("Path", JetFileUtils.RelativePathTo(project.ProjectPath, maskFile));
-                project.StartPage = mask;
                 pool.CreateNewObject(NativeObjectType.FillStyle, false);
                 pool.CreateNewObject(NativeObjectType.NumberVariable, false);
                 project.ProjectUserOptions.CompilerOptions.PostBuildCommand = "echo built";

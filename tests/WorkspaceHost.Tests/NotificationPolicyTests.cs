@@ -14,11 +14,9 @@ using Solnolia.Common.Components.CommunicationService;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.UserManagement;
 using Solnolia.Common.JetViewSystem.Display;
-using Solnolia.Common.Contracts.FileUtils;
 using Solnolia.Common.DataTypes.JetViewSystem;
 using Solnolia.JetComponentFactory.Base;
 using Solnolia.JetComponentFactory.Managed;
-using Solnolia.JetComponentFactory.Native;
 using Solnolia.JVWorkspaceModel.Workspace;
 using Solnolia.JVWorkspaceModel.Workspace.Project;
 using Xunit;
@@ -57,16 +55,10 @@ namespace WorkspaceHost.Tests
                 Assert.True(maker.Model.CreateNewWorkspace(workspaceFile));
                 maker.Model.CreateWorkspace(workspaceFile);
                 JVProjectItem project = maker.Model.WorkspaceItem.AddProject(Path.Combine(Path.GetDirectoryName(workspaceFile), "Line1", "Line1.jvp"),
-                    PlatformType.JVERSTXVECTORLinux, JVDisplayTemplates.Items.First(), "Display1", false, false, true, true);
-                // The start mask: the host's mask document and pool object.
+                    PlatformType.JVERSTXVECTORLinux, JVDisplayTemplates.Items.First(), "Display1", false, true, true, true);
+                // The start mask: the first of the masks the host made for the platform.
+                Assert.True(maker.Model.SetActiveMask((JVFileItem)project.VisuFolderItem.Items[0]));
                 var pool = NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(project.Guid);
-                string maskFile = Path.Combine(project.ProjectPath, "Mask1.jvi");
-                File.WriteAllText(maskFile, "<JetView-Document><PropertySheets><PropertySheet Name='General'><Property Name='MaskType'><Value>1</Value></Property></PropertySheet></PropertySheets></JetView-Document>");
-                var mask = new JVFileItem(project.VisuFolderItem, maskFile, null, WorkspaceItemType.Unknown) { Guid = Guid.NewGuid() };
-                project.VisuFolderItem.Items.Add(mask);
-                var nativeMask = (INativeBaseObject*)pool.GetNativeObjectPool()->AddMask(mask.Guid.ToString(), (int)NativeObjectType.Mask, "Mask");
-                nativeMask->SetProperty("Path", JetFileUtils.RelativePathTo(project.ProjectPath, maskFile));
-                project.StartPage = mask;
 
                 InitProject(project);
                 var settings = project.NotificationSettingsService;
