@@ -39,7 +39,7 @@ namespace JetControls.Tests
                 EventHandler close = null;
                 close = (s, e) =>
                 {
-                    var dialog = Application.OpenForms.OfType<MacroCommandDialogBase>().FirstOrDefault();
+                    var dialog = Application.OpenForms.OfType<MacroCommandDialogBase>().FirstOrDefault(d => d.Modal && !d.IsDisposed);
                     // the dialog's controls are edited once they have their windows (Mono resets a text set before)
                     if (dialog == null || !dialog.Visible || !dialog.Controls.Cast<Control>().All(c => c.IsHandleCreated))
                         return;
