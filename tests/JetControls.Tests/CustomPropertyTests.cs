@@ -35,7 +35,7 @@ namespace JetControls.Tests
                 map.SetMapping256Colors(Map("#00FF00"));
                 form.Show();
 
-                foreach (ResourceType type in new[] { ResourceType.TextList, ResourceType.ImageList, ResourceType.SvgList })
+                foreach (ResourceType type in new[] { ResourceType.TEXTLIST, ResourceType.IMAGELIST, ResourceType.SVGLIST })
                 {
                     list.Initialize("a.svg\nb.svg", "", type);
                     Assert.Equal("a.svg\nb.svg", list.GetResult());

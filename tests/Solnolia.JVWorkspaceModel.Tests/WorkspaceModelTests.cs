@@ -102,7 +102,7 @@ namespace Solnolia.JVWorkspaceModel.Tests
             var manager = project.ResourceManager;
             var resource = manager.GetResource(item.Guid);
 
-            Assert.True(manager.GetPreallocatedResourceId("Texts", "Button", "Start", ResourceType.Text, out var id));
+            Assert.True(manager.GetPreallocatedResourceId("Texts", "Button", "Start", ResourceType.TEXT, out var id));
             Assert.Equal("Texts::ID_BUTTON", id);
             int runtimeId = manager.GetRuntimeId(id, false);
             Assert.True(runtimeId >= ResourceHandlingConstants.MinimumJverId);
@@ -131,7 +131,7 @@ namespace Solnolia.JVWorkspaceModel.Tests
 
             Assert.True(reopened.GetResourceValue(id, "German", out var value, out var type, out _), value);
             Assert.Equal("Los", value);
-            Assert.Equal(ResourceType.Text, type);
+            Assert.Equal(ResourceType.TEXT, type);
             Assert.True(reopened.GetResourceValue(id, "English", out value, out _, out _), value);
             Assert.Equal("Go", value);
             Assert.Equal(runtimeId, reopened.GetRuntimeId(id, false));
@@ -216,13 +216,13 @@ namespace Solnolia.JVWorkspaceModel.Tests
             var project = NewProject(out var workspaceFile, TestHost.IsoPlatform);
             var resource = project.ResourceManager.GetResource(project.HardwareResource.Guid);
             // an id as the resource grid adds it: the id row, then one row per display
-            resource.DataTableResourceIds.Rows.Add(ResourceType.Text.ToString(), "ID_TITLE", "");
+            resource.DataTableResourceIds.Rows.Add(ResourceType.TEXT.ToString(), "ID_TITLE", "");
             foreach (DataRow display in resource.DataTableDisplays.Rows)
             {
                 var row = resource.DataTableResources.NewRow();
                 row[ResResourceManagement.DISPLAYGUID] = display[ResResourceManagement.DISPLAYGUID];
                 row[ResResourceManagement.DISPLAYNAME] = display[ResResourceManagement.DISPLAYNAME];
-                row[ResXML.TYPE] = ResourceType.Text.ToString();
+                row[ResXML.TYPE] = ResourceType.TEXT.ToString();
                 row[ResXML.ID] = "ID_TITLE";
                 row[ResXML.MAXLENGTH] = "";
                 row["English"] = "Title";

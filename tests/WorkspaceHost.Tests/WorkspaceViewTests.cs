@@ -246,7 +246,7 @@ namespace WorkspaceHost.Tests
                 JVResourceItem texts = project.ResourcesFolderItem.Items.OfType<JVResourceItem>().Single(r => Path.GetFileName(r.ItemPath) == "Texts.jrc");
                 DataTable rows = project.ResourceManager.GetResource(texts.Guid).DataTableResources;
                 DataRow text = rows.NewRow();
-                text[ResXML.TYPE] = ResourceType.Text.ToString();
+                text[ResXML.TYPE] = ResourceType.TEXT.ToString();
                 text[ResXML.ID] = "ID_START";
                 text["English"] = "Start";
                 rows.Rows.Add(text);
@@ -261,13 +261,14 @@ namespace WorkspaceHost.Tests
                 GridView view = Field<GridView>(grid, "_resourceGridView");
                 Assert.Equal(1, view.RowCount);
                 Assert.Equal("ID_START", view.GetRowCellDisplayText(0, ResXML.ID));
-                Assert.Equal(ResourceType.Text, (ResourceType)Enum.Parse(typeof(ResourceType), view.GetRowCellDisplayText(0, ResXML.TYPE)));
+                Assert.Equal(ResourceType.TEXT, (ResourceType)Enum.Parse(typeof(ResourceType), view.GetRowCellDisplayText(0, ResXML.TYPE)));
                 Assert.DoesNotContain(",", view.GetRowCellDisplayText(0, ResXML.TYPE));
 
                 // a row added in the grid gets a runtime id; a language added and deleted with the language dialog
                 view.FocusedColumn = view.Columns["English"];
                 view.AddNewRow();
                 string newId = view.GetRowCellDisplayText(1, ResXML.ID);
+                Assert.Equal("TEXT_1", newId);
                 OnDialog<DlgResourceLanguageHandling>(d => TickLanguage(d, "German"));
                 ((IResourceGrid)grid).AddLanguage();
                 Assert.NotNull(view.Columns.ColumnByFieldName("German"));

@@ -30,7 +30,7 @@ namespace Solnolia.Controls.Dialogs
       public string ResourceId { get; private set; }
       public string LocalVariable { get; private set; }
 
-      public DlgSelectResource(System.Guid projectGuid, ResourceType resourceType = ResourceType.Undefined)
+      public DlgSelectResource(System.Guid projectGuid, ResourceType resourceType = ResourceType.NONE)
       {
          InitializeComponent();
 

@@ -806,6 +806,7 @@ public enum ResourceFileType
 
 [ComVisible(true)]
 [Guid("055B1FD5-BC03-4BCF-922B-9D7FF219D6FE")]
+[Flags]
 public enum ResourceType
 {
     NONE                       = 0x0000,
@@ -820,20 +821,6 @@ public enum ResourceType
     /// ALL is -1, which sets every bit, including bits with no defined type.
     /// </summary>
     ALL                        = -1,
-    None                       = NONE,
-    Undefined                  = NONE,
-    Invalid                    = NONE,
-    Text                       = TEXT,
-    TextResource               = TEXT,
-    Image                      = IMAGE,
-    TextList                   = TEXTLIST,
-    ImageList                  = IMAGELIST,
-    Strings                    = IMAGELIST,
-    Characterset               = CHARACTERSET,
-    Svg                        = SVG,
-    SvgList                    = SVGLIST,
-    StringsSvg                 = SVGLIST,
-    TextSvg                    = SVGLIST,
     Animation                  = 0x0080,
     Color                      = 0x0100,
     Graphic                    = 0x0200,

@@ -82,7 +82,7 @@ namespace Solnolia.JVERCompilerDotNet.Singletons
         // endings alike. An empty value therefore produces no items and an empty ID list.
         string[] items = ResourceValue.Split(separator, StringSplitOptions.RemoveEmptyEntries);
 
-        if (ResourceType.Equals(ResourceType.Strings))
+        if (ResourceType.Equals(ResourceType.IMAGELIST))
         {
           foreach (var item in items)  // foreach item
           {
@@ -110,7 +110,7 @@ namespace Solnolia.JVERCompilerDotNet.Singletons
           // Other resource types keep their original text.
           ResourceValue = valueIDs; // change value
         }
-        else if (ResourceType.Equals(ResourceType.StringsSvg) || ResourceType.Equals(ResourceType.TextSvg))
+        else if (ResourceType.Equals(ResourceType.SVGLIST))
         {
           foreach (var item in items)  // foreach item
           {

@@ -343,7 +343,7 @@ namespace Solnolia.JVWorkspaceModel.ResourceManagement
             resourceType = ContractsConvert.ConvertTo<ResourceType>(resourceRow.Field<string>(ResXML.TYPE));
 
             //get MaxLength when the resource is single line text
-            if (ResourceType.Text.Equals(resourceType) && !string.IsNullOrEmpty(resourceRow.Field<string>(ResXML.MAXLENGTH)))
+            if (ResourceType.TEXT.Equals(resourceType) && !string.IsNullOrEmpty(resourceRow.Field<string>(ResXML.MAXLENGTH)))
             {
                 maxLength = ContractsConvert.ConvertTo<int>(resourceRow.Field<string>(ResXML.MAXLENGTH));
             }
@@ -409,7 +409,7 @@ namespace Solnolia.JVWorkspaceModel.ResourceManagement
         {
             //Get Rows which are having Image/Animation/Macro/Graphic
             string query = string.Format("[{0}] = '{1}' OR [{0}] = '{2}' OR [{0}] = '{3}' OR [{0}] = '{4}'"
-                , ResXML.TYPE, ResourceType.Image, ResourceType.Animation, ResourceType.Macro, ResourceType.Graphic);
+                , ResXML.TYPE, ResourceType.IMAGE, ResourceType.Animation, ResourceType.Macro, ResourceType.Graphic);
 
             DataRow[] dataRows = DataTableResources.Select(query);
             // When no row holds an image, animation, macro or graphic, the method returns without

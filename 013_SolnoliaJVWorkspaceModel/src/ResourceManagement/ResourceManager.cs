@@ -278,7 +278,7 @@ public class ResourceManager : ComObjectLoader, IResourceManagerCom, IResourceMa
         out ResourceType resourceType,
         out int maxLength)
     {
-        resourceType = ResourceType.Undefined;
+        resourceType = ResourceType.NONE;
         maxLength = -1;
 
         // The language set for a compiler run overrides the project's active language until it is
@@ -318,7 +318,7 @@ public class ResourceManager : ComObjectLoader, IResourceManagerCom, IResourceMa
         out int maxLength,
         bool isCompilerClone = false)
     {
-        resourceType = ResourceType.Undefined;
+        resourceType = ResourceType.NONE;
         maxLength = -1;
 
         // Null, empty and the null-resource marker are rejected before splitting.

@@ -1145,31 +1145,31 @@ namespace Solnolia.JVWorkspaceView.ResourceView
             // ResourceType.
             switch (typeValue.ToString().ConvertTo<ResourceType>())
             {
-                case ResourceType.Text:
+                case ResourceType.TEXT:
                     e.RepositoryItem = _repositoryItemPopupContainerEditText;
                     break;
 
-                case ResourceType.TextList:
+                case ResourceType.TEXTLIST:
                     e.RepositoryItem = _repositoryItemPopupContainerEditTextList;
                     break;
 
-                case ResourceType.Image:
+                case ResourceType.IMAGE:
                     e.RepositoryItem = _repositoryItemPopupContainerEditImage;
                     break;
 
-                case ResourceType.ImageList:
+                case ResourceType.IMAGELIST:
                     e.RepositoryItem = _repositoryItemPopupContainerEditImageList;
                     break;
 
-                case ResourceType.Svg:
+                case ResourceType.SVG:
                     e.RepositoryItem = _repositoryItemPopupContainerEditSVG;
                     break;
 
-                case ResourceType.SvgList:
+                case ResourceType.SVGLIST:
                     e.RepositoryItem = _repositoryItemPopupContainerEditSVGList;
                     break;
 
-                case ResourceType.Characterset:
+                case ResourceType.CHARACTERSET:
                     _repositoryItemComboBoxCharacterset.TextEditStyle = TextEditStyles.DisableTextEditor;
                     e.RepositoryItem = _repositoryItemComboBoxCharacterset;
                     break;
@@ -2778,12 +2778,12 @@ namespace Solnolia.JVWorkspaceView.ResourceView
             {
                 // When the user starts in the ID column, only the type defaults to Text, so the
                 // typed ID is kept.
-                view.SetRowCellValue(e.RowHandle, view.Columns[ResXML.TYPE], ResourceType.Text);
+                view.SetRowCellValue(e.RowHandle, view.Columns[ResXML.TYPE], ResourceType.TEXT);
                 return;
             }
 
-            view.SetRowCellValue(e.RowHandle, view.Columns[ResXML.ID], GetNewResourceId(ResourceType.Text));
-            view.SetRowCellValue(e.RowHandle, view.Columns[ResXML.TYPE], ResourceType.Text);
+            view.SetRowCellValue(e.RowHandle, view.Columns[ResXML.ID], GetNewResourceId(ResourceType.TEXT));
+            view.SetRowCellValue(e.RowHandle, view.Columns[ResXML.TYPE], ResourceType.TEXT);
         }
 
         /// <summary>
@@ -2797,7 +2797,7 @@ namespace Solnolia.JVWorkspaceView.ResourceView
             string resourceIdSignature;
             int i = 0;
             // Counts up from 1 until the ID is free in the project. For example, namespace "NS"
-            // with NS::Text_1 already taken gives "Text_2". The returned ID carries no namespace.
+            // with NS::TEXT_1 already taken gives "TEXT_2". The returned ID carries no namespace.
             do
             {
                 i++;
@@ -2956,7 +2956,7 @@ namespace Solnolia.JVWorkspaceView.ResourceView
             string maxLength = dataRow.Field<string>(ResXML.MAXLENGTH);
             // When the type changes away from Text, the max length is cleared, since only Text
             // rows may have one (see ShowingEditorMaxLength).
-            if (!ResourceType.Text.Equals(e.Value.ConvertTo<ResourceType>()) &&
+            if (!ResourceType.TEXT.Equals(e.Value.ConvertTo<ResourceType>()) &&
                 !string.IsNullOrEmpty(maxLength))
             {
                 dataRow.SetField(ResXML.MAXLENGTH, string.Empty);
@@ -3121,7 +3121,7 @@ namespace Solnolia.JVWorkspaceView.ResourceView
 
             // Column 0 is compared with the type names, so this relies on the type being the first
             // column of the row.
-            if (!(dataRow[0].Equals(ResourceType.Image.ToString()) || dataRow[0].Equals(ResourceType.ImageList.ToString())))
+            if (!(dataRow[0].Equals(ResourceType.IMAGE.ToString()) || dataRow[0].Equals(ResourceType.IMAGELIST.ToString())))
                 return;
 
             // The configured working directory is relative to the project path.
@@ -3258,7 +3258,7 @@ namespace Solnolia.JVWorkspaceView.ResourceView
             ResourceType columnType = dataRow.Field<string>(ResXML.TYPE).ConvertTo<ResourceType>();
             switch (columnType)
             {
-                case ResourceType.Text:
+                case ResourceType.TEXT:
                     string maxLengthValue = dataRow.Field<string>(ResXML.MAXLENGTH);
                     // For example, max length "10" and a 12-character text draw the cell light
                     // coral. An empty max length means no limit.
@@ -3269,7 +3269,7 @@ namespace Solnolia.JVWorkspaceView.ResourceView
 
                     break;
 
-                case ResourceType.Characterset:
+                case ResourceType.CHARACTERSET:
                     // Only the drawn text changes; the stored value stays the enum value.
                     e.DisplayText = EnumExtensionsGeneric<ISOFontType>.ToDescription(e.CellValue.ConvertTo<ISOFontType>());
                     break;
@@ -3310,7 +3310,7 @@ namespace Solnolia.JVWorkspaceView.ResourceView
             var cellValue = view.GetRowCellValue(view.FocusedRowHandle, view.Columns[ResXML.TYPE]);
             // Only Text rows may have a max length, so the editor is cancelled for every other
             // type.
-            if (!ResourceType.Text.Equals(cellValue.ConvertTo<ResourceType>()))
+            if (!ResourceType.TEXT.Equals(cellValue.ConvertTo<ResourceType>()))
             {
                 e.Cancel = true;
             }

@@ -1741,7 +1741,7 @@ namespace Solnolia.JVWorkspaceView.VariableView
 				return;
 			}
 
-			selectResource.InitGrid(VarModel.Project.Guid, ResourceType.None, GetFocusedVariable().ResourceID);
+			selectResource.InitGrid(VarModel.Project.Guid, ResourceType.NONE, GetFocusedVariable().ResourceID);
 		}
 
 		private void RepositoryItemPopupContainerResourceIdClosed(object sender, ClosedEventArgs e)

@@ -165,24 +165,24 @@ namespace Solnolia.Controls.UserControls.CustomProperty
 
       switch (resourceType)
       {
-        case ResourceType.Text:
+        case ResourceType.TEXT:
           _iUcEditCustomProperty = _ucEditText;
           AttachToLengthChangedEvent();
           break;
-        case ResourceType.TextList:
+        case ResourceType.TEXTLIST:
           _iUcEditCustomProperty = _ucEditTextList;
           AttachToLengthChangedEvent();
           break;
-        case ResourceType.Image:
+        case ResourceType.IMAGE:
           _iUcEditCustomProperty = _ucEditImage;
           break;
-        case ResourceType.ImageList:
+        case ResourceType.IMAGELIST:
           _iUcEditCustomProperty = _ucEditImageList;
           break;
-        case ResourceType.Svg:
+        case ResourceType.SVG:
           _iUcEditCustomProperty = _ucEditSVG;
           break;
-        case ResourceType.SvgList:
+        case ResourceType.SVGLIST:
           _iUcEditCustomProperty = _ucEditSVGList;
           break;
         default:

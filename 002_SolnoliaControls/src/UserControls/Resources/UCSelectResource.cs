@@ -154,7 +154,7 @@ namespace Solnolia.Controls.UserControls.SelectResource
         private void CreateAndAssignActiveFilterString(ResourceType resourceType)
         {
             _jvGridViewSelectResourceValue.ActiveFilterString = string.Empty;
-            if (ResourceType.Invalid.Equals(resourceType) || ResourceType.Undefined.Equals(resourceType))
+            if (ResourceType.NONE.Equals(resourceType))
             {
                 return;
             }

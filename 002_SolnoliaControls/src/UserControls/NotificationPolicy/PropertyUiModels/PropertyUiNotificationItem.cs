@@ -140,7 +140,7 @@ namespace Solnolia.Controls.UserControls.NotificationPolicy.PropertyUiModels
     [Description("Set Resource ID for name")]
     [TypeConverter(typeof(JetResourceIdConverter))]
     [Editor(typeof(JetSelectResourceUiTypeEditor), typeof(System.Drawing.Design.UITypeEditor))]
-    [Resource(ResourceType.TextResource, "ProjectGuid")]
+    [Resource(ResourceType.TEXT, "ProjectGuid")]
     public string NameResourceId
     {
       get => Item.NameResourceId;
@@ -195,7 +195,7 @@ namespace Solnolia.Controls.UserControls.NotificationPolicy.PropertyUiModels
     [Description("Set Resource ID for description")]
     [TypeConverter(typeof(JetResourceIdConverter))]
     [Editor(typeof(JetSelectResourceUiTypeEditor), typeof(System.Drawing.Design.UITypeEditor))]
-    [Resource(ResourceType.TextResource, "ProjectGuid")]
+    [Resource(ResourceType.TEXT, "ProjectGuid")]
     public string DescriptionResourceId
     {
       get => Item.DescriptionResourceId;
@@ -231,7 +231,7 @@ namespace Solnolia.Controls.UserControls.NotificationPolicy.PropertyUiModels
     [Description("Set Resource ID for module")]
     [TypeConverter(typeof(JetResourceIdConverter))]
     [Editor(typeof(JetSelectResourceUiTypeEditor), typeof(System.Drawing.Design.UITypeEditor))]
-    [Resource(ResourceType.TextResource, "ProjectGuid")]
+    [Resource(ResourceType.TEXT, "ProjectGuid")]
     public string ModuleResourceId
     {
       get => Item.ModuleResourceId;
