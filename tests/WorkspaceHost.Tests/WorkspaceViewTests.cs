@@ -233,8 +233,8 @@ namespace WorkspaceHost.Tests
             }
         }
 
-        // W4: a resource added from the tree with a text; the resource file added again from the tree is opened by the
-        // host in its resource grid, which shows the text's type and id; a row and a language added there, the language
+        // W4: a resource added from the tree with a text; its Open from the tree makes the host open it in its
+        // resource grid, which shows the text's type and id; a row and a language added there, the language
         // deleted, the texts exported to CSV and imported again, and the new row's runtime id in the .jfi after saving.
         [Fact]
         public void W4_ResourceGrid_OpenedByTheHost_ShowsTheTypeAndIdOfAText()
@@ -253,11 +253,8 @@ namespace WorkspaceHost.Tests
                 project.ResourceManager.GetResource(texts.Guid).IsModified = true;
                 Assert.True(project.Save(true, true, false));
 
-                string shared = Path.Combine(Path.GetDirectoryName(project.ProjectPath.TrimEnd('/', '\\')), "Shared.jrc");
-                File.Copy(texts.ItemPath, shared);
-                OnDialog<DlgAddResource>(d => { d.Controls.OfType<TextBox>().Single().Text = shared; d.Controls.OfType<CheckBox>().Single().Checked = false; d.AcceptButton.PerformClick(); });
-                window.Controller.OnCommand(window.WorkspaceView, project, "AddResource");
-                ResourceGrid grid = window.Controls.Find(shared, true).Single().Controls.OfType<ResourceGrid>().Single();
+                window.Controller.OnCommand(window.WorkspaceView, texts, "Open");
+                ResourceGrid grid = window.Controls.Find(texts.ItemPath, true).Single().Controls.OfType<ResourceGrid>().Single();
                 GridView view = Field<GridView>(grid, "_resourceGridView");
                 Assert.Equal(1, view.RowCount);
                 Assert.Equal("ID_START", view.GetRowCellDisplayText(0, ResXML.ID));
@@ -277,7 +274,7 @@ namespace WorkspaceHost.Tests
                 Assert.Null(view.Columns.ColumnByFieldName("German"));
 
                 // CSV export from the tree, a text changed in the file, imported again from the tree
-                JVResourceItem item = project.ResourcesFolderItem.Items.OfType<JVResourceItem>().Single(r => r.ItemPath == shared);
+                JVResourceItem item = texts;
                 OnDialog<DlgResourceLanguageHandling>(d => TickLanguage(d, "English"));
                 AnswerMessageBoxes(DialogResult.OK, DialogResult.OK);
                 window.Controller.OnCommand(window.WorkspaceView, item, "ExportResourceToCSV");
@@ -293,7 +290,7 @@ namespace WorkspaceHost.Tests
                 Assert.Equal("Go", view.GetRowCellDisplayText(0, "English"));
 
                 Assert.True(project.Save(true, true, false));
-                Assert.Contains(">Shared::" + newId + "<", File.ReadAllText(Path.ChangeExtension(project.ItemPath, ".jfi")));
+                Assert.Contains(">Texts::" + newId + "<", File.ReadAllText(Path.ChangeExtension(project.ItemPath, ".jfi")));
                 window.Close();
             }
         }

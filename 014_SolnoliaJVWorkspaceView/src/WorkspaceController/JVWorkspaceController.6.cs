@@ -494,6 +494,7 @@ public partial class JVWorkspaceController : ComObjectLoader, IJVWorkspaceContro
                     break;
                 case WorkspaceItemType.VCMask:
                 case WorkspaceItemType.Legacy_VT_Mask:
+                case WorkspaceItemType.Resource:
                     ComSink.OnOpenDocument(documentItem.Project.Guid, documentItem.ItemPath);
                     break;
                 case WorkspaceItemType.TAGDB:

@@ -338,7 +338,7 @@ namespace DevExpress.XtraGrid
                 EmbeddedNavigator.UpdatePosition();
         }
 
-        int INavigatableControl.Position => (MainView as ColumnView)?.FocusedRowHandle ?? -1;
+        int INavigatableControl.Position => Math.Max(-1, (MainView as ColumnView)?.FocusedRowHandle ?? -1);
 
         int INavigatableControl.RecordCount => (MainView as ColumnView)?.DataRowCount ?? 0;
 

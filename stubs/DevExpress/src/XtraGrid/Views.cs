@@ -675,9 +675,9 @@ namespace DevExpress.XtraGrid.Views.Base
         public int[] GetSelectedRows()
         {
             if (Display != null && Display.SelectionMode != DataGridViewSelectionMode.CellSelect)
-                return Display.SelectedRows.Cast<DataGridViewRow>().Select(r => r.Index).OrderBy(i => i).ToArray();
+                return Display.SelectedRows.Cast<DataGridViewRow>().Select(r => r.Index).Where(IsValidRowHandle).OrderBy(i => i).ToArray();
             if (Display != null)
-                return Display.SelectedCells.Cast<DataGridViewCell>().Select(c => c.RowIndex).Distinct().OrderBy(i => i).ToArray();
+                return Display.SelectedCells.Cast<DataGridViewCell>().Select(c => c.RowIndex).Where(IsValidRowHandle).Distinct().OrderBy(i => i).ToArray();
             return IsValidRowHandle(focusedRowHandle) ? new[] { focusedRowHandle } : new int[0];
         }
 
@@ -851,7 +851,7 @@ namespace DevExpress.XtraGrid.Views.Base
             }
         }
 
-        public void ShowEditor() => Display?.BeginEdit(true);
+        public void ShowEditor() => Display?.StartEdit(true);
 
         public void HideEditor() => Display?.CancelEdit();
 
