@@ -51,16 +51,19 @@ namespace WorkspaceHost
             return NativeComponents.GetObjectPoolMgr().CreateNewObjectPool(guidProject);
         }
 
+        /// <summary>Creates and loads the project's object pool unless the host holds it already.</summary>
+        private void LoadObjectPool(Guid guidProject)
+        {
+            if (NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(guidProject) == null && CreateObjectPool(guidProject))
+                NativeComponents.GetObjectPoolMgr().LoadObjectPool(guidProject);
+        }
+
         public void OnAfterOpenWorkspace(string sWorkspaceFile, bool bForceRefreshViews)
         {
             Record("OnAfterOpenWorkspace");
             IEnumerator projects = _model.GetAllProjectGuids();
             while (projects.MoveNext())
-            {
-                Guid guidProject = (Guid)projects.Current;
-                if (CreateObjectPool(guidProject))
-                    NativeComponents.GetObjectPoolMgr().LoadObjectPool(guidProject);
-            }
+                LoadObjectPool((Guid)projects.Current);
             _model.FireOnObjectPoolsLoaded();
             Controller?.UpdateViews(ViewUpdateHint.WorkspaceLoaded);
         }
@@ -201,7 +204,14 @@ namespace WorkspaceHost
             return NativePool(guidProject)->GetMask(guidActiveMask.ToString()) != null;
         }
         public bool OnActiveExtendedMaskChanged(Guid guidProject, Guid guidActiveMask) { Record("OnActiveExtendedMaskChanged"); return false; }
-        public void OnActiveProjectChanged(Guid guidActiveProject) { Record("OnActiveProjectChanged"); }
+        /// <summary>The active project's object pool is loaded (while a workspace loads, before the others) before the
+        /// views hear of the new active project: the variable grid takes its variables from it.</summary>
+        public void OnActiveProjectChanged(Guid guidActiveProject)
+        {
+            Record("OnActiveProjectChanged");
+            if (guidActiveProject != Guid.Empty)
+                LoadObjectPool(guidActiveProject);
+        }
         public void OnDrawBoundaryLinesInwardsChanged(Guid guidProject, bool newValue) { Record("OnDrawBoundaryLinesInwardsChanged"); }
         private HostCompilerCallback _compiler;
 
@@ -346,6 +356,7 @@ namespace WorkspaceHost
                 default: type = Solnolia.Common.DataTypes.JetViewSystem.NativeObjectType.NumberVariable; break;
             }
             NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(guidProject).CreateNewObject(type, false);
+            _model.SetProjectModified(guidProject, true);
         }
 
         public bool IsCopyImagesToLocalProjectEnabled(out string localPath) { Record("IsCopyImagesToLocalProjectEnabled"); localPath = default; return false; }

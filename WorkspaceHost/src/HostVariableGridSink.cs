@@ -21,13 +21,14 @@ namespace WorkspaceHost
         public void SetParent(IntPtr parent) { Record("SetParent"); }
         public void OnAddNewVariable(Guid projectGuid, JVSVarType type, bool bSelectIntoPropGrid) { Record("OnAddNewVariable"); }
 
-        /// <summary>Deletes the variables (their native pointers) from the project's object pool.</summary>
+        /// <summary>Deletes the variables (their native pointers) from the project's object pool; the project is modified.</summary>
         public unsafe void OnRemoveVariables(Guid projectGuid, IEnumerator Items)
         {
             Record("OnRemoveVariables");
             Solnolia.JetComponentFactory.Native.INativeObjectPool* pool = Solnolia.JetComponentFactory.Base.NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(projectGuid).GetNativeObjectPool();
             while (Items.MoveNext())
                 pool->DeleteObject((Solnolia.JetComponentFactory.Native.INativeBaseObject*)(int)Items.Current);
+            Solnolia.JVWorkspaceModel.Model.Instance.SetProjectModified(projectGuid, true);
         }
 
         public void OnDropFromExternalDataItems(Guid projectGuid, string sData) { Record("OnDropFromExternalDataItems"); }

@@ -150,10 +150,12 @@ namespace WorkspaceHost.Tests
             }
         }
 
-        // W5: the variable grid adds a variable to the project's pool, lists it, and removes it.
+        // W5: the variable grid adds a variable to the project's pool and lists it; saved, the workspace reopened lists it
+        // again, and the grid removes it.
         [Fact]
         public void W5_VariableGrid_AddsListsAndRemovesAVariable()
         {
+            string workspaceFile;
             using (MainWindow window = Open(out JVProjectItem project))
             {
                 OnDialog<DlgAddNewVar>(d =>
@@ -164,18 +166,26 @@ namespace WorkspaceHost.Tests
                 Field<ToolStripMenuItem>(window.VariableGrid, "_toolStripMenuItemAddNew").PerformClick();
                 Application.DoEvents();
                 GridView grid = Field<GridView>(window.VariableGrid, "_gridViewVariables");
-                // the DevExpress stand-in's grid does not follow a row added to its table
-                window.VariableGrid.RefreshGridView();
                 Assert.Equal(1, grid.RowCount);
                 Assert.Equal("Speed", grid.GetRowCellDisplayText(0, "Name"));
+                Assert.True(project.IsModified);
+                Assert.True(window.Model.SaveWorkspace(true, true));
+                workspaceFile = window.Model.WorkspaceItem.ItemPath;
+                window.Close();
+            }
 
+            using (MainWindow window = new MainWindow())
+            {
+                Assert.True(window.Start(workspaceFile));
+                Application.DoEvents();
+                GridView grid = Field<GridView>(window.VariableGrid, "_gridViewVariables");
+                Assert.Equal("Speed", grid.GetRowCellDisplayText(0, "Name"));
                 grid.SelectRow(0);
                 AnswerMessageBoxes(DialogResult.OK);
                 Field<ToolStripMenuItem>(window.VariableGrid, "_toolStripMenuItemRemove").PerformClick();
                 Application.DoEvents();
-                window.VariableGrid.RefreshGridView();
                 Assert.Equal(0, grid.RowCount);
-                Assert.DoesNotContain(project.ObjectPool.GetAllVariables(), v => v.Name == "Speed");
+                Assert.DoesNotContain(window.Model.GetActiveProject().ObjectPool.GetAllVariables(), v => v.Name == "Speed");
                 window.Close();
             }
         }

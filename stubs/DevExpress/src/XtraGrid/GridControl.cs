@@ -289,6 +289,15 @@ namespace DevExpress.XtraGrid
             display.ShowFocus();
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            // The views leave their data source's change events: a source that outlives the grid would still call them.
+            if (disposing)
+                foreach (var view in Views.Append(mainView).OfType<ColumnView>())
+                    view.DetachDataSource();
+            base.Dispose(disposing);
+        }
+
         private void DetachDisplay(ColumnView view)
         {
             var display = view.Display;

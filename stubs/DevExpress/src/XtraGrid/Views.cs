@@ -265,9 +265,18 @@ namespace DevExpress.XtraGrid.Views.Base
             base.OnDataSourceChanged();
         }
 
+        /// <summary>Leaves the data source's change events (its grid is disposed).</summary>
+        internal void DetachDataSource()
+        {
+            if (boundList != null)
+                boundList.ListChanged -= OnListChanged;
+            boundList = null;
+        }
+
         private void OnListChanged(object sender, ListChangedEventArgs e)
         {
-            if (e.ListChangedType == ListChangedType.ItemChanged)
+            // A changed row is shown again, unless the change makes it pass or fail the filter.
+            if (e.ListChangedType == ListChangedType.ItemChanged && (e.NewIndex < 0 || IsSourceRowVisible(e.NewIndex) == rows.Contains(e.NewIndex)))
             {
                 if (e.NewIndex >= 0)
                     RefreshRow(GetRowHandle(e.NewIndex));
