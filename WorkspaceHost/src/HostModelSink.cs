@@ -126,6 +126,12 @@ namespace WorkspaceHost
             return NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(guidProject)?.GetObjectPoolItem(objectPtr);
         }
 
+        /// <summary>The host's pool changed: the model marks the project modified, so that saving writes the pool.</summary>
+        private static void PoolModified(Guid guidProject)
+        {
+            Model.Instance.SetProjectModified(guidProject, true);
+        }
+
         /// <summary>Renames the native object when the pool allows the name; its managed item keeps the new name.</summary>
         private static bool Rename(Guid guidProject, INativeBaseObject* obj, string newName, out string errorMessage)
         {
@@ -133,6 +139,7 @@ namespace WorkspaceHost
             if (obj != null && obj->SetName(newName))
             {
                 PoolItem(guidProject, (IntPtr)obj)?.ChangeName(newName);
+                PoolModified(guidProject);
                 return true;
             }
             errorMessage = "The name \"" + newName + "\" is empty or is used by another object.";
@@ -146,6 +153,7 @@ namespace WorkspaceHost
             if (obj != null && obj->SetObjectId(newId))
             {
                 PoolItem(guidProject, (IntPtr)obj)?.ChangeObjectId(newId);
+                PoolModified(guidProject);
                 return true;
             }
             errorMessage = "The object id " + newId + " is 0 or is used by another object.";
@@ -193,7 +201,7 @@ namespace WorkspaceHost
             INativeBaseObject* mask = (INativeBaseObject*)NativePool(guidProject)->AddMask(newMaskGuid.ToString(), (int)Solnolia.Common.DataTypes.JetViewSystem.NativeObjectType.Mask, "Mask");
             mask->SetProperty("Path", RelativePath(guidProject, fullFileName));
             mask->SetProperty("MaskType", (int)maskType);
-            return mask->SetName(objectName) && mask->SetObjectId((uint)objectID);
+            return Rename(guidProject, mask, objectName, out _) && Renumber(guidProject, mask, (uint)objectID, out _);
         }
 
         public void OnCreateNewDocument(Guid guidProject, string documentFile) { Record("OnCreateNewDocument"); }
@@ -268,6 +276,7 @@ namespace WorkspaceHost
             INativeBaseObject* mask = FindMask(guidProject, maskFileName);
             if (mask != null)
                 NativePool(guidProject)->DeleteObject(mask);
+            PoolModified(guidProject);
         }
 
         public void OnRemoveEventFromObjectItem(Guid guidProject, IntPtr objectPrt, IntPtr eventPtr) { Record("OnRemoveEventFromObjectItem"); }
@@ -329,6 +338,7 @@ namespace WorkspaceHost
             INativeBaseObject* mask = FindMask(projectGuid, sourceFilePath);
             if (mask != null)
                 mask->SetProperty("Path", RelativePath(projectGuid, targetFilePath));
+            PoolModified(projectGuid);
         }
 
         public void NewDisplayAdded(Guid guidProject, string serviceID_RelativePath, string newDisplayName, JVDisplayType newDisplayType) { Record("NewDisplayAdded"); }
@@ -356,7 +366,7 @@ namespace WorkspaceHost
                 default: type = Solnolia.Common.DataTypes.JetViewSystem.NativeObjectType.NumberVariable; break;
             }
             NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(guidProject).CreateNewObject(type, false);
-            _model.SetProjectModified(guidProject, true);
+            PoolModified(guidProject);
         }
 
         public bool IsCopyImagesToLocalProjectEnabled(out string localPath) { Record("IsCopyImagesToLocalProjectEnabled"); localPath = default; return false; }

@@ -97,10 +97,13 @@ namespace WorkspaceHost.Tests
             using (MainWindow window = Open(out JVProjectItem project))
             {
                 workspaceFile = window.Model.WorkspaceItem.ItemPath;
-                OnDialog<DlgAddMask>(d => d.AcceptButton.PerformClick());
+                string maskName = null;
+                OnDialog<DlgAddMask>(d => { maskName = d.MaskName; d.AcceptButton.PerformClick(); });
                 window.Controller.OnCommand(window.WorkspaceView, project, "AddMask");
                 JVFileItem mask = project.VisuFolderItem.Items.OfType<JVFileItem>().Single(i => i.ItemType == WorkspaceItemType.MaskFile);
                 Assert.True(File.Exists(mask.ItemPath));
+                Assert.Equal(maskName, mask.ObjectName);
+                Assert.True(project.IsModified);
 
                 // a tag-DB file chosen in the file dialog
                 string jde = Path.Combine(Path.GetDirectoryName(project.ItemPath), "Plant.jde");
