@@ -48,7 +48,7 @@ namespace Solnolia.JVWorkspaceModel.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to CameraListItem.
+        ///   Looks up a localized string similar to Cameras.
         /// </summary>
         internal static string CameraListItemTypeName {
             get {
@@ -66,7 +66,7 @@ namespace Solnolia.JVWorkspaceModel.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to ControllerListItem.
+        ///   Looks up a localized string similar to Controllers.
         /// </summary>
         internal static string ControllerListItemTypeName {
             get {
@@ -75,7 +75,7 @@ namespace Solnolia.JVWorkspaceModel.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to DataSources.
+        ///   Looks up a localized string similar to Data Sources.
         /// </summary>
         internal static string DataSourcesName {
             get {
@@ -84,7 +84,7 @@ namespace Solnolia.JVWorkspaceModel.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to DisplayListItem.
+        ///   Looks up a localized string similar to Displays.
         /// </summary>
         internal static string DisplayListItemTypeName {
             get {
@@ -120,7 +120,7 @@ namespace Solnolia.JVWorkspaceModel.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to OpcUaListItem.
+        ///   Looks up a localized string similar to OPC UA Connections.
         /// </summary>
         internal static string OpcUaListItemTypeName {
             get {
