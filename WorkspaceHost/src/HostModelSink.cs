@@ -127,7 +127,7 @@ namespace WorkspaceHost
         }
 
         /// <summary>The host's pool changed: the model marks the project modified, so that saving writes the pool.</summary>
-        private static void PoolModified(Guid guidProject)
+        internal static void PoolModified(Guid guidProject)
         {
             Model.Instance.SetProjectModified(guidProject, true);
         }

@@ -28,7 +28,7 @@ namespace WorkspaceHost
             Solnolia.JetComponentFactory.Native.INativeObjectPool* pool = Solnolia.JetComponentFactory.Base.NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(projectGuid).GetNativeObjectPool();
             while (Items.MoveNext())
                 pool->DeleteObject((Solnolia.JetComponentFactory.Native.INativeBaseObject*)(int)Items.Current);
-            Solnolia.JVWorkspaceModel.Model.Instance.SetProjectModified(projectGuid, true);
+            HostModelSink.PoolModified(projectGuid);
         }
 
         public void OnDropFromExternalDataItems(Guid projectGuid, string sData) { Record("OnDropFromExternalDataItems"); }

@@ -243,10 +243,8 @@ namespace DevExpress.XtraGrid.Views.Base
 
         protected internal override void OnDataSourceChanged()
         {
-            if (boundList != null)
-                boundList.ListChanged -= OnListChanged;
+            DetachDataSource();
             list = null;
-            boundList = null;
             properties = null;
             unboundValues.Clear();
             var source = DataSource;
