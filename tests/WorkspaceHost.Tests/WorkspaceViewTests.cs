@@ -214,25 +214,29 @@ namespace WorkspaceHost.Tests
                 .SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>()).Single(i => i.Text == text).PerformClick();
         }
 
-        // L3: a soft key's hot key, chosen from the platform template's keys in the dialog of the host's menu, is
-        // applied by the host to the project's pool and is there after saving and reopening.
+        // L3: a soft key's and a button's hot keys, chosen from the platform template's keys in the dialog of the host's
+        // menu, are applied by the host to the project's pool and are there after saving and reopening.
         [Fact]
         public void L3_ProjectHotkeys_AreAppliedByTheHostAndKeptAfterReopening()
         {
             string workspaceFile;
-            uint softKeyId;
+            uint softKeyId, buttonId;
             using (MainWindow window = Open(out JVProjectItem project))
             {
                 ObjectPoolItem softKey = project.ObjectPool.CreateNewObject(NativeObjectType.SoftKey, false);
                 softKeyId = softKey.ObjectId;
+                ObjectPoolItem button = project.ObjectPool.CreateNewObject(NativeObjectType.Button, false);
+                buttonId = button.ObjectId;
                 OnDialog<DlgEditProjectHotkeys>(d =>
                 {
                     // the row the dialog's Add and the key columns make
                     ((DataTable)Field<GridControl>(d, "gridControlHotKeys").DataSource).Rows.Add(softKey.Name, softKey.ObjectId, "Softkey", "F1", 112, "None", 0, "");
+                    ((DataTable)Field<GridControl>(d, "gridControlHotKeys").DataSource).Rows.Add(button.Name, button.ObjectId, "Button", "F2", 113, "None", 0, "");
                     Field<Button>(d, "btnOK").PerformClick();
                 });
                 ClickMenu(window, "Hotkeys");
                 Assert.Equal(112, ((ObjectPoolSoftkey)softKey).HotKey);
+                Assert.Equal(113, ((ObjectPoolButton)button).HotKey);
                 Assert.True(window.Model.SaveWorkspace(true, true));
                 workspaceFile = window.Model.WorkspaceItem.ItemPath;
                 window.Close();
@@ -242,6 +246,7 @@ namespace WorkspaceHost.Tests
             {
                 Assert.True(window.Start(workspaceFile));
                 Assert.Equal(112, ((ObjectPoolSoftkey)window.Model.GetActiveProject().ObjectPool.GetObjectPoolItemById(softKeyId)).HotKey);
+                Assert.Equal(113, ((ObjectPoolButton)window.Model.GetActiveProject().ObjectPool.GetObjectPoolItemById(buttonId)).HotKey);
                 window.Close();
             }
         }

@@ -100,8 +100,8 @@ namespace Solnolia.JetComponentFactory.Managed
 				// accessors.
 				using (var item = new msclr.@lock(_syncObject))
 				{
-					// get value
-					res = _hotKey;
+					// get value: the native object's, which the host sets
+					res = GetNativeValue<int>("HotKey", _hotKey);
 				}
 
 				return res;
