@@ -3,6 +3,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.XtraGrid;
+using DevExpress.XtraEditors;
 using DevExpress.XtraGrid.Views.Grid;
 using Solnolia.Controls.Dialogs.ISOMacroEditor;
 using Solnolia.Controls.Dialogs.MacroCmdDialogs;
@@ -19,7 +20,8 @@ namespace JetControls.Tests
         public MacroEditorTests(Host host) { _host = host; }
 
         // L4: the host shows a macro in the editor grid; Return on a command line opens its command dialog,
-        // whose OK writes the line back, and the grid saves the macro.
+        // whose OK writes the line back; a command picked on an empty line goes through its dialog into the line,
+        // and the grid saves the macro.
         [Fact]
         public void MacroEditorGrid_EditsALineInItsCommandDialog()
         {
@@ -36,25 +38,39 @@ namespace JetControls.Tests
                 view.FocusedRowHandle = 0;
                 view.FocusedColumn = view.Columns["Command"];
                 string shown = null;
-                EventHandler close = null;
-                close = (s, e) =>
+                void OnDialog(Action<MacroCommandDialogBase> act)
                 {
-                    var dialog = Application.OpenForms.OfType<MacroCommandDialogBase>().FirstOrDefault(d => d.Modal && !d.IsDisposed);
-                    // the dialog's controls are edited once they have their windows (Mono resets a text set before)
-                    if (dialog == null || !dialog.Visible || !dialog.Controls.Cast<Control>().All(c => c.IsHandleCreated))
-                        return;
-                    Application.Idle -= close;
-                    shown = dialog.GetType().Name;
-                    Host.Find<ComboBox>(dialog, c => c.Text.Contains("Hello, world")).Text = "Bye";
-                    Host.Find<Button>(dialog, b => b.Text == "&OK").PerformClick();
-                };
-                Application.Idle += close;
+                    EventHandler handler = null;
+                    handler = (s, e) =>
+                    {
+                        var dialog = Application.OpenForms.OfType<MacroCommandDialogBase>().FirstOrDefault(d => d.Modal && !d.IsDisposed);
+                        // the dialog's controls are edited once they have their windows (Mono resets a text set before)
+                        if (dialog == null || !dialog.Visible || !dialog.Controls.Cast<Control>().All(c => c.IsHandleCreated))
+                            return;
+                        Application.Idle -= handler;
+                        act(dialog);
+                        Host.Find<Button>(dialog, b => b.Text == "&OK").PerformClick();
+                    };
+                    Application.Idle += handler;
+                }
+                OnDialog(d => { shown = d.GetType().Name; Host.Find<ComboBox>(d, c => c.Text.Contains("Hello, world")).Text = "Bye"; });
                 Control display = Host.Find<DataGridView>(grid);
-                typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(display, new object[] { new KeyEventArgs(Keys.Return) });
+                void Press(string method) => typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(display, new object[] { new KeyEventArgs(Keys.Return) });
+                Press("OnKeyDown");
                 Assert.Equal("DlgCmdMessageBox", shown);
+
+                // Return on the empty line opens the command picker; the command picked there goes through its dialog into the line
+                view.FocusedRowHandle = 1;
+                Press("OnKeyDown");
+                Press("OnKeyUp");
+                var picker = (PopupContainerEdit)view.ActiveEditor;
+                Host.Find<CommandSelectorControl>(picker.Properties.PopupControl).ListBox.SelectedItem = "MessageBox";
+                OnDialog(d => Host.Find<ComboBox>(d).Text = "Hi");
+                picker.ClosePopup();
+                view.CloseEditor();
                 grid.SaveAll();
             }
-            Assert.Equal("\nMessageBox(\"Bye\", \"Title\", \"OK\", \"None\")\n\n", macro.Code);
+            Assert.Equal(new[] { "MessageBox(\"Bye\", \"Title\", \"OK\", \"None\")", "MessageBox(\"Hi\", \"\", \"OK\", \"None\")" }, macro.Code.Split('\n').Where(l => l != ""));
         }
 
         // L4 (ISO): the ISO macro editor lists the commands of the macro and adds one from the platform's command templates.

@@ -419,6 +419,19 @@ namespace DevExpress.XtraEditors
 
         public object GetItem(int index) => index >= 0 && index < Items.Count ? Items[index] : null;
 
+        /// <summary>The selected item's value; the selected item itself for a list without a data source.</summary>
+        public new object SelectedValue
+        {
+            get => DataSource == null ? SelectedItem : base.SelectedValue;
+            set
+            {
+                if (DataSource == null)
+                    SelectedItem = value;
+                else
+                    base.SelectedValue = value;
+            }
+        }
+
         public string GetItemText(int index) => GetItemText(GetItem(index));
 
         protected override void OnDrawItem(DrawItemEventArgs e)

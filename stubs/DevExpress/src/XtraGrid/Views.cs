@@ -565,7 +565,7 @@ namespace DevExpress.XtraGrid.Views.Base
         /// <summary>Raises CellValueChanging, as the grid does for a user's edit only.</summary>
         internal void RaiseCellValueChanging(int rowHandle, GridColumn column, object value) => CellValueChanging?.Invoke(this, new CellValueChangedEventArgs(rowHandle, column, value));
 
-        /// <summary>Writes <paramref name="value"/> to the row's member (or unbound store) and raises CellValueChanged.</summary>
+        /// <summary>Writes <paramref name="value"/> to the row's member (or unbound store), raises CellValueChanged and shows it in the cell's open editor.</summary>
         public void SetRowCellValue(int rowHandle, GridColumn column, object value)
         {
             int source = GetDataSourceRowIndex(rowHandle);
@@ -583,6 +583,9 @@ namespace DevExpress.XtraGrid.Views.Base
                 SetMember(source, column.FieldName, value);
             CellValueChanged?.Invoke(this, new CellValueChangedEventArgs(rowHandle, column, value));
             RefreshRow(rowHandle);
+            // An open editor of the cell takes the new value, so that closing it does not write its old one back.
+            if (IsEditing && rowHandle == focusedRowHandle && column == focusedColumn && !Equals(EditingValue, value))
+                Display.RefreshEdit();
         }
 
         private void SetMember(int sourceIndex, string fieldName, object value)
