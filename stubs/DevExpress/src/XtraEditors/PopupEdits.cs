@@ -583,6 +583,17 @@ namespace DevExpress.XtraEditors.Popup
             var size = SizeFromClientSize(control.Size);
             return new Size(Math.Max(size.Width, ((PopupContainerEdit)OwnerEdit).Properties.UsePopupControlMinSize ? size.Width : editWidth), size.Height);
         }
+
+        /// <summary>The PopupControl belongs to the repository item, which shows it again: it leaves the window first.</summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                foreach (var control in Controls.OfType<PopupContainerControl>().ToList())
+                    Controls.Remove(control);
+            }
+            base.Dispose(disposing);
+        }
     }
 
     /// <summary>The drop-down list of a CheckedComboBoxEdit.</summary>
