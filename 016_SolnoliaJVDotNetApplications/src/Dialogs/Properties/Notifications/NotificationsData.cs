@@ -15,6 +15,7 @@ using Solnolia.JVWorkspaceModel.Workspace.Project;
 using NotificationPolicy_Contracts.Cloneable;
 using NotificationPolicy_Contracts.Models;
 using NotificationPolicy_Contracts.ViewModels;
+using NotificationPolicy_Impl.ViewModels;
 
 namespace Solnolia.JVDotNetApplications.Dialogs.Properties.Notifications
 {
@@ -331,6 +332,13 @@ namespace Solnolia.JVDotNetApplications.Dialogs.Properties.Notifications
         public void LoadData()
         {
             _propertiesService = m_project.NotificationSettingsService;
+            // Only the notification policy view gives the project its service; without it the
+            // settings file is read through one made here, as the controller does for a new project.
+            if (_propertiesService == null)
+            {
+                _propertiesService = new VMNotificatonSettingsService(new VMFileReadWriteService(), m_project, m_project.ObjectPoolInterface, (guid, readOnly) => { });
+                _propertiesService.ReadNotificationSettings();
+            }
 
             _notificationsSettings = _propertiesService.GetNotificationSettings().CreateDeepCopy();
 
@@ -348,7 +356,7 @@ namespace Solnolia.JVDotNetApplications.Dialogs.Properties.Notifications
         {
             _propertiesService.SetNotificationSettings(_notificationsSettings);
 
-            m_project.NotificationSettingsService.NotificationItemsSetReadOnlyAttributeEnableLogEntry(ProjectGuid,
+            _propertiesService.NotificationItemsSetReadOnlyAttributeEnableLogEntry(ProjectGuid,
                 !_notificationsSettings.GeneralSettings.LogFileEnabled);
 
         }
