@@ -2,8 +2,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Xml;
 
+using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.Xml;
 using Solnolia.Common.DataTypes.Resources;
+using Solnolia.Common.JetViewSystem.Platforms;
 using Solnolia.Controls.UserControls.PropertyPageTree;
 
 namespace Solnolia.JVDotNetApplications.Dialogs.Properties.ObjectTemplates
@@ -34,17 +36,22 @@ namespace Solnolia.JVDotNetApplications.Dialogs.Properties.ObjectTemplates
     /// <summary>
     /// Loads object template data from the object template file of the project
     /// </summary>
-    public void LoadData(string strProjectPath)
+    public void LoadData(string strProjectPath, PlatformType platform)
     {
       // The template file shares the project's path and name, differing only in extension.
       _objectTemplatePath = Path.ChangeExtension(strProjectPath, ResFile.EXT_JOT);
-      if (File.Exists(_objectTemplatePath))
+      // A project without its own file starts from the object templates of its platform template,
+      // which SaveData then writes as the project's file.
+      XmlNode platformTemplates = JVPlatformMgr.GetPlatformTemplate(platform)?.XmlRoot.SelectSingleNode(ResXML.OBJECTTEMPLATES);
+      if (File.Exists(_objectTemplatePath) || platformTemplates != null)
       {
         if (m_XmlDocument != null)
         {
-          // Nothing is loaded when the file is missing, leaving the list empty and the prefix node
-          // null.
-          m_XmlDocument.Load(_objectTemplatePath);
+          // Nothing is loaded when neither exists, leaving the list empty and the prefix node null.
+          if (File.Exists(_objectTemplatePath))
+            m_XmlDocument.Load(_objectTemplatePath);
+          else
+            m_XmlDocument.AppendChild(m_XmlDocument.ImportNode(platformTemplates, true));
 
           // Files without a Prefix element get one with an empty Value attribute, so PrefixValue
           // always has a node to read and write once a file has loaded.

@@ -35,7 +35,7 @@ namespace Solnolia.JVDotNetApplications.Dialogs.Properties.ObjectTemplates
       // The notifier must be set before loading, since each TemplateData copies it at creation and
       // keeps no link to later changes.
       m_ObjectTemplatesData.PropertyChangedNotifier = PropertyChangedNotifier;
-      m_ObjectTemplatesData.LoadData(ProjectPath);
+      m_ObjectTemplatesData.LoadData(ProjectPath, Platform);
       m_PropertyPageObjectTemplates.Data = m_ObjectTemplatesData;
       // Data must be assigned before the text is set, because setting the text raises TextChanged,
       // whose validation writes to Data.PrefixValue.
