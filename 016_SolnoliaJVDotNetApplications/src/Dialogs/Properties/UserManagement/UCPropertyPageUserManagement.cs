@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Solnolia.JetUserManagementDotNet;
@@ -67,7 +68,7 @@ namespace Solnolia.JVDotNetApplications.Dialogs.Properties.UserManagement
                 m_DataGridViewUserManagement.Rows[nRow].Cells[UserManagement.USER].Value = jetUser.Username;
                 m_DataGridViewUserManagement.Rows[nRow].Cells[UserManagement.USER].Tag = jetUser;
 
-                (m_DataGridViewUserManagement.Rows[nRow].Cells[UserManagement.DESCRIPTION] as DataGridViewComboBoxCell).Value = jetUser.Level;
+                (m_DataGridViewUserManagement.Rows[nRow].Cells[UserManagement.DESCRIPTION] as DataGridViewComboBoxCell).Value = LevelDescription(jetUser.Level);
             }
             // Sorting by name happens after all rows are added, so row indexes must not be cached
             // across this call.
@@ -98,9 +99,8 @@ namespace Solnolia.JVDotNetApplications.Dialogs.Properties.UserManagement
         }
 
         /// <summary>
-        /// The cell value is the user's level number (ValueMember LEVEL) while the list shows the
-        /// description; a user level missing from LevelList would fail combo cell validation when
-        /// displayed.
+        /// The cell value is the level's description, as the list shows it (a combo cell's value
+        /// type is text under Mono); a user level missing from LevelList leaves the cell empty.
         /// </summary>
         private void AddDescriptionColumn(int nCol)
         {
@@ -115,8 +115,13 @@ namespace Solnolia.JVDotNetApplications.Dialogs.Properties.UserManagement
             newColumn.DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing;
             newColumn.DataSource = m_JetUserManagement.JetLevelList.LevelList;
             newColumn.DisplayMember = nameof(JetLevel.ComboDescription);
-            newColumn.ValueMember = nameof(JetLevel.Level);
+            newColumn.ValueMember = nameof(JetLevel.ComboDescription);
             m_DataGridViewUserManagement.Columns.Insert(nCol, newColumn);            
+        }
+
+        private string LevelDescription(uint level)
+        {
+            return m_JetUserManagement.JetLevelList.LevelList.FirstOrDefault(l => l.Level == level)?.ComboDescription;
         }
         
         private void AddPasswordColumn(int nCol)
@@ -263,7 +268,7 @@ namespace Solnolia.JVDotNetApplications.Dialogs.Properties.UserManagement
                 // The level cell also receives the user as Tag, unlike rows made by LoadData,
                 // where only the USER cell carries it.
                 cell.Tag = newUser;          
-                cell.Value = (cell.Tag as JetUser).Level;                                               
+                cell.Value = LevelDescription((cell.Tag as JetUser).Level);                                               
                 
                 m_DataGridViewUserManagement.Refresh();
                 // Sorting after the add moves the new row, so nRow no longer points at it past
@@ -293,7 +298,7 @@ namespace Solnolia.JVDotNetApplications.Dialogs.Properties.UserManagement
                 jetUser = m_DataGridViewUserManagement.Rows[row.Index].Cells[UserManagement.USER].Tag as JetUser;                
                 // Re-reads each user's level so the combo cells match the possibly edited level
                 // list.
-                levelDescriptionComboBoxCell.Value = jetUser.Level;  // sync level combobox cell with user level                
+                levelDescriptionComboBoxCell.Value = LevelDescription(jetUser.Level);  // sync level combobox cell with user level                
             }
             m_DataGridViewUserManagement.Refresh();
 
@@ -415,16 +420,15 @@ namespace Solnolia.JVDotNetApplications.Dialogs.Properties.UserManagement
             {                                
                 DataGridViewComboBoxCell levelDescriptionComboBoxCell = m_DataGridViewUserManagement.Rows[e.RowIndex].Cells[UserManagement.DESCRIPTION] as DataGridViewComboBoxCell;
                 JetUser jetUser = (m_DataGridViewUserManagement.Rows[e.RowIndex].Cells[UserManagement.USER] as DataGridViewTextBoxCell).Tag as JetUser;
-                // The cast expects the cell value to be a uint; the value comes from the LEVEL
-                // member of the level list.
-                if (m_JetUserManagement.ChangeUserLevel(jetUser.Username, (uint)levelDescriptionComboBoxCell.Value))
+                uint level = m_JetUserManagement.JetLevelList.LevelList.First(l => l.ComboDescription.Equals(levelDescriptionComboBoxCell.Value)).Level;
+                if (m_JetUserManagement.ChangeUserLevel(jetUser.Username, level))
                 {
                     m_PropertyChangedNotifier.OnPropertyChanged("UCPropertyPageUserManagement.ChangeUserLevel");
                 }
                 else
                 {
                     // Restores the stored level when the model rejects the change.
-                    levelDescriptionComboBoxCell.Value = jetUser.Level; // revert changes
+                    levelDescriptionComboBoxCell.Value = LevelDescription(jetUser.Level); // revert changes
                     m_DataGridViewUserManagement.Refresh();
                 }
             }
