@@ -18,7 +18,7 @@ namespace Solnolia.JVDotNetApplications.Tests
         }
 
         // L8: the host opens "ISOFontStyle" by name over its main window; OK hands the style bits back
-        // through the host's JVS callback sink (bits above 6 are dropped).
+        // through the host's JVS callback sink (bits above 6 are dropped), and reports no close with NO.
         [Fact]
         public void DlgLoader_OpensADialogByName_AndAnswersThroughTheHostsSink()
         {
@@ -35,6 +35,7 @@ namespace Solnolia.JVDotNetApplications.Tests
                 Assert.Equal((int)DialogResult.OK, new DlgLoader().CreateAndShowDotNetDialog("ISOFontStyle", _window.Handle));
             }
             Assert.Equal("5", _window.JvsSink.DlgParam);
+            Assert.DoesNotContain("OnDlgClose", _window.JvsSink.Calls);
         }
     }
 }

@@ -357,8 +357,8 @@ namespace Solnolia.Controls.GuiThread
         }
 
         /// <summary>
-        /// Returns the existing wrapper for a handle already known here, else assigns a new one and
-        /// records it so Dispose can release it; null only when the set refuses it.
+        /// Returns the handle's existing wrapper, else assigns a new one and records it so Dispose
+        /// can release it; null only when the set refuses it.
         /// </summary>
         private NativeWindow CreateWindowWrapper(IntPtr nativeWnd)
         {
@@ -373,8 +373,9 @@ namespace Solnolia.Controls.GuiThread
                 nativeWindow = new NativeWindow();
                 nativeWindow.AssignHandle(nativeWnd);
             }
-            else if (NativeWindows.Contains(nativeWindow)) 
+            else
             {
+                // A wrapper made elsewhere (the host Form's own window) is not ours to release.
                 return nativeWindow;
             }
 

@@ -190,7 +190,7 @@ namespace Solnolia.JVDotNetApplications.Dialogs.Base
 
         private void FormClosed(object sender, EventArgs e)
         {
-            if (_dlgControl != null && _callbackSink != null && _dlgControl.Visible)
+            if (_dlgControl != null && _callbackSink != null && ((Form)sender).DialogResult != DialogResult.OK)
             {
                 //it can happen, that someone is using the close button
                 _callbackSink.OnDlgClose(2 /*NO*/);
