@@ -113,8 +113,7 @@ namespace Solnolia.Controls.ViewClasses
 
         /// <summary>
         /// Reads column 1 top to bottom and returns the parallel name and value arrays. The count
-        /// returned matches both arrays. The scan stops at the first row with no control in column
-        /// 1.
+        /// returned matches both arrays.
         /// </summary>
         public int ReturnRows(out string[] names, out object[] values)
         {
@@ -130,12 +129,14 @@ namespace Solnolia.Controls.ViewClasses
             List<string> tmpNameList = new List<string>(nrCount);
             List<object> tmpDataList = new List<object>(nrCount);
 
-            for (int i = 0; i < nrCount; i++)
+            int column = 0;
+            foreach (Control ctrl in Controls)
             {
-                Control ctrl = GetControlFromPosition(1, i);
-                // A spanned group header occupies column 1 too, so the scan continues past it.
-                // Only a truly empty cell ends the loop.
-                if (ctrl == null) { break; }
+                // The rows fill in the order their controls were added, and the control that ends a
+                // row covers column 1 (a spanned group header too). GetControlFromPosition finds
+                // under Mono only controls placed at a position.
+                column = (column + GetColumnSpan(ctrl)) % ColumnCount;
+                if (column != 0) { continue; }
 
                 // Exact type match: subclasses of CheckBox or JVExtendedTextBox fall through to
                 // the Text branch.

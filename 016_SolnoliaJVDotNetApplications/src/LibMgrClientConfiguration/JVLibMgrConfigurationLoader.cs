@@ -28,8 +28,8 @@ namespace Solnolia.JVDotNetApplications.LibMgrClientConfiguration
             // called, from finally, and receives null instead of a control.
             try
             {
-                // The view is created hidden. The host decides when it becomes visible.
-                m_ConfigurationView = new JVLibMgrConfiguration(false);
+                // The view is shown in its form; the host decides when the form becomes visible.
+                m_ConfigurationView = new JVLibMgrConfiguration(true);
                 userdefinedControl = m_ConfigurationView;
             }
             catch (Exception e)
