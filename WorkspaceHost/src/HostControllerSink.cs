@@ -8,14 +8,15 @@ using System.IO;
 using Solnolia.Common.Contracts.Deployment;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.Workspace;
-using Solnolia.Controls.UserControls.AlarmService;
-using Solnolia.Controls.UserControls.NotificationPolicy;
+using Solnolia.Common.DataTypes.JetViewSystem;
 using Solnolia.Controls.UserControls.MacroEditor;
+using Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.WinFormsUserControl;
 using Solnolia.JetComponentFactory.Base;
 using Solnolia.JetComponentFactory.Managed;
 using Solnolia.JetComponentFactory.Native;
 using Solnolia.JVWorkspaceModel;
 using Solnolia.JVWorkspaceView.ResourceView;
+using Solnolia.JVWorkspaceView.Views.ObjectLabelReferenceList;
 using Solnolia.JVWorkspaceView.WorkspaceController;
 
 namespace WorkspaceHost
@@ -32,9 +33,6 @@ namespace WorkspaceHost
         /// <summary>The names of the calls the controller made, in order.</summary>
         public List<string> Calls { get; } = new List<string>();
 
-        /// <summary>The host's sink of the alarm service editors.</summary>
-        public HostAlarmCtrlSink AlarmSink { get; } = new HostAlarmCtrlSink();
-
         private void Record(string name)
         {
             Calls.Add(name);
@@ -47,11 +45,7 @@ namespace WorkspaceHost
             return vt == ViewType.Workspace || vt == ViewType.Hardware || vt == ViewType.VariableView;
         }
 
-        /// <summary>
-        /// Opens the document in its control as a page of the main window: a resource file in the resource grid,
-        /// an alarm service in the alarm editor, a notification policy in its editor. The last two learn the
-        /// workspace only from the objects-pools-loaded event, so the host fires it again for them.
-        /// </summary>
+        /// <summary>Opens the document in its control as a page of the main window: a resource file in the resource grid.</summary>
         public void OnOpenDocument(Guid guidProject, string documentFile)
         {
             Record("OnOpenDocument");
@@ -64,19 +58,6 @@ namespace WorkspaceHost
                     _host.AddDocument(documentFile, grid);
                     ((IResourceGrid)grid).InitGrid(Model.Instance.GetProjectFromGuid(guidProject).FindItemGuidFromPath(documentFile), guidProject, _host.Handle);
                     break;
-                case ".jas":
-                    AlarmCtrl alarmCtrl = new AlarmCtrl();
-                    ((IAlarmCtrl)alarmCtrl).SetSink(AlarmSink);
-                    _host.AddDocument(documentFile, alarmCtrl);
-                    Model.Instance.FireOnObjectPoolsLoaded();
-                    break;
-                case ".jnp":
-                    // The editor hosts WPF, whose WinForms bridge Mono lacks: it is made in a lambda, so that only
-                    // opening a policy meets the missing type, not the JIT of this method for every document.
-                    Func<System.Windows.Forms.Control> createPolicyEditor = () => new UCNotificationPolicy();
-                    _host.AddDocument(documentFile, createPolicyEditor());
-                    Model.Instance.FireOnObjectPoolsLoaded();
-                    break;
             }
         }
 
@@ -88,10 +69,39 @@ namespace WorkspaceHost
         }
 
         public void OnDisplaySelected(Guid guidProject, string selecteDisplayName) { Record("OnDisplaySelected"); }
-        public void OnOpenTagDBFile(Guid guidProject, Guid guidTagDBItem) { Record("OnOpenTagDBFile"); }
+
+        /// <summary>The docked external data references show the tag database (none under Mono: WPF).</summary>
+        public void OnOpenTagDBFile(Guid guidProject, Guid guidTagDBItem)
+        {
+            Record("OnOpenTagDBFile");
+            (_host.ExternalDataReferences as IUCExternalDataReferences)?.OpenTagDbFile(guidProject, guidTagDBItem);
+        }
+
         public void OnAddNewProject(string projectFullFileName, string sDisplayTemplate, int platformId, bool bCreateNewWorkspace) { Record("OnAddNewProject"); }
         public void OnObjectSelectionChanged(Guid guidProject, Guid guidMask, IEnumerator context) { Record("OnObjectSelectionChanged"); }
-        public void OnEditObjectItem(Guid guidProject, Guid guidMask, IEnumerator context) { Record("OnEditObjectItem"); }
+
+        /// <summary>
+        /// Opens the pool object (the last pointer of the context) in its editor as a page of the main window: an
+        /// object label reference list in its list control. The other objects belong to the native editors.
+        /// </summary>
+        public void OnEditObjectItem(Guid guidProject, Guid guidMask, IEnumerator context)
+        {
+            Record("OnEditObjectItem");
+            IntPtr objectPtr = IntPtr.Zero;
+            while (context.MoveNext())
+                objectPtr = (IntPtr)context.Current;
+            ObjectPoolItem item = NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(guidProject)?.GetObjectPoolItem(objectPtr);
+            if (item == null || _host.SelectDocument(item.Name))
+                return;
+            switch (item.Type)
+            {
+                case NativeObjectType.ObjectLabelReferenceList:
+                    ObjectLabelReferenceListCtrl list = new ObjectLabelReferenceListCtrl();
+                    _host.AddDocument(item.Name, list);
+                    list.Show(guidProject, objectPtr);
+                    break;
+            }
+        }
 
         /// <summary>Adds a new macro to the event and opens it in the macro editor grid as a page of the main window.</summary>
         public unsafe void OnAddMacroToEvent(Guid guidProject, IntPtr objectPtr, IntPtr eventPtr)

@@ -20,12 +20,14 @@ namespace WorkspaceHost
 {
     public unsafe class HostModelSink : IJVWorkspaceModelSinkCOM
     {
+        private readonly MainWindow _host;
         private readonly INativeComponentFactory* _factory;
         private readonly Model _model;
         private int _maskCount;
 
-        public HostModelSink(INativeComponentFactory* factory, Model model)
+        public HostModelSink(MainWindow host, INativeComponentFactory* factory, Model model)
         {
+            _host = host;
             _factory = factory;
             _model = model;
         }
@@ -35,9 +37,6 @@ namespace WorkspaceHost
 
         /// <summary>The names of the calls the model made, in order.</summary>
         public List<string> Calls { get; } = new List<string>();
-
-        /// <summary>The lines the model wrote to the build and deployment message windows.</summary>
-        public List<string> Messages { get; } = new List<string>();
 
         private void Record(string name)
         {
@@ -186,8 +185,9 @@ namespace WorkspaceHost
             return JetFileUtils.JVGetPath(FolderID.ISO_LANGUAGES_FOLDER);
         }
 
-        public void WriteToBuildMessageWindow(string newLine) { Record("WriteToBuildMessageWindow"); Messages.Add(newLine); }
-        public void WriteToDeploymentMessageWindow(string newLine) { Record("WriteToDeploymentMessageWindow"); Messages.Add(newLine); }
+        /// <summary>The build and deployment messages show in the host's page "Build".</summary>
+        public void WriteToBuildMessageWindow(string newLine) { Record("WriteToBuildMessageWindow"); _host.WriteBuildOutput(newLine); }
+        public void WriteToDeploymentMessageWindow(string newLine) { Record("WriteToDeploymentMessageWindow"); _host.WriteBuildOutput(newLine); }
         public void OnProjectModifiedChanged(Guid guidProject, bool bModifiedFlag) { Record("OnProjectModifiedChanged"); }
         public void OnAfterCloseWorkspace() { Record("OnAfterCloseWorkspace"); }
 

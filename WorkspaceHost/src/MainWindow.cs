@@ -12,9 +12,12 @@ using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.FileUtils;
 using Solnolia.Common.Contracts.Workspace;
 using Solnolia.Common.DataTypes.JetViewSystem;
+using Solnolia.Controls.UserControls.AlarmService;
 using Solnolia.Controls.UserControls.MessageLogger;
+using Solnolia.Controls.UserControls.NotificationPolicy;
 using Solnolia.Controls.UserControls.OutputWindow;
 using Solnolia.Controls.UserControls.PropertyGrid;
+using Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.WinFormsUserControl;
 using Solnolia.JetComponentFactory.Base;
 using Solnolia.JetComponentFactory.Native;
 using Solnolia.JVERProjectConverterDotNet;
@@ -92,6 +95,20 @@ namespace WorkspaceHost
         /// <summary>016's component library view; null where it cannot be created (WPF in an ElementHost, not under Mono).</summary>
         public Control LibraryView { get; private set; }
 
+        /// <summary>002's alarm service editor: it follows the workspace and the active project.</summary>
+        public AlarmCtrl AlarmCtrl { get; private set; }
+
+        public HostAlarmCtrlSink AlarmSink { get; } = new HostAlarmCtrlSink();
+
+        /// <summary>002's notification policy editor; null where it cannot be created (WPF in an ElementHost, not under Mono).</summary>
+        public Control NotificationPolicy { get; private set; }
+
+        /// <summary>002's external data references (tag databases, OPC UA); null where it cannot be created (WPF in an ElementHost, not under Mono).</summary>
+        public Control ExternalDataReferences { get; private set; }
+
+        /// <summary>The build and deployment messages (the page "Build").</summary>
+        public TextBox BuildOutput { get; } = new TextBox { Dock = DockStyle.Fill, Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, WordWrap = false };
+
         /// <summary>
         /// The host's start-up: 016's .NET singletons with the host's callback sink, the component factory
         /// over the native object pool, the workspace model with its sink, the workspace controller with its
@@ -102,6 +119,8 @@ namespace WorkspaceHost
         {
             // Under Mono the process's main module is the runtime; the installation (Templates) is this program's folder.
             JVSpecialFolder.TestFakeModuleFileName = typeof(MainWindow).Assembly.Location;
+            // The window exists before the parts start, as the native one does: their threads post to it.
+            CreateHandle();
             ProjectMgr = new CCWProjectMgr();
             JvsSink = new HostJvsCallbackSink();
             ProjectMgr.CreateDotNetSingletons(Marshal.GetIUnknownForObject(JvsSink), false);
@@ -112,7 +131,7 @@ namespace WorkspaceHost
 
             Model = new Model();
             Model.Initialize();
-            ModelSink = new HostModelSink(_factory, Model);
+            ModelSink = new HostModelSink(this, _factory, Model);
             Model.SetComSink(Marshal.GetIUnknownForObject(ModelSink));
 
             Controller = new JVWorkspaceController();
@@ -150,8 +169,9 @@ namespace WorkspaceHost
         }
 
         /// <summary>
-        /// The workspace and hardware trees and the component library on the left, the documents in the middle
-        /// with the variable grid, the messages and the build output below them, the object properties on the right.
+        /// The workspace and hardware trees, the component library and the external data on the left, the documents
+        /// in the middle with the variable grid, the messages, the build output and the alarm and notification
+        /// editors below them, the object properties on the right.
         /// </summary>
         private void DockViews()
         {
@@ -164,13 +184,23 @@ namespace WorkspaceHost
             MessageLogger = new MessageLoggerCtrl { Dock = DockStyle.Fill };
             OutputWindow = CreateWpfView(() => new UCOutputWindow());
             LibraryView = CreateWpfView(() => new LibraryClientView());
+            AlarmCtrl = new AlarmCtrl { Dock = DockStyle.Fill };
+            ((IAlarmCtrl)AlarmCtrl).SetSink(AlarmSink);
+            NotificationPolicy = CreateWpfView(() => new UCNotificationPolicy());
+            ExternalDataReferences = CreateWpfView(() => new UCExternalDataReferences());
+            // It follows the workspace from the first time its pane shows.
+            (ExternalDataReferences as IUCExternalDataReferences)?.OnVisibilityChanged(true);
 
             DockView(_trees, "Workspace", WorkspaceView);
             DockView(_trees, "Hardware", HardwareView);
             DockView(_trees, "Library", LibraryView);
+            DockView(_trees, "External data", ExternalDataReferences);
             DockView(_bottom, "Variables", VariableGrid);
             DockView(_bottom, "Messages", MessageLogger);
             DockView(_bottom, "Output", OutputWindow);
+            DockView(_bottom, "Build", BuildOutput);
+            DockView(_bottom, "Alarms", AlarmCtrl);
+            DockView(_bottom, "Notifications", NotificationPolicy);
             _properties.Controls.Add(PropertyGrid);
         }
 
@@ -212,6 +242,15 @@ namespace WorkspaceHost
             TabPage page = new TabPage(Path.GetFileName(documentFile)) { Name = documentFile, Controls = { control } };
             _documents.TabPages.Add(page);
             _documents.SelectedTab = page;
+        }
+
+        /// <summary>Appends the text to the page "Build" on the window's thread (builds and deployments run on others).</summary>
+        public void WriteBuildOutput(string text)
+        {
+            if (InvokeRequired)
+                BeginInvoke(new Action<string>(WriteBuildOutput), text);
+            else
+                BuildOutput.AppendText(text);
         }
 
         /// <summary>Shows or hides the docked message window.</summary>

@@ -15,12 +15,11 @@ namespace JetControls.Tests
         private readonly Host _host;
         public AlarmServiceTests(Host host) { _host = host; }
 
-        // W6: the host opens the project's alarm service in AlarmCtrl; a variable typed into the source of an
-        // STX trigger is taken (it was refused as not allowed).
+        // W6: the host docks AlarmCtrl; a variable typed into the source of an STX trigger is taken (it was
+        // refused as not allowed).
         [Fact]
         public void AlarmService_OpensInTheHostAndATriggerTakesATypedVariableAsSource()
         {
-            _host.Window.ControllerSink.OnOpenDocument(_host.Stx.Guid, _host.Stx.AlarmServiceFile.ItemPath);
             Assert.NotNull(Host.Find<AlarmCtrl>(_host.Window));
             var speed = Host.Pool(_host.Stx).CreateNewObject(NativeObjectType.NumberVariable, false);
             bool refused = false;

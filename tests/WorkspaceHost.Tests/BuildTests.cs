@@ -32,14 +32,18 @@ namespace WorkspaceHost.Tests
                 PlatformType.JVERSTXPC, JVDisplayTemplates.Items.First(), "Display1", false, addNeededMasks, true, true);
         }
 
-        internal static void WaitFor(MainWindow host, string line)
+        /// <summary>Waits until the text shows in the host's page "Build".</summary>
+        internal static void WaitFor(MainWindow host, string text)
         {
-            for (int i = 0; i < 300 && !host.ModelSink.Messages.ToArray().Any(m => m.StartsWith(line)); i++)
+            for (int i = 0; i < 300 && !host.BuildOutput.Text.Contains(text); i++)
+            {
                 Thread.Sleep(100);
+                System.Windows.Forms.Application.DoEvents();
+            }
         }
 
         // W11 (and W1's reopen of the object pool): the host's Build on a saved project with a start mask (the host's
-        // mask document and pool object) and a few objects writes the runtime files and reports to the build window.
+        // mask document and pool object) and a few objects writes the runtime files and reports in the page "Build".
         [Fact]
         public void Build_OfAReopenedProject_WritesTheRuntimeFiles_AndReportsToTheBuildWindow()
         {
@@ -70,8 +74,8 @@ namespace WorkspaceHost.Tests
                 Assert.True(File.Exists(Path.Combine(output, "Line1.jor")));
                 Assert.True(File.Exists(Path.Combine(output, "JVER.xml")));
                 Assert.DoesNotContain("<Error ", File.ReadAllText(Path.Combine(project.ProjectPath, "obj", "BuildResults.xml")));
-                Assert.Contains("\nBuild finished. 0 Error(s)", string.Concat(host.ModelSink.Messages));
-                Assert.Contains(host.ModelSink.Messages, m => m.Trim() == "built");
+                Assert.Contains("\nBuild finished. 0 Error(s)", host.BuildOutput.Text);
+                Assert.Contains("\nbuilt\n", host.BuildOutput.Text);
                 host.Close();
             }
         }
@@ -109,8 +113,8 @@ namespace WorkspaceHost.Tests
                 BuildTests.WaitFor(host, "End Post Deployment");
 
                 Assert.Equal("object pool", File.ReadAllText(Path.Combine(_ftp.Upload, "Line1", "Line1.jor")));
-                Assert.Contains("(1) \"/upload/Line1/Line1.jor\" (11 Bytes)\n", host.ModelSink.Messages);
-                Assert.Contains(host.ModelSink.Messages, m => m.Trim() == "deployed");
+                Assert.Contains("(1) \"/upload/Line1/Line1.jor\" (11 Bytes)\n", host.BuildOutput.Text);
+                Assert.Contains("\ndeployed\n", host.BuildOutput.Text);
                 host.Close();
             }
         }

@@ -91,7 +91,7 @@ namespace WorkspaceHost.Tests
 
                 Assert.True(host.Model.Compile(project));
                 BuildTests.WaitFor(host, "\nBuild finished");
-                Assert.Contains("\nBuild finished. 0 Error(s)", string.Concat(host.ModelSink.Messages));
+                Assert.Contains("\nBuild finished. 0 Error(s)", host.BuildOutput.Text);
                 string output = Path.Combine(project.ProjectPath, "output");
                 Assert.Contains("<Value>1</Value>", File.ReadAllText(Path.Combine(output, "Line1.jnp")));
                 Assert.True(File.Exists(Path.Combine(output, "Notifications.xml")));

@@ -193,16 +193,19 @@ namespace WorkspaceHost.Tests
             }
         }
 
-        // L13: the host shows a project's label-reference-list object in its list control.
+        // L13: the tree's Edit on a project's label-reference-list object makes the host show it in its list control.
         [Fact]
-        public void L13_ObjectLabelReferenceList_IsShownForThePoolObject()
+        public void L13_ObjectLabelReferenceList_IsShownByTheHostFromTheTree()
         {
             using (MainWindow window = Open(out JVProjectItem project))
             {
-                ObjectPoolItem list = project.ObjectPool.CreateNewObject(NativeObjectType.ObjectLabelReferenceList, false);
-                ObjectLabelReferenceListCtrl control = new ObjectLabelReferenceListCtrl();
-                window.Controls.Add(control);
-                Assert.True(control.Show(project.Guid, list.ObjectPtr));
+                OnDialog<DlgAddMask>(d => d.AcceptButton.PerformClick());
+                window.Controller.OnCommand(window.WorkspaceView, project, "AddMask");
+                ObjectLabelReferenceList list = (ObjectLabelReferenceList)project.ObjectPool.CreateNewObject(NativeObjectType.ObjectLabelReferenceList, false);
+                // the item as the tree's model makes it below the mask
+                window.Controller.OnCommand(window.WorkspaceView, new JVObjectItem(project.VisuFolderItem.Items.OfType<JVFileItem>().Single(), list), "Edit");
+                ObjectLabelReferenceListCtrl control = window.Controls.Find(list.Name, true).Single().Controls.OfType<ObjectLabelReferenceListCtrl>().Single();
+                Assert.Same(list.LabelReferences, Field<GridControl>(control, "_jvGridCtrlObjectLabelReferenceList").DataSource);
                 window.Close();
             }
         }
