@@ -283,12 +283,32 @@ namespace WorkspaceHost
                 new ToolStripMenuItem("Properties", null, (s, e) => Controller.ShowProperties(Controller.GetSelectedFileItem(ViewType.Workspace))),
                 new ToolStripMenuItem("Hotkeys", null, (s, e) => Controller.EditProjectHotkeys(Model.GetActiveProjectGuid())),
                 new ToolStripMenuItem("Update device", null, (s, e) => Controller.UpdateDevice(Marshal.GetIUnknownForObject(JvsSink))),
-                new ToolStripMenuItem("Library configuration", null, (s, e) => new JVLibMgrConfigurationLoader().CreateAndShowDotNetWindow())));
+                new ToolStripMenuItem("Library configuration", null, (s, e) => ShowLibraryConfiguration())));
             menu.Items.Add(new ToolStripMenuItem("Build", null,
                 new ToolStripMenuItem("Build", null, (s, e) => Model.Compile(Model.GetActiveProject())),
                 new ToolStripMenuItem("Build all", null, (s, e) => Model.BuildAll()),
                 new ToolStripMenuItem("Deploy", null, (s, e) => Model.Deploy(Model.GetActiveProject()))));
             return menu;
+        }
+
+        /// <summary>
+        /// The host's library configuration window: the loader's window in a frame with OK, made on the window's own
+        /// thread (the .NET side's GUI thread); OK saves the configuration, and closing the frame disposes the window.
+        /// </summary>
+        private void ShowLibraryConfiguration()
+        {
+            JVLibMgrConfigurationLoader loader = new JVLibMgrConfigurationLoader();
+            Control view = Control.FromHandle(loader.CreateAndShowDotNetWindow(Handle));
+            view.BeginInvoke(new Action(() =>
+            {
+                Form frame = new Form { Text = "Library configuration", ClientSize = new Size(450, 330) };
+                Button ok = new Button { Text = "OK", Dock = DockStyle.Bottom };
+                ok.Click += (s, e) => BeginInvoke(new Action(() => { loader.SaveConfiguration(); frame.BeginInvoke(new Action(frame.Close)); }));
+                frame.FormClosed += (s, e) => BeginInvoke(new Action(loader.DisposeDotNetWindow));
+                view.Dock = DockStyle.Fill;
+                frame.Controls.AddRange(new[] { view, ok });
+                frame.Show();
+            }));
         }
 
         private void OpenWorkspace()
