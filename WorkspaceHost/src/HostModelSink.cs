@@ -5,12 +5,15 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
+using System.Xml;
 using Solnolia.Common.Contracts.Deployment;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.FileUtils;
 using Solnolia.Common.Contracts.Workspace;
 using Solnolia.Common.DataTypes.Resources;
+using Solnolia.Common.JetViewSystem.Display;
 using Solnolia.JetComponentFactory.Base;
 using Solnolia.JetComponentFactory.Native;
 using Solnolia.JVWorkspaceModel;
@@ -67,9 +70,11 @@ namespace WorkspaceHost
             Controller?.UpdateViews(ViewUpdateHint.WorkspaceLoaded);
         }
 
+        /// <summary>A new project: its object pool, and its first display, the active one.</summary>
         public bool OnCreateNewObjectPool(Guid guidProject, string serviceID_RelativePath, string newDisplayName)
         {
             Record("OnCreateNewObjectPool");
+            NewDisplayAdded(guidProject, serviceID_RelativePath, newDisplayName, JVDisplayType.Active);
             return CreateObjectPool(guidProject);
         }
 
@@ -341,12 +346,94 @@ namespace WorkspaceHost
             PoolModified(projectGuid);
         }
 
-        public void NewDisplayAdded(Guid guidProject, string serviceID_RelativePath, string newDisplayName, JVDisplayType newDisplayType) { Record("NewDisplayAdded"); }
-        public void SetActiveDisplay(Guid guidProject, string activeDisplayName) { Record("SetActiveDisplay"); }
-        public void SetExtendedDisplay(Guid guidProject, string activeDisplayName) { Record("SetExtendedDisplay"); }
-        public void DeleteDisplay(Guid guidProject, string deletedDisplayName) { Record("DeleteDisplay"); }
-        public void SaveDisplays(Guid guidProject) { Record("SaveDisplays"); }
-        public bool SetDisplayName(Guid guidProject, string oldName, string newName, out string errorMessage) { Record("SetDisplayName"); errorMessage = default; return false; }
+        /// <summary>The displays of the projects, as the host writes them to each project's .jvd (read by 001 JVDisplay).</summary>
+        private readonly Dictionary<Guid, XmlDocument> _displays = new Dictionary<Guid, XmlDocument>();
+
+        /// <summary>The project's displays; at first those of its .jvd, if it has one.</summary>
+        private XmlDocument Displays(Guid guidProject)
+        {
+            if (!_displays.TryGetValue(guidProject, out XmlDocument displays))
+            {
+                displays = new XmlDocument();
+                string file = System.IO.Path.ChangeExtension(_model.GetProjectPath(guidProject), ResFile.EXT_JVD);
+                if (System.IO.File.Exists(file))
+                    displays.Load(file);
+                else
+                    displays.AppendChild(displays.CreateElement("JVS-ISO-Device-Manager"));
+                _displays.Add(guidProject, displays);
+            }
+            return displays;
+        }
+
+        /// <summary>The project's display of the name; null when there is none.</summary>
+        private XmlElement Display(Guid guidProject, string name)
+        {
+            return Displays(guidProject).DocumentElement.SelectNodes(ResXML.ISO_DEVICE).Cast<XmlElement>().FirstOrDefault(d => d.GetAttribute(ResXML.NAME) == name);
+        }
+
+        /// <summary>Gives the flag (active or extended) to the display of the name and takes it from the others.</summary>
+        private void MarkDisplay(Guid guidProject, string flag, string name)
+        {
+            foreach (XmlElement display in Displays(guidProject).DocumentElement.SelectNodes(ResXML.ISO_DEVICE))
+                display.SetAttribute(flag, display.GetAttribute(ResXML.NAME) == name ? "1" : "0");
+        }
+
+        public void NewDisplayAdded(Guid guidProject, string serviceID_RelativePath, string newDisplayName, JVDisplayType newDisplayType)
+        {
+            Record("NewDisplayAdded");
+            XmlDocument displays = Displays(guidProject);
+            XmlElement display = displays.CreateElement(ResXML.ISO_DEVICE);
+            display.SetAttribute(ResXML.NAME, newDisplayName);
+            display.SetAttribute(ResXML.SERVICEID, serviceID_RelativePath);
+            display.SetAttribute(ResXML.ISACTIVE, "0");
+            display.SetAttribute(ResXML.ISEXTENDED, "0");
+            // the display's default properties (soft key mask sizes), which the compiler reads, are its template's
+            if (JVDisplayTemplates.TryGetTemplateByServiceID_RelativePath(serviceID_RelativePath, out JVDisplayTemplate template))
+            {
+                XmlDocument templateDocument = new XmlDocument();
+                templateDocument.Load(template.FullFileName);
+                XmlNode properties = templateDocument.DocumentElement.SelectSingleNode(ResXML.ISO_DEVICE + "/Propertysheet[@Name='DefaultProperties']");
+                if (properties != null)
+                    display.AppendChild(displays.ImportNode(properties, true));
+            }
+            displays.DocumentElement.AppendChild(display);
+            if (newDisplayType == JVDisplayType.Active)
+                MarkDisplay(guidProject, ResXML.ISACTIVE, newDisplayName);
+            else if (newDisplayType == JVDisplayType.Extended)
+                MarkDisplay(guidProject, ResXML.ISEXTENDED, newDisplayName);
+        }
+
+        public void SetActiveDisplay(Guid guidProject, string activeDisplayName) { Record("SetActiveDisplay"); MarkDisplay(guidProject, ResXML.ISACTIVE, activeDisplayName); }
+        public void SetExtendedDisplay(Guid guidProject, string activeDisplayName) { Record("SetExtendedDisplay"); MarkDisplay(guidProject, ResXML.ISEXTENDED, activeDisplayName); }
+
+        public void DeleteDisplay(Guid guidProject, string deletedDisplayName)
+        {
+            Record("DeleteDisplay");
+            XmlElement display = Display(guidProject, deletedDisplayName);
+            display?.ParentNode.RemoveChild(display);
+        }
+
+        public void SaveDisplays(Guid guidProject)
+        {
+            Record("SaveDisplays");
+            Displays(guidProject).Save(System.IO.Path.ChangeExtension(_model.GetProjectPath(guidProject), ResFile.EXT_JVD));
+        }
+
+        /// <summary>Renames the display unless the new name is empty or another display's.</summary>
+        public bool SetDisplayName(Guid guidProject, string oldName, string newName, out string errorMessage)
+        {
+            Record("SetDisplayName");
+            errorMessage = null;
+            XmlElement display = Display(guidProject, oldName);
+            if (display != null && !string.IsNullOrEmpty(newName) && (newName == oldName || Display(guidProject, newName) == null))
+            {
+                display.SetAttribute(ResXML.NAME, newName);
+                return true;
+            }
+            errorMessage = "The name \"" + newName + "\" is empty or is used by another display.";
+            return false;
+        }
+
         public bool ChangeObjectZOrder(Guid guidProject, IntPtr proxyPtr, int newZOrderIdx) { Record("ChangeObjectZOrder"); return false; }
         public bool ChangeMacroOrder(Guid guidProject, IntPtr oldEventHolderPtr, IntPtr oldEventPtr, int oldMacroIdx, IntPtr newEventHolderPtr, IntPtr newEventPtr, int newMacroIdx) { Record("ChangeMacroOrder"); return false; }
         public void AddLibMgrControl(Guid guidProject, Guid guidMask, string controlXml, int newZOrderIdx) { Record("AddLibMgrControl"); }

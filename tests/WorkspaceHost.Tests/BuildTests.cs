@@ -74,7 +74,8 @@ namespace WorkspaceHost.Tests
                 Assert.True(File.Exists(Path.Combine(output, "Line1.jor")));
                 Assert.True(File.Exists(Path.Combine(output, "JVER.xml")));
                 Assert.DoesNotContain("<Error ", File.ReadAllText(Path.Combine(project.ProjectPath, "obj", "BuildResults.xml")));
-                Assert.Contains("\nBuild finished. 0 Error(s)", host.BuildOutput.Text);
+                // the host's .jvd names the active display, which the build validates
+                Assert.Contains("\nBuild finished. 0 Error(s), 0 Warning(s)", host.BuildOutput.Text);
                 Assert.Contains("\nbuilt\n", host.BuildOutput.Text);
                 host.Close();
             }
