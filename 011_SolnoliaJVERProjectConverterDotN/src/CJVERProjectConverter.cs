@@ -341,8 +341,9 @@ namespace Solnolia.JVERProjectConverterDotNet
                 catch (Exception)
                 {
                     // On a load failure the flag is replaced rather than combined, and the checks
-                    // below still run on the document that failed to load.
+                    // below, which need the document, are skipped.
                     eConversionType = ConversionType.XMLEXCEPTION;
+                    return true;
                 }
 
                 var updatesDoneInSystemResources = false;
