@@ -15,6 +15,10 @@ namespace WorkspaceHost
             {
                 window.Start(args.Length > 0 ? args[0] : null);
                 Application.Run(window);
+                // Forms that were shown and never disposed are finalized now, while the window's resources (GDI+) are
+                // still there: finalized at the process's end, they fail.
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
             }
         }
     }
