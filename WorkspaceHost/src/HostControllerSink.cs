@@ -110,7 +110,7 @@ namespace WorkspaceHost
             ObjectPool pool = NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(guidProject);
             ObjectPoolItem macro = MacroItem.CreateNewObject(pool, false);
             ((INativeBaseObject*)eventPtr)->AddChild((INativeBaseObject*)macro.RawObjectPtr);
-            pool.Modified = true;
+            HostModelSink.PoolModified(guidProject);
             MacroEditorGrid editor = new MacroEditorGrid();
             _host.AddDocument(macro.Name, editor);
             editor.Init(new HostMacroEditorSink(guidProject), Guid.Empty, true);
@@ -152,7 +152,7 @@ namespace WorkspaceHost
                     }
                 }
             }
-            Solnolia.JetComponentFactory.Base.NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(guidProject).Modified = true;
+            HostModelSink.PoolModified(guidProject);
         }
 
         public void OnObjectMultiSelectionChanged(Guid guidProject, Guid guidMask, IEnumerator selectedObjects) { Record("OnObjectMultiSelectionChanged"); }

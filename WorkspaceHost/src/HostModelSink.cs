@@ -16,6 +16,7 @@ using Solnolia.Common.DataTypes.Resources;
 using Solnolia.Common.JetViewSystem.Display;
 using Solnolia.JetComponentFactory.Base;
 using Solnolia.JetComponentFactory.Native;
+using Solnolia.JVERProjectConverterDotNet;
 using Solnolia.JVWorkspaceModel;
 using Solnolia.JVWorkspaceView.WorkspaceController;
 
@@ -26,7 +27,6 @@ namespace WorkspaceHost
         private readonly MainWindow _host;
         private readonly INativeComponentFactory* _factory;
         private readonly Model _model;
-        private int _maskCount;
 
         public HostModelSink(MainWindow host, INativeComponentFactory* factory, Model model)
         {
@@ -46,11 +46,23 @@ namespace WorkspaceHost
             Calls.Add(name);
         }
 
+        /// <summary>The projects whose object pools the host holds.</summary>
+        private readonly HashSet<Guid> _pools = new HashSet<Guid>();
+
         /// <summary>The host's native half creates a project's object pool, which 003 then wraps.</summary>
         private bool CreateObjectPool(Guid guidProject)
         {
             _factory->GetObjectPoolManager()->CreateObjectPool(guidProject.ToString(), _model.GetProjectPath(guidProject));
+            _pools.Add(guidProject);
             return NativeComponents.GetObjectPoolMgr().CreateNewObjectPool(guidProject);
+        }
+
+        /// <summary>The project's object pool leaves 003's pool manager and the host's native half.</summary>
+        private void RemoveObjectPool(Guid guidProject)
+        {
+            NativeComponents.GetObjectPoolMgr().RemoveObjectPool(NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(guidProject));
+            _factory->GetObjectPoolManager()->RemoveObjectPool(guidProject.ToString());
+            _pools.Remove(guidProject);
         }
 
         /// <summary>Creates and loads the project's object pool unless the host holds it already.</summary>
@@ -81,7 +93,7 @@ namespace WorkspaceHost
         public void OnRemoveObjectPool(Guid guidProject, bool removeFromDisk)
         {
             Record("OnRemoveObjectPool");
-            _factory->GetObjectPoolManager()->RemoveObjectPool(guidProject.ToString());
+            RemoveObjectPool(guidProject);
         }
 
         /// <summary>The object pool lives in the host's memory only (see stubs/NativeObjectPool).</summary>
@@ -99,8 +111,10 @@ namespace WorkspaceHost
             nNewMaskObjectID = 1;
             for (int i = 0; i < pool->GetObjectCount(); i++)
                 nNewMaskObjectID = Math.Max(nNewMaskObjectID, (int)pool->GetObjectAt(i)->GetObjectId() + 1);
+            // the first free name of the project's pool
+            int number = 0;
             do
-                sNewMaskName = "Mask" + ++_maskCount;
+                sNewMaskName = "Mask" + ++number;
             while (!IsNameFree(pool, null, sNewMaskName));
         }
 
@@ -194,7 +208,20 @@ namespace WorkspaceHost
         public void WriteToBuildMessageWindow(string newLine) { Record("WriteToBuildMessageWindow"); _host.WriteBuildOutput(newLine); }
         public void WriteToDeploymentMessageWindow(string newLine) { Record("WriteToDeploymentMessageWindow"); _host.WriteBuildOutput(newLine); }
         public void OnProjectModifiedChanged(Guid guidProject, bool bModifiedFlag) { Record("OnProjectModifiedChanged"); }
-        public void OnAfterCloseWorkspace() { Record("OnAfterCloseWorkspace"); }
+
+        /// <summary>
+        /// The closed workspace's object pools and displays leave the host, so that opening it again loads them anew,
+        /// and its document pages close.
+        /// </summary>
+        public void OnAfterCloseWorkspace()
+        {
+            Record("OnAfterCloseWorkspace");
+            foreach (Guid guidProject in _pools.ToArray())
+                RemoveObjectPool(guidProject);
+            _displays.Clear();
+            _host.CloseDocuments();
+        }
+
 
         /// <summary>Writes the new mask's document and adds the mask, with its name, id and document, to the project's pool.</summary>
         public bool OnCreateNewMaskFile(Guid guidProject, string fullFileName, MaskType maskType, string objectName, int objectID, Guid newMaskGuid, JVDisplayType displayType)
@@ -463,8 +490,41 @@ namespace WorkspaceHost
         public void ScrollbarSizeInPercentChanged( Guid guidProject, int scrollbarSizeInPercent, int scrollbarArrowSizeInPercent) { Record("ScrollbarSizeInPercentChanged"); }
         public bool IsCameraItemInUse( Guid guidProject, string camaraConfigurationName) { Record("IsCameraItemInUse"); return false; }
         public void OnCameraItemNameChanged( Guid guidProject, string oldName, string newName) { Record("OnCameraItemNameChanged"); }
-        public void RenameWorkspace(string strOldWorkspaceFullFileName, string strNewWorkspaceFileName, bool bRenameDirectory) { Record("RenameWorkspace"); }
-        public void RenameProject(string strOldProjectFullFileName, string strNewProjectFileName, string strWorkspaceFullFileName, bool bRenameDirectory) { Record("RenameProject"); }
+
+        /// <summary>
+        /// Renames the workspace's file, and its folder when asked, through the converter (011): the workspace is saved and
+        /// closed first, and opened again under its new name.
+        /// </summary>
+        public void RenameWorkspace(string strOldWorkspaceFullFileName, string strNewWorkspaceFileName, bool bRenameDirectory)
+        {
+            Record("RenameWorkspace");
+            if (!_model.SaveWorkspace(true, false))
+                return;
+            _model.CloseWorkspace();
+            string workspaceFile = strOldWorkspaceFullFileName;
+            new CJVERProjectConverter().RenameWorkspace(strOldWorkspaceFullFileName, strNewWorkspaceFileName, bRenameDirectory, ref workspaceFile);
+            _model.LoadWorkspace(workspaceFile, true);
+        }
+
+        /// <summary>
+        /// Renames the project's files, and its folder when asked, and its entry in the workspace through the converter
+        /// (011): the workspace is saved and closed first, and opened again.
+        /// </summary>
+        public void RenameProject(string strOldProjectFullFileName, string strNewProjectFileName, string strWorkspaceFullFileName, bool bRenameDirectory)
+        {
+            Record("RenameProject");
+            if (!_model.SaveWorkspace(true, false))
+                return;
+            _model.CloseWorkspace();
+            string projectFile = null;
+            string workspaceFile = strWorkspaceFullFileName;
+            // a workspace in the project's folder moves with it
+            if (new CJVERProjectConverter().RenameProject(strOldProjectFullFileName, strNewProjectFileName, strWorkspaceFullFileName, bRenameDirectory, ref projectFile)
+                && bRenameDirectory && System.IO.Path.GetDirectoryName(strOldProjectFullFileName) == System.IO.Path.GetDirectoryName(strWorkspaceFullFileName))
+                workspaceFile = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(projectFile), System.IO.Path.GetFileName(strWorkspaceFullFileName));
+            _model.LoadWorkspace(workspaceFile, true);
+        }
+
         public void OpenObjectInComponentEditor( Guid guidProject, IntPtr objectPtr) { Record("OpenObjectInComponentEditor"); }
         public void OnDeployByFTP_Message(string message)
         {

@@ -6,6 +6,7 @@ using System;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Solnolia.Common.Contracts.Enum;
@@ -120,7 +121,8 @@ namespace WorkspaceHost
             // Under Mono the process's main module is the runtime; the installation (Templates) is this program's folder.
             JVSpecialFolder.TestFakeModuleFileName = typeof(MainWindow).Assembly.Location;
             // The window exists before the parts start, as the native one does: their threads post to it.
-            CreateHandle();
+            if (!IsHandleCreated)
+                CreateHandle();
             ProjectMgr = new CCWProjectMgr();
             JvsSink = new HostJvsCallbackSink();
             ProjectMgr.CreateDotNetSingletons(Marshal.GetIUnknownForObject(JvsSink), false);
@@ -186,6 +188,8 @@ namespace WorkspaceHost
             LibraryView = CreateWpfView(() => new LibraryClientView());
             AlarmCtrl = new AlarmCtrl { Dock = DockStyle.Fill };
             ((IAlarmCtrl)AlarmCtrl).SetSink(AlarmSink);
+            // It follows the workspace only with its window, which the native host's docked panes have from the start.
+            IntPtr alarmWindow = AlarmCtrl.Handle;
             NotificationPolicy = CreateWpfView(() => new UCNotificationPolicy());
             ExternalDataReferences = CreateWpfView(() => new UCExternalDataReferences());
             // It follows the workspace from the first time its pane shows.
@@ -242,6 +246,15 @@ namespace WorkspaceHost
             TabPage page = new TabPage(Path.GetFileName(documentFile)) { Name = documentFile, Controls = { control } };
             _documents.TabPages.Add(page);
             _documents.SelectedTab = page;
+        }
+
+        /// <summary>Closes the document pages.</summary>
+        public void CloseDocuments()
+        {
+            TabPage[] pages = _documents.TabPages.Cast<TabPage>().ToArray();
+            _documents.TabPages.Clear();
+            foreach (TabPage page in pages)
+                page.Dispose();
         }
 
         /// <summary>Appends the text to the page "Build" on the window's thread (builds and deployments run on others).</summary>

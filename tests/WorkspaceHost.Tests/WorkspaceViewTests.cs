@@ -25,6 +25,7 @@ using Solnolia.JVWorkspaceView.Dialogs.FindObject;
 using Solnolia.Controls.UserControls.AddEvent;
 using Solnolia.Controls.UserControls.MacroEditor;
 using Solnolia.JVWorkspaceModel.Hardware;
+using Solnolia.JVWorkspaceModel.Workspace.AlarmService;
 using Xunit;
 
 namespace WorkspaceHost.Tests
@@ -206,6 +207,24 @@ namespace WorkspaceHost.Tests
                 window.Controller.OnCommand(window.WorkspaceView, new JVObjectItem(project.VisuFolderItem.Items.OfType<JVFileItem>().Single(), list), "Edit");
                 ObjectLabelReferenceListCtrl control = window.Controls.Find(list.Name, true).Single().Controls.OfType<ObjectLabelReferenceListCtrl>().Single();
                 Assert.Same(list.LabelReferences, Field<GridControl>(control, "_jvGridCtrlObjectLabelReferenceList").DataSource);
+                window.Close();
+            }
+        }
+
+        // W6: the docked alarm editor shows the active project's alarm service, loaded with the project's object pool,
+        // also after File > Close workspace and File > Open workspace.
+        [Fact]
+        public void W6_AlarmCtrl_ShowsTheAlarmServiceAfterTheWorkspaceIsClosedAndOpenedAgain()
+        {
+            using (MainWindow window = Open(out JVProjectItem project))
+            {
+                string workspaceFile = window.Model.WorkspaceItem.ItemPath;
+                ClickMenu(window, "Close workspace");
+                OnDialog<Form>(f => { f.Controls.OfType<ComboBox>().Single(c => c.Text == "").Text = workspaceFile; f.Controls.OfType<Button>().Single(b => b.Text == "Open").PerformClick(); }, "DialogForm");
+                ClickMenu(window, "Open workspace");
+                AlarmServiceFile alarms = window.Model.GetActiveProject().AlarmServiceFile;
+                Assert.Same(alarms, Field<AlarmServiceFile>(window.AlarmCtrl, "_alarmServiceFile"));
+                Assert.NotEmpty(alarms.Root.Children);
                 window.Close();
             }
         }
