@@ -1,6 +1,7 @@
 // Stands in for the native main window's workspace controller sink (IJVWorkspaceControllerSinkCOM, handed to
 // 014's JVWorkspaceController; that program is not in this repository): it answers which views are docked,
-// opens a document's control, shows or hides a docked view, and records the other calls and returns.
+// opens a document's or a pool object's control, hands a tag database to the docked external data references,
+// shows or hides a docked view, and records the other calls and returns.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,7 +1,8 @@
 // Stands in for the native main window's model sink (IJVWorkspaceModelSinkCOM; that program is not in this
 // repository): it does what the host does for the calls the workspace model makes while a workspace is
-// opened, saved and closed, updates the views after a workspace opened, saves the object pools, builds and
-// deploys, and records the other calls and returns.
+// opened, saved and closed, updates the views after a workspace opened, saves the object pools and the displays
+// (.jvd), renames workspaces and projects, shows the build and deployment messages, builds and deploys, and
+// records the other calls and returns.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -221,7 +222,6 @@ namespace WorkspaceHost
             _displays.Clear();
             _host.CloseDocuments();
         }
-
 
         /// <summary>Writes the new mask's document and adds the mask, with its name, id and document, to the project's pool.</summary>
         public bool OnCreateNewMaskFile(Guid guidProject, string fullFileName, MaskType maskType, string objectName, int objectID, Guid newMaskGuid, JVDisplayType displayType)
