@@ -1,18 +1,23 @@
 // Stands in for the native main window's model sink (IJVWorkspaceModelSinkCOM; that program is not in this
 // repository): it does what the host does for the calls the workspace model makes while a workspace is
-// opened, saved and closed, updates the views after a workspace opened, saves the object pools, builds and
-// deploys, and records the other calls and returns.
+// opened, saved and closed, updates the views after a workspace opened, saves the object pools and the displays
+// (.jvd), renames workspaces and projects, shows the build and deployment messages, builds and deploys, and
+// records the other calls and returns.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
+using System.Xml;
 using Solnolia.Common.Contracts.Deployment;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.FileUtils;
 using Solnolia.Common.Contracts.Workspace;
 using Solnolia.Common.DataTypes.Resources;
+using Solnolia.Common.JetViewSystem.Display;
 using Solnolia.JetComponentFactory.Base;
 using Solnolia.JetComponentFactory.Native;
+using Solnolia.JVERProjectConverterDotNet;
 using Solnolia.JVWorkspaceModel;
 using Solnolia.JVWorkspaceView.WorkspaceController;
 
@@ -23,7 +28,6 @@ namespace WorkspaceHost
         private readonly MainWindow _host;
         private readonly INativeComponentFactory* _factory;
         private readonly Model _model;
-        private int _maskCount;
 
         public HostModelSink(MainWindow host, INativeComponentFactory* factory, Model model)
         {
@@ -43,11 +47,23 @@ namespace WorkspaceHost
             Calls.Add(name);
         }
 
+        /// <summary>The projects whose object pools the host holds.</summary>
+        private readonly HashSet<Guid> _pools = new HashSet<Guid>();
+
         /// <summary>The host's native half creates a project's object pool, which 003 then wraps.</summary>
         private bool CreateObjectPool(Guid guidProject)
         {
             _factory->GetObjectPoolManager()->CreateObjectPool(guidProject.ToString(), _model.GetProjectPath(guidProject));
+            _pools.Add(guidProject);
             return NativeComponents.GetObjectPoolMgr().CreateNewObjectPool(guidProject);
+        }
+
+        /// <summary>The project's object pool leaves 003's pool manager and the host's native half.</summary>
+        private void RemoveObjectPool(Guid guidProject)
+        {
+            NativeComponents.GetObjectPoolMgr().RemoveObjectPool(NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(guidProject));
+            _factory->GetObjectPoolManager()->RemoveObjectPool(guidProject.ToString());
+            _pools.Remove(guidProject);
         }
 
         /// <summary>Creates and loads the project's object pool unless the host holds it already.</summary>
@@ -67,16 +83,18 @@ namespace WorkspaceHost
             Controller?.UpdateViews(ViewUpdateHint.WorkspaceLoaded);
         }
 
+        /// <summary>A new project: its object pool, and its first display, the active one.</summary>
         public bool OnCreateNewObjectPool(Guid guidProject, string serviceID_RelativePath, string newDisplayName)
         {
             Record("OnCreateNewObjectPool");
+            NewDisplayAdded(guidProject, serviceID_RelativePath, newDisplayName, JVDisplayType.Active);
             return CreateObjectPool(guidProject);
         }
 
         public void OnRemoveObjectPool(Guid guidProject, bool removeFromDisk)
         {
             Record("OnRemoveObjectPool");
-            _factory->GetObjectPoolManager()->RemoveObjectPool(guidProject.ToString());
+            RemoveObjectPool(guidProject);
         }
 
         /// <summary>The object pool lives in the host's memory only (see stubs/NativeObjectPool).</summary>
@@ -94,8 +112,10 @@ namespace WorkspaceHost
             nNewMaskObjectID = 1;
             for (int i = 0; i < pool->GetObjectCount(); i++)
                 nNewMaskObjectID = Math.Max(nNewMaskObjectID, (int)pool->GetObjectAt(i)->GetObjectId() + 1);
+            // the first free name of the project's pool
+            int number = 0;
             do
-                sNewMaskName = "Mask" + ++_maskCount;
+                sNewMaskName = "Mask" + ++number;
             while (!IsNameFree(pool, null, sNewMaskName));
         }
 
@@ -189,7 +209,19 @@ namespace WorkspaceHost
         public void WriteToBuildMessageWindow(string newLine) { Record("WriteToBuildMessageWindow"); _host.WriteBuildOutput(newLine); }
         public void WriteToDeploymentMessageWindow(string newLine) { Record("WriteToDeploymentMessageWindow"); _host.WriteBuildOutput(newLine); }
         public void OnProjectModifiedChanged(Guid guidProject, bool bModifiedFlag) { Record("OnProjectModifiedChanged"); }
-        public void OnAfterCloseWorkspace() { Record("OnAfterCloseWorkspace"); }
+
+        /// <summary>
+        /// The closed workspace's object pools and displays leave the host, so that opening it again loads them anew,
+        /// and its document pages close.
+        /// </summary>
+        public void OnAfterCloseWorkspace()
+        {
+            Record("OnAfterCloseWorkspace");
+            foreach (Guid guidProject in _pools.ToArray())
+                RemoveObjectPool(guidProject);
+            _displays.Clear();
+            _host.CloseDocuments();
+        }
 
         /// <summary>Writes the new mask's document and adds the mask, with its name, id and document, to the project's pool.</summary>
         public bool OnCreateNewMaskFile(Guid guidProject, string fullFileName, MaskType maskType, string objectName, int objectID, Guid newMaskGuid, JVDisplayType displayType)
@@ -341,12 +373,94 @@ namespace WorkspaceHost
             PoolModified(projectGuid);
         }
 
-        public void NewDisplayAdded(Guid guidProject, string serviceID_RelativePath, string newDisplayName, JVDisplayType newDisplayType) { Record("NewDisplayAdded"); }
-        public void SetActiveDisplay(Guid guidProject, string activeDisplayName) { Record("SetActiveDisplay"); }
-        public void SetExtendedDisplay(Guid guidProject, string activeDisplayName) { Record("SetExtendedDisplay"); }
-        public void DeleteDisplay(Guid guidProject, string deletedDisplayName) { Record("DeleteDisplay"); }
-        public void SaveDisplays(Guid guidProject) { Record("SaveDisplays"); }
-        public bool SetDisplayName(Guid guidProject, string oldName, string newName, out string errorMessage) { Record("SetDisplayName"); errorMessage = default; return false; }
+        /// <summary>The displays of the projects, as the host writes them to each project's .jvd (read by 001 JVDisplay).</summary>
+        private readonly Dictionary<Guid, XmlDocument> _displays = new Dictionary<Guid, XmlDocument>();
+
+        /// <summary>The project's displays; at first those of its .jvd, if it has one.</summary>
+        private XmlDocument Displays(Guid guidProject)
+        {
+            if (!_displays.TryGetValue(guidProject, out XmlDocument displays))
+            {
+                displays = new XmlDocument();
+                string file = System.IO.Path.ChangeExtension(_model.GetProjectPath(guidProject), ResFile.EXT_JVD);
+                if (System.IO.File.Exists(file))
+                    displays.Load(file);
+                else
+                    displays.AppendChild(displays.CreateElement("JVS-ISO-Device-Manager"));
+                _displays.Add(guidProject, displays);
+            }
+            return displays;
+        }
+
+        /// <summary>The project's display of the name; null when there is none.</summary>
+        private XmlElement Display(Guid guidProject, string name)
+        {
+            return Displays(guidProject).DocumentElement.SelectNodes(ResXML.ISO_DEVICE).Cast<XmlElement>().FirstOrDefault(d => d.GetAttribute(ResXML.NAME) == name);
+        }
+
+        /// <summary>Gives the flag (active or extended) to the display of the name and takes it from the others.</summary>
+        private void MarkDisplay(Guid guidProject, string flag, string name)
+        {
+            foreach (XmlElement display in Displays(guidProject).DocumentElement.SelectNodes(ResXML.ISO_DEVICE))
+                display.SetAttribute(flag, display.GetAttribute(ResXML.NAME) == name ? "1" : "0");
+        }
+
+        public void NewDisplayAdded(Guid guidProject, string serviceID_RelativePath, string newDisplayName, JVDisplayType newDisplayType)
+        {
+            Record("NewDisplayAdded");
+            XmlDocument displays = Displays(guidProject);
+            XmlElement display = displays.CreateElement(ResXML.ISO_DEVICE);
+            display.SetAttribute(ResXML.NAME, newDisplayName);
+            display.SetAttribute(ResXML.SERVICEID, serviceID_RelativePath);
+            display.SetAttribute(ResXML.ISACTIVE, "0");
+            display.SetAttribute(ResXML.ISEXTENDED, "0");
+            // the display's default properties (soft key mask sizes), which the compiler reads, are its template's
+            if (JVDisplayTemplates.TryGetTemplateByServiceID_RelativePath(serviceID_RelativePath, out JVDisplayTemplate template))
+            {
+                XmlDocument templateDocument = new XmlDocument();
+                templateDocument.Load(template.FullFileName);
+                XmlNode properties = templateDocument.DocumentElement.SelectSingleNode(ResXML.ISO_DEVICE + "/Propertysheet[@Name='DefaultProperties']");
+                if (properties != null)
+                    display.AppendChild(displays.ImportNode(properties, true));
+            }
+            displays.DocumentElement.AppendChild(display);
+            if (newDisplayType == JVDisplayType.Active)
+                MarkDisplay(guidProject, ResXML.ISACTIVE, newDisplayName);
+            else if (newDisplayType == JVDisplayType.Extended)
+                MarkDisplay(guidProject, ResXML.ISEXTENDED, newDisplayName);
+        }
+
+        public void SetActiveDisplay(Guid guidProject, string activeDisplayName) { Record("SetActiveDisplay"); MarkDisplay(guidProject, ResXML.ISACTIVE, activeDisplayName); }
+        public void SetExtendedDisplay(Guid guidProject, string activeDisplayName) { Record("SetExtendedDisplay"); MarkDisplay(guidProject, ResXML.ISEXTENDED, activeDisplayName); }
+
+        public void DeleteDisplay(Guid guidProject, string deletedDisplayName)
+        {
+            Record("DeleteDisplay");
+            XmlElement display = Display(guidProject, deletedDisplayName);
+            display?.ParentNode.RemoveChild(display);
+        }
+
+        public void SaveDisplays(Guid guidProject)
+        {
+            Record("SaveDisplays");
+            Displays(guidProject).Save(System.IO.Path.ChangeExtension(_model.GetProjectPath(guidProject), ResFile.EXT_JVD));
+        }
+
+        /// <summary>Renames the display unless the new name is empty or another display's.</summary>
+        public bool SetDisplayName(Guid guidProject, string oldName, string newName, out string errorMessage)
+        {
+            Record("SetDisplayName");
+            errorMessage = null;
+            XmlElement display = Display(guidProject, oldName);
+            if (display != null && !string.IsNullOrEmpty(newName) && (newName == oldName || Display(guidProject, newName) == null))
+            {
+                display.SetAttribute(ResXML.NAME, newName);
+                return true;
+            }
+            errorMessage = "The name \"" + newName + "\" is empty or is used by another display.";
+            return false;
+        }
+
         public bool ChangeObjectZOrder(Guid guidProject, IntPtr proxyPtr, int newZOrderIdx) { Record("ChangeObjectZOrder"); return false; }
         public bool ChangeMacroOrder(Guid guidProject, IntPtr oldEventHolderPtr, IntPtr oldEventPtr, int oldMacroIdx, IntPtr newEventHolderPtr, IntPtr newEventPtr, int newMacroIdx) { Record("ChangeMacroOrder"); return false; }
         public void AddLibMgrControl(Guid guidProject, Guid guidMask, string controlXml, int newZOrderIdx) { Record("AddLibMgrControl"); }
@@ -376,8 +490,41 @@ namespace WorkspaceHost
         public void ScrollbarSizeInPercentChanged( Guid guidProject, int scrollbarSizeInPercent, int scrollbarArrowSizeInPercent) { Record("ScrollbarSizeInPercentChanged"); }
         public bool IsCameraItemInUse( Guid guidProject, string camaraConfigurationName) { Record("IsCameraItemInUse"); return false; }
         public void OnCameraItemNameChanged( Guid guidProject, string oldName, string newName) { Record("OnCameraItemNameChanged"); }
-        public void RenameWorkspace(string strOldWorkspaceFullFileName, string strNewWorkspaceFileName, bool bRenameDirectory) { Record("RenameWorkspace"); }
-        public void RenameProject(string strOldProjectFullFileName, string strNewProjectFileName, string strWorkspaceFullFileName, bool bRenameDirectory) { Record("RenameProject"); }
+
+        /// <summary>
+        /// Renames the workspace's file, and its folder when asked, through the converter (011): the workspace is saved and
+        /// closed first, and opened again under its new name.
+        /// </summary>
+        public void RenameWorkspace(string strOldWorkspaceFullFileName, string strNewWorkspaceFileName, bool bRenameDirectory)
+        {
+            Record("RenameWorkspace");
+            if (!_model.SaveWorkspace(true, false))
+                return;
+            _model.CloseWorkspace();
+            string workspaceFile = strOldWorkspaceFullFileName;
+            new CJVERProjectConverter().RenameWorkspace(strOldWorkspaceFullFileName, strNewWorkspaceFileName, bRenameDirectory, ref workspaceFile);
+            _model.LoadWorkspace(workspaceFile, true);
+        }
+
+        /// <summary>
+        /// Renames the project's files, and its folder when asked, and its entry in the workspace through the converter
+        /// (011): the workspace is saved and closed first, and opened again.
+        /// </summary>
+        public void RenameProject(string strOldProjectFullFileName, string strNewProjectFileName, string strWorkspaceFullFileName, bool bRenameDirectory)
+        {
+            Record("RenameProject");
+            if (!_model.SaveWorkspace(true, false))
+                return;
+            _model.CloseWorkspace();
+            string projectFile = null;
+            string workspaceFile = strWorkspaceFullFileName;
+            // a workspace in the project's folder moves with it
+            if (new CJVERProjectConverter().RenameProject(strOldProjectFullFileName, strNewProjectFileName, strWorkspaceFullFileName, bRenameDirectory, ref projectFile)
+                && bRenameDirectory && System.IO.Path.GetDirectoryName(strOldProjectFullFileName) == System.IO.Path.GetDirectoryName(strWorkspaceFullFileName))
+                workspaceFile = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(projectFile), System.IO.Path.GetFileName(strWorkspaceFullFileName));
+            _model.LoadWorkspace(workspaceFile, true);
+        }
+
         public void OpenObjectInComponentEditor( Guid guidProject, IntPtr objectPtr) { Record("OpenObjectInComponentEditor"); }
         public void OnDeployByFTP_Message(string message)
         {
