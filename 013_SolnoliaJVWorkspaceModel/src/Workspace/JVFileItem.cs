@@ -46,7 +46,7 @@ namespace Solnolia.JVWorkspaceModel.Workspace
             else
             {
                 RecalcIsLink();
-                if (!string.IsNullOrEmpty(ItemPath) && !File.Exists(ItemPath))
+                if (!string.IsNullOrEmpty(ItemPath) && !File.Exists(ItemPath) && !Directory.Exists(ItemPath))
                 {
                     Project.AddNotExistingFile(this);
                 }

@@ -576,9 +576,10 @@ public partial class JVWorkspaceController : Solnolia.Common.COM.ComObjectLoader
             existing = true;
         }
 
-        JVFileItem newMaskitem;  // dummy
-        // The out item is not used here.
+        JVFileItem newMaskitem;
         Model.Instance.AddFolder(workspaceItem, dlg.FolderName, existing, out newMaskitem);
+        if (newMaskitem != null)
+            view.OnItemAdded(newMaskitem);
     }
 
     public void AddFolder(Guid guidProject)

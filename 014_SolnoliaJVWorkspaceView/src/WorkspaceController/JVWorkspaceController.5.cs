@@ -97,11 +97,11 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
 
                 if (maskFolderItem == null)
                 {
-                    // A file item counts only when it is a visu folder. Its item path is already
-                    // the directory, so no GetDirectoryName is applied.
+                    // A file item counts only when it is a folder. Its item path is already the
+                    // directory, so no GetDirectoryName is applied.
                     if (item is JVFileItem fileItem)
                     {
-                        if (fileItem.ItemType == WorkspaceItemType.JVFolder_VISU)
+                        if (fileItem.ItemType == WorkspaceItemType.Folder)
                         {
                             maskFolderItem = fileItem;
                             itemPath = fileItem.ItemPath;
