@@ -597,11 +597,11 @@ public partial class JVWorkspaceController : ComObjectLoader, IJVWorkspaceContro
                     // An emptied folder gets the folder itself selected instead of a child.
                     if (parent.Items.Count > 0)
                     {
-                        view.SelectItem(index < parent.Items.Count ? parent.Items[index] : parent.Items[parent.Items.Count - 1]);
+                        view.OnItemRemoved(parent, index < parent.Items.Count ? parent.Items[index] : parent.Items[parent.Items.Count - 1]);
                     }
                     else
                     {
-                        view.SelectItem(parent);
+                        view.OnItemRemoved(parent, parent);
                     }
                 }
             }

@@ -82,12 +82,12 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
             // If the model refuses to remove the mask, nothing is saved or redrawn.
             if (!Model.Instance.RemoveMask(fileItem.Project, fileItem))
                 return;
+            view.OnItemRemoved(fileItem.Parent, fileItem.Parent);
 
             // The removal is saved right away; the tree is redrawn and the parent selected only
             // when that save succeeds.
             if (projItem.Save(true, true, false))
             {
-                view.RedrawItem(fileItem.Project);
                 view.Redraw();
                 view.SelectItem(fileItem.Parent);
                 Model.Instance.TraceEvent(JVTraceEventType.Information, 0,
