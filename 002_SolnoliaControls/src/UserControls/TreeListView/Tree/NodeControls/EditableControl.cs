@@ -14,7 +14,8 @@ namespace Solnolia.Controls.UserControls.TreeListView.Tree.NodeControls
 	public abstract class EditableControl : InteractiveControl
 	{
 		/// <summary>
-		/// A left click on the node that was already selected opens the editor.
+		/// A left click on the node that was already selected opens the editor at once, not after the
+		/// double-click time.
 		/// </summary>
 		[DefaultValue(false)]
 		public bool EditOnClick { get; set; }
@@ -93,12 +94,43 @@ namespace Solnolia.Controls.UserControls.TreeListView.Tree.NodeControls
 			return CalculateEditorSize(context);
 		}
 
+		private Timer _editTimer;
+		private bool _doubleClicked;
+
+		/// <summary>
+		/// Without EditOnClick, the click on the selected node opens the editor once the double-click
+		/// time has passed without a double click.
+		/// </summary>
 		public override void OnAfterMouseUp(TreeNodeAdvMouseEventArgs args)
 		{
 			base.OnAfterMouseUp(args);
-			if (!args.Handled && EditOnClick && args.Button == MouseButtons.Left && args.ModifierKeys == Keys.None
-				&& args.NodeWasSelected && CanEdit(args.Node))
+			bool doubleClicked = _doubleClicked;
+			_doubleClicked = false;
+			if (args.Handled || doubleClicked || args.Button != MouseButtons.Left || args.ModifierKeys != Keys.None
+				|| !args.NodeWasSelected || !CanEdit(args.Node))
+				return;
+			if (EditOnClick)
+			{
 				BeginEdit(args.Node, false);
+				return;
+			}
+			TreeNodeAdv node = args.Node;
+			_editTimer?.Dispose();
+			_editTimer = new Timer { Interval = SystemInformation.DoubleClickTime };
+			_editTimer.Tick += (s, e) =>
+			{
+				_editTimer.Dispose();
+				if (Parent != null && Parent.CurrentNode == node)
+					BeginEdit(node, false);
+			};
+			_editTimer.Start();
+		}
+
+		public override void OnMouseDoubleClick(TreeNodeAdvMouseEventArgs args)
+		{
+			base.OnMouseDoubleClick(args);
+			_doubleClicked = true;
+			_editTimer?.Dispose();
 		}
 	}
 }
