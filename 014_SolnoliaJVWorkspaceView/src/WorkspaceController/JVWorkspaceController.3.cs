@@ -73,9 +73,9 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
                 sourceFolderStr += "/";
 
             string targetFolder;
-            // A project item's path is used as the folder itself; for any other target the folder
-            // holding its file is used.
-            if (targetItem.ItemType == WorkspaceItemType.Project)
+            // A project's or a folder's path is used as the folder itself; for any other target the
+            // folder holding its file is used.
+            if (targetItem.ItemType == WorkspaceItemType.Project || targetItem.ItemType == WorkspaceItemType.Folder)
             {
                 targetFolder = targetItem.ItemPath.Replace('\\', '/');
             }

@@ -489,9 +489,8 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
 
     /// <summary>
     /// A bitmap dropped on a mask counts as a drop on that mask. Otherwise the target must be a
-    /// VisuFolder, VisualisationFolder, SourceCodeFile or File. A mask may only move within its own
-    /// project, into a VisualisationFolder or SourceCodeFile, so a mask can never land on another
-    /// mask.
+    /// VisuFolder, VisualisationFolder, Folder, SourceCodeFile or File. An item of type File may only
+    /// move within its own project, into a VisualisationFolder or SourceCodeFile.
     /// </summary>
     internal bool TryGetDropNodeTargetForFile(JVFileItem fileItem, out JVWorkspaceItemBase dropTarget)
     {
@@ -511,7 +510,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
           dropTarget = nodeTarget;
           return true;
         }
-        else if (nodeTarget.ItemType != WorkspaceItemType.VisuFolder && nodeTarget.ItemType != WorkspaceItemType.VisualisationFolder
+        else if (nodeTarget.ItemType != WorkspaceItemType.VisuFolder && nodeTarget.ItemType != WorkspaceItemType.VisualisationFolder && nodeTarget.ItemType != WorkspaceItemType.Folder
                                                                      && nodeTarget.ItemType != WorkspaceItemType.SourceCodeFile && nodeTarget.ItemType != WorkspaceItemType.File)
         {
           return false;
@@ -601,7 +600,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
 
       switch (fileItem.ItemType)
       {
-        case WorkspaceItemType.File: //mask
+        case WorkspaceItemType.Mask:
           if (fileItem.MaskType == MaskType.Header || fileItem.MaskType == MaskType.Tooltip || fileItem.MaskType == MaskType.Overlay)
           {
             return true;
