@@ -668,7 +668,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
             {
                 objectPoolItem = objectItem.NativeObjectPoolItem;
             }
-            else if (fileItem != null && fileItem.ItemType == WorkspaceItemType.OBJECT && fileItem.Project != null)
+            else if (fileItem != null && fileItem.ItemType == WorkspaceItemType.MaskFile && fileItem.Project != null)
             {
                 objectPoolItem = fileItem.ObjectPoolItem;
             }
@@ -731,6 +731,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
             {
                 projectItem.IsModified = true;
                 UpdateItem(projectItem);
+                RefreshViewItem((int)objectPoolItem.RawObjectPtr, ViewUpdateHint.ReInitObjectNodes);
             }
         }
 
