@@ -239,6 +239,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
                         {
                             workspaceTreeView.OnItemAdded(newProject);
                             workspaceProjectView.OnItemAdded(newProject);
+                            GetView(ViewType.HardwareView)?.OnItemAdded(newProject);
 
                             if (newProject.VisuFolderItem != null)
                             {
