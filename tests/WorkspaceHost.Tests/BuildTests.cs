@@ -47,9 +47,10 @@ namespace WorkspaceHost.Tests
             using (MainWindow maker = new MainWindow())
             {
                 Assert.True(maker.Start(null));
-                // the masks its platform needs, made by the host as for the program's Add project; the first is the start mask
+                // the masks its platform needs and a start mask, made by the host as for the program's Add project
                 JVProjectItem project = NewProject(maker, out workspaceFile, true);
-                Assert.True(maker.Model.SetActiveMask((JVFileItem)project.VisuFolderItem.Items[0]));
+                Assert.True(maker.Model.SetActiveMask(maker.Model.AddNewMask(project, project.VisuFolderItem,
+                    Path.Combine(project.ProjectPath, "Start.jvi"), MaskType.DataMask, "Start", 100, JVDisplayType.ORIGINAL)));
                 var pool = NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(project.Guid);
                 pool.CreateNewObject(NativeObjectType.FillStyle, false);
                 pool.CreateNewObject(NativeObjectType.NumberVariable, false);

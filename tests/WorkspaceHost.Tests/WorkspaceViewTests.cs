@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -88,8 +89,9 @@ namespace WorkspaceHost.Tests
             return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
 
-        // W2: add a mask, a tag-DB file, an event and a macro from the tree's context menu; rename the mask in the
-        // tree, move it into a folder, delete it.
+        // W2: from the tree's context menus, add a folder, a mask, a tag-DB file and an event on the mask (shown below it),
+        // and a macro on the event; rename the mask from its name in the tree, move it into the folder, delete it, each on
+        // disk and in the tree; the folder and the tag-DB file are there after reopening.
         [Fact]
         public void W2_TreeContextMenu_AddsItemsAndRenamesMovesAndDeletesAMask()
         {
@@ -97,9 +99,31 @@ namespace WorkspaceHost.Tests
             using (MainWindow window = Open(out JVProjectItem project))
             {
                 workspaceFile = window.Model.WorkspaceItem.ItemPath;
+                window.Show();
+                TreeViewAdv tree = Field<TreeViewAdv>(window.WorkspaceView, "_treeView");
+                void Click(object item, string command)
+                {
+                    tree.SelectedNode = tree.FindNodeByTag(item);
+                    window.Controller.AdjustContextMenu(tree.ContextMenuStrip, tree.SelectedNode);
+                    ToolStripItem entry = tree.ContextMenuStrip.Items.OfType<ToolStripItem>().Single(i => (string)i.Tag == command);
+                    Assert.True(entry.Available && entry.Enabled, command);
+                    entry.PerformClick();
+                }
+
+                OnDialog<DlgAddFolder>(d => { d.Controls.OfType<TextBox>().Single().Text = "Pages"; d.AcceptButton.PerformClick(); });
+                Click(project.VisuFolderItem, "AddFolder");
+                JVFileItem folder = project.VisuFolderItem.Items.OfType<JVFileItem>().Single(i => i.ItemType == WorkspaceItemType.Folder);
+                Assert.NotNull(tree.FindNodeByTag(folder));
+
                 string maskName = null;
-                OnDialog<DlgAddMask>(d => { maskName = d.MaskName; d.AcceptButton.PerformClick(); });
-                window.Controller.OnCommand(window.WorkspaceView, project, "AddMask");
+                OnDialog<DlgAddMask>(d =>
+                {
+                    Field<ComboBox>(d, "comboBoxType").SelectedIndex = 0; // "1 - Mask"
+                    Field<CheckBox>(d, "checkBoxSetActive").Checked = false;
+                    maskName = d.MaskName;
+                    d.AcceptButton.PerformClick();
+                });
+                Click(project.VisuFolderItem, "AddMask");
                 JVFileItem mask = project.VisuFolderItem.Items.OfType<JVFileItem>().Single(i => i.ItemType == WorkspaceItemType.MaskFile);
                 Assert.True(File.Exists(mask.ItemPath));
                 Assert.Equal(maskName, mask.ObjectName);
@@ -109,46 +133,59 @@ namespace WorkspaceHost.Tests
                 string jde = Path.Combine(Path.GetDirectoryName(project.ItemPath), "Plant.jde");
                 File.WriteAllText(jde, "<JetSym-DeclarationExport FileVersion='3.3' Language='STX'><Project Name='Plant' Namespace='Plant'><STXItems Type='Scope' Name='Plant'/></Project></JetSym-DeclarationExport>");
                 OnDialog<Form>(f => { f.Controls.OfType<ComboBox>().Single(c => c.Text == "").Text = jde; f.Controls.OfType<Button>().Single(b => b.Text == "Open").PerformClick(); }, "DialogForm");
-                window.Controller.OnCommand(window.WorkspaceView, project, "AddTagDB");
-                Assert.Equal("Plant", project.Items.OfType<JVTagDbFileItem>().Single().TagDBFile.JetSymProjectNamespace);
+                Click(project.VisuFolderItem, "Project.AddTagDB");
+                Assert.Equal("Plant", project.VisuFolderItem.Items.OfType<JVTagDbFileItem>().Single().TagDBFile.JetSymProjectNamespace);
 
-                // an event of the platform template on a button of the mask (the item as the tree's model makes it), a macro on it
-                ObjectPoolItem button = project.ObjectPool.CreateNewObject(NativeObjectType.Button, false);
-                JVObjectItem buttonItem = new JVObjectItem(mask, button);
+                // an event of the platform template on the mask, shown below it in the tree, and a macro on the event
                 string events = null;
                 OnDialog<DlgStxAddEvent>(d => { events = string.Join(",", ((ListBox)d.Controls.Find("listBoxEvents", true).Single()).Items.Cast<object>()); d.AcceptButton.PerformClick(); });
-                window.Controller.OnCommand(window.WorkspaceView, buttonItem, "AddEvent");
-                Assert.Equal("OnPress,OnRelease", events);
-                ObjectPoolItem onPress = project.ObjectPool.GetNativeChildObjects(button).Single();
-                window.Show();
-                window.Controller.OnCommand(window.WorkspaceView, new JVObjectItem(buttonItem, onPress), "AddMacro");
-                MacroItem macro = (MacroItem)project.ObjectPool.GetNativeChildObjects(onPress).Single();
+                Click(mask, "AddEvent");
+                Assert.Equal("OnHide,OnShow", events);
+                JVObjectItem onShow = (JVObjectItem)tree.FindNodeByTag(mask).Children.Single().Tag;
+                window.Controller.OnCommand(window.WorkspaceView, onShow, "AddMacro");
+                MacroItem macro = (MacroItem)project.ObjectPool.GetNativeChildObjects(onShow.NativeObjectPoolItem).Single();
                 Assert.Equal((int)macro.ObjectId, window.Controls.Find(macro.Name, true).Single().Controls.OfType<MacroEditorGrid>().Single().GetMacroID());
 
-                // the name typed into the tree's name column; the file keeps its name
-                AnswerMessageBoxes(DialogResult.No);
-                TreeViewAdv tree = Field<TreeViewAdv>(window.WorkspaceView, "_treeView");
-                Field<NodeTextBox>(window.WorkspaceView, "_nodeName").SetValue(tree.FindNodeByTag(mask), "Main");
+                // a click on the selected mask's name opens its editor; the name typed there renames the mask and its file
+                NodeTextBox name = Field<NodeTextBox>(window.WorkspaceView, "_nodeName");
+                for (int i = 0; i < 50; i++, System.Threading.Thread.Sleep(10))
+                    Application.DoEvents(); // the tree's delayed selections of the added items
+                tree.SelectedNode = tree.FindNodeByTag(mask);
+                Point at = (from y in Enumerable.Range(0, tree.Height) from x in Enumerable.Range(0, tree.Width / 4).Select(x => x * 4)
+                            let info = tree.GetNodeControlInfoAt(new Point(x, y)) where info.Node?.Tag == mask && info.Control == name select new Point(x, y)).First();
+                foreach (string handler in new[] { "OnMouseDown", "OnMouseUp" })
+                    typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tree, new object[] { new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0) });
+                for (int i = 0; i < 300 && tree.CurrentEditor == null; i++, System.Threading.Thread.Sleep(10))
+                    Application.DoEvents();
+                tree.CurrentEditor.Text = "Main";
+                AnswerMessageBoxes(DialogResult.Yes);
+                name.EndEdit(true);
                 Assert.Equal("Main", mask.ObjectName);
-                Assert.NotNull(tree.FindNodeByTag(project.Items.OfType<JVTagDbFileItem>().Single()));
-
-                window.Model.AddFolder(project.VisuFolderItem, "Sub", false, out JVFileItem folder);
-                AnswerMessageBoxes(DialogResult.OK, DialogResult.Yes);
-                window.Controller.MoveFile(mask, folder);
-                Assert.Same(folder, mask.Parent);
+                Assert.Equal("Main.jvi", Path.GetFileName(mask.ItemPath));
                 Assert.True(File.Exists(mask.ItemPath));
 
+                // the move the tree's drop makes: the file goes into the folder
+                AnswerMessageBoxes(DialogResult.Yes);
+                window.Controller.MoveFile(mask, folder);
+                Assert.Same(folder, tree.FindNodeByTag(mask).Parent.Tag);
+                Assert.True(File.Exists(Path.Combine(folder.ItemPath, "Main.jvi")));
+
                 OnDialog<Form>(f => f.DialogResult = DialogResult.OK, "DlgDontShowMeAgain");
-                window.Controller.OnCommand(window.WorkspaceView, mask, "Delete");
+                Click(mask, "Delete");
                 Assert.Empty(folder.Items);
+                Assert.Null(tree.FindNodeByTag(mask));
+                Assert.False(File.Exists(mask.ItemPath));
                 Assert.True(window.Model.SaveWorkspace(true, true));
                 window.Close();
             }
-            // the tag-DB file is there after reopening
+            // the folder and the tag-DB file are there after reopening
             using (MainWindow window = new MainWindow())
             {
                 Assert.True(window.Start(workspaceFile));
-                Assert.True(window.Model.GetActiveProject().Items.OfType<JVTagDbFileItem>().Single().TagDBFile.FileExists);
+                JVProjectItem project = window.Model.GetActiveProject();
+                Assert.True(project.VisuFolderItem.Items.OfType<JVTagDbFileItem>().Single().TagDBFile.FileExists);
+                Assert.Single(project.VisuFolderItem.Items.OfType<JVFileItem>(), i => i.ItemType == WorkspaceItemType.Folder);
+                Assert.Empty(project.NotExistingFiles);
                 window.Close();
             }
         }
@@ -356,7 +393,8 @@ namespace WorkspaceHost.Tests
         }
 
         // W3: a display, a controller and a camera added from the hardware view's context menus are saved in the project's
-        // .jhw and there after the host starts again on the workspace. (The OPC UA dialog holds a WPF ElementHost: not under Mono.)
+        // .jhw and there after the host starts again on the workspace; a project added to the workspace shows in the view.
+        // (The OPC UA dialog holds a WPF ElementHost: not under Mono.)
         [Fact]
         public void W3_HardwareView_AddsADisplayControllerAndCamera_KeptAfterReopening()
         {
@@ -387,6 +425,16 @@ namespace WorkspaceHost.Tests
                 Click(project.HardwareItem.CameraListItem, "AddCamera");
                 Assert.Contains(project.HardwareItem.DisplayListItem.Items, d => d.Name == "Display2");
                 Assert.Contains(project.HardwareItem.CameraListItem.Items, c => c.Name == "Camera1");
+
+                // a project added with the host's File > Add project (and its start mask) shows in the hardware tree
+                OnDialog<DlgAddProject>(d =>
+                {
+                    Field<ListView>(d, "listViewDisplays").Items[0].Selected = true;
+                    Field<Button>(d, "btnAdd").PerformClick();
+                });
+                OnDialog<DlgAddMask>(d => d.AcceptButton.PerformClick());
+                ClickMenu(window, "Add project");
+                Assert.NotNull(tree.FindNodeByTag(window.Model.WorkspaceItem.Items.OfType<JVProjectItem>().Single(p => p != project)));
                 Assert.True(window.Model.SaveWorkspace(true, true));
                 workspaceFile = window.Model.WorkspaceItem.ItemPath;
                 window.Close();
@@ -395,7 +443,7 @@ namespace WorkspaceHost.Tests
             using (MainWindow window = new MainWindow())
             {
                 Assert.True(window.Start(workspaceFile));
-                JVHardwareItem hardware = window.Model.GetActiveProject().HardwareItem;
+                JVHardwareItem hardware = window.Model.WorkspaceItem.Items.OfType<JVProjectItem>().First().HardwareItem;
                 Assert.Contains(hardware.DisplayListItem.Items, d => d.Name == "Display2");
                 Assert.Contains(hardware.CameraListItem.Items, c => c.Name == "Camera1");
                 Assert.Contains(hardware.DataSourceListItem.ControllerListItem.Items, c => c.Name == "PLC1");
