@@ -13,6 +13,7 @@ using Solnolia.JVWorkspaceModel.Workspace.Project;
 using Solnolia.JVWorkspaceView.Dialogs.AddNewMask;
 using DevExpress.XtraGrid.Views.Grid;
 using Solnolia.Controls.Dialogs;
+using Solnolia.Controls.UserControls.PropertyGrid;
 using Solnolia.Common.DataTypes.JetViewSystem;
 using Solnolia.JetComponentFactory.Managed;
 using Solnolia.JVWorkspaceView.Views.ObjectLabelReferenceList;
@@ -230,7 +231,8 @@ namespace WorkspaceHost.Tests
             }
         }
 
-        // L13: the tree's Edit on a project's label-reference-list object makes the host show it in its list control.
+        // L13: the tree's Edit on a project's label-reference-list object makes the host show it in its list control; a
+        // row added there shows in the property grid, where the object to label is chosen; it is saved in the .jop.
         [Fact]
         public void L13_ObjectLabelReferenceList_IsShownByTheHostFromTheTree()
         {
@@ -243,6 +245,21 @@ namespace WorkspaceHost.Tests
                 window.Controller.OnCommand(window.WorkspaceView, new JVObjectItem(project.VisuFolderItem.Items.OfType<JVFileItem>().Single(), list), "Edit");
                 ObjectLabelReferenceListCtrl control = window.Controls.Find(list.Name, true).Single().Controls.OfType<ObjectLabelReferenceListCtrl>().Single();
                 Assert.Same(list.LabelReferences, Field<GridControl>(control, "_jvGridCtrlObjectLabelReferenceList").DataSource);
+
+                ObjectPoolItem button = project.ObjectPool.CreateNewObject(NativeObjectType.Button, false);
+                GridView view = Field<GridView>(control, "_jvGridViewObjectLabelReferenceList");
+                view.AddNewRow(); // the grid's "+"
+                ObjectLabelReference label = list.LabelReferences.Single();
+                Assert.Same(label, JVPropertyGridControl.InstanceOfMainFrameWithSink.PropGridSelectedObject);
+                string choice = button.ObjectId + " - " + button.Name;
+                label.ObjectToLabelAsString = label.GetValuesCollection("ObjectPoolItem").Cast<string>().Single(v => v == choice);
+                Assert.Equal(choice, view.GetRowCellDisplayText(0, "ObjectToLabelAsString"));
+
+                project.IsModified = true; // (the host does not mark the project modified for this change of its pool)
+                Assert.True(project.Save(true, true, false));
+                System.Xml.XmlDocument jop = new System.Xml.XmlDocument();
+                jop.Load(Path.ChangeExtension(project.ItemPath, ".jop"));
+                Assert.NotNull(jop.SelectSingleNode($"//Object[@ObjectName='{list.Name}']/Objects/Object[@JVS-ID='{button.ObjectId}']"));
                 window.Close();
             }
         }

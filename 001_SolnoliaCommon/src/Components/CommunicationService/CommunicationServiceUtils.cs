@@ -98,9 +98,11 @@ namespace Solnolia.Common.Components.CommunicationService
 
     public static class JVCSUtils
     {
+        /// <summary>The object id at the start of a list entry "id - name", or -1.</summary>
         public static int GetObjectIDFromTagString(string tag)
         {
-            return (int)CommunicationServiceUtils.Instance.GetObjectIDFromTagString(tag);
+            uint id = CommunicationServiceUtils.Instance.GetObjectIDFromTagString("@" + tag);
+            return CommunicationServiceUtils.IsNullID(id) ? -1 : (int)id;
         }
     }
 }

@@ -422,8 +422,7 @@ namespace Solnolia.JVWorkspaceView.Views.ObjectLabelReferenceList
 
 				// select it in the property grid
 				JVPropertyGridControl pgrid = JVPropertyGridControl.InstanceOfMainFrameWithSink;
-				// The main property grid may not exist yet, so this path checks for null;
-				// SelectSelectionInPropertyGrid does not.
+				// The main property grid may not exist yet.
 				if (pgrid != null)
 				{
 					pgrid.PropGridSetObject(labelReferece);
@@ -453,6 +452,8 @@ namespace Solnolia.JVWorkspaceView.Views.ObjectLabelReferenceList
 
 			// in the default case (no import, selecting a object to edit) select it in the property grid
             JVPropertyGridControl pgrid = JVPropertyGridControl.InstanceOfMainFrameWithSink;
+			if (pgrid == null)
+				return;
 			pgrid.PropGridSetObjects(list);
 			// With an empty selection the property grid gets an empty list and is also hidden and
 			// disabled.

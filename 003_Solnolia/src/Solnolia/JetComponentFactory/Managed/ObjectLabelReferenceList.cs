@@ -60,6 +60,7 @@ namespace Solnolia.JetComponentFactory.Managed
 				_labelReferences.AllowEdit = true;
 				_labelReferences.AllowNew = true;
 				_labelReferences.AllowRemove = true;
+				AddEventHandler();
 
 				// This subscription must be undone in MMMDtor, otherwise the pool keeps this list
 				// alive through the delegate and keeps calling it after disposal.
