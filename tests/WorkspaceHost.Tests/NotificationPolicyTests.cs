@@ -56,8 +56,9 @@ namespace WorkspaceHost.Tests
                 maker.Model.CreateWorkspace(workspaceFile);
                 JVProjectItem project = maker.Model.WorkspaceItem.AddProject(Path.Combine(Path.GetDirectoryName(workspaceFile), "Line1", "Line1.jvp"),
                     PlatformType.JVERSTXVECTORLinux, JVDisplayTemplates.Items.First(), "Display1", false, true, true, true);
-                // The start mask: the first of the masks the host made for the platform.
-                Assert.True(maker.Model.SetActiveMask((JVFileItem)project.VisuFolderItem.Items[0]));
+                // The start mask, made by the host as for the program's Add project.
+                Assert.True(maker.Model.SetActiveMask(maker.Model.AddNewMask(project, project.VisuFolderItem,
+                    Path.Combine(project.ProjectPath, "Start.jvi"), MaskType.DataMask, "Start", 100, JVDisplayType.ORIGINAL)));
                 var pool = NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(project.Guid);
 
                 InitProject(project);
