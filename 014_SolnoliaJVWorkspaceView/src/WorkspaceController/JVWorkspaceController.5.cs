@@ -97,11 +97,11 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
 
                 if (maskFolderItem == null)
                 {
-                    // A file item counts only when it is a visu folder. Its item path is already
-                    // the directory, so no GetDirectoryName is applied.
+                    // A file item counts only when it is a folder. Its item path is already the
+                    // directory, so no GetDirectoryName is applied.
                     if (item is JVFileItem fileItem)
                     {
-                        if (fileItem.ItemType == WorkspaceItemType.JVFolder_VISU)
+                        if (fileItem.ItemType == WorkspaceItemType.Folder)
                         {
                             maskFolderItem = fileItem;
                             itemPath = fileItem.ItemPath;
@@ -668,7 +668,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
             {
                 objectPoolItem = objectItem.NativeObjectPoolItem;
             }
-            else if (fileItem != null && fileItem.ItemType == WorkspaceItemType.OBJECT && fileItem.Project != null)
+            else if (fileItem != null && fileItem.ItemType == WorkspaceItemType.MaskFile && fileItem.Project != null)
             {
                 objectPoolItem = fileItem.ObjectPoolItem;
             }
@@ -731,6 +731,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
             {
                 projectItem.IsModified = true;
                 UpdateItem(projectItem);
+                RefreshViewItem((int)objectPoolItem.RawObjectPtr, ViewUpdateHint.ReInitObjectNodes);
             }
         }
 
