@@ -169,9 +169,7 @@ namespace Solnolia.JVWorkspaceModel.Tests
         public void W13_PostBuildCommand_RunsWithTheMacrosReplaced_AndReportsToTheBuildWindow()
         {
             var project = NewProject(out _);
-            // the macro as the post-step dialog (002) inserts it
-            var macro = Model.GetMacroAsCommandlineParam(ResEnvironmentMacros.PROJECTNAME);
-            project.ProjectUserOptions.CompilerOptions.PostBuildCommand = "echo " + macro;
+            project.ProjectUserOptions.CompilerOptions.PostBuildCommand = "echo $(PROJECTNAME)";
             lock (TestHost.BuildMessages)
                 TestHost.BuildMessages.Clear();
 

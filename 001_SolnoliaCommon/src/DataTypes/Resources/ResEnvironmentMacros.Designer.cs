@@ -51,7 +51,7 @@ namespace Solnolia.Common.DataTypes.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to $(APPLICATIONPATH).
+        ///   Looks up a localized string similar to APPLICATIONPATH.
         /// </summary>
         public static string APPLICATIONPATH {
             get {
@@ -60,7 +60,7 @@ namespace Solnolia.Common.DataTypes.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to $(OUTPUTPATH).
+        ///   Looks up a localized string similar to OUTPUTPATH.
         /// </summary>
         public static string OUTPUTPATH {
             get {
@@ -69,7 +69,7 @@ namespace Solnolia.Common.DataTypes.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to $(PROJECTFILENAME).
+        ///   Looks up a localized string similar to PROJECTFILENAME.
         /// </summary>
         public static string PROJECTFILENAME {
             get {
@@ -78,7 +78,7 @@ namespace Solnolia.Common.DataTypes.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to $(PROJECTNAME).
+        ///   Looks up a localized string similar to PROJECTNAME.
         /// </summary>
         public static string PROJECTNAME {
             get {
@@ -87,7 +87,7 @@ namespace Solnolia.Common.DataTypes.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to $(PROJECTPATH).
+        ///   Looks up a localized string similar to PROJECTPATH.
         /// </summary>
         public static string PROJECTPATH {
             get {
@@ -96,7 +96,7 @@ namespace Solnolia.Common.DataTypes.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Version-Number of the project  .
+        ///   Looks up a localized string similar to VERSIONNUMBER.
         /// </summary>
         public static string VERSIONNUMBER {
             get {
@@ -105,7 +105,7 @@ namespace Solnolia.Common.DataTypes.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to $(WORKSPACEFILENAME).
+        ///   Looks up a localized string similar to WORKSPACEFILENAME.
         /// </summary>
         public static string WORKSPACEFILENAME {
             get {
@@ -114,7 +114,7 @@ namespace Solnolia.Common.DataTypes.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to $(WORKSPACENAME).
+        ///   Looks up a localized string similar to WORKSPACENAME.
         /// </summary>
         public static string WORKSPACENAME {
             get {
@@ -123,7 +123,7 @@ namespace Solnolia.Common.DataTypes.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to $(WORKSPACEPATH).
+        ///   Looks up a localized string similar to WORKSPACEPATH.
         /// </summary>
         public static string WORKSPACEPATH {
             get {
