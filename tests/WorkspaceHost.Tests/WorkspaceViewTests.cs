@@ -247,8 +247,9 @@ namespace WorkspaceHost.Tests
         }
 
         // W4: a resource added from the tree with a text; its Open from the tree makes the host open it in its
-        // resource grid, which shows the text's type and id; a row and a language added there, the language
-        // deleted, the texts exported to CSV and imported again, and the new row's runtime id in the .jfi after saving.
+        // resource grid, which shows the text's type and id; a row added there, whose id the first text cannot take;
+        // a language added and deleted, the texts exported to CSV and imported again, and the new row's runtime id in
+        // the .jfi after saving.
         [Fact]
         public void W4_ResourceGrid_OpenedByTheHost_ShowsTheTypeAndIdOfAText()
         {
@@ -279,6 +280,15 @@ namespace WorkspaceHost.Tests
                 view.AddNewRow();
                 string newId = view.GetRowCellDisplayText(1, ResXML.ID);
                 Assert.Equal("TEXT_1", newId);
+                // the first text's id typed over with the new row's id: the grid refuses it with its message
+                view.FocusedRowHandle = 0;
+                view.FocusedColumn = view.Columns[ResXML.ID];
+                view.ShowEditor();
+                view.ActiveEditor.Text = newId;
+                view.CloseEditor();
+                Assert.Equal(ResResourceManagement.DUPLICATE_KEY, view.GridControl.Controls.OfType<DataGridView>().Single().Rows[0].ErrorText);
+                view.HideEditor();
+                Assert.Equal("ID_START", view.GetRowCellDisplayText(0, ResXML.ID));
                 OnDialog<DlgResourceLanguageHandling>(d => TickLanguage(d, "German"));
                 ((IResourceGrid)grid).AddLanguage();
                 Assert.NotNull(view.Columns.ColumnByFieldName("German"));
