@@ -1,12 +1,20 @@
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using DevExpress.XtraEditors;
+using DevExpress.XtraGrid.Views.Grid;
+using Solnolia.Common.DataTypes.Resources;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Controls.Dialogs;
 using Solnolia.Controls.UserControls.ColorMap;
 using Solnolia.Controls.UserControls.ColorPalette;
 using Solnolia.Controls.UserControls.CustomProperty;
+using Solnolia.JVWorkspaceModel.Workspace;
+using Solnolia.JVWorkspaceView.Dialogs;
+using Solnolia.JVWorkspaceView.ResourceView;
 using Xunit;
 
 namespace JetControls.Tests
@@ -14,7 +22,9 @@ namespace JetControls.Tests
     [Collection("host")]
     public class CustomPropertyTests
     {
-        public CustomPropertyTests(Host host) { }
+        private readonly Host host;
+
+        public CustomPropertyTests(Host host) { this.host = host; }
 
         private static string Map(string color) => string.Join("|", Enumerable.Repeat(color, 256));
 
@@ -61,6 +71,47 @@ namespace JetControls.Tests
                 Assert.Equal(DialogResult.OK, dialog.DialogResult);
                 Assert.Equal(Color.Lime.ToArgb(), dialog.SelectedColor.ToArgb());
             }
+
+            // The list editors of a resource grid's empty list cells: each opens on the cell; two texts given to the
+            // text list go into the cell and the saved resource.
+            var add = new Timer { Interval = 50 };
+            add.Tick += (s, e) =>
+            {
+                var d = Application.OpenForms.OfType<DlgAddResource>().FirstOrDefault(f => f.Visible);
+                if (d == null)
+                    return;
+                add.Dispose();
+                d.Controls.OfType<TextBox>().Single().Text = "Lists.jrc";
+                d.AcceptButton.PerformClick();
+            };
+            add.Start();
+            host.Window.Controller.OnCommand(host.Window.WorkspaceView, host.Stx, "AddResource");
+            var lists = host.Stx.ResourcesFolderItem.Items.OfType<JVResourceItem>().Single(r => Path.GetFileName(r.ItemPath) == "Lists.jrc");
+            host.Window.Controller.OnCommand(host.Window.WorkspaceView, lists, "Open");
+            var resourceGrid = host.Window.Controls.Find(lists.ItemPath, true).Single().Controls.OfType<ResourceGrid>().Single();
+            var view = (GridView)typeof(ResourceGrid).GetField("_resourceGridView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(resourceGrid);
+            view.FocusedColumn = view.Columns["English"];
+            foreach (ResourceType type in new[] { ResourceType.IMAGELIST, ResourceType.SVGLIST, ResourceType.TEXTLIST })
+            {
+                view.AddNewRow();
+                view.SetRowCellValue(view.FocusedRowHandle, view.Columns[ResXML.TYPE], type);
+                view.ShowEditor();
+                var edit = (PopupContainerEdit)view.ActiveEditor;
+                edit.ShowPopup();
+                var list = (IUCEditCustomProperty)edit.Properties.PopupControl.Controls[0];
+                Assert.Equal("", list.Result);
+                if (type == ResourceType.TEXTLIST)
+                {
+                    var texts = (GridView)Host.Find<DevExpress.XtraGrid.GridControl>((Control)list).MainView;
+                    texts.SetRowCellValue(0, texts.Columns[0], "Start");
+                    texts.GridControl.EmbeddedNavigator.Buttons.DoClick(texts.GridControl.EmbeddedNavigator.Buttons.Append);
+                    texts.SetRowCellValue(1, texts.Columns[0], "Stop");
+                }
+                edit.ClosePopup();
+                view.CloseEditor();
+            }
+            Assert.True(host.Stx.Save(true, true, false));
+            Assert.Matches("Start\\r?\\nStop", File.ReadAllText(lists.ItemPath));
         }
     }
 }
