@@ -25,6 +25,7 @@ using Solnolia.JVWorkspaceView.Dialogs.FindObject;
 using Solnolia.Controls.UserControls.AddEvent;
 using Solnolia.Controls.UserControls.MacroEditor;
 using Solnolia.JVWorkspaceModel.Hardware;
+using Solnolia.JVWorkspaceModel.Workspace.AlarmService;
 using Xunit;
 
 namespace WorkspaceHost.Tests
@@ -193,16 +194,37 @@ namespace WorkspaceHost.Tests
             }
         }
 
-        // L13: the host shows a project's label-reference-list object in its list control.
+        // L13: the tree's Edit on a project's label-reference-list object makes the host show it in its list control.
         [Fact]
-        public void L13_ObjectLabelReferenceList_IsShownForThePoolObject()
+        public void L13_ObjectLabelReferenceList_IsShownByTheHostFromTheTree()
         {
             using (MainWindow window = Open(out JVProjectItem project))
             {
-                ObjectPoolItem list = project.ObjectPool.CreateNewObject(NativeObjectType.ObjectLabelReferenceList, false);
-                ObjectLabelReferenceListCtrl control = new ObjectLabelReferenceListCtrl();
-                window.Controls.Add(control);
-                Assert.True(control.Show(project.Guid, list.ObjectPtr));
+                OnDialog<DlgAddMask>(d => d.AcceptButton.PerformClick());
+                window.Controller.OnCommand(window.WorkspaceView, project, "AddMask");
+                ObjectLabelReferenceList list = (ObjectLabelReferenceList)project.ObjectPool.CreateNewObject(NativeObjectType.ObjectLabelReferenceList, false);
+                // the item as the tree's model makes it below the mask
+                window.Controller.OnCommand(window.WorkspaceView, new JVObjectItem(project.VisuFolderItem.Items.OfType<JVFileItem>().Single(), list), "Edit");
+                ObjectLabelReferenceListCtrl control = window.Controls.Find(list.Name, true).Single().Controls.OfType<ObjectLabelReferenceListCtrl>().Single();
+                Assert.Same(list.LabelReferences, Field<GridControl>(control, "_jvGridCtrlObjectLabelReferenceList").DataSource);
+                window.Close();
+            }
+        }
+
+        // W6: the docked alarm editor shows the active project's alarm service, loaded with the project's object pool,
+        // also after File > Close workspace and File > Open workspace.
+        [Fact]
+        public void W6_AlarmCtrl_ShowsTheAlarmServiceAfterTheWorkspaceIsClosedAndOpenedAgain()
+        {
+            using (MainWindow window = Open(out JVProjectItem project))
+            {
+                string workspaceFile = window.Model.WorkspaceItem.ItemPath;
+                ClickMenu(window, "Close workspace");
+                OnDialog<Form>(f => { f.Controls.OfType<ComboBox>().Single(c => c.Text == "").Text = workspaceFile; f.Controls.OfType<Button>().Single(b => b.Text == "Open").PerformClick(); }, "DialogForm");
+                ClickMenu(window, "Open workspace");
+                AlarmServiceFile alarms = window.Model.GetActiveProject().AlarmServiceFile;
+                Assert.Same(alarms, Field<AlarmServiceFile>(window.AlarmCtrl, "_alarmServiceFile"));
+                Assert.NotEmpty(alarms.Root.Children);
                 window.Close();
             }
         }
