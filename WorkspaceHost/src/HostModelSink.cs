@@ -211,16 +211,16 @@ namespace WorkspaceHost
         public void OnProjectModifiedChanged(Guid guidProject, bool bModifiedFlag) { Record("OnProjectModifiedChanged"); }
 
         /// <summary>
-        /// The closed workspace's object pools and displays leave the host, so that opening it again loads them anew,
-        /// and its document pages close.
+        /// The closed workspace's document pages close (first: their controls still reach the pools' objects while they
+        /// are disposed), then its object pools and displays leave the host, so that opening it again loads them anew.
         /// </summary>
         public void OnAfterCloseWorkspace()
         {
             Record("OnAfterCloseWorkspace");
+            _host.CloseDocuments();
             foreach (Guid guidProject in _pools.ToArray())
                 RemoveObjectPool(guidProject);
             _displays.Clear();
-            _host.CloseDocuments();
         }
 
         /// <summary>Writes the new mask's document and adds the mask, with its name, id and document, to the project's pool.</summary>
@@ -324,7 +324,21 @@ namespace WorkspaceHost
 
         public IntPtr GetTooltipRawImage(Guid guidProject, IntPtr objectPtr) { Record("GetTooltipRawImage"); return default; }
         public IntPtr GetMetafileHandleForObject(Guid guidProject, IntPtr objectPtr, IntPtr rowBackgroundColor) { Record("GetMetafileHandleForObject"); return default; }
-        public void GetDragDropInfoXML(Guid guidProject, IntPtr objectPtr, out string dragDropXML, out int bitmapHandle) { Record("GetDragDropInfoXML"); dragDropXML = default; bitmapHandle = default; }
+
+        /// <summary>What the host gives drop targets for a dragged object: its element as the pool's file holds it, no picture.</summary>
+        public void GetDragDropInfoXML(Guid guidProject, IntPtr objectPtr, out string dragDropXML, out int bitmapHandle)
+        {
+            Record("GetDragDropInfoXML");
+            INativeBaseObject* obj = (INativeBaseObject*)objectPtr;
+            XmlElement node = new XmlDocument().CreateElement("Object");
+            node.SetAttribute("ObjectName", obj->GetName());
+            node.SetAttribute("JVS-ID", obj->GetObjectId().ToString());
+            node.SetAttribute("Type", obj->GetObjectType().ToString());
+            node.SetAttribute("TypeName", obj->GetTypeName());
+            dragDropXML = node.OuterXml;
+            bitmapHandle = 0;
+        }
+
         public void GetMultiDragDropInfoXML(Guid guidProject, IEnumerator objects, out string strDragDropXML, out int lBitmapHandle) { Record("GetMultiDragDropInfoXML"); strDragDropXML = default; lBitmapHandle = default; }
         public void GetCompEditorBackgroundSettings(out uint colorForeground, out uint colorBackground, out int gridWidth, out int gridHeight) { Record("GetCompEditorBackgroundSettings"); colorForeground = default; colorBackground = default; gridWidth = default; gridHeight = default; }
         public void UpdateResources(Guid guidProject) { Record("UpdateResources"); }

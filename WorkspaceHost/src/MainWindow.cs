@@ -129,6 +129,7 @@ namespace WorkspaceHost
 
             if (_factory == null)
                 _factory = INativeComponentFactory.Create(IntPtr.Zero);
+            INativeObjectPool.ModifiedSet = guidProject => HostModelSink.PoolModified(new Guid(guidProject));
             ComponentFactory.CreateJetComponentFactory(_factory);
 
             Model = new Model();

@@ -248,6 +248,7 @@ namespace WorkspaceHost.Tests
                 Assert.Same(list.LabelReferences, Field<GridControl>(control, "_jvGridCtrlObjectLabelReferenceList").DataSource);
 
                 ObjectPoolItem button = project.ObjectPool.CreateNewObject(NativeObjectType.Button, false);
+                Assert.True(project.Save(true, true, false)); // the label's change below marks the project modified again
                 GridView view = Field<GridView>(control, "_jvGridViewObjectLabelReferenceList");
                 view.AddNewRow(); // the grid's "+"
                 ObjectLabelReference label = list.LabelReferences.Single();
@@ -256,11 +257,11 @@ namespace WorkspaceHost.Tests
                 label.ObjectToLabelAsString = label.GetValuesCollection("ObjectPoolItem").Cast<string>().Single(v => v == choice);
                 Assert.Equal(choice, view.GetRowCellDisplayText(0, "ObjectToLabelAsString"));
 
-                project.IsModified = true; // (the host does not mark the project modified for this change of its pool)
                 Assert.True(project.Save(true, true, false));
                 System.Xml.XmlDocument jop = new System.Xml.XmlDocument();
                 jop.Load(Path.ChangeExtension(project.ItemPath, ".jop"));
                 Assert.NotNull(jop.SelectSingleNode($"//Object[@ObjectName='{list.Name}']/Objects/Object[@JVS-ID='{button.ObjectId}']"));
+                ClickMenu(window, "Close workspace"); // the list's page closes with it
                 window.Close();
             }
         }

@@ -169,9 +169,14 @@ namespace Solnolia.JetComponentFactory.Native
             return Impl.Modified;
         }
 
+        /// <summary>The host's own handler of a pool marked modified (by its project's guid): it marks the project modified.</summary>
+        public static Action<string> ModifiedSet;
+
         public void SetModified(bool modified)
         {
             Impl.Modified = modified;
+            if (modified)
+                ModifiedSet?.Invoke(Impl.ProjectGuid);
         }
 
         /// <summary>
