@@ -166,7 +166,8 @@ namespace WorkspaceHost.Tests
                 Assert.Equal("Main.jvi", Path.GetFileName(mask.ItemPath));
                 Assert.True(File.Exists(mask.ItemPath));
 
-                // the move the tree's drop makes: the file goes into the folder
+                // the data the tree's drag takes along, and the move its drop makes: the file goes into the folder
+                Assert.NotNull(window.Controller.PrepareDataObject(mask));
                 AnswerMessageBoxes(DialogResult.Yes);
                 window.Controller.MoveFile(mask, folder);
                 Assert.Same(folder, tree.FindNodeByTag(mask).Parent.Tag);
