@@ -34,6 +34,8 @@ namespace JetControls.Tests
                 Host.Find<Button>(dlg, b => b.Text == "&OK").PerformClick();
                 Assert.False(dlg.Canceled);
                 Assert.Equal(2, ((EventItem)dlg.NewEvent).ID);
+                // the dialog's first macro entry, "<Create new Macro>", gives the event a new macro
+                Assert.IsType<MacroItem>(Host.Pool(_host.Stx).GetNativeChildObjects(dlg.NewEvent).Single());
             }
 
             ObjectPoolItem isoButton = NewButton(_host.Iso);

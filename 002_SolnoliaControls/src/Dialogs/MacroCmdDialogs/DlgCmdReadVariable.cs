@@ -11,7 +11,7 @@ using Solnolia.JVWorkspaceModel.Workspace.Project;
 namespace Solnolia.Controls.Dialogs.MacroCmdDialogs
 {
   /// <summary>
-  /// Editor for a command of the form ReadVariable("variable",async flag,notify flag), with each
+  /// Editor for a command of the form ReadVariableValue("variable",async flag,notify flag), with each
   /// flag written as 1 or 0.
   /// </summary>
   public class DlgCmdReadVariable : StorableForm
@@ -84,7 +84,7 @@ namespace Solnolia.Controls.Dialogs.MacroCmdDialogs
     /// </summary>
     private void SelectStxVariableOkAction(object sender, EventArgs e)
     {
-      _returnValue = "ReadVariable(\"" + ucSelectSTXVariable.ResultVarName + "\",";
+      _returnValue = ResMacros.READVARIABLE + "(\"" + ucSelectSTXVariable.ResultVarName + "\",";
       _returnValue += checkBoxAsync.Checked ? "1," : "0,";
       _returnValue += checkBoxNotify.Checked ? "1)" : "0)";
 

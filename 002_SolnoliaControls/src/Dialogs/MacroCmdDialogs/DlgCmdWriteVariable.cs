@@ -12,7 +12,7 @@ using Solnolia.JVWorkspaceModel.Workspace.Project;
 namespace Solnolia.Controls.Dialogs.MacroCmdDialogs
 {
   /// <summary>
-  /// Editor for a command of the form WriteVariable("variable",value,async flag), with the flag
+  /// Editor for a command of the form WriteVariableValue("variable",value,async flag), with the flag
   /// written as 1 or 0.
   /// </summary>
   public class DlgCmdWriteVariable : StorableForm
@@ -107,10 +107,10 @@ namespace Solnolia.Controls.Dialogs.MacroCmdDialogs
     /// </summary>
     private void SelectStxVariableOkAction(object sender, EventArgs e)
     {
-      _returnValue = "WriteVariable(\"" + ucSelectSTXVariable.ResultVarName + "\",";
+      _returnValue = ResMacros.WRITEVARIABLE + "(\"" + ucSelectSTXVariable.ResultVarName + "\",";
       // A known local variable is written bare so it is used as a reference. Any other text is
       // quoted as a literal. For example, local "Count" and text "count" give
-      // WriteVariable("X",count,0).
+      // WriteVariableValue("X",count,0).
       if (IsLocalVar(comboBoxValue.Text))
       {
         _returnValue += comboBoxValue.Text.Trim() + ",";

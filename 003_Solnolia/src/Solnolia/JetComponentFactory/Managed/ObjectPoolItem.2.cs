@@ -144,7 +144,8 @@ public partial class ObjectPoolItem
 	}
 
 	/// <summary>
-	/// Adds an event to this object; a macro id other than uint.MaxValue names the macro it runs.
+	/// Adds an event to this object; a macro id other than uint.MaxValue names the macro it runs,
+	/// uint.MaxValue ("&lt;Create new Macro&gt;" in the add-event dialogs) gives it a new macro.
 	/// </summary>
 	/// <returns>The new event, null when the item has no native object.</returns>
 	public unsafe ObjectPoolItem AddEvent(int eventId, Dictionary<string, string> eventParameters, uint macroId)
@@ -158,13 +159,11 @@ public partial class ObjectPoolItem
 		INativeBaseObject* pEvent = _objectPool.GetNativeObjectPool()->CreateNewObject((int)NativeObjectType.Event, "Event");
 		pEvent->SetProperty("ID", eventId);
 		pEvent->SetProperty("Parameters", (eventParameters == null) ? "" : string.Join(",", eventParameters.Keys));
-		if (macroId != uint.MaxValue)
+		INativeBaseObject* pMacro = (macroId != uint.MaxValue) ? _objectPool.GetNativeObjectPool()->FindObjectById(macroId)
+			: (INativeBaseObject*)MacroItem.CreateNewObject(_objectPool, false).RawObjectPtr;
+		if (pMacro != null)
 		{
-			INativeBaseObject* pMacro = _objectPool.GetNativeObjectPool()->FindObjectById(macroId);
-			if (pMacro != null)
-			{
-				pEvent->AddChild(pMacro);
-			}
+			pEvent->AddChild(pMacro);
 		}
 		pObject->AddChild(pEvent);
 		return _objectPool.GetObjectPoolItem(pEvent);
