@@ -112,7 +112,8 @@ namespace WorkspaceHost.Tests
                 window.Controller.OnCommand(window.WorkspaceView, project, "AddTagDB");
                 Assert.Equal("Plant", project.Items.OfType<JVTagDbFileItem>().Single().TagDBFile.JetSymProjectNamespace);
 
-                // an event of the platform template on a button of the mask (the item as the tree's model makes it), a macro on it
+                // an event of the platform template on a button of the mask (the item as the tree's model makes it), with the new
+                // macro of the dialog's first entry, and a second macro on it
                 ObjectPoolItem button = project.ObjectPool.CreateNewObject(NativeObjectType.Button, false);
                 JVObjectItem buttonItem = new JVObjectItem(mask, button);
                 string events = null;
@@ -122,7 +123,8 @@ namespace WorkspaceHost.Tests
                 ObjectPoolItem onPress = project.ObjectPool.GetNativeChildObjects(button).Single();
                 window.Show();
                 window.Controller.OnCommand(window.WorkspaceView, new JVObjectItem(buttonItem, onPress), "AddMacro");
-                MacroItem macro = (MacroItem)project.ObjectPool.GetNativeChildObjects(onPress).Single();
+                Assert.Equal(2, project.ObjectPool.GetNativeChildObjects(onPress).Count);
+                MacroItem macro = (MacroItem)project.ObjectPool.GetNativeChildObjects(onPress).Last();
                 Assert.Equal((int)macro.ObjectId, window.Controls.Find(macro.Name, true).Single().Controls.OfType<MacroEditorGrid>().Single().GetMacroID());
 
                 // the name typed into the tree's name column; the file keeps its name
