@@ -132,7 +132,7 @@ namespace WorkspaceHost
         }
 
         /// <summary>Renames the native object when the pool allows the name; its managed item keeps the new name.</summary>
-        private static bool Rename(Guid guidProject, INativeBaseObject* obj, string newName, out string errorMessage)
+        internal static bool Rename(Guid guidProject, INativeBaseObject* obj, string newName, out string errorMessage)
         {
             errorMessage = null;
             if (obj != null && obj->SetName(newName))

@@ -1,43 +1,57 @@
 using System;
-using System.Collections;
+using System.Drawing;
+using System.IO;
 using System.Linq;
-using System.Windows.Forms;
+using System.Xml;
+using Solnolia.Common.Contracts.Color;
 using Solnolia.Common.DataTypes.JetViewSystem;
 using Solnolia.Controls.UserControls.PropertyGrid;
 using Solnolia.JetComponentFactory.Managed;
+using Solnolia.JetComponentFactory.Native;
 using Xunit;
 
 namespace JetControls.Tests
 {
     [Collection("host")]
-    public class PropertyGridTests : IPropertyGridSink
+    public class PropertyGridTests
     {
         private readonly Host _host;
         public PropertyGridTests(Host host) { _host = host; }
 
-        // L5: the host selects a variable of the project in the main frame's grid; its properties show,
-        // and a value changed in the grid changes the pool object.
-        [Fact]
-        public void PropertyGrid_ChangesTheSelectedPoolObject()
+        private void SetValue(string caption, object value)
         {
-            var speed = (VariableItem)Host.Pool(_host.Stx).CreateNewObject(NativeObjectType.NumberVariable, false);
-            using (var form = new Form())
-            {
-                var grid = new JVPropertyGridControl { Dock = DockStyle.Fill };
-                form.Controls.Add(grid);
-                form.Show();
-                grid.SetSink(this);
-                grid.SetNativeObjects(_host.Stx.Guid, new[] { (int)speed.RawObjectPtr }, true);
-
-                var row = grid.PropGrid.VisibleRows.Single(r => r.Properties.Caption == "Group");
-                grid.PropGrid.FocusedRow = row;
-                grid.PropGrid.SetCellValue(row, "Drives");
-            }
-            Assert.Equal("Drives", speed.Group);
+            JVPropertyGridControl grid = _host.Window.PropertyGrid;
+            var row = grid.PropGrid.VisibleRows.Single(r => r.Properties.Caption == caption);
+            grid.PropGrid.FocusedRow = row;
+            grid.PropGrid.SetCellValue(row, value);
         }
 
-        public void OnPropertyChange(int lCategory, string sCategory, IEnumerator enumObjectPtr, string sPropertyName, int dispid, object NewValue, object NewValue2, out int plResult) { plResult = 0; }
-        public void OnBeforeObjectChange() { }
-        public void OnEnablePropGrid(bool enable) { }
+        // L5: the host shows the selected pool objects in its docked grid: a variable with its properties, a button row
+        // by row from its native ones; a value changed in the grid changes the pool object, and the saved pool holds a
+        // button's new name and colour (another object's name is refused).
+        [Fact]
+        public unsafe void PropertyGrid_ChangesTheSelectedPoolObjects()
+        {
+            _host.Window.Show();
+            ObjectPool pool = Host.Pool(_host.Stx);
+            var speed = (VariableItem)pool.CreateNewObject(NativeObjectType.NumberVariable, false);
+            _host.Window.PropertyGridSink.ShowObjects(_host.Window.PropertyGrid, _host.Stx.Guid, new[] { speed.RawObjectPtr });
+            SetValue("Group", "Drives");
+            Assert.Equal("Drives", speed.Group);
+
+            ObjectPoolItem button = pool.CreateNewObject(NativeObjectType.Button, false);
+            ObjectPoolItem other = pool.CreateNewObject(NativeObjectType.Button, false);
+            ((INativeBaseObject*)button.RawObjectPtr)->SetProperty("Button/BackColor", 0);
+            _host.Window.PropertyGridSink.ShowObjects(_host.Window.PropertyGrid, _host.Stx.Guid, new[] { button.RawObjectPtr });
+            SetValue("Name", other.Name);
+            Assert.NotEqual(other.Name, ((INativeBaseObject*)button.RawObjectPtr)->GetName());
+            SetValue("Name", "Start");
+            SetValue("BackColor", new JetColor(Color.Lime));
+            Assert.True(_host.Window.Model.SaveWorkspace(true, true));
+
+            XmlDocument jop = new XmlDocument();
+            jop.Load(Path.ChangeExtension(_host.Stx.ItemPath, "jop"));
+            Assert.Equal("65280", jop.SelectSingleNode("//Object[@ObjectName='Start']/PropertySheet[@Name='Button']/Property[@Name='BackColor']/Value").InnerText);
+        }
     }
 }

@@ -2,6 +2,7 @@
 // of every pool object; the other INative* types are the derived object interfaces, reached by
 // casting the same pointer, and carry no members of their own here.
 using System;
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
 namespace Solnolia.JetComponentFactory.Native
@@ -90,6 +91,15 @@ namespace Solnolia.JetComponentFactory.Native
                 object value;
                 return impl.Properties.TryGetValue(name, out value) ? value : null;
             }
+        }
+
+        /// <summary>
+        /// The names of the properties that are set.
+        /// </summary>
+        public string[] GetPropertyNames()
+        {
+            NativeObjectImpl impl = Impl;
+            lock (impl) return new List<string>(impl.Properties.Keys).ToArray();
         }
 
         public void SetProperty(string name, object value)
