@@ -9,6 +9,7 @@ using Solnolia.Common.Contracts.Deployment;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.Workspace;
 using Solnolia.Common.DataTypes.JetViewSystem;
+using Solnolia.Common.JetViewSystem.Platforms;
 using Solnolia.Controls.UserControls.MacroEditor;
 using Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.WinFormsUserControl;
 using Solnolia.JetComponentFactory.Base;
@@ -82,15 +83,18 @@ namespace WorkspaceHost
 
         /// <summary>
         /// Opens the pool object (the last pointer of the context) in its editor as a page of the main window: an
-        /// object label reference list in its list control. The other objects belong to the native editors.
+        /// object label reference list in its list control, a macro in the macro editor grid. The other objects belong
+        /// to the native editors.
         /// </summary>
         public void OnEditObjectItem(Guid guidProject, Guid guidMask, IEnumerator context)
         {
             Record("OnEditObjectItem");
-            IntPtr objectPtr = IntPtr.Zero;
+            List<IntPtr> pointers = new List<IntPtr> { IntPtr.Zero };
             while (context.MoveNext())
-                objectPtr = (IntPtr)context.Current;
-            ObjectPoolItem item = NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(guidProject)?.GetObjectPoolItem(objectPtr);
+                pointers.Add((IntPtr)context.Current);
+            IntPtr objectPtr = pointers[pointers.Count - 1];
+            ObjectPool pool = NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(guidProject);
+            ObjectPoolItem item = pool?.GetObjectPoolItem(objectPtr);
             if (item == null || _host.SelectDocument(item.Name))
                 return;
             switch (item.Type)
@@ -100,7 +104,31 @@ namespace WorkspaceHost
                     _host.AddDocument(item.Name, list);
                     list.Show(guidProject, objectPtr);
                     break;
+                case NativeObjectType.Macro:
+                    EditMacro(guidProject, guidMask, (MacroItem)item, pool.GetObjectPoolItem(pointers[Math.Max(0, pointers.Count - 2)]) as EventItem,
+                        pool.GetObjectPoolItem(pointers[Math.Max(0, pointers.Count - 3)]));
+                    break;
             }
+        }
+
+        /// <summary>
+        /// Opens the macro in the macro editor grid as a page of the main window, with its code and variables and, for the
+        /// macro of an event, the event's header: its object, its name and parameters in the platform template, its
+        /// conditions and hot key.
+        /// </summary>
+        private void EditMacro(Guid guidProject, Guid guidMask, MacroItem macro, EventItem eventItem, ObjectPoolItem owner)
+        {
+            MacroEditorGrid editor = new MacroEditorGrid();
+            _host.AddDocument(macro.Name, editor);
+            editor.Init(new HostMacroEditorSink(guidProject), guidMask, true);
+            if (eventItem != null)
+            {
+                JVEventTemplate template;
+                JVPlatformMgr.GetPlatformTemplate(Model.Instance.GetProjectFromGuid(guidProject).PlatformType).EventTemplates.EventTemplates.TryGetValue(eventItem.ID, out template);
+                editor.SetEvent(eventItem.RawObjectPtr);
+                editor.SetHeader(owner?.Name, template?.Name, owner?.ObjectId ?? 0, eventItem.Parameters, template == null ? "" : string.Join(",", template.Parameters), eventItem.KeyCode.Value);
+            }
+            editor.SetMacroCode((int)macro.ObjectId, string.Join(",", macro.LocalVariables), macro.ExternVariables);
         }
 
         /// <summary>Adds a new macro to the event and opens it in the macro editor grid as a page of the main window.</summary>

@@ -235,11 +235,14 @@ namespace WorkspaceHost
             return true;
         }
 
-        /// <summary>Opens the document's control as a new page.</summary>
+        /// <summary>
+        /// Opens the document's control as a new page, laid out in the page's full size before its window is made (under
+        /// Mono a text box made narrower than its text scrolls, which can wait for ever for the X server's answer).
+        /// </summary>
         public void AddDocument(string documentFile, Control control)
         {
             control.Dock = DockStyle.Fill;
-            TabPage page = new TabPage(Path.GetFileName(documentFile)) { Name = documentFile, Controls = { control } };
+            TabPage page = new TabPage(Path.GetFileName(documentFile)) { Name = documentFile, Size = _documents.DisplayRectangle.Size, Controls = { control } };
             _documents.TabPages.Add(page);
             _documents.SelectedTab = page;
         }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -7,53 +8,60 @@ using DevExpress.XtraGrid.Views.Grid;
 using Solnolia.Controls.Dialogs.ISOMacroEditor;
 using Solnolia.Controls.Dialogs.MacroCmdDialogs;
 using Solnolia.Controls.UserControls.MacroEditor;
+using Solnolia.Common.Contracts.Enum;
+using Solnolia.Common.DataTypes.JetViewSystem;
+using Solnolia.Common.DataTypes.Resources;
 using Solnolia.JetComponentFactory.Managed;
+using Solnolia.JVWorkspaceModel;
+using Solnolia.JVWorkspaceModel.Workspace;
 using Xunit;
 
 namespace JetControls.Tests
 {
     [Collection("host")]
-    public class MacroEditorTests : IMacroEditorSink
+    public class MacroEditorTests
     {
         private readonly Host _host;
         public MacroEditorTests(Host host) { _host = host; }
 
-        // L4: the host shows a macro in the editor grid; Return on a command line opens its command dialog,
-        // whose OK writes the line back, and the grid saves the macro.
+        // L4: Edit on an event's macro in the tree makes the host show it in the editor grid under the event's header
+        // (the event added with a new macro); Return on a command line opens its command dialog, whose OK writes the
+        // line back, and the grid saves the macro.
         [Fact]
         public void MacroEditorGrid_EditsALineInItsCommandDialog()
         {
-            var macro = (MacroItem)MacroItem.CreateNewObject(Host.Pool(_host.Stx), false);
+            ObjectPoolItem button = Host.Pool(_host.Stx).CreateNewObject(NativeObjectType.Button, false);
+            ObjectPoolItem onPress = button.AddEvent(1, null, uint.MaxValue);
+            var macro = (MacroItem)Host.Pool(_host.Stx).GetNativeChildObjects(onPress).Single();
             macro.Code = "\nMessageBox(\"Hello, world\", \"Title\", \"OK\", \"None\")\n\n";
-            using (var form = new Form())
+            JVFileItem mask = Model.Instance.AddNewMask(_host.Stx, _host.Stx.VisuFolderItem, Path.Combine(Path.GetDirectoryName(_host.Stx.ItemPath), "Main" + ResFile.EXT_JVI),
+                MaskType.DataMask, "Main", 9000, JVDisplayType.DefaultDisplay);
+            var item = new JVObjectItem(new JVObjectItem(new JVObjectItem(mask, button), onPress), macro);
+            _host.Window.Show();
+            _host.Window.Controller.OnCommand(_host.Window.WorkspaceView, item, "Edit");
+            var grid = _host.Window.Controls.Find(macro.Name, true).Single().Controls.OfType<MacroEditorGrid>().Single();
+            Assert.Equal(button.Name + ": OnPress()", Host.Find<RichTextBox>(grid).Text);
+            var view = (GridView)Host.Find<GridControl>(grid).MainView;
+            view.FocusedRowHandle = 0;
+            view.FocusedColumn = view.Columns["Command"];
+            string shown = null;
+            EventHandler close = null;
+            close = (s, e) =>
             {
-                var grid = new MacroEditorGrid { Dock = DockStyle.Fill };
-                form.Controls.Add(grid);
-                form.Show();
-                grid.Init(this, Guid.Empty, true);
-                grid.SetMacroCode((int)macro.ObjectId, "", "");
-                var view = (GridView)Host.Find<GridControl>(grid).MainView;
-                view.FocusedRowHandle = 0;
-                view.FocusedColumn = view.Columns["Command"];
-                string shown = null;
-                EventHandler close = null;
-                close = (s, e) =>
-                {
-                    var dialog = Application.OpenForms.OfType<MacroCommandDialogBase>().FirstOrDefault(d => d.Modal && !d.IsDisposed);
-                    // the dialog's controls are edited once they have their windows (Mono resets a text set before)
-                    if (dialog == null || !dialog.Visible || !dialog.Controls.Cast<Control>().All(c => c.IsHandleCreated))
-                        return;
-                    Application.Idle -= close;
-                    shown = dialog.GetType().Name;
-                    Host.Find<ComboBox>(dialog, c => c.Text.Contains("Hello, world")).Text = "Bye";
-                    Host.Find<Button>(dialog, b => b.Text == "&OK").PerformClick();
-                };
-                Application.Idle += close;
-                Control display = Host.Find<DataGridView>(grid);
-                typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(display, new object[] { new KeyEventArgs(Keys.Return) });
-                Assert.Equal("DlgCmdMessageBox", shown);
-                grid.SaveAll();
-            }
+                var dialog = Application.OpenForms.OfType<MacroCommandDialogBase>().FirstOrDefault(d => d.Modal && !d.IsDisposed);
+                // the dialog's controls are edited once they have their windows (Mono resets a text set before)
+                if (dialog == null || !dialog.Visible || !dialog.Controls.Cast<Control>().All(c => c.IsHandleCreated))
+                    return;
+                Application.Idle -= close;
+                shown = dialog.GetType().Name;
+                Host.Find<ComboBox>(dialog, c => c.Text.Contains("Hello, world")).Text = "Bye";
+                Host.Find<Button>(dialog, b => b.Text == "&OK").PerformClick();
+            };
+            Application.Idle += close;
+            Control display = Host.Find<DataGridView>(grid);
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(display, new object[] { new KeyEventArgs(Keys.Return) });
+            Assert.Equal("DlgCmdMessageBox", shown);
+            grid.SaveAll();
             Assert.Equal("\nMessageBox(\"Bye\", \"Title\", \"OK\", \"None\")\n\n", macro.Code);
         }
 
@@ -75,16 +83,5 @@ namespace JetControls.Tests
             Assert.Equal("<Macro><Commands><Command id=\"160\" subid=\"1\"><Params><Param Name=\"Object\" Type=\"1\">5</Param><Param Name=\"Show\" Type=\"14\">0</Param></Params></Command>"
                 + "<Command id=\"173\" subid=\"1\"><Params><Param Name=\"Mask\" Type=\"1\">0</Param></Params></Command></Commands></Macro>", macro.Code);
         }
-
-        string IMacroEditorSink.GetMacroList() => "";
-        string IMacroEditorSink.BuildEditExternVarList(int nMacroObjectId, string sCurrentExternVars, string sMacroCode, string sLocalVars) => sCurrentExternVars;
-        Guid IMacroEditorSink.GetProjectGuid() => _host.Stx.Guid;
-        void IMacroEditorSink.SetParent(IntPtr parent) { }
-        void IMacroEditorSink.AddNewMarco(string sNewName, int nNewObjectId) { }
-        void IMacroEditorSink.ChangeModified(bool bModified) { }
-        void IMacroEditorSink.ChangeCurrentMacro(int nMacroObjectId) { }
-        void IMacroEditorSink.Reload() { }
-        void IMacroEditorSink.SelectMacro() { }
-        void IMacroEditorSink.ReplaceMacro() { }
     }
 }
