@@ -5,6 +5,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.JetViewSystem.Platforms;
 using Solnolia.Controls.UserControls.PropertyGrid;
 using Solnolia.JetComponentFactory.Base;
@@ -19,7 +20,8 @@ namespace WorkspaceHost
         /// <summary>The dispid of the name row (OLE's DISPID_NAME).</summary>
         private const int DispidName = -800;
 
-        /// <summary>The project of the objects the grid shows.</summary>
+        /// <summary>The grid and the project of the objects it shows.</summary>
+        private JVPropertyGridControl _grid;
         private Guid _guidProject;
 
         /// <summary>The names of the calls the property grid made, in order.</summary>
@@ -32,6 +34,7 @@ namespace WorkspaceHost
         /// </summary>
         public void ShowObjects(JVPropertyGridControl grid, Guid guidProject, IEnumerable<IntPtr> objects)
         {
+            _grid = grid;
             _guidProject = guidProject;
             ObjectPool pool = NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(guidProject);
             bool iso = PlatformIdentification.IsISOPlatform(Model.Instance.GetProjectFromGuid(guidProject).PlatformType, true);
@@ -66,8 +69,9 @@ namespace WorkspaceHost
         }
 
         /// <summary>
-        /// Sets the changed row on each selected native object: the name row renames it (plResult ERR_INVALID_NAME for
-        /// an empty name, ERR_ALREADY_EXISTS for another object's), any other row sets the property of its sheet.
+        /// Sets the changed row on each selected native object: the name row renames it (when the pool refuses the name,
+        /// plResult is ERR_INVALID_NAME for an empty name, ERR_ALREADY_EXISTS for another object's, the message window
+        /// tells why and the row shows the name again), any other row sets the property of its sheet.
         /// </summary>
         public void OnPropertyChange(int lCategory, string sCategory, IEnumerator enumObjectPtr, string sPropertyName, int dispid, object NewValue, object NewValue2, out int plResult)
         {
@@ -84,6 +88,9 @@ namespace WorkspaceHost
                 else if (!HostModelSink.Rename(_guidProject, obj, NewValue as string, out string errorMessage))
                 {
                     plResult = (int)(string.IsNullOrEmpty(NewValue as string) ? ErrorCodes.ERR_INVALID_NAME : ErrorCodes.ERR_ALREADY_EXISTS);
+                    Model.Instance.TraceEvent(JVTraceEventType.Error, 0, errorMessage);
+                    _grid.SetGridItemValue(lCategory, dispid, obj->GetName());
+                    _grid.RefreshPropertyGrid();
                 }
             }
         }

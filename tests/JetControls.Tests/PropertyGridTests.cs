@@ -26,9 +26,14 @@ namespace JetControls.Tests
             grid.PropGrid.SetCellValue(row, value);
         }
 
+        private object Value(string caption)
+        {
+            return _host.Window.PropertyGrid.PropGrid.GetCellValue(_host.Window.PropertyGrid.PropGrid.VisibleRows.Single(r => r.Properties.Caption == caption), 0);
+        }
+
         // L5: the host shows the selected pool objects in its docked grid: a variable with its properties, a button row
         // by row from its native ones; a value changed in the grid changes the pool object, and the saved pool holds a
-        // button's new name and colour (another object's name is refused).
+        // button's new name and colour (another object's name is refused: the grid shows the name again).
         [Fact]
         public unsafe void PropertyGrid_ChangesTheSelectedPoolObjects()
         {
@@ -45,6 +50,7 @@ namespace JetControls.Tests
             _host.Window.PropertyGridSink.ShowObjects(_host.Window.PropertyGrid, _host.Stx.Guid, new[] { button.RawObjectPtr });
             SetValue("Name", other.Name);
             Assert.NotEqual(other.Name, ((INativeBaseObject*)button.RawObjectPtr)->GetName());
+            Assert.Equal(((INativeBaseObject*)button.RawObjectPtr)->GetName(), Value("Name"));
             SetValue("Name", "Start");
             SetValue("BackColor", new JetColor(Color.Lime));
             Assert.True(_host.Window.Model.SaveWorkspace(true, true));
