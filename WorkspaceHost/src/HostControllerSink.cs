@@ -1,6 +1,7 @@
 // Stands in for the native main window's workspace controller sink (IJVWorkspaceControllerSinkCOM, handed to
 // 014's JVWorkspaceController; that program is not in this repository): it answers which views are docked,
-// opens a document's control, shows or hides a docked view, and records the other calls and returns.
+// opens a document's or a pool object's control, hands a tag database to the docked external data references,
+// shows or hides a docked view, and records the other calls and returns.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,6 +17,7 @@ using Solnolia.JetComponentFactory.Base;
 using Solnolia.JetComponentFactory.Managed;
 using Solnolia.JetComponentFactory.Native;
 using Solnolia.JVWorkspaceModel;
+using Solnolia.JVWorkspaceModel.Workspace;
 using Solnolia.JVWorkspaceView.ResourceView;
 using Solnolia.JVWorkspaceView.Views.ObjectLabelReferenceList;
 using Solnolia.JVWorkspaceView.WorkspaceController;
@@ -113,8 +115,8 @@ namespace WorkspaceHost
 
         /// <summary>
         /// Opens the macro in the macro editor grid as a page of the main window, with its code and variables and, for the
-        /// macro of an event, the event's header: its object, its name and parameters in the platform template, its
-        /// conditions and hot key.
+        /// macro of an event, the event's header: its object (the mask for an event of a mask), its name and parameters
+        /// in the platform template, its conditions and hot key.
         /// </summary>
         private void EditMacro(Guid guidProject, Guid guidMask, MacroItem macro, EventItem eventItem, ObjectPoolItem owner)
         {
@@ -125,6 +127,7 @@ namespace WorkspaceHost
             {
                 JVEventTemplate template;
                 JVPlatformMgr.GetPlatformTemplate(Model.Instance.GetProjectFromGuid(guidProject).PlatformType).EventTemplates.EventTemplates.TryGetValue(eventItem.ID, out template);
+                owner = owner ?? (Model.Instance.GetItemFromGuid(guidMask) is JVFileItem mask ? Model.Instance.GetNativeMaskObject(mask) : null);
                 editor.SetEvent(eventItem.RawObjectPtr);
                 editor.SetHeader(owner?.Name, template?.Name, owner?.ObjectId ?? 0, eventItem.Parameters, template == null ? "" : string.Join(",", template.Parameters), eventItem.KeyCode.Value);
             }
@@ -138,7 +141,7 @@ namespace WorkspaceHost
             ObjectPool pool = NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(guidProject);
             ObjectPoolItem macro = MacroItem.CreateNewObject(pool, false);
             ((INativeBaseObject*)eventPtr)->AddChild((INativeBaseObject*)macro.RawObjectPtr);
-            pool.Modified = true;
+            HostModelSink.PoolModified(guidProject);
             MacroEditorGrid editor = new MacroEditorGrid();
             _host.AddDocument(macro.Name, editor);
             editor.Init(new HostMacroEditorSink(guidProject), Guid.Empty, true);
@@ -180,7 +183,7 @@ namespace WorkspaceHost
                     }
                 }
             }
-            Solnolia.JetComponentFactory.Base.NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(guidProject).Modified = true;
+            HostModelSink.PoolModified(guidProject);
         }
 
         public void OnObjectMultiSelectionChanged(Guid guidProject, Guid guidMask, IEnumerator selectedObjects) { Record("OnObjectMultiSelectionChanged"); }

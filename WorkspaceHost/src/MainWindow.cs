@@ -6,6 +6,7 @@ using System;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Solnolia.Common.Contracts.Enum;
@@ -120,7 +121,8 @@ namespace WorkspaceHost
             // Under Mono the process's main module is the runtime; the installation (Templates) is this program's folder.
             JVSpecialFolder.TestFakeModuleFileName = typeof(MainWindow).Assembly.Location;
             // The window exists before the parts start, as the native one does: their threads post to it.
-            CreateHandle();
+            if (!IsHandleCreated)
+                CreateHandle();
             ProjectMgr = new CCWProjectMgr();
             JvsSink = new HostJvsCallbackSink();
             ProjectMgr.CreateDotNetSingletons(Marshal.GetIUnknownForObject(JvsSink), false);
@@ -186,6 +188,8 @@ namespace WorkspaceHost
             LibraryView = CreateWpfView(() => new LibraryClientView());
             AlarmCtrl = new AlarmCtrl { Dock = DockStyle.Fill };
             ((IAlarmCtrl)AlarmCtrl).SetSink(AlarmSink);
+            // It follows the workspace only with its window, which the native host's docked panes have from the start.
+            IntPtr alarmWindow = AlarmCtrl.Handle;
             NotificationPolicy = CreateWpfView(() => new UCNotificationPolicy());
             ExternalDataReferences = CreateWpfView(() => new UCExternalDataReferences());
             // It follows the workspace from the first time its pane shows.
@@ -247,6 +251,15 @@ namespace WorkspaceHost
             _documents.SelectedTab = page;
         }
 
+        /// <summary>Closes the document pages.</summary>
+        public void CloseDocuments()
+        {
+            TabPage[] pages = _documents.TabPages.Cast<TabPage>().ToArray();
+            _documents.TabPages.Clear();
+            foreach (TabPage page in pages)
+                page.Dispose();
+        }
+
         /// <summary>Appends the text to the page "Build" on the window's thread (builds and deployments run on others).</summary>
         public void WriteBuildOutput(string text)
         {
@@ -286,12 +299,32 @@ namespace WorkspaceHost
                 new ToolStripMenuItem("Properties", null, (s, e) => Controller.ShowProperties(Controller.GetSelectedFileItem(ViewType.Workspace))),
                 new ToolStripMenuItem("Hotkeys", null, (s, e) => Controller.EditProjectHotkeys(Model.GetActiveProjectGuid())),
                 new ToolStripMenuItem("Update device", null, (s, e) => Controller.UpdateDevice(Marshal.GetIUnknownForObject(JvsSink))),
-                new ToolStripMenuItem("Library configuration", null, (s, e) => new JVLibMgrConfigurationLoader().CreateAndShowDotNetWindow())));
+                new ToolStripMenuItem("Library configuration", null, (s, e) => ShowLibraryConfiguration())));
             menu.Items.Add(new ToolStripMenuItem("Build", null,
                 new ToolStripMenuItem("Build", null, (s, e) => Model.Compile(Model.GetActiveProject())),
                 new ToolStripMenuItem("Build all", null, (s, e) => Model.BuildAll()),
                 new ToolStripMenuItem("Deploy", null, (s, e) => Model.Deploy(Model.GetActiveProject()))));
             return menu;
+        }
+
+        /// <summary>
+        /// The host's library configuration window: the loader's window in a frame with OK, made on the window's own
+        /// thread (the .NET side's GUI thread); OK saves the configuration, and closing the frame disposes the window.
+        /// </summary>
+        private void ShowLibraryConfiguration()
+        {
+            JVLibMgrConfigurationLoader loader = new JVLibMgrConfigurationLoader();
+            Control view = Control.FromHandle(loader.CreateAndShowDotNetWindow(Handle));
+            view.BeginInvoke(new Action(() =>
+            {
+                Form frame = new Form { Text = "Library configuration", ClientSize = new Size(450, 330) };
+                Button ok = new Button { Text = "OK", Dock = DockStyle.Bottom };
+                ok.Click += (s, e) => BeginInvoke(new Action(() => { loader.SaveConfiguration(); frame.BeginInvoke(new Action(frame.Close)); }));
+                frame.FormClosed += (s, e) => BeginInvoke(new Action(loader.DisposeDotNetWindow));
+                view.Dock = DockStyle.Fill;
+                frame.Controls.AddRange(new[] { view, ok });
+                frame.Show();
+            }));
         }
 
         private void OpenWorkspace()

@@ -51,9 +51,10 @@ namespace WorkspaceHost.Tests
             using (MainWindow maker = new MainWindow())
             {
                 Assert.True(maker.Start(null));
-                // the masks its platform needs, made by the host as for the program's Add project; the first is the start mask
+                // the masks its platform needs and a start mask, made by the host as for the program's Add project
                 JVProjectItem project = NewProject(maker, out workspaceFile, true);
-                Assert.True(maker.Model.SetActiveMask((JVFileItem)project.VisuFolderItem.Items[0]));
+                Assert.True(maker.Model.SetActiveMask(maker.Model.AddNewMask(project, project.VisuFolderItem,
+                    Path.Combine(project.ProjectPath, "Start.jvi"), MaskType.DataMask, "Start", 100, JVDisplayType.ORIGINAL)));
                 var pool = NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(project.Guid);
                 pool.CreateNewObject(NativeObjectType.FillStyle, false);
                 pool.CreateNewObject(NativeObjectType.NumberVariable, false);
@@ -74,7 +75,8 @@ namespace WorkspaceHost.Tests
                 Assert.True(File.Exists(Path.Combine(output, "Line1.jor")));
                 Assert.True(File.Exists(Path.Combine(output, "JVER.xml")));
                 Assert.DoesNotContain("<Error ", File.ReadAllText(Path.Combine(project.ProjectPath, "obj", "BuildResults.xml")));
-                Assert.Contains("\nBuild finished. 0 Error(s)", host.BuildOutput.Text);
+                // the host's .jvd names the active display, which the build validates
+                Assert.Contains("\nBuild finished. 0 Error(s), 0 Warning(s)", host.BuildOutput.Text);
                 Assert.Contains("\nbuilt\n", host.BuildOutput.Text);
                 host.Close();
             }
