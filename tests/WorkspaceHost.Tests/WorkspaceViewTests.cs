@@ -138,14 +138,16 @@ namespace WorkspaceHost.Tests
                 Click(project.VisuFolderItem, "Project.AddTagDB");
                 Assert.Equal("Plant", project.VisuFolderItem.Items.OfType<JVTagDbFileItem>().Single().TagDBFile.JetSymProjectNamespace);
 
-                // an event of the platform template on the mask, shown below it in the tree, and a macro on the event
+                // an event of the platform template on the mask, shown below it in the tree, with the new macro of the dialog's
+                // first entry, and a second macro on the event
                 string events = null;
                 OnDialog<DlgStxAddEvent>(d => { events = string.Join(",", ((ListBox)d.Controls.Find("listBoxEvents", true).Single()).Items.Cast<object>()); d.AcceptButton.PerformClick(); });
                 Click(mask, "AddEvent");
                 Assert.Equal("OnHide,OnShow", events);
                 JVObjectItem onShow = (JVObjectItem)tree.FindNodeByTag(mask).Children.Single().Tag;
                 window.Controller.OnCommand(window.WorkspaceView, onShow, "AddMacro");
-                MacroItem macro = (MacroItem)project.ObjectPool.GetNativeChildObjects(onShow.NativeObjectPoolItem).Single();
+                Assert.Equal(2, project.ObjectPool.GetNativeChildObjects(onShow.NativeObjectPoolItem).Count);
+                MacroItem macro = (MacroItem)project.ObjectPool.GetNativeChildObjects(onShow.NativeObjectPoolItem).Last();
                 Assert.Equal((int)macro.ObjectId, window.Controls.Find(macro.Name, true).Single().Controls.OfType<MacroEditorGrid>().Single().GetMacroID());
 
                 // a click on the selected mask's name opens its editor; the name typed there renames the mask and its file
