@@ -6,15 +6,19 @@ using System;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.FileUtils;
 using Solnolia.Common.Contracts.Workspace;
 using Solnolia.Common.DataTypes.JetViewSystem;
+using Solnolia.Controls.UserControls.AlarmService;
 using Solnolia.Controls.UserControls.MessageLogger;
+using Solnolia.Controls.UserControls.NotificationPolicy;
 using Solnolia.Controls.UserControls.OutputWindow;
 using Solnolia.Controls.UserControls.PropertyGrid;
+using Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.WinFormsUserControl;
 using Solnolia.JetComponentFactory.Base;
 using Solnolia.JetComponentFactory.Native;
 using Solnolia.JVERProjectConverterDotNet;
@@ -92,6 +96,20 @@ namespace WorkspaceHost
         /// <summary>016's component library view; null where it cannot be created (WPF in an ElementHost, not under Mono).</summary>
         public Control LibraryView { get; private set; }
 
+        /// <summary>002's alarm service editor: it follows the workspace and the active project.</summary>
+        public AlarmCtrl AlarmCtrl { get; private set; }
+
+        public HostAlarmCtrlSink AlarmSink { get; } = new HostAlarmCtrlSink();
+
+        /// <summary>002's notification policy editor; null where it cannot be created (WPF in an ElementHost, not under Mono).</summary>
+        public Control NotificationPolicy { get; private set; }
+
+        /// <summary>002's external data references (tag databases, OPC UA); null where it cannot be created (WPF in an ElementHost, not under Mono).</summary>
+        public Control ExternalDataReferences { get; private set; }
+
+        /// <summary>The build and deployment messages (the page "Build").</summary>
+        public TextBox BuildOutput { get; } = new TextBox { Dock = DockStyle.Fill, Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, WordWrap = false };
+
         /// <summary>
         /// The host's start-up: 016's .NET singletons with the host's callback sink, the component factory
         /// over the native object pool, the workspace model with its sink, the workspace controller with its
@@ -102,17 +120,21 @@ namespace WorkspaceHost
         {
             // Under Mono the process's main module is the runtime; the installation (Templates) is this program's folder.
             JVSpecialFolder.TestFakeModuleFileName = typeof(MainWindow).Assembly.Location;
+            // The window exists before the parts start, as the native one does: their threads post to it.
+            if (!IsHandleCreated)
+                CreateHandle();
             ProjectMgr = new CCWProjectMgr();
             JvsSink = new HostJvsCallbackSink();
             ProjectMgr.CreateDotNetSingletons(Marshal.GetIUnknownForObject(JvsSink), false);
 
             if (_factory == null)
                 _factory = INativeComponentFactory.Create(IntPtr.Zero);
+            INativeObjectPool.ModifiedSet = guidProject => HostModelSink.PoolModified(new Guid(guidProject));
             ComponentFactory.CreateJetComponentFactory(_factory);
 
             Model = new Model();
             Model.Initialize();
-            ModelSink = new HostModelSink(_factory, Model);
+            ModelSink = new HostModelSink(this, _factory, Model);
             Model.SetComSink(Marshal.GetIUnknownForObject(ModelSink));
 
             Controller = new JVWorkspaceController();
@@ -150,8 +172,9 @@ namespace WorkspaceHost
         }
 
         /// <summary>
-        /// The workspace and hardware trees and the component library on the left, the documents in the middle
-        /// with the variable grid, the messages and the build output below them, the object properties on the right.
+        /// The workspace and hardware trees, the component library and the external data on the left, the documents
+        /// in the middle with the variable grid, the messages, the build output and the alarm and notification
+        /// editors below them, the object properties on the right.
         /// </summary>
         private void DockViews()
         {
@@ -164,13 +187,25 @@ namespace WorkspaceHost
             MessageLogger = new MessageLoggerCtrl { Dock = DockStyle.Fill };
             OutputWindow = CreateWpfView(() => new UCOutputWindow());
             LibraryView = CreateWpfView(() => new LibraryClientView());
+            AlarmCtrl = new AlarmCtrl { Dock = DockStyle.Fill };
+            ((IAlarmCtrl)AlarmCtrl).SetSink(AlarmSink);
+            // It follows the workspace only with its window, which the native host's docked panes have from the start.
+            IntPtr alarmWindow = AlarmCtrl.Handle;
+            NotificationPolicy = CreateWpfView(() => new UCNotificationPolicy());
+            ExternalDataReferences = CreateWpfView(() => new UCExternalDataReferences());
+            // It follows the workspace from the first time its pane shows.
+            (ExternalDataReferences as IUCExternalDataReferences)?.OnVisibilityChanged(true);
 
             DockView(_trees, "Workspace", WorkspaceView);
             DockView(_trees, "Hardware", HardwareView);
             DockView(_trees, "Library", LibraryView);
+            DockView(_trees, "External data", ExternalDataReferences);
             DockView(_bottom, "Variables", VariableGrid);
             DockView(_bottom, "Messages", MessageLogger);
             DockView(_bottom, "Output", OutputWindow);
+            DockView(_bottom, "Build", BuildOutput);
+            DockView(_bottom, "Alarms", AlarmCtrl);
+            DockView(_bottom, "Notifications", NotificationPolicy);
             _properties.Controls.Add(PropertyGrid);
         }
 
@@ -205,13 +240,34 @@ namespace WorkspaceHost
             return true;
         }
 
-        /// <summary>Opens the document's control as a new page.</summary>
+        /// <summary>
+        /// Opens the document's control as a new page, laid out in the page's full size before its window is made (under
+        /// Mono a text box made narrower than its text scrolls, which can wait for ever for the X server's answer).
+        /// </summary>
         public void AddDocument(string documentFile, Control control)
         {
             control.Dock = DockStyle.Fill;
-            TabPage page = new TabPage(Path.GetFileName(documentFile)) { Name = documentFile, Controls = { control } };
+            TabPage page = new TabPage(Path.GetFileName(documentFile)) { Name = documentFile, Size = _documents.DisplayRectangle.Size, Controls = { control } };
             _documents.TabPages.Add(page);
             _documents.SelectedTab = page;
+        }
+
+        /// <summary>Closes the document pages.</summary>
+        public void CloseDocuments()
+        {
+            TabPage[] pages = _documents.TabPages.Cast<TabPage>().ToArray();
+            _documents.TabPages.Clear();
+            foreach (TabPage page in pages)
+                page.Dispose();
+        }
+
+        /// <summary>Appends the text to the page "Build" on the window's thread (builds and deployments run on others).</summary>
+        public void WriteBuildOutput(string text)
+        {
+            if (InvokeRequired)
+                BeginInvoke(new Action<string>(WriteBuildOutput), text);
+            else
+                BuildOutput.AppendText(text);
         }
 
         /// <summary>Shows or hides the docked message window.</summary>
@@ -244,12 +300,32 @@ namespace WorkspaceHost
                 new ToolStripMenuItem("Properties", null, (s, e) => Controller.ShowProperties(Controller.GetSelectedFileItem(ViewType.Workspace))),
                 new ToolStripMenuItem("Hotkeys", null, (s, e) => Controller.EditProjectHotkeys(Model.GetActiveProjectGuid())),
                 new ToolStripMenuItem("Update device", null, (s, e) => Controller.UpdateDevice(Marshal.GetIUnknownForObject(JvsSink))),
-                new ToolStripMenuItem("Library configuration", null, (s, e) => new JVLibMgrConfigurationLoader().CreateAndShowDotNetWindow())));
+                new ToolStripMenuItem("Library configuration", null, (s, e) => ShowLibraryConfiguration())));
             menu.Items.Add(new ToolStripMenuItem("Build", null,
                 new ToolStripMenuItem("Build", null, (s, e) => Model.Compile(Model.GetActiveProject())),
                 new ToolStripMenuItem("Build all", null, (s, e) => Model.BuildAll()),
                 new ToolStripMenuItem("Deploy", null, (s, e) => Model.Deploy(Model.GetActiveProject()))));
             return menu;
+        }
+
+        /// <summary>
+        /// The host's library configuration window: the loader's window in a frame with OK, made on the window's own
+        /// thread (the .NET side's GUI thread); OK saves the configuration, and closing the frame disposes the window.
+        /// </summary>
+        private void ShowLibraryConfiguration()
+        {
+            JVLibMgrConfigurationLoader loader = new JVLibMgrConfigurationLoader();
+            Control view = Control.FromHandle(loader.CreateAndShowDotNetWindow(Handle));
+            view.BeginInvoke(new Action(() =>
+            {
+                Form frame = new Form { Text = "Library configuration", ClientSize = new Size(450, 330) };
+                Button ok = new Button { Text = "OK", Dock = DockStyle.Bottom };
+                ok.Click += (s, e) => BeginInvoke(new Action(() => { loader.SaveConfiguration(); frame.BeginInvoke(new Action(frame.Close)); }));
+                frame.FormClosed += (s, e) => BeginInvoke(new Action(loader.DisposeDotNetWindow));
+                view.Dock = DockStyle.Fill;
+                frame.Controls.AddRange(new[] { view, ok });
+                frame.Show();
+            }));
         }
 
         private void OpenWorkspace()

@@ -1,19 +1,20 @@
-using System;
 using System.Collections.Generic;
-using System.Data;
 using System.Drawing;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
-using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
-using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.DataTypes.Resources;
+using Solnolia.Common.Contracts.Enum;
 using Solnolia.Controls.Dialogs;
 using Solnolia.Controls.UserControls.ColorMap;
 using Solnolia.Controls.UserControls.ColorPalette;
 using Solnolia.Controls.UserControls.CustomProperty;
 using Solnolia.JVWorkspaceModel.Workspace;
+using Solnolia.JVWorkspaceView.Dialogs;
+using Solnolia.JVWorkspaceView.ResourceView;
 using Xunit;
 
 namespace JetControls.Tests
@@ -21,13 +22,13 @@ namespace JetControls.Tests
     [Collection("host")]
     public class CustomPropertyTests
     {
-        private readonly Host _host;
-        public CustomPropertyTests(Host host) { _host = host; }
+        private readonly Host host;
+
+        public CustomPropertyTests(Host host) { this.host = host; }
 
         private static string Map(string color) => string.Join("|", Enumerable.Repeat(color, 256));
 
         // L6: the editors the host opens for custom properties: text, image and SVG lists shown, moved up and given back,
-        // a text list's editor in the resource grid the host opens, opened again after another cell was edited,
         // a colour map switched between its colour types, a palette read back, a colour picked in the colour dialog.
         [Fact]
         public void CustomPropertyEditors_EditListsColourMapPaletteAndColour()
@@ -54,43 +55,6 @@ namespace JetControls.Tests
                     Assert.Equal("b.svg\na.svg", list.GetResult());
                 }
 
-                EventHandler answer = null;
-                answer = (s, e) =>
-                {
-                    var dialog = Application.OpenForms.OfType<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "DlgAddResource");
-                    if (dialog == null)
-                        return;
-                    Application.Idle -= answer;
-                    Host.Find<TextBox>(dialog).Text = "Texts.jrc";
-                    dialog.AcceptButton.PerformClick();
-                };
-                Application.Idle += answer;
-                _host.Window.Controller.OnCommand(_host.Window.WorkspaceView, _host.Stx, "AddResource");
-                var resource = _host.Stx.ResourcesFolderItem.Items.OfType<JVResourceItem>().Single(r => r.Name == "Texts.jrc");
-                var texts = _host.Stx.ResourceManager.GetResource(resource.Guid);
-                DataRow textList = texts.DataTableResources.NewRow();
-                textList[ResXML.TYPE] = ResourceType.TEXTLIST.ToString();
-                textList[ResXML.ID] = "LIST_1";
-                textList["English"] = "a\nb";
-                texts.DataTableResources.Rows.Add(textList);
-                texts.IsModified = true;
-                Assert.True(_host.Stx.Save(true, true, false));
-                _host.Window.Show();
-                _host.Window.Controller.OnCommand(_host.Window.WorkspaceView, resource, "Open");
-                var view = (GridView)Host.Find<GridControl>(_host.Window.Controls.Find(resource.ItemPath, true).Single(), g => g.Visible).MainView;
-                view.FocusedRowHandle = 0;
-                for (int i = 0; i < 2; i++)
-                {
-                    view.FocusedColumn = view.Columns["English"];
-                    view.ShowEditor();
-                    var editor = (PopupContainerEdit)view.ActiveEditor;
-                    editor.ShowPopup();
-                    Assert.True(editor.IsPopupOpen);
-                    editor.ClosePopup();
-                    view.FocusedColumn = view.Columns[ResXML.ID];
-                    view.ShowEditor();
-                }
-
                 // Leaving the 16-colour map keeps it in its own slot; the 256-colour map stays as it was.
                 Host.Find<ComboBox>(map).SelectedItem = "2-Colors";
                 Assert.Equal("2-Colors", map.GetColorType());
@@ -107,6 +71,54 @@ namespace JetControls.Tests
                 Assert.Equal(DialogResult.OK, dialog.DialogResult);
                 Assert.Equal(Color.Lime.ToArgb(), dialog.SelectedColor.ToArgb());
             }
+
+            // The list editors of a resource grid's empty list cells: each opens on the cell; two texts given to the
+            // text list go into the cell and the saved resource; the first one opens again after the others took its place.
+            var add = new Timer { Interval = 50 };
+            add.Tick += (s, e) =>
+            {
+                var d = Application.OpenForms.OfType<DlgAddResource>().FirstOrDefault(f => f.Visible);
+                if (d == null)
+                    return;
+                add.Dispose();
+                d.Controls.OfType<TextBox>().Single().Text = "Lists.jrc";
+                d.AcceptButton.PerformClick();
+            };
+            add.Start();
+            host.Window.Controller.OnCommand(host.Window.WorkspaceView, host.Stx, "AddResource");
+            var lists = host.Stx.ResourcesFolderItem.Items.OfType<JVResourceItem>().Single(r => Path.GetFileName(r.ItemPath) == "Lists.jrc");
+            host.Window.Controller.OnCommand(host.Window.WorkspaceView, lists, "Open");
+            var resourceGrid = host.Window.Controls.Find(lists.ItemPath, true).Single().Controls.OfType<ResourceGrid>().Single();
+            var view = (GridView)typeof(ResourceGrid).GetField("_resourceGridView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(resourceGrid);
+            view.FocusedColumn = view.Columns["English"];
+            foreach (ResourceType type in new[] { ResourceType.IMAGELIST, ResourceType.SVGLIST, ResourceType.TEXTLIST })
+            {
+                view.AddNewRow();
+                view.SetRowCellValue(view.FocusedRowHandle, view.Columns[ResXML.TYPE], type);
+                view.ShowEditor();
+                var edit = (PopupContainerEdit)view.ActiveEditor;
+                edit.ShowPopup();
+                var list = (IUCEditCustomProperty)edit.Properties.PopupControl.Controls[0];
+                Assert.Equal("", list.Result);
+                if (type == ResourceType.TEXTLIST)
+                {
+                    var texts = (GridView)Host.Find<DevExpress.XtraGrid.GridControl>((Control)list).MainView;
+                    texts.SetRowCellValue(0, texts.Columns[0], "Start");
+                    texts.GridControl.EmbeddedNavigator.Buttons.DoClick(texts.GridControl.EmbeddedNavigator.Buttons.Append);
+                    texts.SetRowCellValue(1, texts.Columns[0], "Stop");
+                }
+                edit.ClosePopup();
+                view.CloseEditor();
+            }
+            view.FocusedRowHandle = 0;
+            view.ShowEditor();
+            var again = (PopupContainerEdit)view.ActiveEditor;
+            again.ShowPopup();
+            Assert.True(again.IsPopupOpen);
+            again.ClosePopup();
+            view.CloseEditor();
+            Assert.True(host.Stx.Save(true, true, false));
+            Assert.Matches("Start\\r?\\nStop", File.ReadAllText(lists.ItemPath));
         }
     }
 }
