@@ -1,7 +1,8 @@
 // Stands in for the native main window's workspace controller sink (IJVWorkspaceControllerSinkCOM, handed to
 // 014's JVWorkspaceController; that program is not in this repository): it answers which views are docked,
 // opens a document's or a pool object's control, hands a tag database to the docked external data references,
-// shows or hides a docked view, and records the other calls and returns.
+// shows or hides a docked view, shows the selected pool object in the property grid, and records the other calls
+// and returns.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -81,7 +82,17 @@ namespace WorkspaceHost
         }
 
         public void OnAddNewProject(string projectFullFileName, string sDisplayTemplate, int platformId, bool bCreateNewWorkspace) { Record("OnAddNewProject"); }
-        public void OnObjectSelectionChanged(Guid guidProject, Guid guidMask, IEnumerator context) { Record("OnObjectSelectionChanged"); }
+
+        /// <summary>Shows the selected pool object (the last pointer of the context) in the main window's property grid.</summary>
+        public void OnObjectSelectionChanged(Guid guidProject, Guid guidMask, IEnumerator context)
+        {
+            Record("OnObjectSelectionChanged");
+            IntPtr selected = IntPtr.Zero;
+            while (context.MoveNext())
+                selected = (IntPtr)context.Current;
+            if (selected != IntPtr.Zero)
+                _host.PropertyGridSink.ShowObjects(_host.PropertyGrid, guidProject, new[] { selected });
+        }
 
         /// <summary>
         /// Opens the pool object (the last pointer of the context) in its editor as a page of the main window: an

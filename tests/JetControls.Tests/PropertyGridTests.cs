@@ -2,12 +2,20 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Xml;
 using Solnolia.Common.Contracts.Color;
+using Solnolia.Common.Contracts.Enum;
+using Solnolia.Common.Contracts.Workspace;
 using Solnolia.Common.DataTypes.JetViewSystem;
+using Solnolia.Common.DataTypes.Resources;
 using Solnolia.Controls.UserControls.PropertyGrid;
+using Solnolia.Controls.UserControls.TreeListView.Tree;
 using Solnolia.JetComponentFactory.Managed;
 using Solnolia.JetComponentFactory.Native;
+using Solnolia.JVWorkspaceModel;
+using Solnolia.JVWorkspaceModel.Workspace;
+using Solnolia.JVWorkspaceView.WorkspaceView;
 using Xunit;
 
 namespace JetControls.Tests
@@ -32,8 +40,9 @@ namespace JetControls.Tests
         }
 
         // L5: the host shows the selected pool objects in its docked grid: a variable with its properties, a button row
-        // by row from its native ones; a value changed in the grid changes the pool object, and the saved pool holds a
-        // button's new name and colour (another object's name is refused: the grid shows the name again).
+        // by row from its native ones (the button of a mask selected in the workspace tree); a value changed in the grid
+        // changes the pool object, and the saved pool holds a button's new name and colour (another object's name is
+        // refused: the grid shows the name again).
         [Fact]
         public unsafe void PropertyGrid_ChangesTheSelectedPoolObjects()
         {
@@ -47,7 +56,17 @@ namespace JetControls.Tests
             ObjectPoolItem button = pool.CreateNewObject(NativeObjectType.Button, false);
             ObjectPoolItem other = pool.CreateNewObject(NativeObjectType.Button, false);
             ((INativeBaseObject*)button.RawObjectPtr)->SetProperty("Button/BackColor", 0);
-            _host.Window.PropertyGridSink.ShowObjects(_host.Window.PropertyGrid, _host.Stx.Guid, new[] { button.RawObjectPtr });
+            JVFileItem mask = Model.Instance.AddNewMask(_host.Stx, _host.Stx.VisuFolderItem, Path.Combine(Path.GetDirectoryName(_host.Stx.ItemPath), "Panel" + ResFile.EXT_JVI),
+                MaskType.DataMask, "Panel", 9001, JVDisplayType.DefaultDisplay);
+            Model.Instance.InitAllProjectMasks(_host.Stx.Guid);
+            ((INativeBaseObject*)mask.RawObjectPtr)->AddChild((INativeBaseObject*)button.RawObjectPtr);
+            // the button's node, found as the host finds it in the tree it updates, is selected in the workspace tree
+            _host.Window.Controller.UpdateViews(ViewUpdateHint.WorkspaceLoaded);
+            _host.Window.Controller.SelectObjectContext(_host.Stx.Guid, new[] { (int)mask.RawObjectPtr, (int)button.RawObjectPtr });
+            var tree = (TreeViewAdv)typeof(JVWorkspaceView).GetField("_treeView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_host.Window.WorkspaceView);
+            var node = tree.SelectedNode;
+            tree.SelectedNode = null;
+            tree.SelectedNode = node;
             SetValue("Name", other.Name);
             Assert.NotEqual(other.Name, ((INativeBaseObject*)button.RawObjectPtr)->GetName());
             Assert.Equal(((INativeBaseObject*)button.RawObjectPtr)->GetName(), Value("Name"));
