@@ -57,7 +57,7 @@ namespace JetControls.Tests
             ObjectPoolItem other = pool.CreateNewObject(NativeObjectType.Button, false);
             ((INativeBaseObject*)button.RawObjectPtr)->SetProperty("Button/BackColor", 0);
             JVFileItem mask = Model.Instance.AddNewMask(_host.Stx, _host.Stx.VisuFolderItem, Path.Combine(Path.GetDirectoryName(_host.Stx.ItemPath), "Panel" + ResFile.EXT_JVI),
-                MaskType.DataMask, "Panel", 9001, JVDisplayType.DefaultDisplay);
+                MaskType.DataMask, "Panel", 30001, JVDisplayType.DefaultDisplay);
             Model.Instance.InitAllProjectMasks(_host.Stx.Guid);
             ((INativeBaseObject*)mask.RawObjectPtr)->AddChild((INativeBaseObject*)button.RawObjectPtr);
             // the button's node, found as the host finds it in the tree it updates, is selected in the workspace tree
