@@ -53,9 +53,9 @@ namespace WorkspaceHost
                 for (int i = 0; i < names.Length; i++)
                 {
                     int slash = names[i].IndexOf('/');
-                    object value = obj->GetProperty(names[i]);
                     if (slash < 0)
                         continue;
+                    object value = obj->GetProperty(names[i]);
                     bool color = value is int && names[i].EndsWith("Color", StringComparison.Ordinal);
                     PropertyType type = color ? PropertyType.TYPE_COLOR : value is int ? PropertyType.TYPE_INT32 : value is bool ? PropertyType.TYPE_BOOL : value is double ? PropertyType.TYPE_REAL : PropertyType.TYPE_TEXT;
                     grid.AddBufferedGridItem(grid.AddBufferedGridCategory(names[i].Substring(0, slash)), names[i].Substring(slash + 1), type, "", value, i,
