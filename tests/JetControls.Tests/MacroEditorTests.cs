@@ -46,14 +46,16 @@ namespace JetControls.Tests
             view.FocusedRowHandle = 0;
             view.FocusedColumn = view.Columns["Command"];
             string shown = null;
+            var testThread = System.Threading.Thread.CurrentThread;
             void OnDialog(Action<MacroCommandDialogBase> act)
             {
                 EventHandler handler = null;
                 handler = (s, e) =>
                 {
                     var dialog = Application.OpenForms.OfType<MacroCommandDialogBase>().FirstOrDefault(d => d.Modal && !d.IsDisposed);
-                    // the dialog's controls are edited once they have their windows (Mono resets a text set before)
-                    if (dialog == null || !dialog.Visible || !dialog.Controls.Cast<Control>().All(c => c.IsHandleCreated))
+                    // the dialog's controls are edited once they have their windows (Mono resets a text set before), and on
+                    // the dialog's own thread: Mono raises Idle in every thread's message loop (GuiThread runs one)
+                    if (System.Threading.Thread.CurrentThread != testThread || dialog == null || !dialog.Visible || !dialog.Controls.Cast<Control>().All(c => c.IsHandleCreated))
                         return;
                     Application.Idle -= handler;
                     act(dialog);
