@@ -32,8 +32,15 @@ namespace Solnolia.JVDotNetApplications.Tests
             {
                 Application.DoEvents();
                 Thread.Sleep(20);
-                if (frame == null && (frame = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Library configuration" && f.Visible)) != null)
-                    result = (string)frame.Invoke(new Func<string>(() => act(frame)));
+                try
+                {
+                    if (frame == null && (frame = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Library configuration" && f.Visible)) != null)
+                        result = (string)frame.Invoke(new Func<string>(() => act(frame)));
+                }
+                catch (InvalidOperationException)
+                {
+                    // the GUI thread added a form to OpenForms while this thread looked through it: look again
+                }
             }
             return result;
         }
