@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Solnolia.JVDotNetApplications.Dialogs.Base;
@@ -27,15 +26,7 @@ namespace Solnolia.JVDotNetApplications.Tests
             // The dialog runs modal on the .NET side's GUI thread; the user presses OK there.
             using (new System.Threading.Timer(state =>
             {
-                Form dialog = null;
-                try
-                {
-                    dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != _window && f.AcceptButton != null);
-                }
-                catch (InvalidOperationException)
-                {
-                    // the GUI thread added its dialog to OpenForms meanwhile: the next tick looks again
-                }
+                Form dialog = Host.OpenForm(f => f != _window && f.AcceptButton != null);
                 if (dialog != null && Interlocked.Exchange(ref clicked, 1) == 0)
                     dialog.BeginInvoke(new Action(() => ((Button)dialog.AcceptButton).PerformClick()));
             }, null, 200, 200))

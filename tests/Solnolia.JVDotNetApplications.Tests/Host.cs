@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Windows.Forms;
 using Xunit;
 
 namespace Solnolia.JVDotNetApplications.Tests
@@ -15,6 +17,22 @@ namespace Solnolia.JVDotNetApplications.Tests
         {
             Assert.True(Window.Start(null));
             Window.CreateControl();
+        }
+
+        /// <summary>
+        /// The first open form that matches, or null when the .NET side's GUI thread added a form to OpenForms while
+        /// this thread looked through it (the caller looks again).
+        /// </summary>
+        public static Form OpenForm(Func<Form, bool> match)
+        {
+            try
+            {
+                return Application.OpenForms.Cast<Form>().FirstOrDefault(match);
+            }
+            catch (InvalidOperationException)
+            {
+                return null;
+            }
         }
 
         public void Dispose()

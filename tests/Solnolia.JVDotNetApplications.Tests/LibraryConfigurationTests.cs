@@ -32,15 +32,8 @@ namespace Solnolia.JVDotNetApplications.Tests
             {
                 Application.DoEvents();
                 Thread.Sleep(20);
-                try
-                {
-                    if (frame == null && (frame = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Library configuration" && f.Visible)) != null)
-                        result = (string)frame.Invoke(new Func<string>(() => act(frame)));
-                }
-                catch (InvalidOperationException)
-                {
-                    // the GUI thread added a form to OpenForms while this thread looked through it: look again
-                }
+                if (frame == null && (frame = Host.OpenForm(f => f.Text == "Library configuration" && f.Visible)) != null)
+                    result = (string)frame.Invoke(new Func<string>(() => act(frame)));
             }
             return result;
         }
