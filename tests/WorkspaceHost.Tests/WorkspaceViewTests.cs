@@ -92,8 +92,9 @@ namespace WorkspaceHost.Tests
         }
 
         // W2: from the tree's context menus, add a folder, a mask, a tag-DB file and an event on the mask (shown below it),
-        // and a macro on the event; rename the mask from its name in the tree, move it into the folder, delete it, each on
-        // disk and in the tree; the folder and the tag-DB file are there after reopening.
+        // and a macro on the event; rename the mask from its name in the tree, move it into the folder, delete it (not when
+        // its question is closed unanswered), each on disk and in the tree; the folder and the tag-DB file are there after
+        // reopening.
         [Fact]
         public void W2_TreeContextMenu_AddsItemsAndRenamesMovesAndDeletesAMask()
         {
@@ -175,7 +176,12 @@ namespace WorkspaceHost.Tests
                 Assert.Same(folder, tree.FindNodeByTag(mask).Parent.Tag);
                 Assert.True(File.Exists(Path.Combine(folder.ItemPath, "Main.jvi")));
 
-                OnDialog<Form>(f => f.DialogResult = DialogResult.OK, "DlgDontShowMeAgain");
+                // the question closed with its close box (ticked "don't show again") keeps the mask; answered OK, it goes
+                OnDialog<Form>(f => { f.Controls.OfType<CheckBox>().Single().Checked = true; f.Close(); }, "DlgDontShowMeAgain");
+                Click(mask, "Delete");
+                Assert.True(File.Exists(mask.ItemPath));
+                Assert.Same(folder, tree.FindNodeByTag(mask).Parent.Tag);
+                OnDialog<Form>(f => f.Controls.OfType<Button>().Single(b => b.Text == "&OK").PerformClick(), "DlgDontShowMeAgain");
                 Click(mask, "Delete");
                 Assert.Empty(folder.Items);
                 Assert.Null(tree.FindNodeByTag(mask));

@@ -210,8 +210,9 @@ namespace Solnolia.Controls.Dialogs
             else
                 ShowDialog(parent);
 
-            // Set by the button handlers; None if the form was closed any other way.
-            return _result;
+            // Set by the button handlers; a form closed any other way (its close box) answers
+            // Cancel, as a message box does.
+            return _result == DialogResult.None ? DialogResult.Cancel : _result;
         }
 
         private void Button1Click(object sender, EventArgs e)
