@@ -467,8 +467,32 @@ namespace Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.ViewMode
         }
     }
 
+    /// <summary>
+    /// Shows the project and the tab of the tag database which is opened in the workspace tree
+    /// </summary>
     public void SelectedProjectOrJdeFile(Solnolia.JVWorkspaceModel.Workspace.Project.JVProjectItem project, TagDBFile jdeFile)
     {
+        foreach (ProjectItem projectItem in Projects)
+        {
+            if (projectItem.JVProjectItem == project)
+            {
+                //An active project is not always the current one (a project added after it is)
+                if (projectItem.IsActive)
+                {
+                    Project_OnPropertyChanged(projectItem, new PropertyChangedEventArgs(nameof(ProjectItem.IsActive)));
+                }
+                projectItem.IsActive = true;
+            }
+        }
+
+        //Select the tab of the tag database
+        foreach (ExternalDataReferenceItem reference in ExternalDataReferences)
+        {
+            if (reference.Model is TagDbDataModel tagDbDataModel && tagDbDataModel.TagDbFile == jdeFile)
+            {
+                SelectedTabControlItem = reference;
+            }
+        }
     }
     #endregion Public
 
