@@ -597,7 +597,10 @@ namespace Solnolia.Common.JetViewSystem
       // The result depends on PlatformType. With None, creation reports false even though the file
       // has already been copied, so CheckProjectUserOptionsFile fails once and finds the file
       // present on the next call.
-      return SetProduktVersionAndPlatformId(xmlDocUserOptions);
+      if (!SetProduktVersionAndPlatformId(xmlDocUserOptions))
+        return false;
+      xmlDocUserOptions.SaveFormatted(UserOptionsFile);
+      return true;
     }
 
     /// <summary>
