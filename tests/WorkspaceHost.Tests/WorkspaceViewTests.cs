@@ -236,7 +236,8 @@ namespace WorkspaceHost.Tests
         }
 
         // L13: the tree's Edit on a project's label-reference-list object makes the host show it in its list control; a
-        // row added there shows in the property grid, where the object to label is chosen; it is saved in the .jop.
+        // row added there shows in the property grid, where the object to label is chosen; it is saved in the .jop. The
+        // drop-downs of the String Variable and Graphical Reference columns offer only the variables and the drawn objects.
         [Fact]
         public void L13_ObjectLabelReferenceList_IsShownByTheHostFromTheTree()
         {
@@ -259,6 +260,19 @@ namespace WorkspaceHost.Tests
                 string choice = button.ObjectId + " - " + button.Name;
                 label.ObjectToLabelAsString = label.GetValuesCollection("ObjectPoolItem").Cast<string>().Single(v => v == choice);
                 Assert.Equal(choice, view.GetRowCellDisplayText(0, "ObjectToLabelAsString"));
+                ObjectPoolItem text = project.ObjectPool.CreateNewObject(NativeObjectType.StringVariable, false);
+                ObjectPoolItem flag = project.ObjectPool.CreateNewObject(NativeObjectType.BoolVariable, false);
+                foreach (var (column, offered) in new[] { ("StringVariableAsString", new[] { text, flag }), ("GraphicalReferenceAsString", new[] { button }) })
+                {
+                    view.FocusedColumn = view.Columns[column];
+                    view.ShowEditor();
+                    var popup = (DevExpress.XtraEditors.PopupContainerEdit)view.ActiveEditor;
+                    popup.ShowPopup();
+                    Assert.Equal(new[] { ResXML.RESOURCE_NULL_NONE }.Concat(offered.Select(o => o.ObjectId + " - " + o.Name)),
+                        popup.Properties.PopupControl.Controls.OfType<Solnolia.Controls.UserControls.ObjectPoolItemTextListBox.ObjectPoolItemTextListBox>().Single().ListBoxControl.Items.Cast<string>());
+                    popup.CancelPopup();
+                    view.HideEditor();
+                }
 
                 Assert.True(project.Save(true, true, false));
                 System.Xml.XmlDocument jop = new System.Xml.XmlDocument();

@@ -3,6 +3,8 @@
 // child references, and tells its observers when objects are added, changed or removed.
 using System;
 using System.Collections.Generic;
+using Solnolia.Common.Contracts.Enum;
+using Solnolia.Common.DataTypes.JetViewSystem;
 
 namespace Solnolia.JetComponentFactory.Native
 {
@@ -64,6 +66,65 @@ namespace Solnolia.JetComponentFactory.Native
             lock (this)
             {
                 return !Objects.Exists(o => o != self && !o.MarkedToDelete && o.Name == name);
+            }
+        }
+
+        /// <summary>
+        /// Whether the object is of the object types that the search kind names: variables by their variable type,
+        /// masks (by their mask type where the kind names one), containers, macros, the style objects of the attributes,
+        /// and as drawn objects (drawable, a graphical representation, the graphical reference of an object label
+        /// ObjectDynamic) buttons, soft keys, containers and XY graphs. The kinds that name no object type (All,
+        /// ObjectNone, the child kinds) take every object; those that name an object type the pool has none of
+        /// (picture objects, list inputs, polygons) take none.
+        /// </summary>
+        public static bool IsOfSearchType(NativeObjectImpl obj, ObjectFactorySearchType searchType)
+        {
+            NativeObjectType type = (NativeObjectType)obj.Type;
+            switch (searchType)
+            {
+                case ObjectFactorySearchType.All:
+                case ObjectFactorySearchType.ObjectNone:
+                case ObjectFactorySearchType.ChildObjects:
+                case ObjectFactorySearchType.ListInputChild:
+                    return true;
+                case ObjectFactorySearchType.Container:
+                    return type == NativeObjectType.Container;
+                case ObjectFactorySearchType.Mask:
+                    return type == NativeObjectType.Mask;
+                case ObjectFactorySearchType.AlarmMask:
+                    return IsMaskOfType(obj, MaskType.AlarmMask);
+                case ObjectFactorySearchType.SoftkeyMask:
+                    return IsMaskOfType(obj, MaskType.SoftKeyMask);
+                case ObjectFactorySearchType.WorkingSet:
+                    return IsMaskOfType(obj, MaskType.WorkingSet);
+                case ObjectFactorySearchType.Macro:
+                    return type == NativeObjectType.Macro;
+                case ObjectFactorySearchType.StringVariable:
+                    return type == NativeObjectType.StringVariable;
+                case ObjectFactorySearchType.ObjectVariableBool | ObjectFactorySearchType.ObjectVariableString:
+                    return type == NativeObjectType.BoolVariable || type == NativeObjectType.StringVariable;
+                case ObjectFactorySearchType.LineAttributes:
+                    return type == NativeObjectType.LineStyle;
+                case ObjectFactorySearchType.FillAttributes:
+                    return type == NativeObjectType.FillStyle;
+                case ObjectFactorySearchType.FontAttributes:
+                    return type == NativeObjectType.Font;
+                case ObjectFactorySearchType.Drawable:
+                case ObjectFactorySearchType.GraphicsRepresentation:
+                case ObjectFactorySearchType.ObjectDynamic:
+                    return type == NativeObjectType.Button || type == NativeObjectType.SoftKey || type == NativeObjectType.Container || type == NativeObjectType.XYGraph;
+                default:
+                    return false;
+            }
+        }
+
+        /// <summary>A mask whose mask type (the property the host sets when it adds the mask) is the given one.</summary>
+        private static bool IsMaskOfType(NativeObjectImpl obj, MaskType maskType)
+        {
+            lock (obj)
+            {
+                object value;
+                return obj.Type == (int)NativeObjectType.Mask && obj.Properties.TryGetValue("MaskType", out value) && Equals(value, (int)maskType);
             }
         }
 
@@ -258,6 +319,34 @@ namespace Solnolia.JetComponentFactory.Native
                 NativeObjectImpl obj = impl.Objects.Find(o => o.ObjectId == objectId);
                 return obj == null ? null : (INativeBaseObject*)obj.Ptr.ToPointer();
             }
+        }
+
+        /// <summary>
+        /// The objects that a parameter of a macro command (the command's id) may take: those of the parameter's
+        /// search kind that are not marked to delete, among the parent's children when a parent is given (the kinds
+        /// of child objects take none without one).
+        /// </summary>
+        public INativeBaseObject*[] GetEnumMacroComponents(int commandId, ObjectFactorySearchType searchType, INativeBaseObject* pParent)
+        {
+            NativeObjectPoolImpl impl = Impl;
+            List<NativeObjectImpl> candidates = new List<NativeObjectImpl>();
+            if (pParent != null)
+            {
+                NativeObjectImpl parent = NativeHeap.Get<NativeObjectImpl>((IntPtr)pParent);
+                lock (parent) candidates = parent.Children.ConvertAll(child => NativeHeap.Get<NativeObjectImpl>(child));
+            }
+            else if (searchType != ObjectFactorySearchType.ChildObjects && searchType != ObjectFactorySearchType.ListInputChild)
+            {
+                lock (impl) candidates.AddRange(impl.Objects);
+            }
+
+            List<NativeObjectImpl> found = candidates.FindAll(obj => !obj.MarkedToDelete && NativeObjectPoolImpl.IsOfSearchType(obj, searchType));
+            INativeBaseObject*[] objects = new INativeBaseObject*[found.Count];
+            for (int i = 0; i < found.Count; i++)
+            {
+                objects[i] = (INativeBaseObject*)found[i].Ptr.ToPointer();
+            }
+            return objects;
         }
 
         /// <summary>

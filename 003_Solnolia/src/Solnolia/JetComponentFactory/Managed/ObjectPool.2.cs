@@ -307,18 +307,24 @@ namespace Solnolia.JetComponentFactory.Managed
         }
 
         /// <summary>
-        /// The objects offered for a macro command parameter: the children of the parent object
-        /// when one is given, otherwise every object that is not marked to delete.
+        /// The objects offered for a macro command parameter, as the native pool chooses them by the
+        /// parameter's search kind (among the parent object's children when one is given).
         /// </summary>
-        public List<ObjectPoolItem> GetEnumMacroComponents(int commandId, ObjectFactorySearchType searchType, ObjectPoolItem parentItem)
+        public unsafe List<ObjectPoolItem> GetEnumMacroComponents(int commandId, ObjectFactorySearchType searchType, ObjectPoolItem parentItem)
         {
             List<ObjectPoolItem> components = new List<ObjectPoolItem>();
-            Collection<ObjectPoolItem> candidates = (parentItem != null) ? this.GetNativeChildObjects(parentItem) : this.GetAll();
-            foreach (ObjectPoolItem item in candidates)
+            lock (this._syncObject)
             {
-                if (!item.MarkedToDelete)
+                this.HandleDisposed();
+                if (this._pNativeObjectPool == null)
                 {
-                    components.Add(item);
+                    return components;
+                }
+
+                INativeBaseObject*[] objects = this._pNativeObjectPool->GetEnumMacroComponents(commandId, searchType, (parentItem != null) ? parentItem.NativeObjectPtr : null);
+                for (int i = 0; i < objects.Length; i++)
+                {
+                    components.Add(this.GetObjectPoolItem(objects[i]));
                 }
             }
 
