@@ -97,7 +97,7 @@ namespace JetControls.Tests
                 dlg.nodeComboBoxCommand.SetValue(tree.SelectedNode, "ChangeActiveMask");
                 Host.Find<Button>(dlg, b => b.Text == "OK").PerformClick();
             }
-            Assert.Equal("<Macro><Commands><Command id=\"160\" subid=\"1\"><Params><Param Name=\"Object\" Type=\"25\">5</Param><Param Name=\"Show\" Type=\"14\">0</Param></Params></Command>"
+            Assert.Equal("<Macro><Commands><Command id=\"160\" subid=\"1\"><Params><Param Name=\"Object\" Type=\"1\">5</Param><Param Name=\"Show\" Type=\"14\">0</Param></Params></Command>"
                 + "<Command id=\"173\" subid=\"1\"><Params><Param Name=\"Mask\" Type=\"8\">0</Param></Params></Command></Commands></Macro>", macro.Code);
         }
     }

@@ -72,8 +72,8 @@ namespace Solnolia.JetComponentFactory.Native
         /// <summary>
         /// Whether the object is of the object types that the search kind names: variables by their variable type,
         /// masks (by their mask type where the kind names one), containers, macros, the style objects of the attributes,
-        /// and as drawn objects (drawable, a graphical representation, the graphical reference of an object label
-        /// ObjectDynamic) buttons, soft keys, containers and XY graphs. The kinds that name no object type (All,
+        /// and as drawn objects (Drawable, GraphicsRepresentation, and ObjectDynamic, which the object label reference
+        /// list passes for its graphical reference) buttons, soft keys, containers and XY graphs. The kinds that name no object type (All,
         /// ObjectNone, the child kinds) take every object; those that name an object type the pool has none of
         /// (picture objects, list inputs, polygons) take none.
         /// </summary>
@@ -101,6 +101,7 @@ namespace Solnolia.JetComponentFactory.Native
                     return type == NativeObjectType.Macro;
                 case ObjectFactorySearchType.StringVariable:
                     return type == NativeObjectType.StringVariable;
+                // as the object label reference list passes it (the kinds are no flags: the two together are a value of their own)
                 case ObjectFactorySearchType.ObjectVariableBool | ObjectFactorySearchType.ObjectVariableString:
                     return type == NativeObjectType.BoolVariable || type == NativeObjectType.StringVariable;
                 case ObjectFactorySearchType.LineAttributes:
