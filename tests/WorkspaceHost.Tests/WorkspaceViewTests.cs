@@ -243,7 +243,8 @@ namespace WorkspaceHost.Tests
 
         // L13: the tree's Edit on a project's label-reference-list object makes the host show it in its list control; a
         // row added there shows in the property grid, where the object to label is chosen; it is saved in the .jop. The
-        // drop-downs of the String Variable and Graphical Reference columns offer only the variables and the drawn objects.
+        // drop-downs of the String Variable and Graphical Reference columns offer only the string variables and the drawn
+        // objects. The row, with its choices, is back after File > Close workspace and File > Open workspace.
         [Fact]
         public void L13_ObjectLabelReferenceList_IsShownByTheHostFromTheTree()
         {
@@ -267,8 +268,8 @@ namespace WorkspaceHost.Tests
                 label.ObjectToLabelAsString = label.GetValuesCollection("ObjectPoolItem").Cast<string>().Single(v => v == choice);
                 Assert.Equal(choice, view.GetRowCellDisplayText(0, "ObjectToLabelAsString"));
                 ObjectPoolItem text = project.ObjectPool.CreateNewObject(NativeObjectType.StringVariable, false);
-                ObjectPoolItem flag = project.ObjectPool.CreateNewObject(NativeObjectType.BoolVariable, false);
-                foreach (var (column, offered) in new[] { ("StringVariableAsString", new[] { text, flag }), ("GraphicalReferenceAsString", new[] { button }) })
+                project.ObjectPool.CreateNewObject(NativeObjectType.BoolVariable, false); // not offered for the String Variable
+                foreach (var (column, offered) in new[] { ("StringVariableAsString", new[] { text }), ("GraphicalReferenceAsString", new[] { button }) })
                 {
                     view.FocusedColumn = view.Columns[column];
                     view.ShowEditor();
@@ -280,11 +281,22 @@ namespace WorkspaceHost.Tests
                     view.HideEditor();
                 }
 
+                label.StringVariableAsString = text.ObjectId + " - " + text.Name;
+                label.FontType = ISOFontType.ISO_Latin9;
+                label.GraphicalReferenceAsString = choice;
+
                 Assert.True(project.Save(true, true, false));
                 System.Xml.XmlDocument jop = new System.Xml.XmlDocument();
                 jop.Load(Path.ChangeExtension(project.ItemPath, ".jop"));
                 Assert.NotNull(jop.SelectSingleNode($"//Object[@ObjectName='{list.Name}']/Objects/Object[@JVS-ID='{button.ObjectId}']"));
+                string workspaceFile = window.Model.WorkspaceItem.ItemPath;
                 ClickMenu(window, "Close workspace"); // the list's page closes with it
+                OnDialog<Form>(f => { f.Controls.OfType<ComboBox>().Single(c => c.Text == "").Text = workspaceFile; f.Controls.OfType<Button>().Single(b => b.Text == "Open").PerformClick(); }, "DialogForm");
+                ClickMenu(window, "Open workspace");
+                ObjectPool pool = window.Model.GetActiveProject().ObjectPool;
+                ObjectLabelReference row = ((ObjectLabelReferenceList)pool.GetObjectPoolItemById(list.ObjectId)).LabelReferences.Single();
+                Assert.Equal((choice, text.ObjectId + " - " + text.Name, ISOFontType.ISO_Latin9, choice),
+                    (row.ObjectToLabelAsString, row.StringVariableAsString, row.FontType, row.GraphicalReferenceAsString));
                 window.Close();
             }
         }

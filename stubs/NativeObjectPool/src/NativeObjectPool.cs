@@ -100,10 +100,10 @@ namespace Solnolia.JetComponentFactory.Native
                 case ObjectFactorySearchType.Macro:
                     return type == NativeObjectType.Macro;
                 case ObjectFactorySearchType.StringVariable:
-                    return type == NativeObjectType.StringVariable;
-                // as the object label reference list passes it (the kinds are no flags: the two together are a value of their own)
+                // as the object label reference list passes it for its string variable (the kinds are no flags: the two
+                // together are a value of their own); the list's row takes a string variable only
                 case ObjectFactorySearchType.ObjectVariableBool | ObjectFactorySearchType.ObjectVariableString:
-                    return type == NativeObjectType.BoolVariable || type == NativeObjectType.StringVariable;
+                    return type == NativeObjectType.StringVariable;
                 case ObjectFactorySearchType.LineAttributes:
                     return type == NativeObjectType.LineStyle;
                 case ObjectFactorySearchType.FillAttributes:

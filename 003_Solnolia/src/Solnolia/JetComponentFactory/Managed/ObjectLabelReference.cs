@@ -30,6 +30,19 @@ namespace Solnolia.JetComponentFactory.Managed
             _fontType = ISOFontType.ISO_FONT_DEFAULT;
             _graphicalReference = null;
         }
+
+        /// <summary>
+        /// constructor of a row read from the native list: the references are set without telling the pool, whose
+        /// list already references the objects.
+        /// </summary>
+        internal ObjectLabelReference(ObjectLabelReferenceList list, ObjectPoolItem objectToLabel, StringVariableItem stringVariable, ISOFontType fontType, ObjectPoolItem graphicalReference)
+        {
+            _objectLabelReferenceList = list;
+            _objectToLabel = objectToLabel;
+            _stringVariable = stringVariable;
+            _fontType = fontType;
+            _graphicalReference = graphicalReference;
+        }
         #endregion Init
 
 	    #region INotifyPropertyChanged Implementation
@@ -311,6 +324,7 @@ namespace Solnolia.JetComponentFactory.Managed
         [DisplayName("Font Type")]
         public ISOFontType FontType
         {
+            get { return _fontType; }
             set
             {
                 // Notification fires only on a real change, and names FontType itself because it

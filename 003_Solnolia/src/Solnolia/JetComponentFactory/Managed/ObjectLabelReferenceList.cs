@@ -54,6 +54,15 @@ namespace Solnolia.JetComponentFactory.Managed
 			{
 				// create ref list
 				_labelReferences = new BindingListWithRemovingEventHandler<ObjectLabelReference> ();
+				// the native list's rows, before the handlers below are added: per row "object to label,string variable,
+				// font type,graphical reference" (object ids, 0 for none), the rows separated by ';'
+				foreach (string row in GetNativeValue<string>("LabelReferences", "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+				{
+					string[] ids = row.Split(',');
+					_labelReferences.Add(new ObjectLabelReference(this, _objectPool.GetObjectPoolItemById(uint.Parse(ids[0])),
+						_objectPool.GetObjectPoolItemById(uint.Parse(ids[1])) as StringVariableItem, (ISOFontType)int.Parse(ids[2]),
+						_objectPool.GetObjectPoolItemById(uint.Parse(ids[3]))));
+				}
 				// The list is opened for edit, add and remove so that a bound grid can change
 				// entries directly; the handlers below are what keep the pool's modified state in
 				// step with those edits.
@@ -396,6 +405,15 @@ namespace Solnolia.JetComponentFactory.Managed
 			if (_objectPool.IsLoaded() == false)
 				return;
 
+			// write the rows back into the native list (read by the constructor)
+			List<string> rows = new List<string>();
+			foreach (ObjectLabelReference labelRef in _labelReferences)
+			{
+				rows.Add(string.Format("{0},{1},{2},{3}", labelRef.ObjectToLabel?.ObjectId ?? 0, labelRef.StringVariable?.ObjectId ?? 0,
+					(int)labelRef.FontType, labelRef.GraphicalReference?.ObjectId ?? 0));
+			}
+			SetNativeValue("LabelReferences", string.Join(";", rows));
+
 			// mark <see cref="ObjectPool"/> as modified
 			_objectPool.Modified = true;
 		}
@@ -489,6 +507,8 @@ namespace Solnolia.JetComponentFactory.Managed
 					{
 						labelRef.ObjectLabelReferenceList = this;
 					}
+					// the new row is in the list now (AddingNew marked the pool modified before)
+					SetObjectPoolModified();
 					break;
 				case ListChangedType.ItemDeleted:
 					SetObjectPoolModified();
