@@ -289,10 +289,7 @@ namespace WorkspaceHost.Tests
                 System.Xml.XmlDocument jop = new System.Xml.XmlDocument();
                 jop.Load(Path.ChangeExtension(project.ItemPath, ".jop"));
                 Assert.NotNull(jop.SelectSingleNode($"//Object[@ObjectName='{list.Name}']/Objects/Object[@JVS-ID='{button.ObjectId}']"));
-                string workspaceFile = window.Model.WorkspaceItem.ItemPath;
-                ClickMenu(window, "Close workspace"); // the list's page closes with it
-                OnDialog<Form>(f => { f.Controls.OfType<ComboBox>().Single(c => c.Text == "").Text = workspaceFile; f.Controls.OfType<Button>().Single(b => b.Text == "Open").PerformClick(); }, "DialogForm");
-                ClickMenu(window, "Open workspace");
+                CloseAndOpenWorkspace(window); // the list's page closes with it
                 ObjectPool pool = window.Model.GetActiveProject().ObjectPool;
                 ObjectLabelReference row = ((ObjectLabelReferenceList)pool.GetObjectPoolItemById(list.ObjectId)).LabelReferences.Single();
                 Assert.Equal((choice, text.ObjectId + " - " + text.Name, ISOFontType.ISO_Latin9, choice),
@@ -308,15 +305,21 @@ namespace WorkspaceHost.Tests
         {
             using (MainWindow window = Open(out JVProjectItem project))
             {
-                string workspaceFile = window.Model.WorkspaceItem.ItemPath;
-                ClickMenu(window, "Close workspace");
-                OnDialog<Form>(f => { f.Controls.OfType<ComboBox>().Single(c => c.Text == "").Text = workspaceFile; f.Controls.OfType<Button>().Single(b => b.Text == "Open").PerformClick(); }, "DialogForm");
-                ClickMenu(window, "Open workspace");
+                CloseAndOpenWorkspace(window);
                 AlarmServiceFile alarms = window.Model.GetActiveProject().AlarmServiceFile;
                 Assert.Same(alarms, Field<AlarmServiceFile>(window.AlarmCtrl, "_alarmServiceFile"));
                 Assert.NotEmpty(alarms.Root.Children);
                 window.Close();
             }
+        }
+
+        /// <summary>File > Close workspace, then File > Open workspace on the same file, in its open dialog.</summary>
+        private static void CloseAndOpenWorkspace(MainWindow window)
+        {
+            string workspaceFile = window.Model.WorkspaceItem.ItemPath;
+            ClickMenu(window, "Close workspace");
+            OnDialog<Form>(f => { f.Controls.OfType<ComboBox>().Single(c => c.Text == "").Text = workspaceFile; f.Controls.OfType<Button>().Single(b => b.Text == "Open").PerformClick(); }, "DialogForm");
+            ClickMenu(window, "Open workspace");
         }
 
         /// <summary>Clicks the item of the host's menu.</summary>
