@@ -1,25 +1,43 @@
 // WorkspaceHost stands in for the native main window that loads the .NET side of the design tool
 // (that program is not in this repository): the program's start.
 using System;
+using System.Threading;
 using System.Windows.Forms;
+using Solnolia.Controls.GuiThread;
 
 namespace WorkspaceHost
 {
     static class Program
     {
+        /// <summary>
+        /// As in the product, the main window, and with it every view, page and dialog, lives on 002's GUI thread, so
+        /// that one thread runs a message loop on the display (Mono's X11 driver has one connection for all threads,
+        /// and a second loop takes the events a scroll waits for). This thread starts the GUI thread, has it open the
+        /// window, and ends it after the window is closed.
+        /// </summary>
         [STAThread]
         static void Main(string[] args)
         {
-            Application.EnableVisualStyles();
-            using (MainWindow window = new MainWindow())
+            GuiThread gui = GuiThread.Instance;
+            // Returns once the GUI thread's control exists (a request sent before does nothing); a zero sink sets none.
+            gui.SetJvsCallbackSink(IntPtr.Zero);
+            ManualResetEvent closed = new ManualResetEvent(false);
+            MainWindow window = (MainWindow)gui.EndInvoke(gui.ExecuteRequest(new Func<MainWindow>(() =>
             {
-                window.Start(args.Length > 0 ? args[0] : null);
-                Application.Run(window);
-                // Forms that were shown and never disposed are finalized now, while the window's resources (GDI+) are
-                // still there: finalized at the process's end, they fail.
-                GC.Collect();
-                GC.WaitForPendingFinalizers();
-            }
+                MainWindow created = new MainWindow();
+                created.FormClosed += (s, e) => closed.Set();
+                created.Start(args.Length > 0 ? args[0] : null);
+                created.Show();
+                return created;
+            })));
+            closed.WaitOne();
+            gui.WaitForExecuteRequest(new Action(window.Dispose));
+            // Forms that were shown and never disposed are finalized now, while the window's resources (GDI+) are
+            // still there: finalized at the process's end, they fail.
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            // The window's Stop disposed 016's singletons on the GUI thread itself, which leaves that foreground thread running.
+            GuiThread.WaitWhileDispose(Timeout.InfiniteTimeSpan);
         }
     }
 }
