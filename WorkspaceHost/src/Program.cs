@@ -22,16 +22,15 @@ namespace WorkspaceHost
             // Returns once the GUI thread's control exists (a request sent before does nothing); a zero sink sets none.
             gui.SetJvsCallbackSink(IntPtr.Zero);
             ManualResetEvent closed = new ManualResetEvent(false);
-            MainWindow window = (MainWindow)gui.EndInvoke(gui.ExecuteRequest(new Func<MainWindow>(() =>
+            // A shown window that closes disposes itself.
+            gui.EndInvoke(gui.ExecuteRequest(new Action(() =>
             {
-                MainWindow created = new MainWindow();
-                created.FormClosed += (s, e) => closed.Set();
-                created.Start(args.Length > 0 ? args[0] : null);
-                created.Show();
-                return created;
+                MainWindow window = new MainWindow();
+                window.FormClosed += (s, e) => closed.Set();
+                window.Start(args.Length > 0 ? args[0] : null);
+                window.Show();
             })));
             closed.WaitOne();
-            gui.WaitForExecuteRequest(new Action(window.Dispose));
             // Forms that were shown and never disposed are finalized now, while the window's resources (GDI+) are
             // still there: finalized at the process's end, they fail.
             GC.Collect();
