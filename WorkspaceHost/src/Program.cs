@@ -13,7 +13,7 @@ namespace WorkspaceHost
         /// As in the product, the main window, and with it every view, page and dialog, lives on 002's GUI thread, so
         /// that one thread runs a message loop on the display (Mono's X11 driver has one connection for all threads,
         /// and a second loop takes the events a scroll waits for). This thread starts the GUI thread, has it open the
-        /// window, and ends it after the window is closed.
+        /// window, and ends it after the window is gone.
         /// </summary>
         [STAThread]
         static void Main(string[] args)
@@ -22,11 +22,12 @@ namespace WorkspaceHost
             // Returns once the GUI thread's control exists (a request sent before does nothing); a zero sink sets none.
             gui.SetJvsCallbackSink(IntPtr.Zero);
             ManualResetEvent closed = new ManualResetEvent(false);
-            // A shown window that closes disposes itself.
+            // A shown window that closes disposes itself; Mono also disposes it, with no closed event, after an exception
+            // that no handler takes (the window's Dispose then stops the host).
             gui.EndInvoke(gui.ExecuteRequest(new Action(() =>
             {
                 MainWindow window = new MainWindow();
-                window.FormClosed += (s, e) => closed.Set();
+                window.Disposed += (s, e) => closed.Set();
                 window.Start(args.Length > 0 ? args[0] : null);
                 window.Show();
             })));
