@@ -211,13 +211,15 @@ namespace WorkspaceHost
         public void OnProjectModifiedChanged(Guid guidProject, bool bModifiedFlag) { Record("OnProjectModifiedChanged"); }
 
         /// <summary>
-        /// The closed workspace's document pages close (first: their controls still reach the pools' objects while they
-        /// are disposed), then its object pools and displays leave the host, so that opening it again loads them anew.
+        /// The closed workspace's document pages close and the property grid lets go of its objects (first: they still
+        /// reach the pools' objects, and the grid reads them again whenever it refreshes), then its object pools and
+        /// displays leave the host, so that opening it again loads them anew.
         /// </summary>
         public void OnAfterCloseWorkspace()
         {
             Record("OnAfterCloseWorkspace");
             _host.CloseDocuments();
+            _host.PropertyGrid.ClearGrid(false);
             foreach (Guid guidProject in _pools.ToArray())
                 RemoveObjectPool(guidProject);
             _displays.Clear();

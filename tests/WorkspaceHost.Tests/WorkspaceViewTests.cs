@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Drawing;
 using System.Linq;
@@ -23,6 +24,7 @@ using Solnolia.Controls.Dialogs.ButtonHotKeys;
 using Solnolia.Common.DataTypes.Resources;
 using Solnolia.JVWorkspaceView.Dialogs;
 using Solnolia.JVWorkspaceView.ResourceView;
+using Solnolia.JVWorkspaceView.VariableView;
 using Solnolia.JVWorkspaceView.Dialogs.FindObject;
 using Solnolia.Controls.UserControls.AddEvent;
 using Solnolia.Controls.UserControls.MacroEditor;
@@ -299,12 +301,15 @@ namespace WorkspaceHost.Tests
         }
 
         // W6: the docked alarm editor shows the active project's alarm service, loaded with the project's object pool,
-        // also after File > Close workspace and File > Open workspace.
+        // also after File > Close workspace and File > Open workspace. A variable selected in the property grid leaves
+        // it with the closed workspace (the open dialog disables the window, which refreshes the grid).
         [Fact]
         public void W6_AlarmCtrl_ShowsTheAlarmServiceAfterTheWorkspaceIsClosedAndOpenedAgain()
         {
             using (MainWindow window = Open(out JVProjectItem project))
             {
+                window.Show();
+                VariablenController.Instance.ChangeSelection(new List<VariableItem> { (VariableItem)project.ObjectPool.CreateNewObject(NativeObjectType.BoolVariable, false) });
                 CloseAndOpenWorkspace(window);
                 AlarmServiceFile alarms = window.Model.GetActiveProject().AlarmServiceFile;
                 Assert.Same(alarms, Field<AlarmServiceFile>(window.AlarmCtrl, "_alarmServiceFile"));
