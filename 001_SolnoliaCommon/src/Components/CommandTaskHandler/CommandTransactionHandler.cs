@@ -32,7 +32,7 @@ namespace Solnolia.Common.Components.CommandTaskHandler
         {
             lock(StaticGate)
             {
-                foreach(var source in transaction.Sources)
+                foreach(var source in transaction.Sources ?? Enumerable.Empty<ITransactionSource>())
                 {
                     Queue<CountdownEvent> queue;
                     if(!SourceToEventQueue.TryGetValue(source, out queue))
@@ -61,7 +61,7 @@ namespace Solnolia.Common.Components.CommandTaskHandler
         {
             lock(StaticGate)
             {
-                foreach(var source in transaction.Sources)
+                foreach(var source in transaction.Sources ?? Enumerable.Empty<ITransactionSource>())
                 {
                     Queue<CountdownEvent> queue;
                     if(SourceToEventQueue.TryGetValue(source, out queue) && queue.Count > 0)
