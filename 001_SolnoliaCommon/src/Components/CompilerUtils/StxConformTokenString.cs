@@ -43,8 +43,13 @@ namespace Solnolia.Common.Components.CompilerUtils
     public static void Build ( string unformatted , out string stxConform )
     {
       // Only spaces are trimmed; tabs survive and are turned into underscores later. An empty or
-      // all-space input throws on the index below.
+      // all-space input becomes a single underscore.
       stxConform = unformatted.Trim ( ' ' ) ;
+      if ( stxConform.Length == 0 )
+      {
+        stxConform = "_" ;
+        return ;
+      }
 
       char c = stxConform [ 0 ] ;
       var sarray = stxConform.ToCharArray () ;
@@ -68,12 +73,16 @@ namespace Solnolia.Common.Components.CompilerUtils
           sarray = stxConform.ToCharArray () ;
         }
         else
+        {
           sarray [ 0 ] = '_' ;
+          if ( ! ReplaceCharByString.ContainsKey ( c.ToString () ) )
+            stxConform = new string ( sarray ) ;
+        }
       }
 
       // Replacement rebuilds sarray from the string, so it must run before the per-character pass.
-      // It also undoes the first-character underscore above, e.g. "#Ärger" becomes "#Aerger" and
-      // then "_Aerger".
+      // A leading umlaut is replaced here rather than underscored, e.g. "Ärger" becomes "Aerger",
+      // while "#Ärger" becomes "_Aerger".
       foreach ( var item in ReplaceCharByString )
         if ( stxConform.IndexOf ( item.Key , StringComparison.Ordinal ) != -1 )
         {
