@@ -32,9 +32,8 @@ namespace Solnolia.Common.Components.ComponentModel
       // PlatformType.Undefined.
       var platform = PlatformType.Undefined ;
 
-      var pDesc = context.PropertyDescriptor ;
-      // Throws when the context or its PropertyDescriptor is null.
-      var platformAttr = ( JetPlatformAttribute )pDesc.Attributes[ typeof ( JetPlatformAttribute ) ] ;
+      var pDesc = context?.PropertyDescriptor ;
+      var platformAttr = ( JetPlatformAttribute )pDesc?.Attributes[ typeof ( JetPlatformAttribute ) ] ;
       if ( platformAttr != null )
         platform = platformAttr.Platform ;
 
@@ -92,8 +91,8 @@ namespace Solnolia.Common.Components.ComponentModel
           _ => value ,
         } ;
 
-      var pDesc = context.PropertyDescriptor ;
-      var platformAttr = ( JetPlatformAttribute )pDesc.Attributes[ typeof ( JetPlatformAttribute ) ] ;
+      var pDesc = context?.PropertyDescriptor ;
+      var platformAttr = ( JetPlatformAttribute )pDesc?.Attributes[ typeof ( JetPlatformAttribute ) ] ;
 
       // Name and key-code conversion needs a platform; without the attribute the base converter is
       // used.

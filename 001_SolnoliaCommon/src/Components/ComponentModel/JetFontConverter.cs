@@ -43,7 +43,7 @@ namespace Solnolia.Common.Components.ComponentModel
 
     public static string DoConvert ( ITypeDescriptorContext context , string sValue )
     {
-      if ( context.PropertyDescriptor == null )
+      if ( context?.PropertyDescriptor == null )
         return sValue ;
 
       // Only the font name before the first ';' is kept, so earlier appended parts are not

@@ -23,7 +23,7 @@ namespace Solnolia.Common.Components.ComponentModel
     {
       if ( value != null )
       {
-        if ( value is string && context.PropertyDescriptor != null )
+        if ( value is string && context?.PropertyDescriptor != null )
         {
           var customAttribute =
             ( JetCustomAttribute )context.PropertyDescriptor.Attributes[ typeof ( JetCustomAttribute ) ] ;
@@ -112,7 +112,7 @@ namespace Solnolia.Common.Components.ComponentModel
 
       if ( value is double || value is int || value is string )
       {
-        if ( context.PropertyDescriptor != null )
+        if ( context?.PropertyDescriptor != null )
         {
           var customAttribute =
             ( JetCustomAttribute )context.PropertyDescriptor.Attributes[ typeof ( JetCustomAttribute ) ] ;

@@ -12,12 +12,12 @@ namespace Solnolia.Common.Components.ComponentModel
   {
 
     /// <summary>
-    /// The context must not be null, because PropertyDescriptor is read from it. The default label
-    /// is used when the property has no JetValueStaticStringAttribute.
+    /// The default label is used without a context or when the property has no
+    /// JetValueStaticStringAttribute.
     /// </summary>
     private string GetValueStaticString(ITypeDescriptorContext context)
     {
-      if (context.PropertyDescriptor != null)
+      if (context?.PropertyDescriptor != null)
       {
         JetValueStaticStringAttribute attribute = context.PropertyDescriptor.Attributes[typeof(JetValueStaticStringAttribute)] as JetValueStaticStringAttribute;
         if (attribute != null)

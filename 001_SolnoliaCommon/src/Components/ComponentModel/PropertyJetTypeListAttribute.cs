@@ -203,11 +203,10 @@ namespace Solnolia.Common.Components.ComponentModel
     {
       // Get the associated PropertyJetTypeListAttribute object 
       // in the metadata collection for this instance.
-      PropertyDescriptor propertyDescriptor = context.PropertyDescriptor;
-      // context and its PropertyDescriptor must not be null. An editable list accepts conversion
-      // from any source type, so typed text is allowed.
+      PropertyDescriptor propertyDescriptor = context?.PropertyDescriptor;
+      // An editable list accepts conversion from any source type, so typed text is allowed.
       PropertyJetTypeListAttribute attribute = (PropertyJetTypeListAttribute)
-          propertyDescriptor.Attributes[typeof(PropertyJetTypeListAttribute)];
+          propertyDescriptor?.Attributes[typeof(PropertyJetTypeListAttribute)];
       if (attribute != null && attribute.Editable)
       {
         return true;
