@@ -49,8 +49,10 @@ namespace Solnolia.Common.Components.ComponentModel
       AttributeCollection collection = TypeDescriptor.GetProperties(component)[propertyName].Attributes;
        ReadOnlyAttribute attribute = (ReadOnlyAttribute)collection[typeof(ReadOnlyAttribute)];
        // Writes the private field through reflection. This changes the attribute object itself, so
-       // every descriptor that holds the same instance sees the new value. It returns -1 only when
-       // the field is not found.
+       // every descriptor that holds the same instance sees the new value. It returns -1 when the
+       // attribute is a shared static instance or the field is not found.
+       if (ReferenceEquals(attribute, ReadOnlyAttribute.Yes) || ReferenceEquals(attribute, ReadOnlyAttribute.No))
+        return -1;
        FieldInfo description = attribute.GetType().GetField("isReadOnly", BindingFlags.NonPublic | BindingFlags.Instance);
       if (description == null)
         return -1;
@@ -79,7 +81,9 @@ namespace Solnolia.Common.Components.ComponentModel
       AttributeCollection collection = TypeDescriptor.GetProperties(component)[propertyName].Attributes;
        BrowsableAttribute attribute = (BrowsableAttribute)collection[typeof(BrowsableAttribute)];
        // Reflection on the private field mutates the shared attribute instance. The result is -1
-       // when the field name is not found and 0 after the write.
+       // when the attribute is a shared static instance or the field name is not found, and 0 after the write.
+       if (ReferenceEquals(attribute, BrowsableAttribute.Yes) || ReferenceEquals(attribute, BrowsableAttribute.No))
+        return -1;
        FieldInfo description =attribute.GetType().GetField("browsable",BindingFlags.NonPublic | BindingFlags.Instance);
       if (description == null)
         return -1;
