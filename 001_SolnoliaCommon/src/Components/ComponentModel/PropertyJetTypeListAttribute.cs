@@ -65,8 +65,7 @@ namespace Solnolia.Common.Components.ComponentModel
     public PropertyJetTypeListAttribute(string strName, bool boolKeepType)
     {
       m_strName = strName;
-      // DisplayProperty is null with this constructor. GetList must then not run, which holds only
-      // while KeepType is true.
+      // DisplayProperty is null with this constructor. GetList then treats it like "ToString".
       m_strDisplayProperty = null;
       m_boolKeepType = boolKeepType;
 
@@ -355,9 +354,9 @@ namespace Solnolia.Common.Components.ComponentModel
     {
       TypeConverter.StandardValuesCollection standardValues = converter.GetValuesCollection(attribute.Name);
       List<string> list = new List<string>();
-      // DisplayProperty must be non-null here. "ToString" means enum descriptions for known enums
-      // and ToString() for anything else.
-      if (attribute.DisplayProperty.Equals("ToString"))
+      // A null DisplayProperty is handled like "ToString". "ToString" means enum descriptions for
+      // known enums and ToString() for anything else.
+      if (attribute.DisplayProperty == null || attribute.DisplayProperty.Equals("ToString"))
       {
         bool isJet32Type = false;
         foreach (object o in standardValues)
