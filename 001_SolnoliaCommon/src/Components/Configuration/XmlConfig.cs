@@ -172,10 +172,12 @@ namespace Solnolia.Common.Components.Configuration
     /// </summary>
     public void Reset ()
     {
-      // After deletion the file no longer exists, so Load keeps the current in-memory tree rather
-      // than an empty one.
+      // After deletion the file no longer exists, so the in-memory tree is dropped and Load
+      // creates an empty one.
       if ( File.Exists ( XmlFilePath ) )
         File.Delete ( XmlFilePath ) ;
+
+      XmlRoot = null ;
 
       Load () ;
     }
@@ -216,9 +218,10 @@ namespace Solnolia.Common.Components.Configuration
     /// <returns>deserialized object, on error null</returns>
     public TObjectType Deserialize<TObjectType> ( string xmlElementName )
     {
-      // Objects are keyed by the short type name, so two types with the same name in different
-      // namespaces share one slot.
-      var element = GetElement ( xmlElementName ).Element ( typeof( TObjectType ).Name ) ;
+      // Objects are keyed by the serializer's root element name, so two types with the same root
+      // name share one slot.
+      var mapping = new XmlReflectionImporter ().ImportTypeMapping ( typeof( TObjectType ) ) ;
+      var element = GetElement ( xmlElementName ).Element ( XName.Get ( mapping.ElementName , mapping.Namespace ?? "" ) ) ;
 
       if ( element != null )
         return XmlDeserialize<TObjectType> ( element + "" ) ;
@@ -238,8 +241,8 @@ namespace Solnolia.Common.Components.Configuration
     /// <param name="obj">Object to serialize</param>
     public void Serialize ( string xmlElementName , object obj )
     {
-      // Throws on a null obj because GetType is called before any check.
-      var element = GetElement ( xmlElementName ).Element ( obj.GetType ().Name ) ;
+      // Throws on a null obj because the serialized text is parsed before any check.
+      var element = GetElement ( xmlElementName ).Element ( XElement.Parse ( XmlSerialize ( obj ) ).Name ) ;
 
       if ( element == null )
         GetElement ( xmlElementName ).Add ( XElement.Parse ( XmlSerialize ( obj ) ) ) ;
