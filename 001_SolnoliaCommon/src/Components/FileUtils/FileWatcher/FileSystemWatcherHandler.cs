@@ -186,14 +186,14 @@ namespace Solnolia.Common.Components.FileUtils.FileWatcher
                     }
 
                     FileSystemWatcherItem item;
-                    if (_systemWatcherMap.TryGetValue(fileItem.FilePath, out item)) {
+                    if (_systemWatcherMap.TryGetValue(fileItem.FilePath, out item) && (item == null || !item.Disposed)) {
                         if (item == null) {
                             return false;
                         }
                         return item.AddItem(fileItem, fileEventHandler);
                     } else {
                         item = new FileSystemWatcherItem(fileItem, fileEventHandler);
-                        _systemWatcherMap.Add(fileItem.FilePath, item);
+                        _systemWatcherMap[fileItem.FilePath] = item;
                         // Applies the handler-wide start or stop state to the newly created
                         // watcher.
                         item.EnableObserving = EnableRaisingEvents;
