@@ -181,7 +181,7 @@ namespace Solnolia.Common.Components.FileUtils.FileWatcher
                 return;
             }
 
-            if (!e.FullPath.Equals(this.FilePath, StringComparison.OrdinalIgnoreCase)) {
+            if (!e.OldFullPath.Equals(this.FilePath, StringComparison.OrdinalIgnoreCase)) {
                 return;
             }
 
