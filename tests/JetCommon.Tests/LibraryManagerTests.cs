@@ -42,6 +42,8 @@ namespace JetCommon.Tests
             var found = manager.GetKeywordSet("Valve").GetMatchedDescendants<JVLibComponent>(library).ToList();
             Assert.Contains(found, c => c.Name == "Valve");
             Assert.Empty(manager.GetKeywordSet("Motor").GetMatchedDescendants<JVLibComponent>(library));
+            // A quoted keyword ends at its closing quote.
+            Assert.Empty(manager.GetKeywordSet("'Motor'").GetMatchedDescendants<JVLibComponent>(library));
         }
 
         private static bool SpinWait(Func<bool> condition)

@@ -312,9 +312,7 @@ namespace Solnolia.Common.Components.Keywords
         }
 
         /// <summary>
-        /// For a quoted keyword, index is left on the closing quote. The main loop then reads that
-        /// quote as the start of a new quoted keyword, so text after it up to the next quote
-        /// becomes one keyword.
+        /// For a quoted keyword, index is left just past the closing quote.
         /// </summary>
         private string ReadKeyword(ref int index)
         {
@@ -330,7 +328,7 @@ namespace Solnolia.Common.Components.Keywords
             {
                 if (delimiterfilter(AtIndex(i)))
                 {
-                    index = i;
+                    index = i + delimterLength;
                     return Text.ToString(lstart, i - lstart);
                 }
             }
