@@ -11,6 +11,8 @@ namespace Solnolia.Common.Components.TagDBDataTypes
     [ComVisible(false)]
     public class StxArrayItem : StxCompositeBaseItem
     {
+        private IStxBaseItem arrayItemTemplate;
+
         public StxArrayItem( TagDBFile tagDBFile )
             : base( tagDBFile )
         {
@@ -330,6 +332,7 @@ namespace Solnolia.Common.Components.TagDBDataTypes
                 }
 
                 // We finished computing all the children, so set them.
+                arrayItemTemplate = arrayItemType;
                 Children = tmpChildren;
                 ChildrenComputed = true;
 
@@ -356,6 +359,14 @@ namespace Solnolia.Common.Components.TagDBDataTypes
 
             EndIndex = end;
             StartIndex = start;
+
+            lock( SyncObject )
+            {
+                if( ChildrenComputed && arrayItemTemplate != null )
+                {
+                    Children = new List<IStxBaseItem> { arrayItemTemplate };
+                }
+            }
 
             ChildrenComputed = false;
             AbsoluteRegisterAddressComputed = false;
