@@ -389,12 +389,15 @@ namespace Solnolia.Common.Components.TagDBDataTypes
 						IStxBaseItem tempItem = this;
 						// Pushes this item and each ancestor up to and including the first scope.
 						// ToArray then yields the scope first and this item last.
-						while (!(tempItem is IStxScopeItem))
+						while (tempItem != null && !(tempItem is IStxScopeItem))
 						{
 							stack.Push(tempItem);
-							tempItem = (tempItem != null ? tempItem.Parent : null);
+							tempItem = tempItem.Parent;
 						}
-						stack.Push(tempItem);
+						if (tempItem != null)
+						{
+							stack.Push(tempItem);
+						}
 						_objectPath = stack.ToArray();
 					}
 				}
