@@ -63,12 +63,12 @@ namespace Solnolia.Common.Components.TagDBDataTypes
         }
 
         /// <summary>
-        /// Rejects empty or reversed ranges (Start equal to or beyond End) and any range touching
+        /// Rejects reversed ranges (Start beyond End) and any range touching
         /// an existing segment. Returns false instead of throwing.
         /// </summary>
         public bool AddSegment(StxSegmentItem segment)
         {
-            if (segment.Start >= segment.End) return false;
+            if (segment.Start > segment.End) return false;
             if (Overlap(segment.Start, segment.End))
                 return false;
             _segments.Add(segment);
@@ -107,9 +107,9 @@ namespace Solnolia.Common.Components.TagDBDataTypes
         public bool CalcAbsoluteMemoryToRegisterAddress(IStxBaseItem item, out int address)
         {
             // The item's AbsoluteRegisterAddress is used here as a byte address within the memory.
-            // A result of 0 is reported as failure, the same as -1.
+            // A result of -1 is reported as failure.
             address = CalcAbsoluteMemoryToRegisterAddress(item.AbsoluteRegisterAddress);
-            return address > 0;
+            return address >= 0;
         }
 
         /// <summary>
