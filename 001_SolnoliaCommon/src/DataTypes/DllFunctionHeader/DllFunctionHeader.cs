@@ -87,7 +87,7 @@ namespace Solnolia.Common.DataTypes.DllFunctionHeader {
         /// marks. For example, "char **" is captured, and callers trim the trailing space.
         /// IgnoreCase lets "INT" match as well as "int".
         /// </summary>
-        public const string ParamTypeRegexPattern = "(?<" + DllFunctionTypeDef + ">(void|bool|short|int|long|float|double|char|wchar)[\\s?(\\*|&)]*)";
+        public const string ParamTypeRegexPattern = "(?<" + DllFunctionTypeDef + ">\\b(void|bool|short|int|long|float|double|char|wchar)\\b[\\s?(\\*|&)]*)";
         /// <summary>
         /// Every parameter must carry a name after its type, so a declaration like "f(int)" with
         /// unnamed parameters does not match.
@@ -211,10 +211,13 @@ namespace Solnolia.Common.DataTypes.DllFunctionHeader {
                     if (AddGroupValueToFunctionDef(match.Groups[DllFunctionHeaderRegex.DllFunctionNameDef], out def.Name) &&
                         AddGroupValueToFunctionDef(match.Groups[DllFunctionHeaderRegex.DllFunctionRetValDef], out def.ReturnValueType) &&
                         AddFunctionParamTypes(match.Groups[DllFunctionHeaderRegex.DllFunctionParamTypesDef], out def.ParameterTypeArray) &&
-                        def.IsValidFunctionDef() &&
-                        !_functionNameDict.ContainsKey(def.Name)) {
+                        def.IsValidFunctionDef()) {
 
-                        _functionNameDict.Add(def.Name, def);
+                        lock (Gate) {
+                            if (!_functionNameDict.ContainsKey(def.Name)) {
+                                _functionNameDict.Add(def.Name, def);
+                            }
+                        }
                     }
                 }
             }
