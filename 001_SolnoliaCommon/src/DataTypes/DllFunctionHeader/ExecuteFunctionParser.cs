@@ -53,6 +53,7 @@ namespace Solnolia.Common.DataTypes.DllFunctionHeader
                 var valueOrName = paramsType.ValueOrName;
 
                 paramsType.SourceType = ParseParamValue(ref valueOrName);
+                paramsType.ValueOrName = valueOrName;
                 Params.Add(paramsType);
             }
         }

@@ -341,10 +341,8 @@ namespace Solnolia.Controls.UserControls.DllFunctionCall
             foreach (FunctionParamType param in paramTypes)
             {
                 var row = Rows[Rows.Add()];
+                // The parser already stored the value without its quotes or local prefix.
                 var val = param.ValueOrName;
-                // The stored value is normalised by the parser before display; the call may
-                // replace val.
-                ExecuteFunctionParser.ParseParamValue(ref val);
                 // Direction is upper-cased because the attribute combo compares against upper-case
                 // entries such as IN and OUT.
                 FillRowWithData(row, val, param.ParamType, param.Direction.ToUpper(), param.SourceType);
