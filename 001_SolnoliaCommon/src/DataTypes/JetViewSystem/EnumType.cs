@@ -32,8 +32,7 @@ namespace Solnolia.Common.DataTypes.JetViewSystem
         [SuppressMessage("ReSharper", "NonReadonlyMemberInGetHashCode")]
         public override int GetHashCode()
         {
-            // ReSharper disable once BaseObjectGetHashCodeCallInGetHashCode
-            return base.GetHashCode();
+            return m_eEnumValue.GetHashCode();
         }
 
         public T EnumValue
