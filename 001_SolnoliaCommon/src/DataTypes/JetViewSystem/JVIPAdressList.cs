@@ -18,7 +18,7 @@ namespace Solnolia.Common.DataTypes.JetViewSystem
     {
         private const string JVIPAdress = "JvIpAdress";
 
-        public List<JVIPAdress> IPAdressArray;
+        public List<JVIPAdress> IPAdressArray = new List<JVIPAdress>();
 
         /// <summary>
         /// does not take a more specific SecurityTransparent method
@@ -41,10 +41,16 @@ namespace Solnolia.Common.DataTypes.JetViewSystem
                 if (reader.IsStartElement())
                 {
                     IPAdressArray = new List<JVIPAdress>();
+                    if (reader.IsEmptyElement)
+                    {
+                        reader.Read();
+                        return;
+                    }
                     while (reader.Read())
                     {
                         if (reader.NodeType == XmlNodeType.EndElement)
                         {
+                            reader.ReadEndElement();
                             break;
                         }
                         JVIPAdress address = new JVIPAdress();
