@@ -97,10 +97,9 @@ namespace Solnolia.Common.DataTypes.JetViewSystem
 		{
 			if (this.Count >= m_MaxItems)
 			{
-				// The limit is mixed-type arithmetic on int and uint and is computed again after
-				// each removal. For example, with Count 5 and MaxItems 3, i reaches 2 while Count
-				// has dropped to 3, so only two items are removed.
-				for (int i = 0; i < (this.Count - m_MaxItems + 1); i++)
+				// Removes from the front until Count is below MaxItems, stopping once the list is
+				// empty. For example, with Count 5 and MaxItems 3, three items are removed.
+				while (this.Count > 0 && this.Count >= m_MaxItems)
 				{
 					this.RemoveAt(0);
 				}
