@@ -29,7 +29,7 @@ namespace Solnolia.Common.DataTypes.JetViewSystem
         private IntPtr m_proxyPtr = IntPtr.Zero;
         private IntPtr m_variablePtr = IntPtr.Zero;
 
-        private bool ? m_bSilentMode = false;
+        private bool ? m_bSilentMode;
 
         private bool? m_isGridObject;
         private bool? m_isXyGraphObject;
@@ -222,13 +222,13 @@ namespace Solnolia.Common.DataTypes.JetViewSystem
         /// </summary>
         public DynamicType SelectDynamic
         {
-            // Unlike the other getters, this one does not check IsValid, so it dereferences the
-            // document directly.
+            // The cached value is checked before IsValid, so a value set earlier is still returned.
             get
             {
                 // Once it is set by the setter or read from the XML, the cached value wins over
                 // the XML.
                 if (m_selectDynamicType != null) return (DynamicType) m_selectDynamicType;
+                if (!IsValid) return DynamicType.NONE;
 
                 var dynamics = m_xmlDoc.DocumentElement.SelectSingleNode(ResXML.DYNAMICS) as XmlElement;
                 if (dynamics != null)
@@ -266,9 +266,9 @@ namespace Solnolia.Common.DataTypes.JetViewSystem
         {
             get
             {
-                // The field starts as false, not null, so this returns false and the XML attribute
-                // is never read. Only the setter changes the value.
+                // The value set by the setter or read earlier from the XML wins over the XML.
                 if (m_bSilentMode != null) return (bool) m_bSilentMode;
+                if (!IsValid) return false;
                 
                 m_bSilentMode = JVConvert.toBool(m_xmlDoc.DocumentElement.GetAttribute(ResXML.SILENTMODE));
 
