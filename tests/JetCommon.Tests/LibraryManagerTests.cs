@@ -44,6 +44,13 @@ namespace JetCommon.Tests
             Assert.Empty(manager.GetKeywordSet("Motor").GetMatchedDescendants<JVLibComponent>(library));
             // A quoted keyword ends at its closing quote.
             Assert.Empty(manager.GetKeywordSet("'Motor'").GetMatchedDescendants<JVLibComponent>(library));
+
+            // a library renamed to a free name is saved under it, and no file is left under its old name
+            var oldFile = library.File.FilePathName;
+            manager.ChangeComponentName(context, library, "Valves");
+            Assert.Equal("Valves", library.Name);
+            Assert.True(File.Exists(library.File.FilePathName));
+            Assert.False(File.Exists(oldFile));
         }
 
         private static bool SpinWait(Func<bool> condition)

@@ -43,9 +43,9 @@ namespace Solnolia.Common.JetViewSystem.Library.Commands
                         // The library's own current name does not block it from keeping that name.
                         usedNames.Remove(lib.Name);
                         newName = ComponentNameHandler.CheckName(usedNames, this.NewName, this.Component.ToDescription());
-                        // The library file is deleted only when CheckName returned a name
-                        // different from the one requested.
-                        if (!newName.Equals(this.NewName))
+                        // The library file is deleted only when the checked name differs from
+                        // the current library name.
+                        if (!newName.Equals(this.Component.Name))
                         {
                             lib.File.DeleteLibrary();
                         }
