@@ -567,10 +567,8 @@ namespace Solnolia.Common.JetViewSystem.Library.DataClasses
 	    {
 		    if (obj == null) return false;
 		    if (ReferenceEquals(this, obj)) return true;
-		    // Only objects whose exact type is JVLibComponent pass here, and that type is
-		    // abstract, so this overload returns false for any other object. Callers must use the
-		    // typed Equals.
-		    if (obj.GetType() != typeof(JVLibComponent)) return false;
+		    // Any JVLibComponent, including subclasses, is compared through the typed Equals.
+		    if (!(obj is JVLibComponent)) return false;
 		    return Equals((JVLibComponent)obj);
 	    }
 
