@@ -214,8 +214,10 @@ namespace Solnolia.Common.JetViewSystem.Library.DataClasses
 				CheckForSorting(); //otherwise ~index is not sure
 
 				// The name is fixed before the search, so a duplicate name turns into a "Copy_of_"
-				// variant and does not throw. Only the same instance at the same place is
+				// variant and does not throw. Only the same instance already in this container is
 				// rejected.
+				if (Children.Any(child => ReferenceEquals(child, component)))
+					throw new System.ArgumentException("Component: " + component.Name + " was already inserted earlier in component: " + Name);
 				var preferedName = CheckNameForChild(component.Name);
 				if(!component.Name.Equals(preferedName, System.StringComparison.CurrentCultureIgnoreCase))
 					component.Name = preferedName;
