@@ -120,10 +120,8 @@ namespace Solnolia.Common.JetViewSystem.Library.DataClasses
 
             // GDI+ needs the stream for as long as the Image lives. Disposing the stream here can
             // make some images fail later when they are used.
-            using (MemoryStream stream = new MemoryStream(byteArr))
-            {
-                return Image.FromStream(stream);
-            }
+            MemoryStream stream = new MemoryStream(byteArr);
+            return Image.FromStream(stream);
         }
 
         public static byte[] GetPictureData(Image image)
