@@ -236,14 +236,20 @@ namespace Solnolia.Common.JetViewSystem.Library.DataClasses
 
         }
         /// <summary>
-        /// Returns false when no backup exists; otherwise a failed copy is only traced, so true
-        /// does not prove the restore worked.
+        /// Returns false when no backup exists or the copy fails.
         /// </summary>
         public bool RestoreBackup()
         {
             if (!File.Exists(BackupPathName))
                 return false;
-            CopyFile(BackupPathName, FilePathName);
+            try
+            {
+                CopyFile(BackupPathName, FilePathName);
+            }
+            catch (Exception)
+            {
+                return false;
+            }
             return true;
         }
 
@@ -315,8 +321,16 @@ namespace Solnolia.Common.JetViewSystem.Library.DataClasses
                     {
                         // On timeout the action is silently skipped, so callers cannot tell it did
                         // not run.
-                        if (!mutex.WaitOne(DefaultMutexWaitIntervalMs, true))
-                            return;
+                        try
+                        {
+                            if (!mutex.WaitOne(DefaultMutexWaitIntervalMs, true))
+                                return;
+                        }
+                        catch (AbandonedMutexException aEx)
+                        {
+                            // The mutex is now owned by this thread, so continue and release it.
+                            Trace.WriteLine(aEx);
+                        }
                     }
                     try
                     {
@@ -341,13 +355,17 @@ namespace Solnolia.Common.JetViewSystem.Library.DataClasses
         /// </summary>
         private void UseSafeStream(Func<Stream> streamCreator, Action<Stream> action)
         {
+            bool actionRun = false;
             UseSafeFile(FilePathName, (filePathName) =>
             {
+                actionRun = true;
                 using (Stream stream = streamCreator())
                 {
                     action(stream);
                 }
             });
+            if (!actionRun)
+                throw new TimeoutException("Cannot get access to library file: " + FilePathName);
         }
         internal bool ReadLibrary(Action<XmlReader> action)
         {
@@ -448,9 +466,9 @@ namespace Solnolia.Common.JetViewSystem.Library.DataClasses
                         {
                             using (FileStream reader = new FileStream(mySourceFilePath,FileMode.Open,FileAccess.Read,FileShare.None))
                             {
-                                // OpenOrCreate does not truncate, so a shorter output leaves old
-                                // bytes at the end of an existing target.
-                                using (FileStream writer = new FileStream(myTargetFilePath,FileMode.OpenOrCreate,FileAccess.Write,FileShare.None))
+                                // Create truncates an existing target, so no old bytes remain at
+                                // the end.
+                                using (FileStream writer = new FileStream(myTargetFilePath,FileMode.Create,FileAccess.Write,FileShare.None))
                                 {
                                     action(reader, writer);
                                 }
@@ -463,6 +481,7 @@ namespace Solnolia.Common.JetViewSystem.Library.DataClasses
             catch (Exception e)
             {
                 LibraryManager.LibraryManager.LibTracer.TraceEvent(TraceEventType.Error, (int)TraceEvents.Error, "Failed to read hole library - Inner Exception:" + Environment.NewLine + e);
+                throw;
             }
         }
 
