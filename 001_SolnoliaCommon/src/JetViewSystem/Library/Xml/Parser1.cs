@@ -71,7 +71,7 @@ namespace Solnolia.Common.JetViewSystem.Library.Xml
         /// non-space characters plus the closing quote, which is the length of a 16-byte Guid in
         /// Base64 (22 characters and "==" padding).
         /// </summary>
-        private const string RegexMatchIdPattern = @"(<JVLibControl ID="""
+        private const string RegexMatchIdPattern = @"(<JVLibControl(?: UserType=""[^""]*"")? ID="""
                                                    + @"|<JVLibDirectory ID="""
                                                    + @"|<JVLibrary ID="""
                                                    + @")\S{24}""";
@@ -95,10 +95,11 @@ namespace Solnolia.Common.JetViewSystem.Library.Xml
                 if (libName != null) { oldKw = libName.Value; }
                 libEle.SetAttributeValue(XmlNameAttribute, Library.File.FileNameWithoutExtension); // update file name
 
-                // The old name is regex-escaped because it is taken as literal text, whereas the
-                // new keyword is used only as replacement text and needs no escaping.
-                var restOldKw = XmlKeywordStartNode + Regex.Escape(oldKw) + XmlKeywordEndNode;
-                NewKwPattern = XmlKeywordStartNode + Library.File.FileNameWithoutExtension + XmlKeywordEndNode; // new keyword
+                // Both names are XML-escaped to match the serialized text. The old name is also
+                // regex-escaped because it is taken as literal text, whereas the new keyword is
+                // used only as replacement text and needs no regex escaping.
+                var restOldKw = XmlKeywordStartNode + Regex.Escape(new XText(oldKw).ToString()) + XmlKeywordEndNode;
+                NewKwPattern = XmlKeywordStartNode + new XText(Library.File.FileNameWithoutExtension).ToString() + XmlKeywordEndNode; // new keyword
                 var pattern = @"(" + restOldKw + "|" + RegexMatchIdPattern + @")";
 
                 // The evaluator reads NewKwPattern, so it has to be set before Replace runs and is
