@@ -64,13 +64,13 @@ namespace Solnolia.Common.JetViewSystem.Library.Xml
         /// Matches an ID value of 24 non-space characters, the Base64 length of a 16-byte Guid, on
         /// Control, Directory or Library elements.
         /// </summary>
-        private const string RegexMatchIdPattern = @"(<Control ID="""
+        private const string RegexMatchIdPattern = @"(<Control[^>]*? ID="""
                                                    + @"|<Directory ID="""
-                                                   + @"|<Library ID="""
+                                                   + @"|<Library[^>]*? ID="""
                                                    + @")\S{24}""";
 
         /// <summary>
-        /// Returns null when there is no root or the root has no Library child element. The name
+        /// Returns null when there is no root or neither the root nor a child is a Library element. The name
         /// rename, keyword swap and fresh IDs work the same way as in the version 1 parser.
         /// </summary>
         public StringBuilder ReplaceLibraryAttributes(string libraryContent)
@@ -81,14 +81,14 @@ namespace Solnolia.Common.JetViewSystem.Library.Xml
                 var doc = XDocument.Load(strReader);
                 if (doc.Root == null) { return null; }
                 // Library element
-                var libEle = doc.Root.Element(XmlLibraryElementName);
+                var libEle = doc.Root.Name.LocalName == XmlLibraryElementName ? doc.Root : doc.Root.Element(XmlLibraryElementName);
                 if (libEle is null) { return null; }
                 var libName =libEle.Attribute(XmlNameAttribute);
                 if (libName != null) { oldKw = libName.Value; }
                 libEle.SetAttributeValue(XmlNameAttribute, Library.File.FileNameWithoutExtension); // update file name
 
-                var restOldKw = XmlKeywordStartNode + Regex.Escape(oldKw) + XmlKeywordEndNode;
-                NewKwPattern = XmlKeywordStartNode + Library.File.FileNameWithoutExtension + XmlKeywordEndNode; // new keyword
+                var restOldKw = XmlKeywordStartNode + Regex.Escape(new XText(oldKw).ToString()) + XmlKeywordEndNode;
+                NewKwPattern = XmlKeywordStartNode + new XText(Library.File.FileNameWithoutExtension).ToString() + XmlKeywordEndNode; // new keyword
                 var pattern = @"(" + restOldKw + "|" + RegexMatchIdPattern + @")";
 
                 var strBdr = new StringBuilder(Regex.Replace(doc.ToString(), pattern, MatchFounded));
