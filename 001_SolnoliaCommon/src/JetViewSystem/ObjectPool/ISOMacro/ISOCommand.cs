@@ -148,9 +148,9 @@ namespace Solnolia.Common.JetViewSystem.ObjectPool.ISOMacro
 
 				paramNode.AddNodeAttribute("Name", param.Name);
 				paramNode.AddNodeAttribute("Type", ((int) param.Type).ToString(CultureInfo.InvariantCulture));
-				// InnerXml parses the value as markup, so text with "<" or "&" is read as XML, not
-				// stored as literal text.
-				paramNode.InnerXml = param.Value;
+				// InnerText stores the value as literal text, so "<" or "&" are escaped, not
+				// read as XML.
+				paramNode.InnerText = param.Value;
 			}
 		}
 
