@@ -327,8 +327,8 @@ namespace Solnolia.Common.JetViewSystem.Platforms
         {
             get
             {
-                // Does not call VerifyPlatforms, so this is null until some other accessor has
-                // loaded the platforms.
+                // Calls VerifyPlatforms so the platforms are loaded before the default is read.
+                VerifyPlatforms();
                 return _defaultTemplate;
             }
         }
