@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.JetViewSystem.Display;
+using Solnolia.Common.JetViewSystem.Platforms;
 using Solnolia.Controls.UserControls.TreeListView.Tree;
 using Solnolia.Controls.UserControls.TreeListView.Tree.NodeControls;
 using Solnolia.JVWorkspaceModel.Workspace;
@@ -343,6 +344,9 @@ namespace WorkspaceHost.Tests
             uint softKeyId, buttonId;
             using (MainWindow window = Open(out JVProjectItem project))
             {
+                // each platform template has its own keys, whichever was asked first (the ISO one has none)
+                Assert.Empty(JVPlatformMgr.GetPlatformTemplate(PlatformType.JVERSTXISO).GetKeyCodes());
+                Assert.NotEmpty(JVPlatformMgr.GetPlatformTemplate(PlatformType.JVERSTXPC).GetKeyCodes());
                 ObjectPoolItem softKey = project.ObjectPool.CreateNewObject(NativeObjectType.SoftKey, false);
                 softKeyId = softKey.ObjectId;
                 ObjectPoolItem button = project.ObjectPool.CreateNewObject(NativeObjectType.Button, false);

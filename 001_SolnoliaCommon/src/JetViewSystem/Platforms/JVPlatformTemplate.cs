@@ -393,7 +393,7 @@ namespace Solnolia.Common.JetViewSystem.Platforms
          return DynamicTargetProperty.Default;
       }
 
-      private readonly Dictionary<DynamicTargetProperty, string> _dictDynIOTargetProperty2Name = new Dictionary<DynamicTargetProperty, string>();
+      private readonly Dictionary<(string, DynamicTargetProperty), string> _dictDynIOTargetProperty2Name = new Dictionary<(string, DynamicTargetProperty), string>();
 
 		/// <summary>
 		/// Returns the name of the dynamic's target poperty (see property "Value")
@@ -403,9 +403,10 @@ namespace Solnolia.Common.JetViewSystem.Platforms
 		/// <returns>Requested target property. NULL if not found.</returns>
 		public string GetDynIOTargetProp(string typeName, DynamicTargetProperty targetProperty)
 		{
-         // The cache is keyed only by target property, not by type name. The first component asked
-         // about fixes the name that is returned for every other component.
-         if (_dictDynIOTargetProperty2Name.TryGetValue(targetProperty, out var result))
+         // The cache is keyed by type name and target property, so each component gets its own
+         // name.
+         var key = (typeName, targetProperty);
+         if (_dictDynIOTargetProperty2Name.TryGetValue(key, out var result))
             return result;
 
          XmlNode nodeTargetProperty = _xmlRoot.SelectSingleNode(string.Format("Components/Component[@Name='{0}']/Dynamics/Dynamic[@Name='IO']/TargetProperty/Property[@Value='{1}']", typeName, targetProperty));
@@ -414,7 +415,7 @@ namespace Solnolia.Common.JetViewSystem.Platforms
 
          // A missing result is also cached, as null. Add would throw if the key were present, but
          // the check above rules that out.
-         _dictDynIOTargetProperty2Name.Add(targetProperty, result);
+         _dictDynIOTargetProperty2Name.Add(key, result);
          return result;
 		   }
 
@@ -628,12 +629,11 @@ namespace Solnolia.Common.JetViewSystem.Platforms
 
 		#region Members
 		/// <summary>
-		/// These caches are static, so they are shared by all instances. The first template to call
-		/// GetKeyCodes or GetKeyFlags fills them, and every other platform then gets the same
-		/// lists.
+		/// These caches belong to each instance, so every platform template fills its own lists on
+		/// the first call to GetKeyCodes or GetKeyFlags.
 		/// </summary>
-		private static List<JVKeyCode> _keyCodes = null;
-		private static List<JVKeyFlag> _keyFlags = null;
+		private List<JVKeyCode> _keyCodes = null;
+		private List<JVKeyFlag> _keyFlags = null;
 		#endregion Members
 
 		#region KeyCodes and Flags
