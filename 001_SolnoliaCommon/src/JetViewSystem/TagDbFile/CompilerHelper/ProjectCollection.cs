@@ -44,10 +44,11 @@ namespace Solnolia.Common.JetViewSystem.TagDbFile.CompilerHelper
 
 		private void Collect()
 		{
-			// With an empty project guid the event is never set, so every later lookup waits
-			// forever.
+			// With an empty project guid nothing is loaded; the event is still set so lookups
+			// return null instead of waiting.
 			if (ProjectGuid == System.Guid.Empty)
 			{
+				ProjectCollectionDone.Set();
 				return;
 			}
 			Tags = null;
