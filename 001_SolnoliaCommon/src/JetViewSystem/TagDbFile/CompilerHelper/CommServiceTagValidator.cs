@@ -76,7 +76,7 @@ namespace Solnolia.Common.JetViewSystem.TagDbFile.CompilerHelper
         private const string BlockSizePattern = @"\s*size\s*=\s*'\s*(?<BlockSize>\d+)\s*'\s*";
 
         // Example: size='BlockSize' | dim='[10]'
-        private const string BlockSizeOrDimensionPattern = @"\s*(" + BlockSizePattern + @"|\s*(dim\s*=\s*'\s*(?<TagDim>\[p?\d+(,p?\d+)?]+)\s*')?)?";
+        private const string BlockSizeOrDimensionPattern = @"\s*(" + BlockSizePattern + @"|\s*(dim\s*=\s*'\s*(?<TagDim>(?:\[p?\d+(,p?\d+)?])+)\s*')?)?";
 
         // Example: type='PossibleDataTypePattern' | Type = 'PossibleDataTypePattern'
         private const string DataTypePattern = @"\s*(type\s*=\s*'\s*(?<" + DataTypeGroup + ">" + PossibleDataTypePattern + @")\s*'\s*)?";
@@ -87,7 +87,7 @@ namespace Solnolia.Common.JetViewSystem.TagDbFile.CompilerHelper
         /// optional trailing dim=, all before the closing '&gt;'. For example, &lt;jw:dtag
         /// name='r100.3' type='BOOL'&gt; matches.
         /// </summary>
-        private const string CommunicationServicePattern = @"\s*<\s*jw:dtag\s+name\s*=\s*'\s*(?<Indirect>p)?" + RegisterTypePattern + RegisterPattern + BlockSizeOrDimensionPattern + DataTypePattern + @"\s*(dim\s*=\s*'\s*(?<TagDim>\[p?\d+(,p?\d+)?]+)\s*')?\s*>\s*";
+        private const string CommunicationServicePattern = @"\s*<\s*jw:dtag\s+name\s*=\s*'\s*(?<Indirect>p)?" + RegisterTypePattern + RegisterPattern + BlockSizeOrDimensionPattern + DataTypePattern + @"\s*(dim\s*=\s*'\s*(?<TagDim>(?:\[p?\d+(,p?\d+)?])+)\s*')?\s*>\s*";
 
         /// <summary>
         /// These group accessors return null for a failed match. For a successful match they return

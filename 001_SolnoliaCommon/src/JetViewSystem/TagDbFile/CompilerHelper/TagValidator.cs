@@ -47,7 +47,7 @@ namespace Solnolia.Common.JetViewSystem.TagDbFile.CompilerHelper
 		/// Accepts one or more bracket groups, each holding one or two numbers that may start with
 		/// p, for example [3], [p2,5] or [2][4].
 		/// </summary>
-		public const string DimensionPattern = @"\s*(dim\s*=\s*'\s*(?<" + DimensionGroup + @">\[p?\d+(,p?\d+)?]+)\s*')?";
+		public const string DimensionPattern = @"\s*(dim\s*=\s*'\s*(?<" + DimensionGroup + @">(?:\[p?\d+(,p?\d+)?])+)\s*')?";
 		public const string TypePattern = @"\s*(type\s*=\s*'(?<" + TypeGroup + @">.+?)')?";
 
 		public static bool IsIndirect(Match m)
