@@ -130,7 +130,8 @@ namespace Solnolia.Common.JetViewSystem.TagDbFile
             // Type
             var sType = itemNav.GetAttribute(StxItemConstants.STXBaseItemTypeAttribute, itemNav.NamespaceURI);
             // A bool whose type text contains a dot becomes a bit item, otherwise a flag.
-            this._actualStxType = sType.Equals("bool", StringComparison.OrdinalIgnoreCase)
+            this._actualStxType = sType.Equals("bool", StringComparison.OrdinalIgnoreCase) ||
+                                  sType.StartsWith("bool.", StringComparison.OrdinalIgnoreCase)
                 ? (sType.Contains(".") ? StxItemType.BoolBit : StxItemType.Flag)
                 : StxItemFactory.FromNameToType(sType);
             if (this._actualStxType == StxItemType.None)
@@ -139,14 +140,15 @@ namespace Solnolia.Common.JetViewSystem.TagDbFile
             }
 
             // Address
+            this._actualAddress = -1;
             if (int.TryParse(itemNav.GetAttribute(StxItemConstants.STXBaseItemAddressAttribute, itemNav.NamespaceURI),
                 out var iAddress))
             {
                 this._actualAddress = iAddress;
             }
 
-            // _actualAddress is not reset between items, so an unparsable address reuses the
-            // previous item's value; only a value below 1 is rejected.
+            // _actualAddress is reset for each item, so a missing or unparsable address is
+            // rejected, as is a value below 1.
             if (this._actualAddress < 1)
             {
                 throw new XmlException("Cannot parse Address - Attribute");
