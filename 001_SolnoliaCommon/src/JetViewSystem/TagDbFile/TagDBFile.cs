@@ -273,6 +273,7 @@ namespace Solnolia.Common.JetViewSystem.TagDbFile {
                     }
                 }
                 catch {
+                    Clear();
                     Thread.Sleep(500);
                     continue;
                 }
@@ -572,7 +573,7 @@ namespace Solnolia.Common.JetViewSystem.TagDbFile {
             foreach (StxScopeItem scope in JDEScopeList.Where(scope => itemPath.StartsWith(scope.Name))) {
                 // The +1 skips the separator after the scope name. For example, "Ns.a.b" with
                 // scope "Ns" gives "a.b".
-                string restPath = itemPath.Substring(scope.Name.Length+1);
+                string restPath = itemPath.Length > scope.Name.Length ? itemPath.Substring(scope.Name.Length+1) : string.Empty;
                 return string.IsNullOrWhiteSpace(restPath) ? null : scope.FindItem(restPath);
             }
             return null;
