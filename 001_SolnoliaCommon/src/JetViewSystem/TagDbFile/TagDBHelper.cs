@@ -219,9 +219,13 @@ namespace Solnolia.Common.JetViewSystem.TagDbFile
         return ( null );
       }
 
-      // The link is assumed to start with the namespace and a dot, which GetTagDBFile's prefix
-      // match guarantees; the rest is the item key, e.g. "Proj.Motor.Speed" with namespace "Proj"
-      // gives "Motor.Speed".
+      // The link starts with the namespace, which GetTagDBFile's prefix match guarantees; a bare
+      // namespace has no item key. The rest after the dot is the item key, e.g. "Proj.Motor.Speed"
+      // with namespace "Proj" gives "Motor.Speed".
+      if ( sTagDBLink.Length <= tagDbFile.JetSymProjectNamespace.Length )
+      {
+        return ( null );
+      }
       var sName = sTagDBLink.Substring( tagDbFile.JetSymProjectNamespace.Length + 1 );
       Dictionary<string, IStxBaseItem> dictItem;
       IStxBaseItem item;
