@@ -102,8 +102,9 @@ namespace Solnolia.Controls
 
             if (onMenuPopup != null)
             {
-                // Each call adds the popup handler again, so calling this repeatedly with the same
-                // handler makes it run several times per popup.
+                // The handler is removed before it is added, so repeated calls with the same
+                // handler leave it attached once.
+                contextMenu.Popup -= onMenuPopup;
                 contextMenu.Popup += onMenuPopup;
             }
 
