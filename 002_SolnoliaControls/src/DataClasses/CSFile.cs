@@ -174,8 +174,8 @@ namespace Solnolia.Controls.DataClasses
 
                     if (enabled)
                     {
-                        // A service element with attributes but no ServerLabel throws here.
-                        string serverLabel = service.Attributes == null ? string.Empty : service.Attributes["ServerLabel"].InnerText;
+                        // A service element without a ServerLabel gets an empty label.
+                        string serverLabel = service.Attributes == null || service.Attributes["ServerLabel"] == null ? string.Empty : service.Attributes["ServerLabel"].InnerText;
                         // Services whose server label names no known controller contribute no
                         // tags.
                         JVControllerItem controller = this._projectItem.HardwareItem.DataSourceListItem.ControllerListItem.GetByName(serverLabel);
