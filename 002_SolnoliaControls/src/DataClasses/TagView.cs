@@ -319,7 +319,7 @@ namespace Solnolia.Controls.DataClasses
 
             //create a TreeNode for each communication service file
 
-            foreach (CSFile csFile in ViewCSFiles)
+            foreach (CSFile csFile in ViewCSFiles ?? new List<CSFile>())
             {
                 TreeNode csNode = new TreeNode(csFile.Name);
                 foreach (JVFileItem maskItem in csFile.References)
