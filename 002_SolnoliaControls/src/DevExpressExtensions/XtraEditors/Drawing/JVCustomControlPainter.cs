@@ -50,11 +50,13 @@ namespace Solnolia.Controls.DevExpressExtensions.XtraEditors.Drawing
             // Draw call overwrites the state left by the previous one.
             editValue.EditValue = viewInfo.EditValue;
             customRepositoryItem.DrawControl.Bounds = info.Bounds;
-            // A new bitmap is allocated on every paint and is not disposed here.
-            var control = new Bitmap(info.Bounds.Width, info.Bounds.Height);
-            customRepositoryItem.DrawControl.DrawToBitmap(control, new Rectangle(0, 0, control.Width, control.Height));
+            // A new bitmap is allocated on every paint and is disposed once drawn.
+            using (var control = new Bitmap(info.Bounds.Width, info.Bounds.Height))
+            {
+                customRepositoryItem.DrawControl.DrawToBitmap(control, new Rectangle(0, 0, control.Width, control.Height));
 
-            info.Graphics.DrawImage(control, info.Bounds.Location);
+                info.Graphics.DrawImage(control, info.Bounds.Location);
+            }
 
             // And this nasty hack to get all the Editors drawed:
             List<BaseEdit> editors = EditorFinder.FindEditors(customRepositoryItem.DrawControl);
@@ -76,6 +78,12 @@ namespace Solnolia.Controls.DevExpressExtensions.XtraEditors.Drawing
                 var viewInfo = repositryEditor.CreateViewInfo();
                 viewInfo.EditValue = editor.EditValue;
                 var bounds = editor.Bounds;
+                for (Control parent = editor.Parent; parent != null && parent != customRepositoryItem.DrawControl; parent = parent.Parent)
+                {
+                    bounds.X += parent.Left;
+                    bounds.Y += parent.Top;
+                }
+
                 bounds.X += info.ViewInfo.Bounds.X;
                 bounds.Y += info.ViewInfo.Bounds.Y;
                 viewInfo.CalcViewInfo(
