@@ -196,6 +196,8 @@ namespace Solnolia.Controls.DevExpressExtensions.XtraEditors
             if (openFileDialog != null)
             {
                 var fileName = openFileDialog.FileName;
+                // The dialog keeps its last name, so it is cleared once read.
+                openFileDialog.FileName = string.Empty;
 
                 var control = MenuControl as JVPictureEdit;
                 // Other controls get nothing pasted.
@@ -204,7 +206,7 @@ namespace Solnolia.Controls.DevExpressExtensions.XtraEditors
 
                 control.FileName = fileName;
                 
-                if (_useThumbnail)
+                if (_useThumbnail && !string.IsNullOrEmpty(fileName))
                 {
                     // Replaces the loaded image with a thumbnail at the control's current size.
                     image = ImageUtils.GetThumbnailImage(
