@@ -24,6 +24,8 @@ namespace Solnolia.Controls.DevExpressExtensions.XtraEditors.Repository
     {
         private ToolTipController _toolTipController;
 
+        private readonly ToolTipController _handlerToolTipController;
+
         #region Constructors
 
         public RepositoryItemImageComboBoxWithTooltip()
@@ -42,6 +44,7 @@ namespace Solnolia.Controls.DevExpressExtensions.XtraEditors.Repository
             _toolTipController.ToolTipType = ToolTipType.SuperTip;
             _toolTipController.GetActiveObjectInfo += OnTooltipControllerGetActiveObjectInfo;
             _toolTipController.CalcSize += OnToolTipControllerCalcSize;
+            _handlerToolTipController = toolTipController;
         }
 
         #endregion Constructors
@@ -64,6 +67,24 @@ namespace Solnolia.Controls.DevExpressExtensions.XtraEditors.Repository
         }
 
         #endregion Public Methods
+
+        #region Protected Methods
+
+        /// <summary>
+        /// Detaches the handlers from the controller this instance was built with.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && _handlerToolTipController != null)
+            {
+                _handlerToolTipController.GetActiveObjectInfo -= OnTooltipControllerGetActiveObjectInfo;
+                _handlerToolTipController.CalcSize -= OnToolTipControllerCalcSize;
+            }
+
+            base.Dispose(disposing);
+        }
+
+        #endregion Protected Methods
 
         #region Private Methods
 
