@@ -428,6 +428,7 @@ namespace Solnolia.Controls.Dialogs.ButtonHotKeys
                 toInsert["KeyFlags"   ] =  nFlags;
                 toInsert["EventName"  ] =  eventItem.Name;
             dt.Rows.Add(toInsert);
+            eventItem.Tag = objItem;
             m_listCurrentItems.Add(eventItem);
         }
         /// <summary>
@@ -759,15 +760,15 @@ namespace Solnolia.Controls.Dialogs.ButtonHotKeys
                         if (item is EventItem evItem)
                         {
                             // Event entries are matched by event name and parent ObjectID. Other
-                            // items are matched by ObjectID alone. This frees the item to be added
-                            // again.
+                            // items are matched by ObjectID on rows without an event name. This
+                            // frees the item to be added again.
                             if (evItem.Tag is ObjectPoolItem poolItem && evItem.Name.Equals(JVConvert.toString(row["EventName"])) && poolItem.ObjectId.Equals((uint)JVConvert.toInt(row["ObjectID"])))
                             {
                                 toDelete = item;
                                 break;
                             }
                         }
-                        else if (item.ObjectId.Equals((uint)JVConvert.toInt(row["ObjectID"])))
+                        else if (string.IsNullOrEmpty(JVConvert.toString(row["EventName"])) && item.ObjectId.Equals((uint)JVConvert.toInt(row["ObjectID"])))
                         {
                             toDelete = item;
                             break;
