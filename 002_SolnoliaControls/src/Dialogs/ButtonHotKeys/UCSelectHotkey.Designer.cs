@@ -28,7 +28,7 @@ namespace Solnolia.Controls.Dialogs.ButtonHotKeys
         }
         else if (m_PlatformTemplate == null)
         {
-          m_PlatformTemplate = JVPlatformMgr.GetPlatformTemplate(PlatformType.T42_User);
+          m_PlatformTemplate = JVPlatformMgr.GetPlatformTemplate(m_PlatformType);
         }
 
         return m_PlatformType;
@@ -162,7 +162,7 @@ namespace Solnolia.Controls.Dialogs.ButtonHotKeys
       // KeyCode
       _comboKeyCode.Properties.Items.Clear();
       _comboKeyCode.Properties.Items.Add("None");
-      foreach (JVKeyCode keyCode in m_PlatformTemplate.GetKeyCodes())
+      foreach (JVKeyCode keyCode in platform.GetKeyCodes())
       {
         if (!keyCode.IsFnFlag && keyCode.Value > -1)
         {
@@ -172,7 +172,7 @@ namespace Solnolia.Controls.Dialogs.ButtonHotKeys
 
       // KeyFlag
       _comboKeyFlags.Properties.Items.Clear();
-      foreach (JVKeyFlag keyFlag in m_PlatformTemplate.GetKeyFlags())
+      foreach (JVKeyFlag keyFlag in platform.GetKeyFlags())
       {
         _comboKeyFlags.Properties.Items.Add(keyFlag.Name);
       }
