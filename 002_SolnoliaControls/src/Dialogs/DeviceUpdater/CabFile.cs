@@ -252,7 +252,7 @@ namespace Solnolia.Controls.Dialogs.DeviceUpdater
         public int CompareTo(CabFile other)
         {
             // Items without a folder sort before all others.
-            if (string.IsNullOrEmpty(_folder)) return -1;
+            if (string.IsNullOrEmpty(_folder)) return string.IsNullOrEmpty(other._folder) ? 0 : -1;
             if (string.IsNullOrEmpty(other._folder)) return 1;
 
             return string.Compare(_folder, other._folder, StringComparison.Ordinal);
