@@ -259,6 +259,8 @@ namespace Solnolia.Controls.Dialogs.DeviceUpdater
                 // catch block below reads 0 as device not reachable and 2 as a Telnet server too
                 // old to report space. Any other value must be larger than the cab size for the
                 // upload to go ahead.
+                if (space == 0 || space == 2)
+                    throw new InvalidOperationException("Free space not reported by the device");
                 if ((space != 2) && (space != 0) && space <= stroageSize )
                 {
                     var errorMessage = String.Format("Not enough space available on the device {0}, available: {1}, required: {2}",
