@@ -1012,6 +1012,13 @@ namespace Solnolia.Controls.Dialogs.DeviceUpdater
                 return false;
             }
 
+            if (_callbackSink == null || _worker == null)
+            {
+                lastError = "No device connection available.";
+                UpdateConnectionStatus();
+                return false;
+            }
+
             // The COM sink is asked first whether the device is free. A busy device is refused
             // before anything is queued.
             if (!_callbackSink.CanUpdateDeviceByEthernet(SelectedIpAddress.GetIPAdress()))
