@@ -53,9 +53,9 @@ namespace Solnolia.Controls.Dialogs
 				displayTemplate = listView_DisplayType.SelectedItems[0].Tag as JVDisplayTemplate;
 				if (PlatformIdentification.IsMultiDisplayPlatform(_platformType))
 				{
-					// The cast assumes the combo holds only JVDisplayType values, added in OnLoad.
-					// Undefined is one of the choices and can be returned as it is.
-					displayType = (JVDisplayType)comboBox_DisplayType.SelectedItem;
+					// The combo holds the JVDisplayType values added in OnLoad; typed text selects none
+					// and gives Undefined, which is one of the choices and can be returned as it is.
+					displayType = comboBox_DisplayType.SelectedItem as JVDisplayType? ?? JVDisplayType.Undefined;
 				}
 				else
 				{
