@@ -137,7 +137,7 @@ namespace Solnolia.Controls.Dialogs
         {
             // Read before the toggle and used as the height to add or remove. With the designer's
             // splitter distance of 103, collapsing shortens the form by 103 pixels.
-            var listViewHeight = _splitContainer.Panel1.Size.Height;
+            var listViewHeight = _splitContainer.SplitterDistance;
 
             if (_splitContainer.Panel2Collapsed)
             {
