@@ -172,8 +172,10 @@ namespace Solnolia.Controls.Dialogs.DlgEditPoints
                     var dataSource = _jvGridView.DataSource as BindingList<PointD>;
                     if (dataSource == null) return;
                     var focusedRow = _jvGridView.FocusedRowHandle;
-                    // The new point goes before the focused row, not at the end. Row handles equal
-                    // list indices because sorting, grouping and filtering are switched off.
+                    if (focusedRow < 0) focusedRow = dataSource.Count;
+                    // The new point goes before the focused row, or at the end when no data row is
+                    // focused. Row handles equal list indices because sorting, grouping and
+                    // filtering are switched off.
                     dataSource.Insert(focusedRow, new PointD());
                     // The same handle now points at the new point, so its editor opens.
                     _jvGridView.FocusedRowHandle = focusedRow;
