@@ -1445,9 +1445,9 @@ namespace Solnolia.Controls.Dialogs.DlgSelectDynVariable.SelectSTXVariable
                 WriteLayout();
             }
 
-            // The Escape key only triggers a layout save here. Returning false without calling the
-            // base means this control does not handle the key.
-            return false;
+            // The Escape key only triggers a layout save here. The key is then passed on to the
+            // base, so the parent still gets its dialog keys.
+            return base.ProcessDialogKey(keyData);
         }
 
         /// <summary>
