@@ -176,7 +176,8 @@ namespace Solnolia.Controls.Dialogs.DynColorChangeLimits
                 if (value < 50) value = 50;
                 if (value > 10000) value = 10000;
 
-                nodeNumericUpDownBlinkInterval.SetValue(treeViewDynColorChange.CurrentNode, value);
+                nodeNumericUpDownBlinkInterval.SetValue(treeViewDynColorChange.CurrentNode,
+                    value.ToString(CultureInfo.InvariantCulture));
                 return;
             }
 
