@@ -47,14 +47,15 @@ namespace Solnolia.Controls.Dialogs.MacroCmdDialogs
 
       if (!string.IsNullOrEmpty(commandLine))
       {
-        // Fields lie between the first '(' and the next ')'. Missing fields leave both boxes
-        // unchecked and the variable empty.
+        // Fields lie between the first '(' and the next ')' or the end of the line. Missing
+        // fields leave both boxes unchecked and the variable empty.
         int iLen = commandLine.IndexOf('(');
         if (iLen > 0)
         {
           commandLine = commandLine.Substring(iLen + 1);
           iLen = commandLine.IndexOf(')');
-          commandLine = commandLine.Substring(0, iLen);
+          if (iLen >= 0)
+            commandLine = commandLine.Substring(0, iLen);
           string[] split = commandLine.Split(',');
           if(split.Length>0)
           {
