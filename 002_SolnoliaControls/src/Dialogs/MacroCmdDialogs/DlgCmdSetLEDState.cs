@@ -441,8 +441,10 @@ namespace Solnolia.Controls.Dialogs.MacroCmdDialogs
 				_stateSource = ValueSource.FixedValue;
 				// Clearing the state variable falls back to Off so that a fixed state always has a
 				// selection.
+				_listLockedControls.Add( comboBoxLocalVarsState );
 				comboBoxFixedState.SelectedIndex = 0;
 				comboBoxLocalVarsState.SelectedIndex = -1;
+				_listLockedControls.Remove( comboBoxLocalVarsState );
 			}
 			else
 			{
