@@ -53,21 +53,22 @@ namespace Solnolia.Controls.Dialogs.MacroCmdDialogs
           if (!string.IsNullOrEmpty(sItem.Trim()))
           {
             comboBoxValue.Items.Add(sItem);
-            _listLocalVars.Add(sItem.ToLower());
+            _listLocalVars.Add(sItem.Trim().ToLower());
           }
         }
       }
 
       if (!string.IsNullOrEmpty(commandLine))
       {
-        // Arguments are read from after the first '(' up to the next ')'. A line with no name
-        // before the bracket leaves every field at its default.
+        // Arguments are read from after the first '(' up to the next ')' or the end of the line.
+        // A line with no name before the bracket leaves every field at its default.
         int iLen = commandLine.IndexOf('(');
         if (iLen > 0)
         {
           commandLine = commandLine.Substring(iLen + 1);
           iLen = commandLine.IndexOf(')');
-          commandLine = commandLine.Substring(0, iLen);
+          if (iLen >= 0)
+            commandLine = commandLine.Substring(0, iLen);
           string[] split = commandLine.Split(',');
           if(split.Length>0)
           {
