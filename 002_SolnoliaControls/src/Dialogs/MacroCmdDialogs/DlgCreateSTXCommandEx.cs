@@ -74,7 +74,7 @@ namespace Solnolia.Controls.Dialogs.MacroCmdDialogs
             sb.Append(ResMacros.CALLSTXFUNCTIONEX + " ( ");
             // Brackets the user typed around the name are stripped, so "Foo()" becomes "Foo"
             // before the argument list is added.
-            string sFunction = comboBoxFunctionName.Text.Trim().Trim('(').Trim(')').Trim();
+            string sFunction = comboBoxFunctionName.Text.Trim().Trim('(', ')').Trim();
             sb.Append(sFunction);
 
             // Empty parameters are left out entirely. A filled parameter 3 with parameter 2 empty
@@ -156,20 +156,6 @@ namespace Solnolia.Controls.Dialogs.MacroCmdDialogs
         {
             //CallSTXFunctionEx (BCG_String, "TestString", 1)
             //CallSTXFunctionEx (BCG_String, "TestString")
-            if (string.IsNullOrEmpty(this.MacroCommandLine))
-            {
-                if (comboBoxParam1.Text.Trim().Length < 1)
-            {
-                    comboBoxParam1.Text = Resources.SenderID;
-                    comboBoxParamType1.SelectedIndex = 1;
-                }
-
-                comboBoxParamType2.SelectedIndex = -1;
-                comboBoxParamType3.SelectedIndex = -1;
-
-                return;
-            }
-
             // Must run before the type boxes are bound, because their DataSource is a copy of this
             // list.
             InitTypeDropLists();
@@ -197,6 +183,25 @@ namespace Solnolia.Controls.Dialogs.MacroCmdDialogs
                 comboBoxParamType3.DataSource = _listTypes.ToArray();
             comboBoxParamType3.SelectedIndex = -1;
 
+            foreach (var funcName in FunctionList)
+            {
+                comboBoxFunctionName.Items.Add(funcName);
+            }
+
+            if (string.IsNullOrEmpty(this.MacroCommandLine))
+            {
+                if (comboBoxParam1.Text.Trim().Length < 1)
+            {
+                    comboBoxParam1.Text = Resources.SenderID;
+                    comboBoxParamType1.SelectedIndex = 0;
+                }
+
+                comboBoxParamType2.SelectedIndex = -1;
+                comboBoxParamType3.SelectedIndex = -1;
+
+                return;
+            }
+
             string[] sTemp = this.MacroCommandLine.Split(',');
 
             if (sTemp.Length >= 1)
@@ -205,11 +210,6 @@ namespace Solnolia.Controls.Dialogs.MacroCmdDialogs
                     sTemp[0] = sTemp[0].Replace('(', ' ');
                     sTemp[0] = sTemp[0].Replace(')', ' ');
                     comboBoxFunctionName.Text = sTemp[0].Trim();
-            }
-
-            foreach (var funcName in FunctionList)
-            {
-                comboBoxFunctionName.Items.Add(funcName);
             }
 
             // Tokens after the function name come in pairs: odd index is the value, even index is
@@ -313,6 +313,10 @@ namespace Solnolia.Controls.Dialogs.MacroCmdDialogs
                     this.DialogResult = DialogResult.OK;
                     MacroCommandLine = GetCommand();
                 }
+                else
+                {
+                    this.DialogResult = DialogResult.None;
+                }
             }
             catch (WarningException wEx)
             {
@@ -372,9 +376,9 @@ namespace Solnolia.Controls.Dialogs.MacroCmdDialogs
                         double dTestDouble;
                         var sDouble = comboParam.Text;
                         // A decimal comma is turned into a point before parsing, so "2,5" is
-                        // stored as "\"2.5\"". Parsing then uses the current culture.
+                        // stored as "\"2.5\"". Parsing then uses the invariant culture.
                         sDouble = sDouble.Replace(",", ".");
-                        if (double.TryParse(sDouble, NumberStyles.Number, null, out dTestDouble))
+                        if (double.TryParse(sDouble, NumberStyles.Number, CultureInfo.InvariantCulture, out dTestDouble))
                         {
                             sDouble = sDouble.Replace(",", ".");
                             comboParam.Text = "\"" + sDouble + "\"";
