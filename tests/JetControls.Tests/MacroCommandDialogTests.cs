@@ -28,6 +28,18 @@ namespace JetControls.Tests
             Assert.Equal("ConditionalExitMacro(\"a,b\" != counter)", EditWithOk(new DlgConditionalExitMacro("ConditionalExitMacro(\"a,b\" != counter)", vars)));
         }
 
+        // A line still being typed, without its closing bracket, opens with its value (the dialog threw).
+        [Fact]
+        public void SetCommandDialog_OpensALineWithoutItsClosingBracket()
+        {
+            using (var dialog = new DlgSetCmdVariable("SetBrightness", null, "SetBrightness(\"5\"", new List<string>()))
+            {
+                dialog.Show();
+                dialog.Controls.OfType<Button>().Single(button => button.Text == "OK").PerformClick();
+                Assert.Equal("SetBrightness(\"5\")", dialog.Result);
+            }
+        }
+
         // A comma inside a quoted text is no parameter separator, and the optional display
         // parameter is left out where there is none.
         [Fact]

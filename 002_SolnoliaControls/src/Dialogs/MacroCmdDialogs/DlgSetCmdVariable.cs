@@ -55,13 +55,13 @@ namespace Solnolia.Controls.Dialogs.MacroCmdDialogs
             {
                 // get parameter
                 var firstIdx = sCommandLine.IndexOf("(");
-                // Requires "(" after position 0. A line with "(" but no ")" makes IndexOf return
-                // -1, and Substring then throws.
+                // Requires "(" after position 0. A line with "(" but no ")" takes the rest of the
+                // line as the parameter string.
                 if (firstIdx > 0)
                 {
                     var fromFirst = sCommandLine.Substring(firstIdx+1);
                     firstIdx = fromFirst.IndexOf(")");
-                    var sParamString = fromFirst.Substring(0, firstIdx);
+                    var sParamString = firstIdx < 0 ? fromFirst : fromFirst.Substring(0, firstIdx);
                     var aParams = sParamString.Split(',');
                     if (aParams.Length > 0)
                     {
