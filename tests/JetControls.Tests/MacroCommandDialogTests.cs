@@ -26,6 +26,8 @@ namespace JetControls.Tests
             Assert.Equal("ConditionalExitMacro(counter >= 5)", EditWithOk(new DlgConditionalExitMacro("ConditionalExitMacro(counter >= 5)", vars)));
             // Text that is neither a number nor a variable is written as a quoted literal.
             Assert.Equal("ConditionalExitMacro(\"a,b\" != counter)", EditWithOk(new DlgConditionalExitMacro("ConditionalExitMacro(\"a,b\" != counter)", vars)));
+            // A text that only begins a variable's name is kept as the text (it was lost).
+            Assert.Equal("ConditionalExitMacro(\"count\" != counter)", EditWithOk(new DlgConditionalExitMacro("ConditionalExitMacro(\"count\" != counter)", vars)));
         }
 
         // A line still being typed, without its closing bracket, opens with its value (the dialog threw).

@@ -28,14 +28,14 @@ namespace Solnolia.Controls.Dialogs.MacroCmdDialogs
         public string MacroCommandLine { get; protected set; }
 
         /// <summary>
-        /// FindString is a prefix match, so "ab" finds item "abc" but SelectedItem = "ab" then
-        /// selects nothing. Text that matches no item is written as free text.
+        /// Only an item that equals the text, ignoring case, is selected, so "ab" does not pick item
+        /// "abc". Text that matches no item is written as free text.
         /// </summary>
         protected void SetParameterInComboBox(ComboBox comboBox, string param)
         {
-            var searchIndex = comboBox.FindString(param);
+            var searchIndex = comboBox.FindStringExact(param);
             if (searchIndex >= 0)
-                comboBox.SelectedItem = param;
+                comboBox.SelectedIndex = searchIndex;
             else
             {
                 comboBox.Text = param;
