@@ -197,7 +197,7 @@ namespace Solnolia.Controls.Dialogs
             {
                 // Deselection events are ignored so the previous row's deselect does not overwrite
                 // the newly chosen item.
-                SelectedItem = (TItem) e.Item.Tag;
+                SelectedItem = e.Item.Tag == null ? default(TItem) : (TItem) e.Item.Tag;
             }
         }
 
