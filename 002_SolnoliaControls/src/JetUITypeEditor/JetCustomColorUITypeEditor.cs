@@ -94,9 +94,9 @@ namespace Solnolia.Controls.JetUITypeEditor
                     if (svc is null)
                         return value; // can't use
                     svc.DropDownControl(clrPicker);
-                    // Escape returns the original JetColor, which is null for non-JetColor values.
+                    // Escape returns the original value.
                     if (clrPicker.EscapePressed)
-                        return colorObj;
+                        return value;
                     return new JetColor(clrPicker.SelectedColor);
                 }
                 // List colors are converted to system colors for the dialog, in list order.
