@@ -211,8 +211,12 @@ namespace Solnolia.Controls.JetUITypeEditor
                         returnObject = dlg.RetDialogParam;
                 }
 
-                // A null incoming value is returned as null even when a selection was made.
-                if (value is not null)
+                // A null incoming value takes the selection, if one was made.
+                if (value is null)
+                {
+                    value = returnObject;
+                }
+                else
                 {
                     if (value.ToString() != returnObject.ToString()) //make sure that no property change notification is sent if we select the same tagName/variable and simply close the window
                         value = returnObject;
