@@ -338,7 +338,7 @@ class MacroItem
 		result += "</tr>";
 		// Uses the same splitting rules as CreateToolTip, so the dialog and the tooltip list the
 		// same rows.
-		string tmp1 = Code.Replace("\n\n", "|");
+		string tmp1 = (Code ?? string.Empty).Replace("\n\n", "|");
 		string[] lines = tmp1.Split('|');
 		foreach (string line in lines)
 		{
