@@ -122,7 +122,7 @@ namespace Solnolia.Controls.UserControls.AlarmService
                     TreeContextMenuStrip = null;
                 }
 
-                if (!disposing && (components != null))
+                if (disposing && (components != null))
                 {
                     components.Dispose();
                 }
