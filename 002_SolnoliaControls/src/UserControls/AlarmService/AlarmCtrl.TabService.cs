@@ -26,8 +26,8 @@ namespace Solnolia.Controls.UserControls.AlarmService
             if (_alarmServiceFile == null)
                 return;
             // Convert.ToUInt32 throws for values outside the uint range; the input's maximum of
-            // 2^32 is one above that range.
-            _alarmServiceFile.Service.FixedInternalBufferSize = Convert.ToUInt32(numericUpDownInternalBufferSize.Value);
+            // 2^32 is one above that range, so the value is capped at uint.MaxValue first.
+            _alarmServiceFile.Service.FixedInternalBufferSize = Convert.ToUInt32(Math.Min(numericUpDownInternalBufferSize.Value, uint.MaxValue));
         }
 
         private void CheckBoxLogEventsCheckedChanged(object sender, EventArgs e)
@@ -78,7 +78,7 @@ namespace Solnolia.Controls.UserControls.AlarmService
         {
             if (_alarmServiceFile == null)
                 return;
-            _alarmServiceFile.Service.WriteBufferSize = Convert.ToUInt32(numericUpDownWriteBufferSize.Value);
+            _alarmServiceFile.Service.WriteBufferSize = Convert.ToUInt32(Math.Min(numericUpDownWriteBufferSize.Value, uint.MaxValue));
         }
 
         private void CheckBoxTimeIntervalCheckedChanged(object sender, EventArgs e)
@@ -93,7 +93,7 @@ namespace Solnolia.Controls.UserControls.AlarmService
         {
             if (_alarmServiceFile == null)
                 return;
-            _alarmServiceFile.Service.TimeInterval = Convert.ToUInt32(numericUpDownTimeInterval.Value);
+            _alarmServiceFile.Service.TimeInterval = Convert.ToUInt32(Math.Min(numericUpDownTimeInterval.Value, uint.MaxValue));
         }
 
 
@@ -113,7 +113,7 @@ namespace Solnolia.Controls.UserControls.AlarmService
         {
             if (_alarmServiceFile == null)
                 return;
-            _alarmServiceFile.Service.MaxFileSize = Convert.ToUInt32(numericUpDownMaxFileSize.Value);
+            _alarmServiceFile.Service.MaxFileSize = Convert.ToUInt32(Math.Min(numericUpDownMaxFileSize.Value, uint.MaxValue));
         }
 
         private void CheckBoxAllowMultipleFilesCheckedChanged(object sender, EventArgs e)
