@@ -5,6 +5,8 @@ using System.Windows.Forms;
 using Solnolia.Common.DataTypes.JetViewSystem;
 using Solnolia.Controls.UserControls.AlarmService;
 using Solnolia.Controls.UserControls.PropertyGrid;
+using Solnolia.Controls.UserControls.TreeListView.Tree;
+using Solnolia.JVWorkspaceModel.Workspace.AlarmService.TreeNodeItems;
 using Xunit;
 
 namespace JetControls.Tests
@@ -49,6 +51,22 @@ namespace JetControls.Tests
             {
                 Application.Idle -= closeMessageBox;
             }
+        }
+
+        // W6: Remove on a selection of the Alarm and Information categories keeps both (only the focused node's
+        // category was checked, when the menu opened).
+        [Fact]
+        public void AlarmService_RemoveKeepsTheProtectedCategoriesOfASelection()
+        {
+            var alarmCtrl = Host.Find<AlarmCtrl>(_host.Window);
+            Application.DoEvents();
+            var tree = (TreeViewAdv)typeof(AlarmCtrl).GetField("treeListViewEventView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(alarmCtrl);
+            var categories = tree.Root.Children.Where(n => n.Tag is CategoryItem c && (c.Name == "Alarm" || c.Name == "Information")).ToList();
+            Assert.Equal(2, categories.Count);
+            categories.ForEach(n => n.IsSelected = true);
+            alarmCtrl.ActiveControl = tree;
+            typeof(AlarmCtrl).GetMethod("RemoveSelectedItemsToolStripMenuItemClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(alarmCtrl, new object[] { null, EventArgs.Empty });
+            Assert.Equal(2, tree.Root.Children.Count(categories.Contains));
         }
     }
 }

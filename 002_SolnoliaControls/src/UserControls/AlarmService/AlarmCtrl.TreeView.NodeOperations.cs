@@ -86,7 +86,18 @@ namespace Solnolia.Controls.UserControls.AlarmService
 
             var model = treeListViewEventView.Model as EventViewModel;
             if (model != null)
-                model.RemoveItems(treeListViewEventView.SelectedNodes.ToArray());
+                model.RemoveItems(treeListViewEventView.SelectedNodes.Where(IsRemovableNode).ToArray());
+        }
+
+        private static bool IsRemovableNode(TreeNodeAdv node)
+        {
+            var categoryItem = node.Tag as CategoryItem;
+            if (categoryItem == null)
+                return true;
+            return categoryItem.Children.Count == 0 &&
+                   categoryItem.Name != "Alarm" &&
+                   categoryItem.Name != "Warning" &&
+                   categoryItem.Name != "Information";
         }
 
         /// <summary>
@@ -100,19 +111,7 @@ namespace Solnolia.Controls.UserControls.AlarmService
 
             if (node == null)
                 return;
-            ToolStripMenuItemRemove.Enabled = true;
-            var categoryItem = node.Tag as CategoryItem;
-            if (categoryItem != null)
-            {
-                if (categoryItem.Children.Count > 0)
-                {
-                    ToolStripMenuItemRemove.Enabled = false;
-                    return;
-                }
-                ToolStripMenuItemRemove.Enabled = (categoryItem.Name != "Alarm" &&
-                                                    categoryItem.Name != "Warning" &&
-                                                    categoryItem.Name != "Information");
-            }
+            ToolStripMenuItemRemove.Enabled = IsRemovableNode(node);
         }
 
         private void CreateDescriptionToolStripMenuItemClick(object sender, EventArgs e)
