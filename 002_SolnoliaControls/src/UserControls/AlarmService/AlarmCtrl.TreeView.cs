@@ -260,7 +260,7 @@ namespace Solnolia.Controls.UserControls.AlarmService
 
 
                         // search nodeTag in local nodes
-                        var localNode = SearchNodeInTree(node, name, typeName);
+                        var localNode = SearchNodeInTree(treeListViewEventView.Root, name, typeName);
 
                         // no local tag found create local copy
                         if (localNode == null)
@@ -302,7 +302,7 @@ namespace Solnolia.Controls.UserControls.AlarmService
             {
                 return treeListViewEventView.Root;
             }
-            foreach (var childNode in treeListViewEventView.Root.Children)
+            foreach (var childNode in node.Children)
             {
                 if (IsNodeEqualsTo(childNode.Tag as TreeBaseItem, itemName, itemTypeName))
                 {
