@@ -103,6 +103,7 @@ namespace Solnolia.Controls.UserControls.CodePlaneOfCharacterRanges
             _comboBoxCodePlanes.Sorted = false;
             _comboBoxCodePlanes.DropDownStyle = ComboBoxStyle.DropDownList;
             _comboBoxCodePlanes.SuspendLayout();
+            _comboBoxCodePlanes.Items.Clear();
 
             // One table and one combo entry are created per code plane number, from 0 to
             // MaxEntries - 2; the combo item value equals the table index.
