@@ -12,6 +12,7 @@ using Solnolia.Controls.Dialogs;
 using Solnolia.Controls.UserControls.ColorMap;
 using Solnolia.Controls.UserControls.ColorPalette;
 using Solnolia.Controls.UserControls.CustomProperty;
+using Solnolia.Controls.UserControls.CustomProperty.Image;
 using Solnolia.JVWorkspaceModel.Workspace;
 using Solnolia.JVWorkspaceView.Dialogs;
 using Solnolia.JVWorkspaceView.ResourceView;
@@ -119,6 +120,24 @@ namespace JetControls.Tests
             view.CloseEditor();
             Assert.True(host.Stx.Save(true, true, false));
             Assert.Matches("Start\\r?\\nStop", File.ReadAllText(lists.ItemPath));
+        }
+
+        // L6: an image property without a path: Ctrl+C in its empty path box is no error, and a read-only one keeps the
+        // path box and its browse button locked.
+        [Fact]
+        public void ImageEditor_EmptyReadOnlyPath()
+        {
+            using (var form = new Form())
+            {
+                var image = new UCEditImage();
+                form.Controls.Add(image);
+                form.Show();
+                image.Init("", true, false, System.Guid.Empty);
+                var path = Host.Find<ButtonEdit>(image);
+                Assert.True(path.Properties.ReadOnly);
+                Assert.False(path.Properties.Buttons[0].Enabled);
+                typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(path, new object[] { new KeyEventArgs(Keys.Control | Keys.C) });
+            }
         }
     }
 }

@@ -50,6 +50,11 @@ namespace Solnolia.Controls.UserControls.CustomProperty.Image
 
         private void CopyToClipboard()
         {
+            if (string.IsNullOrEmpty(Result))
+            {
+                return;
+            }
+
             Clipboard.SetText(Result);
         }
 
@@ -62,7 +67,11 @@ namespace Solnolia.Controls.UserControls.CustomProperty.Image
                 return;
             }
 
-            Clipboard.SetText(Result);
+            if (!string.IsNullOrEmpty(Result))
+            {
+                Clipboard.SetText(Result);
+            }
+
             _pictureEdit.FileName = string.Empty;
             _pictureEdit.Image = null;
             _buttonEditPath.Text = string.Empty;
@@ -105,6 +114,9 @@ namespace Solnolia.Controls.UserControls.CustomProperty.Image
                 _pictureEdit.Image = null;
                 _pictureEdit.FileName = string.Empty;
                 _buttonEditPath.Text = string.Empty;
+                _pictureEdit.Properties.ReadOnly = IsReadOnly;
+                _buttonEditPath.Properties.ReadOnly = IsReadOnly;
+                _buttonEditPath.Properties.Buttons[0].Enabled = !IsReadOnly;
                 return;
             }
 

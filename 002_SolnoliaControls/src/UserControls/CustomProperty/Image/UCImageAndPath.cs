@@ -278,13 +278,15 @@ namespace Solnolia.Controls.UserControls.CustomProperty.Image
 
     private void CopyToClipboard()
     {
-      Clipboard.SetText(this._buttonEditPath.Text);
+      if (!string.IsNullOrEmpty(this._buttonEditPath.Text))
+        Clipboard.SetText(this._buttonEditPath.Text);
     }
 
     private void CutToClipboard()
     {
       // Cut copies the path first, then clears the preview and the field.
-      Clipboard.SetText(this._buttonEditPath.Text);
+      if (!string.IsNullOrEmpty(this._buttonEditPath.Text))
+        Clipboard.SetText(this._buttonEditPath.Text);
 
       this._pictureEdit.FileName = string.Empty;
       this._pictureEdit.Image = null;
