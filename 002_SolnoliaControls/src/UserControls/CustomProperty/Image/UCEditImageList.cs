@@ -65,9 +65,9 @@ namespace Solnolia.Controls.UserControls.CustomProperty.Image
             IsReadOnly = isReadOnly;
             _projectGuid = projectGuid;
             var propertyValue = instance as string;
-            // Init(string) runs only for string instances, so for any other type the grid is never
-            // bound.
-            if (propertyValue != null)
+            // Init(string) runs only for string instances or a null value, so for any other type
+            // the grid is never bound.
+            if (propertyValue != null || instance == null)
             {
                 Init(propertyValue);
             }

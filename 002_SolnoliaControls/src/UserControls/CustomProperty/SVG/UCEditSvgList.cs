@@ -62,12 +62,13 @@ namespace Solnolia.Controls.UserControls.CustomProperty.SVG
             IsReadOnly = isReadOnly;
             _projectGuid = projectGuid;
             var propertyValue = instance as string;
-            if (propertyValue == null)
+            // A null value gives an empty list; any other type leaves the grid unbound.
+            if (propertyValue == null && instance != null)
                 return;
 
             _dataTableSvgs = new DataTable();
             _dataTableSvgs.Columns.Add("Svgs", typeof(ListEntry));
-            if (propertyValue.Length > 0)
+            if (!string.IsNullOrEmpty(propertyValue))
             {
                 foreach (string value in propertyValue.Split(new[] { "\n", "\r\n" }, StringSplitOptions.None))
                 {
