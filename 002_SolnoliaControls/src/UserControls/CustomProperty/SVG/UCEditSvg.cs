@@ -63,7 +63,8 @@ namespace Solnolia.Controls.UserControls.CustomProperty.SVG
         #endregion
         private void CopyToClipboard()
         {
-            Clipboard.SetText(Result);
+            if (!string.IsNullOrEmpty(Result))
+                Clipboard.SetText(Result);
         }
         private void CutToClipboard()
         {
@@ -72,7 +73,8 @@ namespace Solnolia.Controls.UserControls.CustomProperty.SVG
             {
                 return;
             }
-            Clipboard.SetText(Result);
+            if (!string.IsNullOrEmpty(Result))
+                Clipboard.SetText(Result);
 
             RenderSvg(string.Empty);
             _buttonEditPath.Text = string.Empty;

@@ -248,12 +248,14 @@ namespace Solnolia.Controls.UserControls.CustomProperty.SVG
 
         private void CopyToClipboard()
         {
-            Clipboard.SetText(_buttonEditPath.Text);
+            if (!string.IsNullOrEmpty(_buttonEditPath.Text))
+                Clipboard.SetText(_buttonEditPath.Text);
         }
         
         private void CutToClipboard()
         {
-            Clipboard.SetText(_buttonEditPath.Text);
+            if (!string.IsNullOrEmpty(_buttonEditPath.Text))
+                Clipboard.SetText(_buttonEditPath.Text);
 
             // Cut clears the picture as well as the text, so the preview never shows an image for
             // a path that was removed.
@@ -306,7 +308,8 @@ namespace Solnolia.Controls.UserControls.CustomProperty.SVG
                     PasteFromClipboard();
                     // Paste runs the image-changed handler directly, so the path box and
                     // EditValueChanged follow the pasted file even when Image was not reassigned.
-                    PictureEditImageChanged(sender, e);
+                    if (!string.IsNullOrEmpty(_pictureEdit.FileName))
+                        PictureEditImageChanged(sender, e);
                     e.Handled = true;
                     break;
             }
