@@ -158,7 +158,7 @@ namespace Solnolia.Controls.UserControls.XYGraph
 
       _jvGridControlList.DataSource = m_bindingList;
       _jvGridViewList.OptionsSelection.EnableAppearanceFocusedRow = true;
-      // Attaching the repository editor connects its KeyUp handler, which provides the clipboard
+      // Attaching the repository editor connects its KeyDown handler, which provides the clipboard
       // shortcuts inside the cell.
       _jvGridViewList.Columns[0].ColumnEdit = _repositoryItemTextEdit;
       _jvGridViewList.BestFitColumns();
@@ -290,28 +290,28 @@ namespace Solnolia.Controls.UserControls.XYGraph
       m_bindingList.Add( new ListEntry( pipeName, Guid.NewGuid() ) );
     }
 
-    private void RepositoryItemTextEditKeyUp( object sender, System.Windows.Forms.KeyEventArgs e )
+    private void RepositoryItemTextEditKeyDown( object sender, System.Windows.Forms.KeyEventArgs e )
     {
       switch( e.KeyData )
       {
         case Keys.A | Keys.Control:
           _textEditValueInnerTextBox.MaskBoxSelectAll();
-          e.Handled = true;
+          e.SuppressKeyPress = true;
           break;
 
         case Keys.C | Keys.Control:
           this.CopyToClipboard();
-          e.Handled = true;
+          e.SuppressKeyPress = true;
           break;
 
         case Keys.X | Keys.Control:
           this.CutToClipboard();
-          e.Handled = true;
+          e.SuppressKeyPress = true;
           break;
 
         case Keys.V | Keys.Control:
           this.PasteFromClipboard();
-          e.Handled = true;
+          e.SuppressKeyPress = true;
           break;
       }
     }
@@ -540,7 +540,7 @@ namespace Solnolia.Controls.UserControls.XYGraph
       //
       _repositoryItemTextEdit.AutoHeight = false;
       _repositoryItemTextEdit.Name = "_repositoryItemTextEdit";
-      _repositoryItemTextEdit.KeyUp += new KeyEventHandler( RepositoryItemTextEditKeyUp );
+      _repositoryItemTextEdit.KeyDown += new KeyEventHandler( RepositoryItemTextEditKeyDown );
       //
       // UCXYGraphItemsEditor
       //

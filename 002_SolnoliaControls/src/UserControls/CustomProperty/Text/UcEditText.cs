@@ -97,7 +97,7 @@ namespace Solnolia.Controls.UserControls.CustomProperty.Text
 
         private void CopyToClipboard()
         {
-            if (_disableCopyAndPaste) return;
+            if (_disableCopyAndPaste || string.IsNullOrEmpty(_memoEditValue.SelectedText)) return;
             Clipboard.SetText(_memoEditValue.SelectedText);
         }
 
@@ -181,7 +181,7 @@ namespace Solnolia.Controls.UserControls.CustomProperty.Text
             }
         }
 
-        private void MemoEditValueKeyUp(object sender, KeyEventArgs e)
+        private void MemoEditValueKeyDown(object sender, KeyEventArgs e)
         {
             // KeyData must match exactly, so an extra Shift or Alt falls through to the memo's
             // default handling.
@@ -189,19 +189,19 @@ namespace Solnolia.Controls.UserControls.CustomProperty.Text
             {
                 case Keys.A | Keys.Control:
                     _memoEditValue.SelectAll();
-                    e.Handled = true;
+                    e.SuppressKeyPress = true;
                     break;
                 case Keys.C | Keys.Control:
                     CopyToClipboard();
-                    e.Handled = true;
+                    e.SuppressKeyPress = true;
                     break;
                 case Keys.X | Keys.Control:
                     CutToClipboard();
-                    e.Handled = true;
+                    e.SuppressKeyPress = true;
                     break;
                 case Keys.V | Keys.Control:
                     PasteFromClipboard();
-                    e.Handled = true;
+                    e.SuppressKeyPress = true;
                     break;
             }
         }
@@ -261,7 +261,7 @@ namespace Solnolia.Controls.UserControls.CustomProperty.Text
             _memoEditValue.Size = new Size(459, 191);
             _memoEditValue.TabIndex = 0;
             _memoEditValue.KeyPress += MemoEditValueKeyPress;
-            _memoEditValue.KeyUp += MemoEditValueKeyUp;
+            _memoEditValue.KeyDown += MemoEditValueKeyDown;
             // 
             // _labelControlLine
             // 

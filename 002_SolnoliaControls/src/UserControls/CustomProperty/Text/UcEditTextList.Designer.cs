@@ -141,7 +141,7 @@ namespace Solnolia.Controls.UserControls.CustomProperty.Text
             // 
             this._repositoryItemTextEdit.AutoHeight = false;
             this._repositoryItemTextEdit.Name = "_repositoryItemTextEdit";
-            this._repositoryItemTextEdit.KeyUp += new System.Windows.Forms.KeyEventHandler(this.RepositoryItemTextEditKeyUp);
+            this._repositoryItemTextEdit.KeyDown += new System.Windows.Forms.KeyEventHandler(this.RepositoryItemTextEditKeyDown);
             // 
             // _labelControlColumn
             // 

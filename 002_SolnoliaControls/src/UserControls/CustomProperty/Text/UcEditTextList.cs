@@ -356,30 +356,31 @@ namespace Solnolia.Controls.UserControls.CustomProperty.Text
             _labelControlColumn.Text = "Column " + column.ToString(CultureInfo.InvariantCulture);
         }
 
-        private void RepositoryItemTextEditKeyUp(object sender, KeyEventArgs e)
+        private void RepositoryItemTextEditKeyDown(object sender, KeyEventArgs e)
         {
-            // These shortcuts are handled on KeyUp and work on the inner mask box selection. Copy
-            // and paste go through the disable flag and the read-only checks.
+            // These shortcuts are handled on KeyDown and work on the inner mask box selection;
+            // SuppressKeyPress keeps the editor from running them a second time. Copy and paste go
+            // through the disable flag and the read-only checks.
             switch (e.KeyData)
             {
                 case (Keys.A | Keys.Control):
                     _textEditValueInnerTextBox.MaskBoxSelectAll();
-                    e.Handled = true;
+                    e.SuppressKeyPress = true;
                     break;
 
                 case (Keys.C | Keys.Control):
                     CopyToClipboard();
-                    e.Handled = true;
+                    e.SuppressKeyPress = true;
                     break;
 
                 case (Keys.X | Keys.Control):
                     CutToClipboard();
-                    e.Handled = true;
+                    e.SuppressKeyPress = true;
                     break;
 
                 case (Keys.V | Keys.Control):
                     PasteFromClipboard();
-                    e.Handled = true;
+                    e.SuppressKeyPress = true;
                     break;
             }
         }
