@@ -232,6 +232,9 @@ namespace Solnolia.Controls.UserControls.XYGraph
 
     private void CopyToClipboard()
     {
+      if( String.IsNullOrEmpty( _textEditValueInnerTextBox.MaskBoxSelectedText ) )
+        return;
+
       Clipboard.SetText( _textEditValueInnerTextBox.MaskBoxSelectedText );
     }
 

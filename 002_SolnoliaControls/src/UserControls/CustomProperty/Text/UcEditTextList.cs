@@ -34,9 +34,12 @@ namespace Solnolia.Controls.UserControls.CustomProperty.Text
             get
             {
                 var result = new StringBuilder();
-                foreach (ListEntry listEntry in _bindingList)
+                if (_bindingList != null)
                 {
-                    result.AppendLine(listEntry.Value);
+                    foreach (ListEntry listEntry in _bindingList)
+                    {
+                        result.AppendLine(listEntry.Value);
+                    }
                 }
                 // AppendLine adds a line break after every entry, so the trailing break after the
                 // last line has to go. This also strips any trailing empty lines, so a value
@@ -88,7 +91,7 @@ namespace Solnolia.Controls.UserControls.CustomProperty.Text
         // Copy string in _textEditValueInnerTextBox to ClipBoard
         private void CopyToClipboard()
         {
-            if (_disableCopyAndPaste)
+            if (_disableCopyAndPaste || String.IsNullOrEmpty(_textEditValueInnerTextBox.MaskBoxSelectedText))
             {
                 return;
             }
@@ -131,7 +134,7 @@ namespace Solnolia.Controls.UserControls.CustomProperty.Text
             _isReadOnly = isReadOnly;
 
             // A new list is built on every Init, so entries from an earlier call are dropped. The
-            // list is only created here, so Result needs this to have run first.
+            // list is only created here; until then Result yields an empty string.
             _bindingList = new BindingList<ListEntry>() { AllowEdit = !_isReadOnly, AllowNew = !isReadOnly, AllowRemove = !isReadOnly };
             FillBindingList(propertyValue);
 
