@@ -35,9 +35,9 @@ namespace Solnolia.Controls.UserControls.DisplayTemplates
 
                 if (comboBoxPlatforms.SelectedItem != null)
                 {
-                    // Looks up by the selected text, not the selected item; if that finds no
+                    // Looks up by the selected item; if that finds no
                     // supported platform the list is rebuilt.
-                    var currentPlatform = JVPlatformMgr.FindPlatformTemplateByName(comboBoxPlatforms.SelectedText);
+                    var currentPlatform = JVPlatformMgr.FindPlatformTemplateByName(comboBoxPlatforms.SelectedItem.ToString());
                     if (currentPlatform != null && supportedPlatforms.Contains(currentPlatform.PlatformType))
                     {
                         return;
