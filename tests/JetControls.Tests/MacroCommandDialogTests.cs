@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Solnolia.Controls.Dialogs.MacroCmdDialogs;
+using Solnolia.Controls.UserControls.DllFunctionCall;
 using Xunit;
 
 namespace JetControls.Tests
@@ -49,6 +50,24 @@ namespace JetControls.Tests
         {
             string line = "MessageBox(\"Hello, world\", \"Title\", \"OK\", \"None\")";
             Assert.Equal(line, EditWithOk(new DlgCmdMessageBox(line, new List<string>(), null, string.Empty)));
+        }
+
+        // Up and Down move the selected parameter of a function call by one row; Up on the first row leaves it there.
+        [Fact]
+        public void ExecuteFunctionDialog_MovesTheSelectedParameter()
+        {
+            using (var dialog = new DlgCmdExecuteFunction())
+            {
+                dialog.Show();
+                var grid = Host.Find<JVParamGrid>(dialog);
+                grid.Rows.Add(2);
+                DataGridViewRow first = grid.Rows[0];
+                first.Selected = true;
+                foreach (string text in new[] { "Up", "Down" })
+                    dialog.Controls.OfType<Button>().Single(button => button.Text == text).PerformClick();
+                Assert.Equal(2, grid.Rows.Count);
+                Assert.Same(first, grid.Rows[1]);
+            }
         }
     }
 }

@@ -269,18 +269,18 @@ namespace Solnolia.Controls.UserControls.DllFunctionCall
             {
                 return;
             }
-            // Equal indexes are a no-op; a target past the last row is not checked here and the
-            // Insert below may throw.
+            // Equal indexes are a no-op; a target before the first or past the last row is
+            // ignored.
             if (newRowIndex == oldRowIndex)
             {
                 return;
             }
 
-            // The target index is given as a position in the list before removal, so moving down
-            // past the removed row shifts it back by one: moving row 1 to 3 inserts at 2.
-            if (newRowIndex > oldRowIndex)
+            // The target index is the position the row takes after the move, so moving row 1 to 3
+            // leaves it at 3.
+            if (newRowIndex < 0 || newRowIndex >= Rows.Count)
             {
-                newRowIndex--;
+                return;
             }
 
             DataGridViewRow row = Rows[oldRowIndex];
