@@ -110,7 +110,7 @@ namespace Solnolia.Controls.UserControls.InputTagSource
 
                 // Dimension:
                 parameterIndex = parameter.IndexOf("dim=", StringComparison.OrdinalIgnoreCase);
-                if (parameterIndex > -1)
+                if (parameterIndex == 0)
                 {
                     try
                     {
@@ -477,6 +477,11 @@ namespace Solnolia.Controls.UserControls.InputTagSource
                     dimensionsSegment = dimensionsSegment.Substring(1).Trim(' ');
                 }
                 var strDimension1Array = dimensionsSegment.Split(new char[] {','}, StringSplitOptions.RemoveEmptyEntries);
+                if (strDimension1Array.Length == 0)
+                {
+                    dimensionArray[i] = new object[] {new object[] {0, false}, new object[] {0, false}};
+                    continue;
+                }
                 var dimension1IsVariable = false;
                 int dimension1;
                 if (strDimension1Array[0][0] == 'P')
