@@ -281,7 +281,7 @@ namespace Solnolia.Controls.UserControls.Library
     {
       Point mousePosition = Control.MousePosition;
       Rectangle rectBtnTree = this._pnlBack.RectangleToScreen(this._btnSelect.Bounds);
-      Rectangle rectFrmTree = this.Parent.RectangleToScreen(this._frmTreeView.Bounds);
+      Rectangle rectFrmTree = this._frmTreeView.Parent.RectangleToScreen(this._frmTreeView.Bounds);
       if (!rectBtnTree.Contains(mousePosition) && !rectFrmTree.Contains(mousePosition))
       {
         this._frmTreeView.Hide();
@@ -423,7 +423,7 @@ namespace Solnolia.Controls.UserControls.Library
         // The drop-down is positioned in the coordinates of its own parent, which can differ from
         // this control's parent.
         Rectangle rectParentChildrens = this._frmTreeView.Parent.RectangleToClient(rectThis);
-        Rectangle rectOwner = this._mostBottomControl.RectangleToScreen(this._mostBottomControl.Bounds);
+        Rectangle rectOwner = this._mostBottomControl.RectangleToScreen(this._mostBottomControl.ClientRectangle);
         Rectangle rectForm = this._frmTreeView.Parent.RectangleToScreen(this._frmTreeView.Bounds);
         // The shift is how far the drop-down would run past the bottom of the lowest control; the
         // height shrinks by that much, and never grows here.
