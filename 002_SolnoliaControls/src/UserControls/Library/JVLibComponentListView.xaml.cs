@@ -237,7 +237,7 @@ namespace Solnolia.Controls.UserControls.Library
             // "LibMgrClientDataObject" entry. The drag starts only for control items, never for
             // folders or the ".." item.
             dataObject.SetText(controlData.ControlData);
-            dataObject.SetData("LibMgrClientDataObject");
+            dataObject.SetData("LibMgrClientDataObject", "LibMgrClientDataObject");
 
             // DoDragDrop blocks until the drop finishes or is cancelled.
             DragDrop.DoDragDrop(viewbox, dataObject, DragDropEffects.All);
