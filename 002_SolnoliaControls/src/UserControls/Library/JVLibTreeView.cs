@@ -407,8 +407,9 @@ namespace Solnolia.Controls.UserControls.Library
             {
                 case Keys.Enter:
                     OnComponentSelected(_tree.SelectedNode);
-                    // Enter with no selected node would dereference null here.
-                    FireTreeViewSelectedItemEventArgs(_tree.SelectedNode.Tag as JVLibComposite);
+                    // Enter with no selected node reports nothing.
+                    if (_tree.SelectedNode != null)
+                        FireTreeViewSelectedItemEventArgs(_tree.SelectedNode.Tag as JVLibComposite);
                     HideTreeView();
                     break;
                 case Keys.Tab:
