@@ -100,5 +100,29 @@ namespace JetControls.Tests
             Assert.Equal("<Macro><Commands><Command id=\"160\" subid=\"1\"><Params><Param Name=\"Object\" Type=\"1\">5</Param><Param Name=\"Show\" Type=\"14\">0</Param></Params></Command>"
                 + "<Command id=\"173\" subid=\"1\"><Params><Param Name=\"Mask\" Type=\"8\">0</Param></Params></Command></Commands></Macro>", macro.Code);
         }
+
+        // L4 (ISO): the macro editor grid of an ISO macro keeps its command when an empty row before it is removed.
+        [Fact]
+        public void MacroEditorGridISO_RemovingEmptyRowsKeepsTheCommands()
+        {
+            var macro = (MacroItem)MacroItem.CreateNewObject(Host.Pool(_host.Iso), false);
+            const string code = "<Macro><Commands><Command id=\"160\" subid=\"1\"><Params><Param Name=\"Object\">5</Param><Param Name=\"Show\">0</Param></Params></Command></Commands></Macro>";
+            macro.Code = code;
+            using (var form = new Form())
+            {
+                var grid = new MacroEditorGrid();
+                form.Controls.Add(grid);
+                form.Show();
+                grid.Init(new WorkspaceHost.HostMacroEditorSink(_host.Iso.Guid), Guid.Empty, true);
+                grid.SetMacroCode((int)macro.ObjectId, "", "");
+                ((GridView)Host.Find<GridControl>(grid).MainView).FocusedRowHandle = 0;
+                var menu = (ContextMenuStrip)typeof(MacroEditorGrid).GetField("contextMenuGrid", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(grid);
+                var clicked = typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.NonPublic | BindingFlags.Instance);
+                foreach (string command in new[] { "InsertRow", "RemoveEmptyRows" })
+                    clicked.Invoke(menu, new object[] { new ToolStripItemClickedEventArgs(menu.Items.Cast<ToolStripItem>().Single(i => (string)i.Tag == command)) });
+                grid.SaveAll();
+            }
+            Assert.Equal(code, macro.Code);
+        }
     }
 }

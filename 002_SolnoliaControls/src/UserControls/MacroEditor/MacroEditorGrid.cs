@@ -1292,8 +1292,9 @@ namespace Solnolia.Controls.UserControls.MacroEditor
             if (nCol < 0) nCol = 0;
 
             this.gridView.FocusedRowHandle = nRow;
-            // nCol indexes visible columns. In ISO mode only one column is visible, so an index of
-            // 1 is outside that list.
+            // nCol indexes visible columns. In ISO mode only one column is visible, so a larger
+            // index is moved to the last visible column.
+            if (nCol >= this.gridView.VisibleColumns.Count) nCol = this.gridView.VisibleColumns.Count - 1;
             this.gridView.FocusedColumn = this.gridView.VisibleColumns[nCol];
             if (bShowEditor)
             {
@@ -1417,7 +1418,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
         protected void AttachDataTableEvents(DataTable? dt)
         {
             if (dt is null) return;
-            dt.ColumnChanged += this.OnDataTableColumnChanged;
+            dt.ColumnChanging += this.OnDataTableColumnChanged;
             dt.TableNewRow += this.OnDataTableNewRow;
             dt.RowChanged += this.OnDataTableRowChanged;
             dt.RowDeleted += this.OnDataTableRowDeleted;
@@ -1426,7 +1427,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
         protected void DetachDataTableEvents(DataTable? dt)
         {
             if (dt is null) return;
-            dt.ColumnChanged -= this.OnDataTableColumnChanged;
+            dt.ColumnChanging -= this.OnDataTableColumnChanged;
             dt.TableNewRow -= this.OnDataTableNewRow;
             dt.RowChanged -= this.OnDataTableRowChanged;
             dt.RowDeleted -= this.OnDataTableRowDeleted;
@@ -1452,8 +1453,8 @@ namespace Solnolia.Controls.UserControls.MacroEditor
             {
                 return;
             }
-            // ColumnChanged fires after the value is already in the table, so this snapshot holds
-            // the edited state. Edits from the grid also clear the redo stack.
+            // ColumnChanging fires before the value is in the table, so this snapshot holds the
+            // state before the edit. Edits from the grid also clear the redo stack.
             this.AddToUndoRedoStack(dt, this._stackUndo);
             this._stackRedo.Clear();
         }
@@ -2352,7 +2353,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
                     parameter = @"<Params>";
                     foreach (ISOCommandTemplateParam item in cmdTemp.Params)
                     {
-                        parameter += "<Param Name=\" " + item.Name + "\">" + item.Default + "</Param>";
+                        parameter += "<Param Name=\"" + item.Name + "\">" + item.Default + "</Param>";
                     }
                     parameter += "</Params>";
                     return true;
@@ -2786,6 +2787,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
 
                 DataRow newRow = cloneDt.NewRow();
 
+                newRow.ItemArray = data.ItemArray;
                 newRow[@"Result"] = data[@"Result"];
                 newRow[@"Command"] = data[@"Command"];
 
