@@ -157,13 +157,19 @@ namespace Solnolia.Controls.UserControls.NotificationPolicy
         protected override void Dispose(bool disposing)
         {
             // The guard makes a second Dispose a no-op. The model events subscribed in the
-            // constructor are not removed here.
+            // constructor are removed here.
             if (_disposed)
             {
                 return;
             }
 
             _disposed = true;
+            Model.Instance.ActiveProjectChanged -= Instance_ActiveProjectChanged;
+            Model.Instance.ItemAdded -= InstanceOnItemAdded;
+            Model.Instance.ItemLoaded -= Instance_OnItemLoaded;
+            Model.Instance.ItemRemoved -= Instance_OnItemRemoved;
+            Model.Instance.OnCloseWorkspace -= Instance_OnOnCloseWorkspace;
+            NativeComponents.GetObjectPoolMgr().ObjectPoolLoaded -= OnObjectPoolLoaded;
             base.Dispose(disposing);
         }
 
@@ -197,10 +203,14 @@ namespace Solnolia.Controls.UserControls.NotificationPolicy
             if (indicatorEnabled)
             {
                 // A supported project without a notification service still shows the panel, and
-                // the view model keeps whatever model it had before.
+                // the view model is cleared.
                 if (projectItem.NotificationItemsService != null)
                 {
                     _viewModelMain.SetModel(projectItem.NotificationItemsService.GetNotificationItems());
+                }
+                else
+                {
+                    _viewModelMain.ClearControl();
                 }
 
                 ShowControl();
@@ -228,12 +238,13 @@ namespace Solnolia.Controls.UserControls.NotificationPolicy
                     InitProject(project);
                 }
 
-                // This uses the active project directly. A workspace loaded with no active
-                // project, or a project without a notification service, would dereference null
-                // here.
-                if (PlatformIdentification.IsJVERLinuxPlatform(Model.Instance.GetActiveProject().Platform))
+                // A workspace loaded with no active project, or a project without a notification
+                // service, sets no model here.
+                var activeProject = Model.Instance.GetActiveProject();
+                if (activeProject != null && activeProject.NotificationItemsService != null &&
+                    PlatformIdentification.IsJVERLinuxPlatform(activeProject.Platform))
                 {
-                    _viewModelMain.SetModel(Model.Instance.GetActiveProject().NotificationItemsService.GetNotificationItems());
+                    _viewModelMain.SetModel(activeProject.NotificationItemsService.GetNotificationItems());
                 }
             }
         }
