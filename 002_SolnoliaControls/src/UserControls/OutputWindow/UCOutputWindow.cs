@@ -143,6 +143,10 @@ namespace Solnolia.Controls.UserControls.OutputWindow
             }
 
             _disposed = true;
+            Solnolia.JVWorkspaceModel.Model.Instance.ItemLoaded -= Instance_OnItemLoaded;
+            Solnolia.JVWorkspaceModel.Model.Instance.OnCloseWorkspace -= Instance_OnOnCloseWorkspace;
+            OutputListController.OnAddItemHandler -= OnAddItem;
+            OutputListController.OnClear -= OnClear;
             base.Dispose(disposing);
         }
 
