@@ -311,7 +311,7 @@ namespace Solnolia.Controls.UserControls.PointerReferencesProperties
                 KeyValuePair<int, object> result = getImageDataDelegate.EndInvoke(asyncResult);
                 // This replaces the null placeholder and then triggers a relayout, so the cell is
                 // read again and shows the image.
-                _unboundValues[result.Key] = result.Value;
+                _gridControl.Invoke((MethodInvoker)(() => _unboundValues[result.Key] = result.Value));
             }
 
             UpdateGrid();
