@@ -26,7 +26,7 @@ namespace Solnolia.Controls.UserControls.PropertyGrid.DynamicProperties
                         break;
                 }
 
-                // A value that is null throws here when a display attribute compares it.
+                // A value that is null is compared with object.Equals when a display attribute applies.
                 object propValue = this.propValues[prop.UniqueID];
 
                 if (displayAttr != null)
@@ -37,13 +37,13 @@ namespace Solnolia.Controls.UserControls.PropertyGrid.DynamicProperties
                         // attribute value; EQUALS lists it only when it matches. Entries with no
                         // attribute are always listed.
                         case JetExpandablePropertyTableDisplayAttribute.DisplayOptionType.DIFFER_FROM:
-                            if (propValue.Equals(displayAttr.Value))
+                            if (object.Equals(propValue, displayAttr.Value))
                             {
                                 continue;
                             }
                             break;
                         case JetExpandablePropertyTableDisplayAttribute.DisplayOptionType.EQUALS:
-                            if (!(propValue.Equals(displayAttr.Value)))
+                            if (!(object.Equals(propValue, displayAttr.Value)))
                             {
                                 continue;
                             }
