@@ -228,8 +228,8 @@ namespace Solnolia.Controls.UserControls.PropertyGrid
 
 
       // The subkey is deleted and recreated so only the current value remains. The categories
-      // setting uses the same key path, so saving one deletes the other's value first; Dispose
-      // saves XY graph first, then categories, which therefore survive.
+      // setting uses the same key path and replaces only its own value, so saving XY graph
+      // first, as Dispose does, keeps both.
       Registry.CurrentUser.DeleteSubKey(CollapsedXYGraphPropertiesRegistryEntry, false);
       Registry.CurrentUser.CreateSubKey(CollapsedXYGraphPropertiesRegistryEntry);
 
@@ -375,7 +375,7 @@ namespace Solnolia.Controls.UserControls.PropertyGrid
       }
 
 
-      Registry.CurrentUser.DeleteSubKey(CollapsedCategoriesRegistryEntry, false);
+      Registry.CurrentUser.OpenSubKey(CollapsedCategoriesRegistryEntry, true)?.DeleteValue("CollapsedCategories", false);
       Registry.CurrentUser.CreateSubKey(CollapsedCategoriesRegistryEntry);
 
       RegistryKey regKey = Registry.CurrentUser.OpenSubKey(CollapsedCategoriesRegistryEntry, true);
@@ -838,7 +838,7 @@ namespace Solnolia.Controls.UserControls.PropertyGrid
 
     /// <summary>
     /// Editing is refused when the focused row is read-only in any selected table.
-    /// FindPropertySpecDescriptor throws for rows without a spec descriptor.
+    /// Rows without a descriptor are not refused.
     /// </summary>
     private void PropertyGridControlShowingEditor(object sender, CancelEventArgs e)
     {
@@ -847,8 +847,8 @@ namespace Solnolia.Controls.UserControls.PropertyGrid
         PropertyTable table = o as PropertyTable;
         if (table != null)
         {
-          var tSpecDescr = FindPropertySpecDescriptor(table, _propertyGridControl.FocusedRow);
-          if (tSpecDescr.IsReadOnly)
+          var tSpecDescr = FindPropertyDescriptor(table, _propertyGridControl.FocusedRow);
+          if (tSpecDescr != null && tSpecDescr.IsReadOnly)
           {
             e.Cancel = true;
             break;
@@ -925,7 +925,7 @@ namespace Solnolia.Controls.UserControls.PropertyGrid
         // Try to finish editing
         if (IsEditing())
         {
-          HideEditor();
+          CloseEditor();
           return base.ProcessTabKey(true);
         }
 
@@ -2345,12 +2345,12 @@ namespace Solnolia.Controls.UserControls.PropertyGrid
           return pd;
         }
 
-        // The search stops at the first language-collection property and returns null, so
-        // properties listed after it are never found.
+        // Language-collection properties are skipped, and the search goes on with the next
+        // property.
         if (pd.PropertyType == typeof(IsoLanguageCollection))
         {
           // do not search in language campo because direct is read only 
-          return null;
+          continue;
         }
 
         if (pd.PropertyType == typeof(ExpandableDisplayPropertyTable))
