@@ -50,7 +50,7 @@ namespace Solnolia.Controls.UserControls.PropertyGrid.PropertyBuffer
         public override int GetHashCode()
         {
             int hashCode = 1;
-            if (_value != null)
+            if (_value != null && _font == null)
                 hashCode = _value.GetHashCode();
 
             if (_font != null)
@@ -111,7 +111,7 @@ namespace Solnolia.Controls.UserControls.PropertyGrid.PropertyBuffer
             }
 
             //all other datatypes
-            if (!_value.Equals(tracker._value))
+            if (!Equals(_value, tracker._value))
                 return false;
 
             // Equal values in different categories, ids or names still count as different
