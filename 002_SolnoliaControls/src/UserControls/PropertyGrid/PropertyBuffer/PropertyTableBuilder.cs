@@ -309,9 +309,9 @@ namespace Solnolia.Controls.UserControls.PropertyGrid.PropertyBuffer
                     // The sub-row's own Category attribute is not used for the display category;
                     // the parent's categoryName is always passed.
                     PropertySpec spec = AddRow(categoryName, newRow, propTable, propertyGrid);
-                    // This throws when AddRow returns null, for example for a PropType that is not
-                    // handled.
-                    spec.AddAttribute(new JetObjectPropertyAttribute(objProperty));
+                    // AddRow returns null, for example for a PropType that is not handled; such
+                    // rows get no attribute.
+                    spec?.AddAttribute(new JetObjectPropertyAttribute(objProperty));
                 }
             }
         }
