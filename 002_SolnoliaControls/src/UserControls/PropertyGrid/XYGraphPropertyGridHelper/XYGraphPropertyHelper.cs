@@ -613,6 +613,8 @@ namespace Solnolia.Controls.UserControls.PropertyGrid.XYGraphPropertyGridHelper
                 m_listGraphItems.Clear();
                 m_dictGraphItems.Clear();
                 m_listGraphItems.AddRange(list);
+                foreach (var di in m_listGraphItems)
+                    m_dictGraphItems[di.Name] = di;
 
                 var xmlDoc = new XmlDocument();
                 xmlDoc.LoadXml(m_strXmlData);
@@ -680,6 +682,8 @@ namespace Solnolia.Controls.UserControls.PropertyGrid.XYGraphPropertyGridHelper
                 m_listGraphItems.Clear();
                 m_dictGraphItems.Clear();
                 m_listGraphItems.AddRange(list);
+                foreach (var di in m_listGraphItems)
+                    m_dictGraphItems[di.Name] = di;
 
                 var xmlDoc = new XmlDocument();
                 xmlDoc.LoadXml(m_strXmlData);
