@@ -110,9 +110,17 @@ namespace Solnolia.Controls.UserControls.SelectFromWorkspaceTree
                 {                   
                     _comboBox.SelectedText = GetComboboxText(itemBase);
 
-                    // Searches only below TopNode, so TopNode itself is never matched; selecting a
-                    // null node clears the selection.
-                    var node = FindNodeByTag(_treeView.TopNode, itemBase);
+                    // Searches every root node and its subtree; selecting a null node clears the
+                    // selection.
+                    TreeNode node = null;
+                    foreach (TreeNode root in _treeView.Nodes)
+                    {
+                        node = root.Tag == itemBase ? root : FindNodeByTag(root, itemBase);
+                        if (node != null)
+                        {
+                            break;
+                        }
+                    }
                     _treeView.SelectedNode = node;
                 }
             }           
@@ -346,11 +354,12 @@ namespace Solnolia.Controls.UserControls.SelectFromWorkspaceTree
                 return;
             }
 
-            // Removes from the model only; the tree node stays, unlike in OnRemoveFileClicked.
+            // Removes from the model and the tree, as in OnRemoveFileClicked.
             DlgDeleteItem dlg = new DlgDeleteItem("Remove: " + folderItemBase.Name, "Do You really want to delete the selected folder ?", true);
             if (dlg.ShowDialog(this) == DialogResult.OK)
             {
                 Model.Instance.RemoveFile(folderItemBase, dlg.RemoveFromDisk);
+                selectedNode.Remove();
             }
         }
 
@@ -450,9 +459,9 @@ namespace Solnolia.Controls.UserControls.SelectFromWorkspaceTree
 
             string comboBoxText = GetComboboxText(item);
 
-            // FindString returns -1 when there is no match, which clears the combo selection, e.g.
+            // FindStringExact returns -1 when there is no match, which clears the combo selection, e.g.
             // for folders or null.
-            _comboBox.SelectedIndex = _comboBox.FindString(comboBoxText);
+            _comboBox.SelectedIndex = _comboBox.FindStringExact(comboBoxText);
 
             var handler = SelectionChanged;
             if (handler != null)
