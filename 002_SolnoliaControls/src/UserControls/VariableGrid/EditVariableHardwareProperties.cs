@@ -80,7 +80,7 @@ namespace Solnolia.Controls.UserControls.VariableGrid
 
             // The list is locked while the variable takes its controller from the tag DB, because
             // the controller is then picked by the tag DB link and not by the user.
-            listViewHardware.Enabled = !varItem.SourceUseTagDBHardware ;
+            listViewHardware.Enabled = !(varItem.SourceUseTagDBHardware && _bHasHardwareFromTagDb);
 
             if (_bHasHardwareFromTagDb)
             {       
