@@ -54,9 +54,10 @@ namespace Solnolia.Controls.Utilities.Library
                     CommandHandler.Write(parent.Library).Execute();
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                System.Windows.Forms.MessageBox.Show(ParentControl, ex.Message, string.Empty,
+                    System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
         }
 
