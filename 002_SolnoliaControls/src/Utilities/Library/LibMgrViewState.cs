@@ -203,9 +203,9 @@ namespace Solnolia.Controls.Utilities.Library
                 SearchForComboBoxItems.RemoveAt(i);
             }
                
-            // Inserts at index 1, not 0, so the first entry keeps its place. This throws if the
-            // list is empty.
-            SearchForComboBoxItems.Insert(1, keyword);
+            // Inserts at index 1, not 0, so the first entry (the "empty" placeholder) keeps its
+            // place; an empty list takes the keyword at index 0.
+            SearchForComboBoxItems.Insert(Math.Min(1, SearchForComboBoxItems.Count), keyword);
 
             return true;
         }
