@@ -451,7 +451,7 @@ namespace Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.DataMode
                     if (opcModel.WasShutDown)    // deadlock fixing
                     {
                         listNodes.Clear();
-                        opcModel.OnLoadingFinished(false, null, listNodes, "");
+                        opcModel.OnLoadingFinished(false, opcSession, listNodes, "");
                     }
                     else
                         opcModel.OnLoadingFinished(true, opcSession, listNodes, "" );
@@ -692,6 +692,12 @@ namespace Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.DataMode
                     }
                     return;
                 }
+                if (OpcSession != null && OpcSession != session)
+                {
+                    OpcSession.ConnectionStatusUpdate -= OnConnectionStatusUpdate;
+                    OpcSession.Disconnect(SubscriptionCleanupPolicy.Keep);
+                    OpcSession.Dispose();
+                }
                 OpcSession = session;
                 if (OpcSession!=null)
                 {
@@ -713,7 +719,7 @@ namespace Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.DataMode
                             selectedNode = node;
                     }
                 }
-                OpcUaNodes   = succeded ? listNodes : new List<OpcUaDataNode>();
+                OpcUaNodes   = succeded ? listNodes : m_loadedFromOfflineFile ? OpcUaNodes : new List<OpcUaDataNode>();
 
                 bool loadedFromOfflineFile = false;
                 if (succeded)
@@ -813,7 +819,15 @@ namespace Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.DataMode
 
             XmlDocument doc = new XmlDocument();
             doc.XmlResolver = null;
-            doc.Load(fileName);
+            try
+            {
+                doc.Load(fileName);
+            }
+            catch (XmlException e)
+            {
+                Trace.WriteLine(e.ToString());
+                return false;
+            }
             
             XmlNode rootNode = doc.SelectSingleNode(ResXML.OPC_UA_CONNECTIONS);
             if (rootNode == null)
@@ -915,7 +929,7 @@ namespace Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.DataMode
                         parentNode = rootNode;
 
                     OpcUaDataNode opcUaDataNode = parentNode.FindNamedChildById(node1.Id);
-                    if (opcUaDataNode != null)
+                    if (opcUaDataNode != null && !dictionary.ContainsKey(opcUaDataNode.Id))
                     {
                         list.Add(opcUaDataNode);
                         dictionary.Add(opcUaDataNode.Id, opcUaDataNode);
@@ -924,31 +938,38 @@ namespace Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.DataMode
             }
             
 
-            // The document is built new each time, so the offline file holds only this endpoint's
-            // connection.
-            XmlDocument doc = new XmlDocument();
-            var connectionsNode = doc.AppendChild(doc.CreateElement(ResXML.OPC_UA_CONNECTIONS));
-            var connectionNode = connectionsNode.SelectSingleNode($"{ResXML.OPC_UA_CONNECTION}[@{ResXML.OPC_UA_ENDPOINT_URL}='{JetOpcEndpointItem.EndpointUrl}']");
-            if (connectionNode == null)
+            try
             {
-                connectionNode = connectionsNode.AppendChild(doc.CreateElement(ResXML.OPC_UA_CONNECTION));
-                connectionNode.AddNodeAttribute(ResXML.OPC_UA_ENDPOINT_URL, JetOpcEndpointItem.EndpointUrl);
+                // The document is built new each time, so the offline file holds only this
+                // endpoint's connection.
+                XmlDocument doc = new XmlDocument();
+                var connectionsNode = doc.AppendChild(doc.CreateElement(ResXML.OPC_UA_CONNECTIONS));
+                var connectionNode = connectionsNode.SelectSingleNode($"{ResXML.OPC_UA_CONNECTION}[@{ResXML.OPC_UA_ENDPOINT_URL}='{JetOpcEndpointItem.EndpointUrl}']");
+                if (connectionNode == null)
+                {
+                    connectionNode = connectionsNode.AppendChild(doc.CreateElement(ResXML.OPC_UA_CONNECTION));
+                    connectionNode.AddNodeAttribute(ResXML.OPC_UA_ENDPOINT_URL, JetOpcEndpointItem.EndpointUrl);
+                }
+
+                var lastSaved = connectionNode.SelectSingleNode( ResXML.OPCUAITEMS);
+                if ( lastSaved != null )
+                    connectionNode.RemoveChild( lastSaved );
+
+                var nodesNode = connectionNode.AppendChild(doc.CreateElement(ResXML.OPCUAITEMS));
+
+                foreach ( var node in list )
+                    node.Save(nodesNode);
+
+                string path = OfflineFilePath;
+                // The old file is deleted first, so a failure in Save leaves no cached tree behind.
+                if (File.Exists(path))
+                    File.Delete(path);
+                doc.Save( path);
             }
-
-            var lastSaved = connectionNode.SelectSingleNode( ResXML.OPCUAITEMS);
-            if ( lastSaved != null )
-                connectionNode.RemoveChild( lastSaved );
-
-            var nodesNode = connectionNode.AppendChild(doc.CreateElement(ResXML.OPCUAITEMS));
-
-            foreach ( var node in list )
-                node.Save(nodesNode);
-
-            string path = OfflineFilePath;
-            // The old file is deleted first, so a failure in Save leaves no cached tree behind.
-            if (File.Exists(path))
-                File.Delete(path);
-            doc.Save( path);
+            catch (Exception e)
+            {
+                Trace.WriteLine(e.ToString());
+            }
 
             IsSavingOfflineLine = false;
         }
