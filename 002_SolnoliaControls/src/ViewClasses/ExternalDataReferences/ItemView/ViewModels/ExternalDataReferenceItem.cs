@@ -233,13 +233,10 @@ namespace Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.ViewMode
                 opcDataModel.NodesAdded += OnNewNodesAdded;
                 opcDataModel.IsSavingOfflineFileChanged += OnOpcUaIsSavingOfflineFileChanged;
 
-                // If the model is still loading, the tab waits for the finish event; otherwise the
-                // finished state is applied now, reported as a success.
-                if (opcDataModel.IsLoading)
-                {
-                    opcDataModel.LoadingFinished += OnOpcUaLoadingFinished;
-                }
-                else
+                // The tab always listens for the finish event, so later reloads update it; if the
+                // model is not loading, the finished state is applied now, reported as a success.
+                opcDataModel.LoadingFinished += OnOpcUaLoadingFinished;
+                if (!opcDataModel.IsLoading)
                 {
                     OnOpcUaLoadingFinished(true, "", "", null);
                 }
