@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
 using DevExpress.Data.TreeList;
@@ -14,6 +15,7 @@ namespace Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.ViewMode
     /// </summary>
     public class TreeListExpandedNodesHelper : Behavior<TreeListView>
     {
+        private readonly List<BaseDataNode> _subscribedItems = new List<BaseDataNode>();
         /// <summary>
         /// Reads the model from the view's Tag; null when Tag is not a BaseDataModel, which leaves
         /// syncing unlocked.
@@ -35,6 +37,9 @@ namespace Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.ViewMode
         {
             base.OnDetaching();
             AssociatedObject.NodeChanged -= AssociatedObjectOnNodeChanged;
+            foreach (BaseDataNode subscribed in _subscribedItems)
+                subscribed.PropertyChanged -= TreeItemOnPropertyChanged;
+            _subscribedItems.Clear();
         }
 
         private void AssociatedObjectOnNodeChanged(object sender, TreeListNodeChangedEventArgs treeListNodeChangedEventArgs)
@@ -54,9 +59,11 @@ namespace Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.ViewMode
                     // item, so removed nodes are not kept alive by the view.
                     case NodeChangeType.Add:
                         item.PropertyChanged += TreeItemOnPropertyChanged;
+                        _subscribedItems.Add(item);
                         break;
                     case NodeChangeType.Remove:
                         item.PropertyChanged -= TreeItemOnPropertyChanged;
+                        _subscribedItems.Remove(item);
                         break;
                     case NodeChangeType.Expand:
                         item.IsExpanded = node.IsExpanded;
