@@ -118,8 +118,8 @@ namespace Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.Views
                 case JVSVarType.Struct:
                     sValidTypes = "struct";
                     break;
-                // BoolOrNumber leaves sValidTypes empty, and such a node passes only if its own
-                // type is BoolOrNumber.
+                // BoolOrNumber leaves sValidTypes empty, and such a node passes if its own
+                // type is Bool, Number or BoolOrNumber.
                 case JVSVarType.BoolOrNumber:
                     // There is no special error message
                     break;    
@@ -131,9 +131,12 @@ namespace Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.Views
             if (!(nodeSelection is TagDbDataNode tagdbNode))
                 return false;
 
-            // An exact type match is required; for example a Bool requirement rejects a Number
-            // entry.
-            if (tagdbNode.StxItem.GetJVSVarType() == vtRequired)
+            // An exact type match is required, except that BoolOrNumber also accepts Bool or Number;
+            // for example a Bool requirement rejects a Number entry.
+            var vtItem = tagdbNode.StxItem.GetJVSVarType();
+            if (vtItem == vtRequired)
+                return true;
+            if (vtRequired == JVSVarType.BoolOrNumber && (vtItem == JVSVarType.Bool || vtItem == JVSVarType.Number))
                 return true;
             return false;
         }
