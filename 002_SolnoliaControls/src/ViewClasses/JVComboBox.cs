@@ -306,6 +306,7 @@ namespace Solnolia.Controls.ViewClasses
                 // The drop-down is a non-top-level form placed in Parent's client coordinates, so
                 // the combo box's screen rectangle is converted there.
                 Rectangle pRect = Parent.RectangleToClient(rect);
+                m_FrmDroppedDownControl.Parent = Parent;
 
                 // Starts 1 pixel right and 2 pixels above the bottom edge, so the drop-down
                 // overlaps the combo box border.
