@@ -99,13 +99,13 @@ namespace Solnolia.Controls.ViewClasses
             
             if (rowIndex < 0) { return; }
             // The row is ignored unless at least its first control exists. With only one control
-            // left, the second RemoveAt has nothing at that index.
+            // left, only that control is removed.
             if (this.Controls.Count < ((rowIndex * 2)+1)) { return; }
             
             // Removing the same index twice works because the second control shifts down into that
             // slot after the first removal.
             this.Controls.RemoveAt(rowIndex * 2);
-            this.Controls.RemoveAt(rowIndex * 2);
+            if (this.Controls.Count > (rowIndex * 2)) { this.Controls.RemoveAt(rowIndex * 2); }
 
             RowCount--;
             
