@@ -486,8 +486,10 @@ namespace Solnolia.Controls.ViewClasses.JVListControl
         private void ctrl_Leave(object sender, EventArgs e)
         {
             // Leaving the editor hides it without copying its text. Only Enter, or closing a combo
-            // drop-down, writes to the cell.
-            HideVisibleControl();
+            // drop-down, writes to the cell. Focus is left with the control the user moved to.
+            if (this._visibleControl != null)
+            { this._visibleControl.Hide(); }
+            this._visibleControl = null;
         }
 
         private void ctrl_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
@@ -507,7 +509,8 @@ namespace Solnolia.Controls.ViewClasses.JVListControl
             {
                 if (cb.SelectedItem == null)
                 {
-                    _selectedSubItem.Text = cb.Items[cb.SelectedIndex].ToString();
+                    // nothing chosen, the cell keeps its text
+                    return;
                 }
                 else
                 {
