@@ -159,6 +159,11 @@ namespace Solnolia.Controls.ViewClasses.Tracing
         /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                TraceLoggerListener.Instance.OnAddItemHandler -= Instance_OnAddItemHandler;
+            }
+
             if (disposing && components != null)
             {
                 components.Dispose();
