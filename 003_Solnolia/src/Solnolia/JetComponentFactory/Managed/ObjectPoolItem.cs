@@ -175,9 +175,9 @@ public partial class ObjectPoolItem : PropertyFilter, IEquatable<ObjectPoolItem>
 		unsafe
 		{
 			var parameter1 = new IntPtr(_pNativeBaseObjectPtr);
-			// ToInt32 throws OverflowException on a 64-bit process when the pointer value does not
-			// fit in 32 bits.
-			result = parameter1.ToInt32();
+			// The pointer value is cut to its low 32 bits, which works on 32-bit and 64-bit
+			// processes.
+			result = unchecked((int)parameter1.ToInt64());
 		}
 		return result;
 	}
