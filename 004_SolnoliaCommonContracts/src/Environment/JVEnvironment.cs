@@ -244,9 +244,9 @@ namespace Solnolia.Common.Contracts.Environment
                 return retVal;
             }
 
-            // Passing true creates the folder, so the check below always finds it existing and the
-            // file copy never runs.
-            var actualUserDir = GetUserAppDataDirectory(Solnolia.Common.Contracts.ProductVersionInfo.ProductInfo.Current, true);
+            // Passing false does not create the folder, so the check below finds it existing only
+            // if it was already there.
+            var actualUserDir = GetUserAppDataDirectory(Solnolia.Common.Contracts.ProductVersionInfo.ProductInfo.Current, false);
             if (actualUserDir.Exists)
             {
                 return retVal;
