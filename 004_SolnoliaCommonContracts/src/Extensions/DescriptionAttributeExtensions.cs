@@ -196,7 +196,7 @@ namespace Solnolia.Common.Contracts.Extensions
         {
             // If nothing matches, the result is default(TConvertedType). For enums that default is
             // indistinguishable from a real match on the zero value.
-            var value = CreateFieldValueFromDescription(Activator.CreateInstance(typeof(TConvertedType)),
+            var value = CreateFieldValueFromDescription(Activator.CreateInstance(Nullable.GetUnderlyingType(typeof(TConvertedType)) ?? typeof(TConvertedType)),
                                                         descrAttributeValue);
             if (value == null)
             {
