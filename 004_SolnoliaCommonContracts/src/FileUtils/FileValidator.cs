@@ -31,7 +31,7 @@ namespace Solnolia.Common.Contracts.FileUtils
                 if (!string.IsNullOrEmpty(imageFullFileName))
                 {
                     // Try to load the file image to check if it's a valid image format.
-                    Image.FromFile(imageFullFileName);
+                    using (Image.FromFile(imageFullFileName)) { }
                     isValidImage = true;
                 }
             }
