@@ -78,9 +78,10 @@ namespace Solnolia.Common.Contracts.FileUtils
                 throw new NullReferenceException("subDirectoryPath is null or empty (must be a invalid filepath or root)");
             }
 
-            // The parent of parentDirectoryPath is what is compared, so for "C:\A\B" any sub path
-            // starting with "C:\A" matches, including "C:\AB".
-            return subDirectoryPath.StartsWith(Path.GetDirectoryName(parentDirectoryPath));
+            // parentDirectoryPath itself is compared on a separator boundary, so for "C:\A\B" only
+            // "C:\A\B" and paths below it match, not "C:\A\BC" or "C:\A\C".
+            return (subDirectoryPath.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar)
+                .StartsWith(parentDirectoryPath.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar);
         }
     }
 }
