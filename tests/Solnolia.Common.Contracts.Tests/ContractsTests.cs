@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Xml;
@@ -64,6 +65,20 @@ namespace Solnolia.Common.Contracts.Tests
             JetFileUtils.ResetFileWriteProtectionCache();
             Assert.False(JetFileUtils.IsFileWriteProtected(file, false, true));
             Assert.False(new FileInfo(file).IsReadOnly);
+        }
+
+        // The build cleans the output folder; a protected file in a sub folder stays, and the clean succeeds.
+        [Fact]
+        public void CleanDirectoryKeepsProtectedFilesInSubFolders()
+        {
+            string output = Path.Combine(_dir, "out");
+            Directory.CreateDirectory(Path.Combine(output, "sub"));
+            File.WriteAllText(Path.Combine(output, "old.bin"), "x");
+            File.WriteAllText(Path.Combine(output, "sub", "keep.cfg"), "x");
+            var protectedEntries = new List<JetProtectedFileOrFolder> { new JetProtectedFileOrFolder("keep.cfg", JetProtectedFileOrFolder.ProtectedType.File) };
+            Assert.True(JetFileUtils.CleanDirectory(output, protectedEntries, out string error), error);
+            Assert.False(File.Exists(Path.Combine(output, "old.bin")));
+            Assert.True(File.Exists(Path.Combine(output, "sub", "keep.cfg")));
         }
 
         [Fact]

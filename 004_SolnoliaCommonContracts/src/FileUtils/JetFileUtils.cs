@@ -574,6 +574,10 @@ namespace Solnolia.Common.Contracts.FileUtils
 				{
 					return false;
 				}
+				else if (Directory.Exists(directoryInfo2.FullName))
+				{
+					flag = true;
+				}
 			}
 			try
 			{
