@@ -251,9 +251,9 @@ namespace Solnolia.Common.Contracts.ProductVersionInfo
         {
             unchecked
             {
-                // 397 is an odd prime that mixes the two hashes. The name hash is case-sensitive,
-                // so names that differ only in case are Equal but can hash differently.
-                return ((Version != null ? Version.GetHashCode() : 0) * 397) ^ (Name != null ? Name.GetHashCode() : 0);
+                // 397 is an odd prime that mixes the two hashes. The name hash ignores case,
+                // so names that differ only in case are Equal and hash alike.
+                return ((Version != null ? Version.GetHashCode() : 0) * 397) ^ (Name != null ? StringComparer.OrdinalIgnoreCase.GetHashCode(Name) : 0);
             }
         }
 
