@@ -259,7 +259,7 @@ namespace Solnolia.Common.Contracts.RegistryUtils
         private static double _appliedDpi = -1;
 
         /// <summary>
-        /// Reads the HKCU AppliedDPI value as a percent factor, e.g. 144 -&gt; 1.44, and caches it
+        /// Reads the HKCU AppliedDPI value as a factor of 96 DPI, e.g. 144 -&gt; 1.5, and caches it
         /// for the life of the process. If the key or value is missing the result is 1.0.
         /// </summary>
         public double AppliedDpiFactor()
@@ -274,10 +274,10 @@ namespace Solnolia.Common.Contracts.RegistryUtils
             var rkDwmKey = Registry.CurrentUser.OpenSubKey(key);
             if (rkDwmKey == null) return _appliedDpi;
 
-            object val = rkDwmKey.GetValue("AppliedDPI", 100.0);
+            object val = rkDwmKey.GetValue("AppliedDPI", 96.0);
             if (val == null) return _appliedDpi;
 
-            _appliedDpi = JVConvert.toDWord(val, 1) / 100.0;
+            _appliedDpi = JVConvert.toDWord(val, 1) / 96.0;
 
             return _appliedDpi;
         }
