@@ -368,8 +368,8 @@ namespace Solnolia.Common.Contracts.Xml
         }
 
         /// <summary>
-        /// Removes only the first match, and only when it is a direct child. A nested match makes
-        /// RemoveChild throw, and this method has no try block to catch it.
+        /// Removes only the first match, whether it is a direct child or nested deeper below the
+        /// parent.
         /// </summary>
         public static void RemoveProperty(this XmlNode? nodeParent, string strPropertyName)
         {
@@ -383,15 +383,15 @@ namespace Solnolia.Common.Contracts.Xml
 
             if (nodeProperty != null)
             {
-                nodeParent.RemoveChild(nodeProperty);
+                nodeProperty.ParentNode?.RemoveChild(nodeProperty);
             }
         }
 
 
         /// <summary>
         /// Replaces the first-child value of each direct child with Base64 of its UTF-16LE bytes,
-        /// e.g. "A" becomes bytes 41 00 and then "QQA=". A child with no first child throws, and a
-        /// second call encodes the result again.
+        /// e.g. "A" becomes bytes 41 00 and then "QQA=". A child with no first child is skipped, and
+        /// a second call encodes the result again.
         /// </summary>
         public static void ConvertPropertyValuesToBase64(this XmlNode xmlSourceNode)
         {
@@ -399,7 +399,7 @@ namespace Solnolia.Common.Contracts.Xml
             {
                 Encoding encoding = Encoding.Unicode;
                 
-                if (node.FirstChild.Value != null)
+                if (node.FirstChild != null && node.FirstChild.Value != null)
                     node.FirstChild.Value = System.Convert.ToBase64String(encoding.GetBytes(node.FirstChild.Value));
             }
         }
