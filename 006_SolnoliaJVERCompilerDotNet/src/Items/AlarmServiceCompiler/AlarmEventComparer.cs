@@ -27,9 +27,9 @@ namespace Solnolia.JVERCompilerDotNet.Items.AlarmServiceCompiler
                 first.InactiveColor == second.InactiveColor &&
                 first.ActiveColor == second.ActiveColor &&
                 first.AckColor == second.AckColor &&
-                first.ActiveMacro.Equals(second.ActiveMacro) &&
-                first.InactiveMacro.Equals(second.InactiveMacro) &&
-                first.AckMacro.Equals(second.AckMacro) &&
+                object.Equals(first.ActiveMacro, second.ActiveMacro) &&
+                object.Equals(first.InactiveMacro, second.InactiveMacro) &&
+                object.Equals(first.AckMacro, second.AckMacro) &&
                 first.MustAck == second.MustAck)
             {
                // Second group is split off only for readability; every field in both groups must
@@ -37,8 +37,8 @@ namespace Solnolia.JVERCompilerDotNet.Items.AlarmServiceCompiler
                if(first.AckUserLevel.Equals(second.AckUserLevel) &&
                     first.LogToFile == second.LogToFile &&
                     first.DialogMode == second.DialogMode &&
-                    first.CategoryPriority.Equals(second.CategoryPriority) &&
-                    first.Description.Equals(second.Description))
+                    object.Equals(first.CategoryPriority, second.CategoryPriority) &&
+                    object.Equals(first.Description, second.Description))
                 {
                     return true;
                     //Do not check EventUIItemId and MessageTextSelection, because of missing visibility
