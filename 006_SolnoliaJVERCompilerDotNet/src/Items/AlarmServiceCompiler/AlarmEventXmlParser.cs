@@ -1194,13 +1194,13 @@ namespace Solnolia.JVERCompilerDotNet.Items.AlarmServiceCompiler
                 var csUtils = CommunicationServiceUtils.Instance;
 
                 // get bitfilter from tag (or variable)
-                BitFilter bitFilter = new BitFilter(csUtils.GetBitFilterFromTagString(valueItem.Value.ToString()));
+                BitFilter bitFilter = valueItem.Value != null ? new BitFilter(csUtils.GetBitFilterFromTagString(valueItem.Value.ToString())) : null;
                 // get variable id from tag (or variable)
-                uint objectId = csUtils.GetObjectIDFromTagString(valueItem.Value.ToString());
+                uint objectId = valueItem.Value != null ? csUtils.GetObjectIDFromTagString(valueItem.Value.ToString()) : 0;
 
-                // The object id was already read from valueItem.Value above, so a null Value would
-                // throw before this check is reached.
-                if (CommunicationServiceUtils.IsNullID(objectId) == false && valueItem.Value != null)
+                // A null Value is checked first, so the object id is only tested when it was read
+                // from a value.
+                if (valueItem.Value != null && CommunicationServiceUtils.IsNullID(objectId) == false)
                 {
                     string endPoint = csUtils.GetEndpointFromTagString(valueItem.Value.ToString(), false);
 
