@@ -107,6 +107,12 @@ namespace Solnolia.JVERCompilerDotNet.Items.Dynamics
         /// <param name="writer">Ausgabestrom</param>
         public override void Save(CompilerStreamWriter writer)
         {
+            // Without a tag (no node) nothing is written, not even the item header.
+            if (Tag == null)
+            {
+                return;
+            }
+
             var writerHelper = new ObjectWriter(writer, ItemType.DynamicItem, 0, _version);
 
             // The type is always written as DynRotation, independent of the DynamicType property.
