@@ -440,7 +440,7 @@ namespace Solnolia.JVERCompilerDotNet.Items
                     if (tmpMacro.IsValid == true)
                     {
                         lst_video_control.Add(tmpMacro);
-                        m_listMacros.Add(tmpMacro);
+                        if (!m_listMacros.Any(m => m.RID == tmpMacro.RID)) m_listMacros.Add(tmpMacro);
                     }
                 }
             }
