@@ -161,7 +161,7 @@ namespace Solnolia.JVERCompilerDotNet.Items.Objects.Events
                                 // values are resolved together into a key code and a flag value,
                                 // and both conditions are overwritten. The parsing relies on a
                                 // condition coming first, as in "KeyCode=...,Flags=...".
-                                if (!PlatformMgr.GetKeyCode(previousCondition.SourceValue, keyAndValue[1], out nKey, out nValue))
+                                if (previousCondition == null || !PlatformMgr.GetKeyCode(previousCondition.SourceValue, keyAndValue[1], out nKey, out nValue))
                                 {
                                     ErrorLogger.Log(2003, _parent.RID, _parent.Name);
                                 }
