@@ -472,7 +472,7 @@ namespace Solnolia.JVERProjectConverterDotNet.JVER2STX
                         string updatedCode = "";
 
                         /* extract macro commands into raw string entries */
-                        string[] codeLines = sCode.Replace("\n\n", "|").Split('|');
+                        string[] codeLines = sCode.Split(new[] { "\n\n" }, StringSplitOptions.None);
 
                         foreach(string sCodeLine in codeLines)
                         {

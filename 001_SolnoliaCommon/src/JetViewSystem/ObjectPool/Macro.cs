@@ -116,8 +116,8 @@ namespace Solnolia.Common.JetViewSystem.ObjectPool
 		{
 			var sRet = "";
 			List<string> listSTX = new List<string>();
-			// A blank line separates macros; a "|" already in the text is split on as well.
-			string[] macros = sCode.Replace("\n\n", "|").Split('|');
+			// A blank line separates macros.
+			string[] macros = sCode.Split(new[] { "\n\n" }, StringSplitOptions.None);
 			foreach (var sMacro in macros)
 			{
 				var macro = sMacro;

@@ -290,9 +290,7 @@ class MacroItem
 		Tootip += "<td colspan=2><hr></td>";
 		Tootip += "</tr>";
 		// A blank line ("\n\n") separates entries and a single "\n" separates result from command.
-		// Any "|" already in the code also splits entries, because it is reused as the separator.
-		string tmp1 = Code.Replace("\n\n", "|");
-		string[] lines = tmp1.Split('|');
+		string[] lines = Code.Split(new[] { "\n\n" }, StringSplitOptions.None);
 		foreach (string line in lines)
 		{
 			string result = "";
@@ -338,8 +336,7 @@ class MacroItem
 		result += "</tr>";
 		// Uses the same splitting rules as CreateToolTip, so the dialog and the tooltip list the
 		// same rows.
-		string tmp1 = (Code ?? string.Empty).Replace("\n\n", "|");
-		string[] lines = tmp1.Split('|');
+		string[] lines = (Code ?? string.Empty).Split(new[] { "\n\n" }, StringSplitOptions.None);
 		foreach (string line in lines)
 		{
 			string resultValue = "";

@@ -128,7 +128,7 @@ namespace Solnolia.JVERCompilerDotNet.Items.Objects.Macros
             // The decoded code has commands separated by a blank line, and each command is a name
             // line followed by its parameter line. Example: "Set\na=1\n\nCall\nx" gives
             // ["Set\na=1", "Call\nx"].
-            string[] cmds = Compiler.This.DecodeBase64(macroValue.InnerText).Replace("\n\n", "|").Split('|');
+            string[] cmds = Compiler.This.DecodeBase64(macroValue.InnerText).Split(new[] { "\n\n" }, StringSplitOptions.None);
             foreach (string cmd in cmds)
             {
                 
