@@ -344,19 +344,18 @@ namespace Solnolia.JVERCompilerDotNet.Items.Objects.Macros
             index = szTemp.IndexOfAny("=!<>".ToCharArray());
             if (index > -1 && (index < (szTemp.Length - 1)))
             {
-                // Assumes one space before the operator: "x = 5" gives "x" here, while "x=5" would
-                // drop the last character of x.
-                sOperand1 = szTemp.Substring(0, index - 1);
+                // Spaces around the operator are optional: "x = 5" and "x=5" both give "x" here.
+                sOperand1 = szTemp.Substring(0, index).Trim();
                 if (szTemp[index + 1] == '=')
                 {
                     sOperation = szTemp.Substring(index, 2);
-                    // Assumes one space after the operator too, e.g. "a >= b" gives "b".
-                    sOperand2 = szTemp.Substring(index + 3);
+                    // Spaces after the operator are trimmed too, e.g. "a >= b" gives "b".
+                    sOperand2 = szTemp.Substring(index + 2).Trim();
                 }
                 else
                 {
                     sOperation = szTemp.Substring(index, 1);
-                    sOperand2 = szTemp.Substring(index + 2);
+                    sOperand2 = szTemp.Substring(index + 1).Trim();
                 }
             }
 
