@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml;
 using Solnolia.Common.Contracts.Conversion;
 using Solnolia.Common.Contracts.Enum;
@@ -81,13 +82,13 @@ namespace Solnolia.JVERCompilerDotNet.Items.Objects.Variables.Linux
             if (Min > double.MinValue)
             {
                 // At most eight decimals, trailing zeros dropped: 2.5 gives "2.5", 1.0 gives "1".
-                // string.Format uses the current culture, so the decimal separator depends on it.
-                string szMin = string.Format("{0:0.########}", Min);
+                // The invariant culture keeps the decimal separator a dot on every machine.
+                string szMin = string.Format(CultureInfo.InvariantCulture, "{0:0.########}", Min);
                 XmlUtils.CreateAndAppendProperty(elem, "Min", szMin, false);
             }
             if (Max < double.MaxValue)
             {
-                string szMax = string.Format("{0:0.########}", Max);
+                string szMax = string.Format(CultureInfo.InvariantCulture, "{0:0.########}", Max);
                 XmlUtils.CreateAndAppendProperty(elem, "Max", szMax, false);
             }
 
