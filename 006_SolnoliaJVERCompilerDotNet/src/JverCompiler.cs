@@ -120,9 +120,9 @@ namespace Solnolia.JVERCompilerDotNet
                     JverCompiler = this, ProjectFilePath = sProjectPath, CancelToken = CancelToken
                 }.StartCompiling, CancelToken.Token);
             }
-            // The continuation shares the token, so after a cancel it may itself be canceled and
-            // never run. In that case the task fields are not cleared here.
-            this.CompilerTask.ContinueWith(this.HandleCompileResult, CancelToken.Token);
+            // The continuation does not share the token, so it runs after a cancel as well and
+            // clears the task fields.
+            this.CompilerTask.ContinueWith(this.HandleCompileResult);
         }
 
         public string GetMacroExternVars(Guid guidProject, string sXmlMacroDocContent)
