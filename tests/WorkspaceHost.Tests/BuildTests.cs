@@ -81,6 +81,26 @@ namespace WorkspaceHost.Tests
                 host.Close();
             }
         }
+
+        // W11: a project whose per-user options file (.jpuo) is missing builds with the default options.
+        [Fact]
+        public void Build_OfAProjectWithoutItsUserOptionsFile_WritesTheRuntimeFiles()
+        {
+            using (MainWindow host = new MainWindow())
+            {
+                Assert.True(host.Start(null));
+                JVProjectItem project = NewProject(host, out _, true);
+                Assert.True(host.Model.SaveWorkspace(true, true));
+                File.Delete(Path.ChangeExtension(project.ItemPath, ".jpuo"));
+
+                Assert.True(host.Model.Compile(project));
+                WaitFor(host, "Build finished");
+
+                Assert.False(File.Exists(Path.ChangeExtension(project.ItemPath, ".jpuo")));
+                Assert.True(File.Exists(Path.Combine(project.ProjectPath, "output", "Line1.jor")));
+                host.Close();
+            }
+        }
     }
 
     public class DeployTests : IClassFixture<FtpServer>

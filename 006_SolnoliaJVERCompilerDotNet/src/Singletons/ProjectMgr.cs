@@ -155,14 +155,13 @@ namespace Solnolia.JVERCompilerDotNet.Singletons
             PreCompileImages = false;
             string sUserOptions = Path.ChangeExtension(ProjectFile, ResFile.EXT_JPUO);
             // Path.ChangeExtension returns null only for a null path, so this guard covers a null
-            // project file.
-            if (sUserOptions == null)
+            // project file and a missing user-options file.
+            if (sUserOptions == null || !File.Exists(sUserOptions))
             {
                 return;
             }
-            // XPathDocument throws when the user-options file is missing, so a project without one
-            // fails here. Settings in this block keep their defaults only when a property node is
-            // absent.
+            // A project without a user-options file keeps the defaults above. Settings in this
+            // block keep their defaults only when a property node is absent.
             XPathDocument xpDoc = new XPathDocument(sUserOptions);
             XPathNavigator xpn = xpDoc.CreateNavigator();
 
@@ -1106,7 +1105,7 @@ namespace Solnolia.JVERCompilerDotNet.Singletons
                 {
                     var fileInfo = new FileInfo(item.FilePath);
                     // get project directory of the virtual folder
-                    if (item.Parent.FileType == FileType.Folder)
+                    if (item.Parent != null && item.Parent.FileType == FileType.Folder)
                     {
                         string thisFolderPath = item.Parent.FilePath.ToLower();
                         // A trailing separator is ensured so the file name can be appended
@@ -1127,7 +1126,7 @@ namespace Solnolia.JVERCompilerDotNet.Singletons
                     else
                     {
                         // Item of type file that is at root of JVP project
-                        sTargetFileName = this.OutputPath + fileInfo.Name;
+                        sTargetFileName = Path.Combine(this.OutputPath, fileInfo.Name);
                     }
                 }
                 else // else strip out the beginning of the name to create a replica of the dir structure
