@@ -96,9 +96,21 @@ namespace Solnolia.JVERCompilerDotNet.Singletons
                             writerOutput.Write(resourceLanguage.LocaleId);
                             writerOutput.Write(resourceLanguage.IsDefault ? 1 : 0);
 
-                            // The count covers every row, but rows that fail in WriteResourceId
-                            // write nothing, so the count can exceed the stored items.
-                            writerOutput.Write(jverIdsDataTable.Rows.Count);
+                            // The count covers only rows that WriteResourceId stores; rows whose ID
+                            // cannot be split or whose value is missing write nothing.
+                            int writtenCount = 0;
+                            foreach (DataRow row in jverIdsDataTable.Rows)
+                            {
+                                string rowFullId = row[ResXML.RESOURCEID].ToString();
+                                string rowNamespace = string.Empty;
+                                string rowId = string.Empty;
+                                if (_resourceManager.SplitNamespaceIdString(rowFullId, ref rowNamespace, ref rowId)
+                                    && _resourceManager.GetResourceValue(rowFullId, resourceLanguage.Name, out string _, out _, out int _, true))
+                                {
+                                    writtenCount++;
+                                }
+                            }
+                            writerOutput.Write(writtenCount);
 
                             // we only need the JverIdsDataTable because it includes references to all resources
 
