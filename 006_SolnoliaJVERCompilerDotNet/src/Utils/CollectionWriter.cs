@@ -82,7 +82,7 @@ namespace Solnolia.JVERCompilerDotNet.Utils
                 _IndexFileWriter.Write((int)iItemPosition);
                 // The byte length is the end position minus the start position. For example, an
                 // item spanning 100 to 140 gets 40.
-                _IndexFileWriter.Write((int)iEndPosition - iItemPosition);
+                _IndexFileWriter.Write((int)(iEndPosition - iItemPosition));
             }
             Close();
         }
