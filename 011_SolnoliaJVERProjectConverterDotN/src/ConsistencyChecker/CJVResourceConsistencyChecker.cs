@@ -107,10 +107,10 @@ namespace Solnolia.JVERProjectConverterDotNet.ConsistencyChecker
                         while (itResources.MoveNext())
                         {
                             string resFilename = itResources.Current.GetAttribute(ResXML.PATH, projectNamespaceManager.DefaultNamespace);
-                            // Compares the whole attribute set against Directory, so only an entry
-                            // whose attributes are exactly Directory is skipped. GetAttributes
+                            // Tests only the Directory flag, so any folder entry is skipped
+                            // whatever other attributes it has. GetAttributes
                             // throws if the path does not exist, and nothing here catches that.
-                            if (!File.GetAttributes(Path.Combine(rootFolder, resFilename)).Equals(FileAttributes.Directory))
+                            if ((File.GetAttributes(Path.Combine(rootFolder, resFilename)) & FileAttributes.Directory) != FileAttributes.Directory)
                             {
                                 string resRelativePath = itResources.Current.GetAttribute(ResXML.RESOURCEPATH, projectNamespaceManager.DefaultNamespace);
 
@@ -137,9 +137,10 @@ namespace Solnolia.JVERProjectConverterDotNet.ConsistencyChecker
         /// </summary>
         private void AddResourceIncludes(string strResourceFile)
         {
+            XPathDocument xPDResourceFile = null;
             try
             {
-                XPathDocument xPDResourceFile = new XPathDocument(strResourceFile);
+                xPDResourceFile = new XPathDocument(strResourceFile);
 
                 XPathNavigator resourceFileNavigator = xPDResourceFile.CreateNavigator();
                 if (resourceFileNavigator != null)
@@ -178,6 +179,11 @@ namespace Solnolia.JVERProjectConverterDotNet.ConsistencyChecker
                 // remaining files; the rest of that file's includes are lost.
                 m_ConversionLogger.Log(JVConversionItem.ResourceConsistencyCheck, JVMessagetype.Exception, e.ToString());
                 Trace.WriteLine(e.ToString());
+
+                if (xPDResourceFile == null)
+                {
+                    m_ResourceFilesMap.Remove(strResourceFile);
+                }
             }
         }
 
