@@ -202,7 +202,7 @@ namespace Solnolia.JVERProjectConverterDotNet.JVER2STX
             int candidateUpdateInterval = Convert.ToInt32(newRow.Field<string>(ResXML.UPDATE_INTERVAL_MS));
             this.Project.SetActivePropertyForTagRow(existingRow, activeState);
             string messgage;
-            if (existingUpdateInterval <= candidateUpdateInterval)
+            if (existingUpdateInterval >= candidateUpdateInterval)
             {
                 messgage = string.Format(ResMsg.TAG_DELETED,
                     existingRow.Field<string>(ResXML.NAME),
