@@ -485,7 +485,7 @@ namespace Solnolia.JVERProjectConverterDotNet.JVER2STX
                             if (firstNewLineIndex > -1)
                             {
                                 if (firstNewLineIndex > 0)
-                                    prefix = sCodeLine.Substring(0, firstNewLineIndex - 1);
+                                    prefix = sCodeLine.Substring(0, firstNewLineIndex);
 
                                 sCodeLineTemp = sCodeLine.Substring(firstNewLineIndex + 1);
                             }
