@@ -117,9 +117,9 @@ namespace Solnolia.JVERProjectConverterDotNet.JVER2STX
                 if (!index.Equals(-1))
                 {
                     // The offset skips "tag=", which assumes the TAG constant has three
-                    // characters. The key is the text up to the first comma, so with
-                    // tag=Tag_1==0,expression=True the key is Tag_1==0 rather than Tag_1.
-                    value = value.Substring(index + 4).Split(new char[] { ',' })[0];
+                    // characters. The key is the text up to the first comma or comparison
+                    // operator, so with tag=Tag_1==0,expression=True the key is Tag_1.
+                    value = value.Substring(index + 4).Split(new char[] { ',', '=', '<', '>', '!' })[0];
                     if (!this._eventTagPropertyXmlNodes.ContainsKey(value))
                     {
                         this._eventTagPropertyXmlNodes.Add(value, new List<XElement>());
@@ -189,8 +189,8 @@ namespace Solnolia.JVERProjectConverterDotNet.JVER2STX
                     foreach (string item in propValue.Split(new char[] { ',' }))
                     {
                         // An item without tag= is copied unchanged. An item with tag= is replaced
-                        // wholesale by tag=<new name>, so any comparison that followed the tag
-                        // name in that item is dropped.
+                        // by tag=<new name>, followed by any comparison that followed the tag
+                        // name in that item.
                         if (item.IndexOf(ResXML.TAG + "=", StringComparison.OrdinalIgnoreCase) == -1)
                         {
                             propNewBuilder.Append(item);
@@ -198,7 +198,13 @@ namespace Solnolia.JVERProjectConverterDotNet.JVER2STX
                         }
                         else
                         {
+                            string tagText = item.Substring(item.IndexOf(ResXML.TAG + "=", StringComparison.OrdinalIgnoreCase) + 4);
+                            int opIndex = tagText.IndexOfAny(new char[] { '=', '<', '>', '!' });
                             propNewBuilder.Append(string.Format("{0}={1}", ResXML.TAG, newTagName));
+                            if (opIndex != -1)
+                            {
+                                propNewBuilder.Append(tagText.Substring(opIndex));
+                            }
                             propNewBuilder.Append(',');
                         }
                     }

@@ -59,9 +59,9 @@ namespace Solnolia.JVERProjectConverterDotNet.JVER2STX
           continue;
 
         // Skips the four characters of the tag key and the equals sign and takes text up to the
-        // next comma, so "Tag=Pump1,Op=2" yields "Pump1". The key is matched ignoring case but the
-        // name keeps its case.
-        var tagName = conditionsLine.Substring(tagPosition + 4).Split(',')[0];
+        // next comma or comparison operator, so "Tag=Pump1,Op=2" and "Tag=Pump1==0" yield "Pump1".
+        // The key is matched ignoring case but the name keeps its case.
+        var tagName = conditionsLine.Substring(tagPosition + 4).Split(',', '=', '<', '>', '!')[0];
         if (!eventTagPropertyXmlNodes.ContainsKey(tagName))
         {
           eventTagPropertyXmlNodes.Add(tagName, new List<XElement>());
@@ -102,7 +102,14 @@ namespace Solnolia.JVERProjectConverterDotNet.JVER2STX
             }
             else
             {
+              // A comparison that follows the tag name is kept.
+              string tagText = arg.Substring(arg.IndexOf(ResXML.TAG + "=", StringComparison.OrdinalIgnoreCase) + 4);
+              int opIndex = tagText.IndexOfAny(new char[] { '=', '<', '>', '!' });
               stringBuilder.Append(string.Format("{0}={1}", ResXML.TAG, newTagName));
+              if (opIndex != -1)
+              {
+                stringBuilder.Append(tagText.Substring(opIndex));
+              }
               stringBuilder.Append(',');
             }
           }
