@@ -162,9 +162,9 @@ namespace Solnolia.JVERProjectConverterDotNet.JVER2STX
         // other macros.
         if (code.Contains(ResXML.WRITETAG) || code.Contains(ResXML.READTAG))
         {
-          // The old name is matched only inside double quotes, and it is used unescaped, so regex
-          // characters in a tag name act as pattern syntax.
-          Regex regex = new Regex(Regex.Escape("\"") + oldTagName + Regex.Escape("\""));
+          // The old name is matched only inside double quotes, and it is escaped, so regex
+          // characters in a tag name match literally.
+          Regex regex = new Regex(Regex.Escape("\"") + Regex.Escape(oldTagName) + Regex.Escape("\""));
           if (regex.Match(code).Success)
           {
             code = regex.Replace(code, Regex.Escape("\"") + newTagName + Regex.Escape("\""));
