@@ -34,7 +34,7 @@ namespace Solnolia.JVERProjectConverterDotNet.Singletons
 
         /// <summary>
         /// Initialize runs here on first creation with an empty ProjectPath, so LoadPageIDs loads
-        /// nothing until a reset passes a path.
+        /// nothing here; Instance loads the page IDs once it has set the path.
         /// </summary>
         protected CJVObjectTemplateManager()
         {
@@ -62,15 +62,16 @@ namespace Solnolia.JVERProjectConverterDotNet.Singletons
         #region private_methods
 
         /// <summary>
-        /// The first call only constructs and ignores bReset and strProjectPath, so a first call to
-        /// InstanceReseted(path) does not set ProjectPath. Only later reset calls reinitialize with
-        /// the path.
+        /// The first call constructs, then sets ProjectPath from strProjectPath and loads its page
+        /// IDs. Later reset calls reinitialize with the path.
         /// </summary>
         private static CJVObjectTemplateManager Instance(bool bReset, string strProjectPath)
         {
             if (_instance == null)
             {
                 _instance = new CJVObjectTemplateManager();
+                _instance.ProjectPath = strProjectPath;
+                _instance.LoadPageIDs();
             }
             else if (bReset)
             {
@@ -505,12 +506,12 @@ namespace Solnolia.JVERProjectConverterDotNet.Singletons
             if (_mapObjectTemplates == null)
                 return strNextID;
 
-            // An unknown class gives a default struct whose template name is null, so the lookup
-            // below throws ArgumentNullException.
+            // An unknown class gives a default struct whose template name is null, so the result
+            // is empty.
             SJVClassInfo classInfo = GetClassInfo(eClassType);
 
             int nNextID;
-            if (!_mapObjectTemplates.TryGetValue(classInfo.m_strTemplateName, out nNextID))
+            if (classInfo.m_strTemplateName == null || !_mapObjectTemplates.TryGetValue(classInfo.m_strTemplateName, out nNextID))
             {
                 return strNextID;
             }
