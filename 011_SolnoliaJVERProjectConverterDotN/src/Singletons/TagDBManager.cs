@@ -110,7 +110,7 @@ namespace Solnolia.JVERProjectConverterDotNet.Singletons
 
             // The markup is built in a fixed order: optional P for indirect tags, the type char,
             // the register address, then optional type and dim attributes, then the item's own
-            // type attribute, and finally the closing quote and bracket.
+            // type attribute when the match has none, and finally the closing quote and bracket.
             xSourceValue.Append("<JW:DTAG name='");
 
             if (TagValidator.IsIndirect(m))
@@ -136,9 +136,12 @@ namespace Solnolia.JVERProjectConverterDotNet.Singletons
                 xSourceValue.Append(xArrayDimensionGroup.Value);
             }
 
-            // When the match carries its own type group, AppendTypeStr can add a second type
-            // attribute after it.
-            AppendTypeStr(item, xSourceValue);
+            // When the match carries its own type group, the item's type attribute is not added
+            // so the markup holds a single type attribute.
+            if (xTypeGroup == null || !xTypeGroup.Success)
+            {
+                AppendTypeStr(item, xSourceValue);
+            }
 
             xSourceValue.Append("'>");
 
