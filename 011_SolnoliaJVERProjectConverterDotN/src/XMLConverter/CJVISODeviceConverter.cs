@@ -169,7 +169,10 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
                     AutoGenerateGenericDisplay(isoDevice);
             }
             else
+            {
+                _isoDeciceProperties = new ISODeciceProperties();
                 AutoGenerateGenericDisplay(isoDevice);
+            }
             
             // Obsolete settings are removed first, and the new soft-key values are written
             // afterwards. This runs whichever way the values were obtained.
