@@ -644,10 +644,10 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
             foreach (XmlNode pathNode in Document.DocumentElement.SelectNodes(xpath))
             {
                 string localIncludedResource = pathNode.InnerText.ToLower();
+                string fullIncludedResource = JetFileUtils.MakeAbsolutePath(NewWorkingDirectory, localIncludedResource);
 
-                if (!includedResources.Contains(localIncludedResource))
+                if (!includedResources.Contains(localIncludedResource) && !includedResources.Any(r => string.Equals(r, fullIncludedResource, StringComparison.OrdinalIgnoreCase)))
                 {
-                    string fullIncludedResource = JetFileUtils.MakeAbsolutePath(NewWorkingDirectory, localIncludedResource);
                     includedResources.Add(fullIncludedResource);
 
                     // A copy of this converter's initial data with the name and both working
@@ -768,8 +768,8 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
 
         /// <summary>
         /// Real tab characters are turned into the two-character literal backslash-t; only the
-        /// first child node of each text element is changed, and that node is assumed to exist and
-        /// hold text.
+        /// first child node of each text element is changed, and that node is assumed to hold text;
+        /// text elements without child nodes are skipped.
         /// </summary>
         private void ReplaceTabs()
         {
@@ -785,6 +785,10 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
 
             foreach (XmlNode node in nodeList)
             {
+                if (node.ChildNodes.Count == 0)
+                {
+                    continue;
+                }
                 node.ChildNodes[0].Value = node.ChildNodes[0].Value.Replace("\t", "\\t");
             }
         }
