@@ -71,6 +71,20 @@ namespace Solnolia.JVERProjectConverterDotNet.Tests
             Assert.False(new CJVERProjectConverter().IsConversionNeeded(workspace, out _));
         }
 
+        // A project whose object pool cannot be read leaves the conversion unfinished, and that
+        // is reported as a failure, not as success.
+        [Fact]
+        public void ConversionOfAProjectWithoutObjectPoolFails()
+        {
+            string workspace = CreateWorkspace("NoPool", "5.6.0.0", string.Empty);
+            File.Delete(Path.Combine(_root, "NoPool", "P1", "P1.jop"));
+
+            var converter = new CJVERProjectConverter();
+            Assert.True(converter.IsConversionNeeded(workspace, out ConversionType type));
+            string directory = Path.GetDirectoryName(workspace);
+            Assert.False(converter.DoConvert(true, workspace, ref directory, type));
+        }
+
         // Outside ISO, a project needs a working set: an Application mask in its visualisation
         // folder. Older projects have no such folder at all. The conversion adds the mask, and
         // the next check finds it.

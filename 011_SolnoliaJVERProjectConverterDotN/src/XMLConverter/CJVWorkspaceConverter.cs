@@ -31,6 +31,7 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
             // the workspace folder so GetFullPath resolves them, and the finally block restores
             // it.
             string currentDirectory = System.IO.Directory.GetCurrentDirectory();
+            bool blResult = true;
 
             try
             {
@@ -143,6 +144,7 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
             }
             catch (Exception ex)
             {
+                blResult = false;
                 Log(JVMessagetype.Exception, ex.ToString());
                 System.Diagnostics.Trace.WriteLine(ex.ToString());
             }
@@ -152,8 +154,8 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
                 SaveDocument();
             }
 
-            // This always returns true, so in Convert it never clears an earlier failure.
-            return true;
+            // Returns false when the conversion stopped on an exception, so Convert reports the failure.
+            return blResult;
         }
 
         internal void RemoveTagDbArraySizeConversion_ConvertObjectPool_DynIOItems(XmlNode objectPoolRootNode, ref int convertionNodeCount)
