@@ -342,7 +342,7 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter.Communication
             // level are never removed here.
             string xpath = "//" + ResXML.OBJECT + "/" + ResXML.OBJECTS + "/" + ResXML.OBJECT;
             XmlNodeList nodeList = Document.DocumentElement.SelectNodes( xpath );
-            foreach ( XmlNode node in nodeList )
+            foreach ( XmlNode node in nodeList.Cast<XmlNode>().ToList() )
             {
                 // The object's ID is read from its JVSID attribute and checked against the known
                 // variable objects.
