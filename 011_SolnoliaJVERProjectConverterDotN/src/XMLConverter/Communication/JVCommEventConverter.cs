@@ -93,9 +93,9 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter.Communication
                         continue;
 
                     // The condition is rebuilt from the parsed numeric id, e.g. "X=0049" becomes
-                    // "Variable=49"; unlike OnDataChange conditions, no "@" prefix is written
-                    // here.
-                    strRes = "Variable=" + varid;
+                    // "Variable=@49", matching the object reference used by OnDataChange
+                    // conditions.
+                    strRes = "Variable=@" + varid;
                     XmlUtils.SetPropertyValue(nodeSubEvent, ResXML.CONDITIONS, strRes, false);
                 }
             }
