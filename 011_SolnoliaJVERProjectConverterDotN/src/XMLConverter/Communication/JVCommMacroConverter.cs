@@ -209,11 +209,16 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter.Communication
                                 // name found in an entry is handled, in this order. Branches
                                 // guarded by bFoundMessageBox fall through to later checks, and
                                 // finally to the verbatim copy, when no TAG slot was renamed.
-                                if (bFoundMessageBox && sCode.IndexOf(ResMacros.MESSAGEBOX, StringComparison.Ordinal) > -1)
+                                // An entry that does not split into exactly header plus call is
+                                // copied verbatim with its blank-line separator restored.
+                                if (sCode != "\0" && sCode.Split('\n').Length != 2)
                                 {
-                                    // In every branch, an entry that does not split into exactly
-                                    // header plus call produces no output. That entry is therefore
-                                    // absent from the rewritten code.
+                                    sMacroCommands += sCode + "\n\n";
+                                }
+                                else if (bFoundMessageBox && sCode.IndexOf(ResMacros.MESSAGEBOX, StringComparison.Ordinal) > -1)
+                                {
+                                    // In every branch below, the entry splits into exactly header
+                                    // plus call.
                                     string[] strCommands = sCode.Split('\n');
                                     if (strCommands.Length == 2)
                                     {
@@ -717,10 +722,11 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter.Communication
 
                     if (s == ',')
                     {
-                        // A comma inside quotes does not end the argument. The comma itself is not
-                        // added to the argument text.
+                        // A comma inside quotes does not end the argument. The comma itself is
+                        // kept in the argument text.
                         if (bInQuote)
                         {
+                            result[nIdx] += s;
                             continue;
                         }
                         nIdx++;
