@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Diagnostics;
 using System.Xml;
 using Solnolia.JVERProjectConverterDotNet.Resources;
@@ -73,7 +74,7 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
             if (resourceNodes == null)
                 return;
 
-            foreach (XmlNode node in resourceNodes)
+            foreach (XmlNode node in resourceNodes.Cast<XmlNode>().ToList())
             {
                 // Keys are matched exactly, including case. Mapped values are written in upper
                 // case.
