@@ -172,12 +172,12 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
                 var encoding = Encoding.Unicode;
                 var text = encoding.GetString(System.Convert.FromBase64String(code));
 
-                var cmp = new Regex(".*" + ResXML.GETRESOURCE + Regex.Escape("(\"") + "(.*)" + Regex.Escape("\")") + ".*");
+                var cmp = new Regex(ResXML.GETRESOURCE + Regex.Escape("(\"") + "([^\"]*)" + Regex.Escape("\")"));
                 var ev = new MatchEvaluator(match =>
                                                 {
                                                     if (match.Groups.Count.Equals(2))
                                                     {
-                                                        string replaceAs = string.Empty;
+                                                        string replaceAs = match.Value;
 
                                                         // Ids are uppercased before the lookup, so the map
                                                         // keys are expected to be uppercase. The rewritten
@@ -833,7 +833,7 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
                 return;
             }
 
-            var idx = text.LastIndexOf(")", StringComparison.Ordinal);
+            var idx = text.IndexOf(")", cmp.Match(text).Index, StringComparison.Ordinal);
             text = text.Substring(0, idx) + ", \"" + defaultValueForParameter + text.Substring(idx - 1);
             text = System.Convert.ToBase64String(encoding.GetBytes(text));
             XmlUtils.SetPropertyValue(macros, ResXML.CODE, text, false);
