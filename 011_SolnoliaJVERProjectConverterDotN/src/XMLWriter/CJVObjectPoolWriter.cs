@@ -229,7 +229,7 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLWriter
         {
             if (eClassType.Equals(JVClassType.ctGroup) == true)
             {
-                string xPath = string.Format("/{0}/{1}", ResXML.COMPONENTS, ResXML.COMPONENT);
+                string xPath = string.Format("{0}/{1}", ResXML.COMPONENTS, ResXML.COMPONENT);
                 XmlNodeList xmlListComponents = xmlSourceNode.SelectNodes(xPath);
 
                 if (xmlListComponents != null &&
@@ -951,7 +951,10 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLWriter
             ResolveGridResources(xmlNodePropertySheet, strJVSIDObject);
             // The input dialog step needs the imported data node. When the source has no grid data
             // this node is null.
-            ResolveInputDialogProperties(xmlNodeData, strJVSIDObject);
+            if (xmlNodeData != null)
+            {
+                ResolveInputDialogProperties(xmlNodeData, strJVSIDObject);
+            }
 
             ImportAndAppendDynamics(xmlSourceNode, xmlTargetNode);
             ImportAndAppendEvents(xmlSourceNode, xmlTargetNode);
@@ -1602,10 +1605,9 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLWriter
             // mask extension followed by a closing quote and parenthesis.
             Regex regexNavigation = new Regex(sbMaskMacro.ToString());
 
-            // Only the first match decides which mask file name to look for. The replacement below
-            // then applies to every match in the code.
-            Match match = regexNavigation.Match(strMacroCode);
-            if (match.Success == true)
+            // Each match decides which mask file name to look for. The replacement below then
+            // applies to the text of that match.
+            foreach (Match match in regexNavigation.Matches(strMacroCode))
             {
                 // interesting task:
                 // oldSketchFile masks use relative paths without subfolder (windows/openVen.jvi)
@@ -1644,10 +1646,10 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLWriter
                         // NAVIGATE("Windows/Sub/open.jvi").
                         string strFixedPath = string.Format("{0}(\"{1}\")", ResMacros.NAVIGATE, strRelativePath);
 
-                        // Every file whose name ends with the matched mask file name rewrites
-                        // every navigate call in the code, so each later match overwrites the
-                        // earlier ones and the last matching file wins.
-                        strMacroCode = regexNavigation.Replace(strMacroCode, strFixedPath);
+                        // The first file whose name ends with the matched mask file name
+                        // rewrites the navigate calls with that matched text. Later files find
+                        // nothing left to replace.
+                        strMacroCode = strMacroCode.Replace(match.Value, strFixedPath);
                     }
                 }
         }
