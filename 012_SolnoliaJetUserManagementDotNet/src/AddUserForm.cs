@@ -115,9 +115,10 @@ namespace Solnolia.JetUserManagementDotNet
         /// <returns>True if the user-name is valide.</returns>
         private bool IsValideUserName()
         {
-            if (m_JetUserManagement.JetUserDictionary.ContainsKey(m_TextBoxUserName.Text))
+            bool isEmptyName = string.IsNullOrEmpty(m_TextBoxUserName.Text);
+            if (isEmptyName || m_JetUserManagement.JetUserDictionary.ContainsKey(m_TextBoxUserName.Text))
             {
-                if (MessageBox.Show(Resources.DUPLICATE_NAME, Resources.ERROR, MessageBoxButtons.RetryCancel, MessageBoxIcon.Hand).Equals(DialogResult.Retry))
+                if (MessageBox.Show(isEmptyName ? "A user name must be entered." : Resources.DUPLICATE_NAME, Resources.ERROR, MessageBoxButtons.RetryCancel, MessageBoxIcon.Hand).Equals(DialogResult.Retry))
                 {
                     // On retry the name stays in the box, selected, so it can be typed over at
                     // once.
