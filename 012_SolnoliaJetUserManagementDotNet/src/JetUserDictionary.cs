@@ -86,7 +86,7 @@ namespace Solnolia.JetUserManagementDotNet
             if (jetUser != null)
             {
                 // Ignore if the two usernames are the same.
-                if (jetUser.Username.Equals(strNewUserName))
+                if (jetUser.Username.Equals(strNewUserName) || JetUserExists(strNewUserName))
                 {
                     return false;
                 }

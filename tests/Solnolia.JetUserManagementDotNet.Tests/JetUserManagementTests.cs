@@ -138,5 +138,14 @@ namespace Solnolia.JetUserManagementDotNet.Tests
             Assert.True(admin.Login("pw"));
             Assert.True(jum.IsAdministrator("Chief"));
         }
+
+        [Fact]
+        public void RenameToATakenNameIsRefused()
+        {
+            var jum = Open();
+            LoginAdministrator(jum);
+            Assert.False(jum.ChangeUserName("Guest", jum.LoggedInUser));
+            Assert.True(jum.IsAdministrator("Administrator"));
+        }
     }
 }
