@@ -260,6 +260,7 @@ namespace Solnolia.JVWorkspaceModel.Hardware
       catch (Exception ex)
       {
         Trace.TraceError(string.Format("Error saving controller '{0}'\nErrorMsg: {1}", _controllerData.ControllerName, ex.Message));
+        throw;
       }
     }
 
