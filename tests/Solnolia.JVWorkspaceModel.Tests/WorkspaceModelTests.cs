@@ -90,6 +90,33 @@ namespace Solnolia.JVWorkspaceModel.Tests
             Assert.Equal("10.0.0.7", XmlUtils.GetXmlPropertyValueByDispId(HardwareNode(hardware, "PLC1"), "ID_IPADDRESS"));
         }
 
+        // Old displays (MT43, 430T) have no ServiceID in the hardware file; it is read from the .jvd by the display's name.
+        [Fact]
+        public void W3_OldDisplayWithoutServiceId_IsLoadedFromTheDeviceFile()
+        {
+            var project = NewProject(out var workspaceFile);
+            Assert.True(Model.SaveWorkspace(true, true));
+            Model.CloseWorkspace();
+            var jhw = new XmlDocument();
+            jhw.Load(Path.ChangeExtension(project.ItemPath, ".jhw"));
+            var display = (XmlElement)jhw.SelectSingleNode("JetViewSoft-Hardware-Tree/HardwareList/Hardware[@Name='Display1']");
+            string serviceId = display.GetAttribute("ServiceID");
+            display.RemoveAttribute("ServiceID");
+            display.SetAttribute("Name", "Operator's panel");
+            jhw.Save(Path.ChangeExtension(project.ItemPath, ".jhw"));
+            var jvd = new XmlDocument();
+            var device = (XmlElement)jvd.AppendChild(jvd.CreateElement("JVS-ISO-Device-Manager")).AppendChild(jvd.CreateElement("ISO-Device"));
+            device.SetAttribute("Name", "Operator's panel");
+            device.SetAttribute("ServiceID", serviceId);
+            jvd.Save(Path.ChangeExtension(project.ItemPath, ".jvd"));
+
+            Assert.True(Model.LoadWorkspace(workspaceFile, false));
+
+            var loaded = (Hardware.JVDisplayItem)Model.WorkspaceItem.Projects.Single().HardwareItem.DisplayListItem.Items.Single();
+            Assert.Equal("Operator's panel", loaded.Name);
+            Assert.Equal(serviceId, loaded.ServiceID_RelativePath);
+        }
+
         [Fact]
         public void W4_ResourceTextsLanguagesUndoRedoCsvAndRuntimeIds_AreSaved()
         {

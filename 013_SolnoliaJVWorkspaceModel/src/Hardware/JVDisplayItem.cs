@@ -86,8 +86,16 @@ namespace Solnolia.JVWorkspaceModel.Hardware
         if (displayDoc.DocumentElement == null)
           return;
 
-        // The name goes into the XPath unescaped, so a quote in the name breaks the query.
-        XmlNode jvdNode = displayDoc.DocumentElement.SelectSingleNode(string.Format("{0}[@{1}='{2}']", ResXML.ISO_DEVICE, ResXML.NAME, Name));
+        // The name is compared directly rather than placed into the XPath query.
+        XmlNode jvdNode = null;
+        foreach (XmlNode isoNode in displayDoc.DocumentElement.SelectNodes(ResXML.ISO_DEVICE))
+        {
+          if (isoNode.Attributes != null && isoNode.Attributes[ResXML.NAME] != null && isoNode.Attributes[ResXML.NAME].Value == Name)
+          {
+            jvdNode = isoNode;
+            break;
+          }
+        }
         if (jvdNode != null)
         {
           ServiceID_RelativePath = XmlUtils.GetXmlNodeAttribute(jvdNode, ResXML.SERVICEID);
