@@ -90,6 +90,22 @@ namespace Solnolia.JVWorkspaceModel.Tests
             Assert.Equal("10.0.0.7", XmlUtils.GetXmlPropertyValueByDispId(HardwareNode(hardware, "PLC1"), "ID_IPADDRESS"));
         }
 
+        [Fact]
+        public void W3_ProjectWithoutHardwareFile_OpensWithEmptyHardwareAndSavesIt()
+        {
+            var project = NewProject(out var workspaceFile);
+            Assert.True(Model.SaveWorkspace(true, true));
+            Model.CloseWorkspace();
+            File.Delete(Path.ChangeExtension(project.ItemPath, ".jhw"));
+
+            Assert.True(Model.LoadWorkspace(workspaceFile, false));
+            var hardware = Model.WorkspaceItem.Projects.Single().HardwareItem;
+
+            Assert.Empty(hardware.DisplayListItem.Items);
+            Assert.True(hardware.SaveToFile(false));
+            Assert.True(File.Exists(hardware.ItemPath));
+        }
+
         // Old displays (MT43, 430T) have no ServiceID in the hardware file; it is read from the .jvd by the display's name.
         [Fact]
         public void W3_OldDisplayWithoutServiceId_IsLoadedFromTheDeviceFile()

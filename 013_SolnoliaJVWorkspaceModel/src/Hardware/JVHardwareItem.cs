@@ -209,6 +209,8 @@ namespace Solnolia.JVWorkspaceModel.Hardware
 
 				LoadItems();
 			}
+			else
+				Create();
 
 			SetDisplayTypeFromISODeviceManagerFile();
 		}
