@@ -280,9 +280,12 @@ namespace Solnolia.JVWorkspaceModel.ResourceManagement
                 return false;
             string select = string.Format("{0} = '{1}'", ResXML.RESOURCEID, EscapeFilterValue(oldResourceId));
             DataRow[] dataRows = DataTableJverIds.Select(select);
-            // The new id is not checked for duplicates; renaming to an id that already exists
-            // leaves two rows with the same resource id.
+            // Renaming to an id that another row already holds is refused, so each resource id
+            // stays unique.
             if (!dataRows.Length.Equals(1))
+                return false;
+            DataRow[] clashRows = DataTableJverIds.Select(string.Format("{0} = '{1}'", ResXML.RESOURCEID, EscapeFilterValue(newResourceId)));
+            if (clashRows.Length > 1 || (clashRows.Length == 1 && clashRows[0] != dataRows[0]))
                 return false;
             dataRows[0][ResXML.RESOURCEID] = newResourceId;
             return true;
