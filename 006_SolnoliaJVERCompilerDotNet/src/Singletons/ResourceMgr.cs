@@ -97,27 +97,22 @@ namespace Solnolia.JVERCompilerDotNet.Singletons
                             writerOutput.Write(resourceLanguage.IsDefault ? 1 : 0);
 
                             // The count covers only rows that WriteResourceId stores; rows whose ID
-                            // cannot be split or whose value is missing write nothing.
-                            int writtenCount = 0;
-                            foreach (DataRow row in jverIdsDataTable.Rows)
-                            {
-                                string rowFullId = row[ResXML.RESOURCEID].ToString();
-                                string rowNamespace = string.Empty;
-                                string rowId = string.Empty;
-                                if (_resourceManager.SplitNamespaceIdString(rowFullId, ref rowNamespace, ref rowId)
-                                    && _resourceManager.GetResourceValue(rowFullId, resourceLanguage.Name, out string _, out _, out int _, true))
-                                {
-                                    writtenCount++;
-                                }
-                            }
-                            writerOutput.Write(writtenCount);
+                            // cannot be split or whose value is missing write nothing. Its place is
+                            // kept here and filled in once the rows are written.
+                            long countPosition = writerOutput.BaseStream.Position;
+                            writerOutput.Write(0);
 
                             // we only need the JverIdsDataTable because it includes references to all resources
 
+                            int writtenCount = 0;
                             foreach (DataRow row in jverIdsDataTable.Rows)
                             {
-                                WriteResourceId(resourceLanguage.Name, row, writerOutput);
+                                if (WriteResourceId(resourceLanguage.Name, row, writerOutput))
+                                    writtenCount++;
                             }
+
+                            writerOutput.Seek((int)countPosition, SeekOrigin.Begin);
+                            writerOutput.Write(writtenCount);
 
                             writerOutput.Flush();
                             stream.Flush();
@@ -136,7 +131,7 @@ namespace Solnolia.JVERCompilerDotNet.Singletons
 
         }
 
-        internal static void WriteResourceId(string projectLanguageName, DataRow dataRowJverIds, CompilerStreamWriter streamWriterOutput)
+        internal static bool WriteResourceId(string projectLanguageName, DataRow dataRowJverIds, CompilerStreamWriter streamWriterOutput)
         {
             //Writes internal id of the resource, the namespace and resource id and longer resource id in an exact format
             string resourceFullId = dataRowJverIds[ResXML.RESOURCEID].ToString();
@@ -146,7 +141,7 @@ namespace Solnolia.JVERCompilerDotNet.Singletons
             if (!_resourceManager.SplitNamespaceIdString(resourceFullId, ref resNamespace, ref resId))
             {
                 ErrorLogger.Log(3604, new object[] { resourceFullId });
-                return;
+                return false;
             }
 
             Resource resource = _resourceManager.GetResource(resNamespace, true);
@@ -167,10 +162,12 @@ namespace Solnolia.JVERCompilerDotNet.Singletons
 
                 ResourceItem resourceItem = new ResourceItem(resource.FullFilePath, jverId, resourceFullId, resourceType, resourceValue);
                 resourceItem.Save(streamWriterOutput);
+                return true;
             }
             else
             {
                 ErrorLogger.Log(3603, new object[] { resourceFullId, resourceValue });
+                return false;
             }
         }
 
