@@ -198,13 +198,7 @@ namespace Solnolia.JVERProjectConverterDotNet.JVER2STX
                         }
                         else
                         {
-                            string tagText = item.Substring(item.IndexOf(ResXML.TAG + "=", StringComparison.OrdinalIgnoreCase) + 4);
-                            int opIndex = tagText.IndexOfAny(new char[] { '=', '<', '>', '!' });
-                            propNewBuilder.Append(string.Format("{0}={1}", ResXML.TAG, newTagName));
-                            if (opIndex != -1)
-                            {
-                                propNewBuilder.Append(tagText.Substring(opIndex));
-                            }
+                            propNewBuilder.Append(RenameTagInConditionItem(item, newTagName));
                             propNewBuilder.Append(',');
                         }
                     }
@@ -218,6 +212,17 @@ namespace Solnolia.JVERProjectConverterDotNet.JVER2STX
             }
             // rename all event properties in the object pool
             objectPool.RenameTagInMaskEvents(oldTagName, newTagName, this.MaskRelativePath);
+        }
+
+        /// <summary>
+        /// Gives tag=&lt;new name&gt; followed by any comparison that followed the tag name in the
+        /// condition item, e.g. "Tag=Pump1==0" becomes "Tag=Pump2==0".
+        /// </summary>
+        internal static string RenameTagInConditionItem(string item, string newTagName)
+        {
+            string tagText = item.Substring(item.IndexOf(ResXML.TAG + "=", StringComparison.OrdinalIgnoreCase) + 4);
+            int opIndex = tagText.IndexOfAny(new char[] { '=', '<', '>', '!' });
+            return string.Format("{0}={1}", ResXML.TAG, newTagName) + (opIndex != -1 ? tagText.Substring(opIndex) : string.Empty);
         }
 
         private void RenameTagInObjectPoolObjectDynamics(string oldTagName, string newTagName, ObjectPool objectPool)

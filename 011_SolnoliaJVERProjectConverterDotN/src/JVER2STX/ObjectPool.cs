@@ -103,13 +103,7 @@ namespace Solnolia.JVERProjectConverterDotNet.JVER2STX
             else
             {
               // A comparison that follows the tag name is kept.
-              string tagText = arg.Substring(arg.IndexOf(ResXML.TAG + "=", StringComparison.OrdinalIgnoreCase) + 4);
-              int opIndex = tagText.IndexOfAny(new char[] { '=', '<', '>', '!' });
-              stringBuilder.Append(string.Format("{0}={1}", ResXML.TAG, newTagName));
-              if (opIndex != -1)
-              {
-                stringBuilder.Append(tagText.Substring(opIndex));
-              }
+              stringBuilder.Append(Mask.RenameTagInConditionItem(arg, newTagName));
               stringBuilder.Append(',');
             }
           }
