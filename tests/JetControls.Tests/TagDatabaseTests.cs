@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.DataModels;
 using Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.ViewModels;
@@ -40,6 +41,13 @@ namespace JetControls.Tests
             finally
             {
                 _host.Window.Model.WorkspaceItem.ActiveProject = _host.Iso;
+                // The tag database is watched every second until its file is gone: it goes here, while the views are there
+                // to hear of it, not with the host's folder after the window is closed (the deleted event then reached the
+                // disposed workspace view on a pool thread and ended the test run while later test classes still ran).
+                var watched = ((JVTagDbFileItem)_host.Window.Model.GetFileItemsByType(_host.Stx, WorkspaceItemType.JetFileTAE, true).Single(i => i.Guid == added.Guid)).TagDBFile;
+                File.Delete(watched.FullFilePath);
+                for (int i = 0; i < 50 && watched.FileExists; i++)
+                    Thread.Sleep(100);
             }
         }
     }
