@@ -662,7 +662,7 @@ namespace Solnolia.JVWorkspaceModel.ResourceManagement
         //Note: This is helpful in case of Display item cloning and also resource cloning from Template Project to Project
         public object Clone()
         {
-            Resource clone = new Resource(FullFilePath, ProjectItem, JverIds, ResourceIdFormatString)
+            Resource clone = new Resource(FullFilePath, ProjectItem, JverIds, ResourceNamespace)
             {
                 DataSetResources = DataSetResources.Copy(),
                 ResourceFileType = ResourceFileType
