@@ -281,6 +281,27 @@ namespace Solnolia.JVWorkspaceModel.Tests
             Assert.Equal("Title", value);
         }
 
+        [Fact]
+        public void HardwareResourceCsvImport_PutsEachLanguageColumnIntoItsLanguage()
+        {
+            var project = NewProject(out _, TestHost.IsoPlatform);
+            var resource = project.ResourceManager.GetResource(project.HardwareResource.Guid);
+            // a file of another project: its first language is unknown here, then English and German
+            var csv = Path.Combine(project.ProjectPath, "Hardware.csv");
+            File.WriteAllLines(csv, new[]
+            {
+                $"{ResResourceManagement.CSV_SYSTEM_INFO} - {ResXML.PRODUCTVERSION}: 5.7.2.7013 - {ResXML.RESOURCEFILETYPE}: {resource.ResourceFileType}",
+                $"{ResResourceManagement.DISPLAYS}\t\tDisplay1\tDisplay1\tDisplay1",
+                $"{ResXML.TYPE}\t{ResXML.ID}\t{ResResourceManagement.MAXLENGTH}\tKlingon\tEnglish\tGerman",
+                $"{ResourceType.TEXT}\tID_TITLE\t\t\"x\"\t\"Title\"\t\"Titel\"",
+            }, System.Text.Encoding.Unicode);
+
+            Assert.True(project.ResourceManager.ResourceImportFromCsv(project.HardwareResource.Guid, csv, out var message), message);
+
+            var row = resource.DataTableResources.Select("ID = 'ID_TITLE'").Single();
+            Assert.Equal(new object[] { "Title", "Titel" }, new[] { row["English"], row["German"] });
+        }
+
         [Theory]
         [InlineData("2.3.0.973", false)] // older than 2.3.0.974: refused
         [InlineData("3.0.1.1867", true)] // older than 3.0.1.1868: opened for conversion

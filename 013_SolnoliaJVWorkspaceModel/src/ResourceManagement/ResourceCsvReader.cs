@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using Solnolia.Common.Contracts.Conversion;
@@ -23,6 +24,9 @@ namespace Solnolia.JVWorkspaceModel.ResourceManagement
       private readonly string         _csvFullFileName;
       private readonly List<string>   _displays;
       private readonly List<string>   _languages;
+      // All entries of the displays line and of the language header, in file order.
+      private readonly List<string>   _headerDisplays;
+      private readonly List<string>   _headerLanguages;
       private StreamReader            _csvStreamReader;
       private List<StringBuilder>     _formatedlines;
       private int _formatedLinesOffset;
@@ -51,6 +55,8 @@ namespace Solnolia.JVWorkspaceModel.ResourceManagement
          _jverIds          = jverIds;
          _displays         = new List<string>();
          _languages        = new List<string>();
+         _headerDisplays   = new List<string>();
+         _headerLanguages  = new List<string>();
          ImportMessages    = new StringBuilder();
       }
 
@@ -184,16 +190,33 @@ namespace Solnolia.JVWorkspaceModel.ResourceManagement
             {
                foreach (string display in _displays)
                {
-                  filterExpression = String.Format("{0} = '{1}' AND {2} = '{3}'", ResXML.ID, splittedResourceSplittedLine[1], ResResourceManagement.DISPLAYNAME, display.Replace("'", "''"));
+                  filterExpression = String.Format("{0} = '{1}' AND [{2}] = '{3}'", ResXML.ID, splittedResourceSplittedLine[1], ResResourceManagement.DISPLAYNAME, display.Replace("'", "''"));
                   var rowsResources2 = _resource.DataTableResources.Select(filterExpression);
-                  var value = splittedResourceSplittedLine.Length > dataRowLanguagesStartIndex ? splittedResourceSplittedLine[dataRowLanguagesStartIndex] : string.Empty;
-                  value = value.TrimStart('"');
-                  value = value.TrimEnd('"');
+                  if (rowsResources2.Length == 0)
+                  {
+                     DataRow newDataRow            = _resource.DataTableResources.NewRow();
+                     newDataRow[ResResourceManagement.DISPLAYGUID] = _resource.GetDisplayGuid(display);
+                     newDataRow[ResResourceManagement.DISPLAYNAME] = display;
+                     newDataRow[ResXML.TYPE]                       = newResourceRow[ResXML.TYPE];
+                     newDataRow[ResXML.ID]                         = newResourceRow[ResXML.ID];
+                     newDataRow[ResXML.MAXLENGTH]                  = newResourceRow[ResXML.MAXLENGTH];
+                     _resource.DataTableResources.Rows.Add(newDataRow);
+                     rowsResources2 = new[] { newDataRow };
+                  }
+                  // The value lies in the header column that names both this language and this display.
+                  dataRowLanguagesStartIndex = 3 + _headerLanguages.Zip(_headerDisplays, (l, d) => l == language && d == display).ToList().IndexOf(true);
+                  var value = dataRowLanguagesStartIndex > 2 && splittedResourceSplittedLine.Length > dataRowLanguagesStartIndex ? splittedResourceSplittedLine[dataRowLanguagesStartIndex] : string.Empty;
+                  if (value.Length > 0 && value[0] == '"')
+                  {
+                     value = value.Substring(1);
+                  }
+                  if (value.Length > 0 && value[value.Length - 1] == '"')
+                  {
+                     value = value.Substring(0, value.Length - 1);
+                  }
                   value = value.Replace(@"""""", @"""");
-                  // Assumes exactly one row per ID and display; a display with no matching row
-                  // throws here.
+                  // Assumes at most one row per ID and display; a missing row is created above.
                   rowsResources2[0][language] = value;
-                  dataRowLanguagesStartIndex++;
                }
             }
          }
@@ -274,7 +297,7 @@ namespace Solnolia.JVWorkspaceModel.ResourceManagement
 
                // The column follows the language's position in the header, so skipped languages
                // still use up their column.
-               dataRowLanguagesStartIndex = 3 + i;
+               dataRowLanguagesStartIndex = 3 + _headerLanguages.IndexOf(language);
                var value = splittedResourceSplittedLine.Length > dataRowLanguagesStartIndex ? splittedResourceSplittedLine[dataRowLanguagesStartIndex] : string.Empty;
                // Strips at most one quote from each end and then turns doubled quotes back into
                // one. This reverses the writer's escaping: "a""b" becomes a"b.
@@ -377,9 +400,10 @@ namespace Solnolia.JVWorkspaceModel.ResourceManagement
 
                   for (int i = 1; i < csvLineSplittedAtTab.Length; i++)
                   {
+                     _headerDisplays.Add(csvLineSplittedAtTab[i]);
                      if (!_displays.Contains(csvLineSplittedAtTab[i]))
                      {
-                        if (_resource.DataTableDisplays.Select(String.Format("{0} = '{1}'",
+                        if (_resource.DataTableDisplays.Select(String.Format("[{0}] = '{1}'",
                                                                ResResourceManagement.DISPLAYNAME, csvLineSplittedAtTab[i].Replace("'", "''"))).Length != 0)
                         {
                            _displays.Add(csvLineSplittedAtTab[i]);
@@ -415,6 +439,7 @@ namespace Solnolia.JVWorkspaceModel.ResourceManagement
 
                   for (int i = 3; i < csvLineSplittedAtTab.Length; i++)
                   {
+                     _headerLanguages.Add(csvLineSplittedAtTab[i]);
                      if (!_languages.Contains(csvLineSplittedAtTab[i]))
                      {
                         IsoLanguage isoLanguage = _resource.ProjectItem.IsoLanguagesManager.GetIsoLanguageByName(csvLineSplittedAtTab[i]);
