@@ -236,7 +236,7 @@ namespace Solnolia.JVWorkspaceModel.ResourceManagement
                 var devices = ResourceDoc.Root.Element(ResXML.ISODEVICES);
                 if (devices != null)
                 {
-                    foreach (XElement display in devices.Elements(ResXML.ISODEVICE))
+                    foreach (XElement display in new List<XElement>(devices.Elements(ResXML.ISODEVICE)))
                     {
                         ReadHardwareDisplay(display);
                     }
@@ -303,7 +303,7 @@ namespace Solnolia.JVWorkspaceModel.ResourceManagement
 
         private void ReadHardwareResource(XElement resource)
         {
-            foreach (XElement display in resource.Elements(ResXML.ISODEVICE))
+            foreach (XElement display in new List<XElement>(resource.Elements(ResXML.ISODEVICE)))
             {
                 var displayItem = HardwareItem.DisplayListItem.GetByGuid(new Guid(display.Attribute(ResXML.GUID).Value));
                 if (displayItem == null)
