@@ -262,16 +262,17 @@ namespace Solnolia.JVWorkspaceModel.Utilities
                         // For navigation the first argument is taken from the whole line, with
                         // newlines, the command name, parentheses and quotes stripped.
                         var sVarTokens = sLine.Trim('\n').Replace(sCommandName, string.Empty).Trim('(', ')', '"').Split(',');
+                        var sTarget = sLine;
                         if (sVarTokens.Length > 0)
                         {
-                            sLine = sVarTokens[0].Trim('"');
+                            sTarget = sVarTokens[0].Trim('"');
                         }
                         // just return if no pointer to convert
-                        if (!sLine.StartsWith("+"))
+                        if (!sTarget.StartsWith("+"))
                         {
                             return sLine;
                         }
-                        var pointer = new IntPtr(JVConvert.toInt(sLine.TrimStart('+')));
+                        var pointer = new IntPtr(JVConvert.toInt(sTarget.TrimStart('+')));
                         // The pointer must resolve to a MaskItem; otherwise the line is not marked
                         // as modified.
                         var maskItem = objectPool.GetObjectPoolItemByRawPtr(pointer) as MaskItem;
@@ -341,14 +342,14 @@ namespace Solnolia.JVWorkspaceModel.Utilities
                     }
                     else if (sCommandName == ResMacros.NAVIGATE)
                     {
-                        sLine = sLine.Trim('\n').Replace(sCommandName, string.Empty).Trim('(', ')');
+                        var sArgs = sLine.Trim('\n').Replace(sCommandName, string.Empty).Trim('(', ')');
                         // A navigation target without quotes is returned as is and not marked as
                         // modified.
-                        if (sLine.IndexOf('"') < 0)
+                        if (sArgs.IndexOf('"') < 0)
                         {
                             return sLine;
                         }
-                        var sVarTokens = sLine.Split(',');
+                        var sVarTokens = sArgs.Split(',');
                         var sRelativePath = string.Empty;
                         if (sVarTokens.Length > 0)
                         {
