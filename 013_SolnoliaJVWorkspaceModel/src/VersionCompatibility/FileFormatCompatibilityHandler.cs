@@ -168,6 +168,7 @@ namespace Solnolia.JVWorkspaceModel.VersionCompatibility
                         // the current element.
                         string strNode =  currentNodeName + "[" + nCounter.ToString() + "]";
                         stack.Push(strNode);
+                        bool bIsEmptyElement = reader.IsEmptyElement;
 
                         // add the XPath
                         strNode = "";
@@ -203,20 +204,25 @@ namespace Solnolia.JVWorkspaceModel.VersionCompatibility
                                 // A marker named after its own element refers to the element
                                 // itself; any other name is appended as ".attribute", so "__Color"
                                 // gives ".Color".
+                                string strPath = strNode;
                                 if (!strAttribute.Equals(currentNodeName, StringComparison.OrdinalIgnoreCase))
                                 {
-                                    strNode = strNode + "." + strAttribute;
+                                    strPath = strNode + "." + strAttribute;
                                 }
 
-                                AddKey(sFilePath, key, relevance, strNode);
+                                AddKey(sFilePath, key, relevance, strPath);
 
                                 bIsDifference = true;
                             }
                         }
+                        if (bIsEmptyElement)
+                        {
+                            stack.Pop();
+                        }
                         break;
 
-                    // Self-closing elements raise no EndElement, so their segment stays on the
-                    // stack and later paths include it.
+                    // Self-closing elements raise no EndElement, so their segment is popped right
+                    // after their attributes are read.
                     case XmlNodeType.EndElement:
                         // found a closing element
                         stack.Pop();
