@@ -30,6 +30,7 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService
         private string _selectedPriorities;
         private readonly PriorityChecker _prioChecker;
         private string _sortedPriorities = string.Empty;
+        private string _sortedSource;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="AlarmControlFilter" /> class.
@@ -132,14 +133,16 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService
         {
             get
             {
-                // Recomputes while the filter is modified, while the cache is blank, or while the
-                // cache still equals the raw input, for example after a failed sort. Otherwise the
-                // cached result is returned.
-                if (Modified || string.IsNullOrWhiteSpace(_sortedPriorities) || string.Equals(_sortedPriorities, _selectedPriorities))
+                // Recomputes while the filter is modified, while the cache is blank, while the raw
+                // input differs from the one the cache was built from, or while the cache still
+                // equals the raw input, for example after a failed sort. Otherwise the cached
+                // result is returned.
+                if (Modified || string.IsNullOrWhiteSpace(_sortedPriorities) || !string.Equals(_sortedSource, _selectedPriorities) || string.Equals(_sortedPriorities, _selectedPriorities))
                 {
                     string sortedPriorities;
                     // If Compute fails, the raw string is used unchanged.
                     _sortedPriorities = _prioChecker.Compute(_selectedPriorities, out sortedPriorities) ? sortedPriorities : _selectedPriorities;
+                    _sortedSource = _selectedPriorities;
                 }
 
                 return _sortedPriorities;
