@@ -462,15 +462,14 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService
             tempId = AlarmXmlDocument.GetAttributeValueAsInt(myNode, "FontColumnHeader", -1);
             if (tempId >= 0 && project != null)
             {
-                // Unlike the general font, the column header and row header fonts go through their
-                // setters, so a found id marks the service modified and raises the header font
-                // notification.
-                FontColumnHeader = project.ObjectPool.GetObjectPoolItemById((uint)tempId);
+                // Like the general font, the column header and row header fonts are written to
+                // their fields, so loading does not mark the service modified.
+                _fontColumnHeader = project.ObjectPool.GetObjectPoolItemById((uint)tempId);
             }
             tempId = AlarmXmlDocument.GetAttributeValueAsInt(myNode, "FontRowHeader", -1);
             if (tempId >= 0 && project != null)
             {
-                FontRowHeader = project.ObjectPool.GetObjectPoolItemById((uint)tempId);
+                _fontRowHeader = project.ObjectPool.GetObjectPoolItemById((uint)tempId);
             }
 
             // Recreate the eventListControl
