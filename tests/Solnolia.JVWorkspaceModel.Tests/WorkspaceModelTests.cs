@@ -7,6 +7,7 @@ using System.Xml;
 using NormeTra.UaBase;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.Xml;
+using Solnolia.Common.DataTypes.JetViewSystem;
 using Solnolia.Common.DataTypes.Resources;
 using Solnolia.Common.JetViewSystem.Display;
 using Solnolia.Common.JetViewSystem.Hardware;
@@ -206,6 +207,24 @@ namespace Solnolia.JVWorkspaceModel.Tests
             Assert.Equal("Root/Motor/Overheat/Hot", trigger.GetFullPathName("/"));
             Assert.Equal(TriggerComparerType.GreaterOrEquals, trigger.Comparer.Type);
             Assert.Equal(90u, ((NumericValue)trigger.Trigger).UIntValue);
+        }
+
+        // W6: a .jas file that is no XML stays as it is when the object pool loads (the alarm control of the pool
+        // was added to an empty alarm service, which was saved over the file).
+        [Fact]
+        public void W6_UnreadableJasFile_IsNotOverwrittenWhenTheObjectPoolLoads()
+        {
+            var project = NewProject(out var workspaceFile);
+            NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(project.Guid).CreateNewObject(NativeObjectType.AlarmControl, false);
+            Assert.True(Model.SaveWorkspace(true, true));
+            Model.CloseWorkspace();
+            var jas = Path.ChangeExtension(project.ItemPath, ".jas");
+            File.WriteAllText(jas, "<EventService>");
+
+            Assert.True(Model.LoadWorkspace(workspaceFile, false));
+            Assert.True(NativeComponents.GetObjectPoolMgr().LoadObjectPool(project.Guid));
+
+            Assert.Equal("<EventService>", File.ReadAllText(jas));
         }
 
         [Fact]

@@ -224,7 +224,17 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService
             {
                 using (var fs = File.Open(ItemPath, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
-                    OnReadFile(fs);
+                    try
+                    {
+                        OnReadFile(fs);
+                    }
+                    catch (Exception ex)
+                    {
+                        // An unreadable file is reported and left as it is: no repair save
+                        // overwrites it.
+                        Model.Instance.TraceEvent(JVTraceEventType.ERROR, 0, string.Format("Cannot load {0} {1}", ItemPath, ex.Message));
+                        return;
+                    }
                 }
             }
             // Reconciliation with the object pool runs even when no file existed on disk, so
@@ -271,6 +281,7 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService
             catch (Exception ex)
             {
                 Trace.WriteLine(ex.ToString());
+                throw;
             }
             finally
             {
@@ -311,12 +322,13 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService
                 AlarmXmlDocument.Save(xmlWriter);
 
                 // Reached only after a successful write. On failure the exception is traced and
-                // the item keeps its modified state.
+                // rethrown, and the item keeps its modified state.
                 Modified = false;
             }
             catch (Exception ex)
             {
                 Trace.WriteLine(ex.ToString());
+                throw;
             }
             finally
             {

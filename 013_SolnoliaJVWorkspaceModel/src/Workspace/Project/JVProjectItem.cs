@@ -1053,8 +1053,17 @@ namespace Solnolia.JVWorkspaceModel.Workspace.Project
             // saved; if that save fails, none of them are written.
             ResourceManager.WriteResources(isAutoSave);
 
-            if (AlarmServiceFile != null && AlarmServiceFile.Modified)
-                AlarmServiceFile.Save();
+            try
+            {
+                if (AlarmServiceFile != null && AlarmServiceFile.Modified)
+                    AlarmServiceFile.Save();
+            }
+            catch (Exception ex)
+            {
+                Model.Instance.TraceEvent(JVTraceEventType.ERROR, 0, string.Format("Cannot save project {0} {1}", Name.Trim(new[] { '*' }), ex.Message));
+                _isSaving = false;
+                return false;
+            }
 
             if (NotificationItemsService != null)
                 NotificationItemsService.SetNotificationItems();
