@@ -155,14 +155,15 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService
             }
         }
 
-        private static void AddSmallerEqualsThenNumbers(Match m, ISet<uint> priorities)
+        private void AddSmallerEqualsThenNumbers(Match m, ISet<uint> priorities)
         {
             foreach (Capture c in m.Groups["SmallerEqualsThen"].Captures)
             {
                 if (uint.TryParse(c.Value.Trim().Split(new[] { @"<=", ">=" }, System.StringSplitOptions.RemoveEmptyEntries)[0].Trim(), out var p))
                 {
+                    var lastPrioInSResult = AlarmServiceFile.Root.PriorityList.GetLastPriority();
                     // Counting starts at 0, so "<=3" adds 0,1,2,3.
-                    for (var i = 0u; i <= p; ++i)
+                    for (var i = 0u; i <= p && i <= lastPrioInSResult; ++i)
                     {
                         priorities.Add(i);
                     }
@@ -186,14 +187,15 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService
             }
         }
 
-        private static void AddSmallerThenNumbers(Match m, ISet<uint> priorities)
+        private void AddSmallerThenNumbers(Match m, ISet<uint> priorities)
         {
             foreach (Capture c in m.Groups["SmallerThen"].Captures)
             {
                 if (uint.TryParse(c.Value.Trim().Split(new[] { @"<", ">" }, System.StringSplitOptions.RemoveEmptyEntries)[0].Trim(), out var p))
                 {
+                    var lastPrioInSResult = AlarmServiceFile.Root.PriorityList.GetLastPriority();
                     // "<0" adds nothing because the loop never runs.
-                    for (var i = 0u; i < p; ++i)
+                    for (var i = 0u; i < p && i <= lastPrioInSResult; ++i)
                     {
                         priorities.Add(i);
                     }
@@ -201,7 +203,7 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService
             }
         }
 
-        private static void AddMultiNumbers(Match m, ISet<uint> priorities)
+        private void AddMultiNumbers(Match m, ISet<uint> priorities)
         {
             foreach (Capture c in m.Groups["MultiNumber"].Captures)
             {
@@ -210,7 +212,8 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService
                 // from the start.
                 if (uint.TryParse(numbers[0].Trim(), out var pStart) && uint.TryParse(numbers[1].Trim(), out var pEnd))
                 {
-                    for (var i = pStart; i <= pEnd; ++i)
+                    var lastPrioInSResult = AlarmServiceFile.Root.PriorityList.GetLastPriority();
+                    for (var i = pStart; i <= pEnd && i <= lastPrioInSResult; ++i)
                     {
                         priorities.Add(i);
                     }
