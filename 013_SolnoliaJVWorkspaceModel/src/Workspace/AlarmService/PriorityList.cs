@@ -108,8 +108,9 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService
                 return false;
             }
 
-            // Searches without sorting first, so this can miss the item if something was added
+            // Sorts first, so the search also finds items added
             // since the last sort.
+            Sort();
             var index = List.BinarySearch(prio);
             if (index < 0)
             {
@@ -135,7 +136,7 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService
             foreach (var childNode in myNode.ChildNodes.Cast<System.Xml.XmlNode>().Where(childNode => tmpPrio.ReadFromXml(doc, childNode, guidProject)).
             Where(childNode => !Contains(tmpPrio)))
             {
-                List.Add(tmpPrio.Clone());
+                Add(tmpPrio.Clone());
             }
             Sort();
 
@@ -186,7 +187,7 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService
         public Priority this[int index]
         {
             get { return List[index]; }
-            set { List[index] = value; }
+            set { List[index] = value; NeedsSorting = true; }
         }
 
         /// <summary>
