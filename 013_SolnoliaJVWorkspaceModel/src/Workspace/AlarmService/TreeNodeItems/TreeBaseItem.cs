@@ -158,7 +158,7 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService.TreeNodeItems
         /// <summary>
         /// Walks up to the root and joins names from the root down, for example
         /// "Root.Alarms.Pump1". Blank separators fall back to ".". Removing the root name of a
-        /// parentless item leaves the stack empty, and the final Pop throws.
+        /// parentless item gives an empty string.
         /// </summary>
         public string GetFullPathName(string pathSeparator = DefaultPathSeparator, bool removeRootName = false)
         {
@@ -183,7 +183,10 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService.TreeNodeItems
                 sb.Append(pathStack.Pop());
                 sb.Append(pathSeparator);
             }
-            sb.Append(pathStack.Pop());
+            if (pathStack.Count > 0)
+            {
+                sb.Append(pathStack.Pop());
+            }
 
             return sb.ToString();
         }
