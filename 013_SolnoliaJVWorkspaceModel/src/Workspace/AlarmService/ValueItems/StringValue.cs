@@ -72,11 +72,11 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService.ValueItems
         }
 
         /// <summary>
-        /// Returns true only when nested values exist.
+        /// Returns true only when no nested values exist.
         /// </summary>
         public override bool IsStaticValue
         {
-            get { return HasNestedDynamics; }
+            get { return !HasNestedDynamics; }
         }
 
         #region XML
