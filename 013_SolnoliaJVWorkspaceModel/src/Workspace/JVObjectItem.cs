@@ -402,7 +402,7 @@ namespace Solnolia.JVWorkspaceModel.Workspace
         /// <summary>
         /// Non-objects sort as -1. Two mask proxies order by ProxyID, other objects by type; within
         /// one type they order by pointer. Arguments are swapped, so the order is descending, and
-        /// pointers are truncated to int.
+        /// pointers are compared as 64-bit values.
         /// </summary>
         public override int CompareTo(object other)
         {
@@ -422,9 +422,9 @@ namespace Solnolia.JVWorkspaceModel.Workspace
             {
                 if (ProxyPtr != IntPtr.Zero)
                 {
-                    return ((int)comparedInstance.ProxyPtr).CompareTo((int)ProxyPtr);
+                    return comparedInstance.ProxyPtr.ToInt64().CompareTo(ProxyPtr.ToInt64());
                 }
-                return ((int)comparedInstance.RawObjectPtr).CompareTo((int)RawObjectPtr);
+                return comparedInstance.RawObjectPtr.ToInt64().CompareTo(RawObjectPtr.ToInt64());
             }
             return (int)ObjectType - (int)comparedInstance.ObjectType;
         }
