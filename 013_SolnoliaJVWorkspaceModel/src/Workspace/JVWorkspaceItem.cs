@@ -366,7 +366,8 @@ namespace Solnolia.JVWorkspaceModel.Workspace {
                     Model.Instance.OnSave( this );
                 }
                 catch ( Exception ) {
-                    // Silently continue, cannot use the Trace Control here because trace control caches the Workspace. For the first time a workspace must be saved.
+                    // Cannot use the Trace Control here because trace control caches the Workspace. For the first time a workspace must be saved.
+                    return false;
                 }
             }
 
@@ -861,7 +862,7 @@ namespace Solnolia.JVWorkspaceModel.Workspace {
                 return;
             }
 
-            string path = Path.GetFullPath(projectItem.ItemPath);
+            string path = Path.GetDirectoryName(Path.GetFullPath(projectItem.ItemPath));
 
             if ( parentItem != null ) {
                 JVFileItem fileItem = parentItem as JVFileItem;
@@ -871,7 +872,7 @@ namespace Solnolia.JVWorkspaceModel.Workspace {
                         path = fileItem.ItemPath;
                     }
                     else {
-                        path = Path.GetFullPath(fileItem.ItemPath);
+                        path = Path.GetDirectoryName(Path.GetFullPath(fileItem.ItemPath));
                     }
                 }
                 else {
@@ -1141,9 +1142,11 @@ namespace Solnolia.JVWorkspaceModel.Workspace {
             }
 
             RemoveChild( project, bRemoveFromDisk );
-            // Only the project's own guid is dropped from the cache. The cache is keyed by guid,
-            // so a stale entry would still return the removed project.
-            _dictItemCache.Remove( project.Guid );
+            // The whole cache is cleared so no entry of the removed project or its children stays.
+            // The cache is keyed by guid, so a stale entry would still return a removed item.
+            lock ( _lock ) {
+                _dictItemCache.Clear();
+            }
 
             Model.Instance.UpdateItemView( this, this, ViewUpdateHint.RebuildWorkspaceExplorer );
             Save( false, true );
