@@ -1081,6 +1081,8 @@ namespace Solnolia.JVWorkspaceModel.Workspace.Project
                 catch (Exception)
                 {
                     Model.Instance.TraceEvent(JVTraceEventType.ERROR, 0, string.Format("Cannot save project {0}", ItemPath));
+                    _isSaving = false;
+                    return false;
                 }
             }
 
@@ -2342,7 +2344,7 @@ namespace Solnolia.JVWorkspaceModel.Workspace.Project
             foreach (JVWorkspaceItemBase jvWorkspaceItem in listTagDBFiles)
             {
                 JVTagDbFileItem tagDbFile = jvWorkspaceItem as JVTagDbFileItem;
-                if (tagDbFile == null)
+                if (tagDbFile == null || tagDbFile.TagDBFile == null)
                     continue;
                 // A namespace shared with any file, including the one being tested if it is
                 // already in the project, gives false.
