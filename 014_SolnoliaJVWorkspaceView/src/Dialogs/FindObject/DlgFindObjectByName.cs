@@ -137,6 +137,11 @@ namespace Solnolia.JVWorkspaceView.Dialogs.FindObject
 
 		private void UpdateCombobox()
 		{
+			if (InvokeRequired)
+			{
+				BeginInvoke(new Action(UpdateCombobox));
+				return;
+			}
 			_comboBoxSearchIn.SelectedItem = FindObjectByNameData.FindDialogSearchIn.ToDescription();
 		}
 
