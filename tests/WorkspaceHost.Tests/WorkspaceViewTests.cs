@@ -525,8 +525,9 @@ namespace WorkspaceHost.Tests
                 tree.FindNodeByTag(project.HardwareItem.DataSourceListItem).Expand();
                 Click(project.HardwareItem.DataSourceListItem.ControllerListItem, "AddController");
                 Click(project.HardwareItem.CameraListItem, "AddCamera");
+                Click(project, "AddCamera");
                 Assert.Contains(project.HardwareItem.DisplayListItem.Items, d => d.Name == "Display2");
-                Assert.Contains(project.HardwareItem.CameraListItem.Items, c => c.Name == "Camera1");
+                Assert.Equal(new[] { "Camera1", "Camera2" }, project.HardwareItem.CameraListItem.Items.Select(c => c.Name));
 
                 // a project added with the host's File > Add project (and its start mask) shows in the hardware tree
                 OnDialog<DlgAddProject>(d =>

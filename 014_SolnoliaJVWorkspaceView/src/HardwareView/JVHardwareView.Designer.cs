@@ -324,7 +324,9 @@ namespace Solnolia.JVWorkspaceView.HardwareView
       toolStripMenuItem36.Image = Resources.AddCamera;
       toolStripMenuItem36.Name = "toolStripMenuItem36";
       toolStripMenuItem36.Size = new Size(313, 36);
+      toolStripMenuItem36.Tag = "AddCamera";
       toolStripMenuItem36.Text = "Add Camera...";
+      toolStripMenuItem36.Click += OnContextMenu_Click;
       //
       // toolStripSeparator6
       //
@@ -524,7 +526,9 @@ namespace Solnolia.JVWorkspaceView.HardwareView
       addDisplayToolStripMenuItem2.Image = Resources.AddCamera;
       addDisplayToolStripMenuItem2.Name = "addDisplayToolStripMenuItem2";
       addDisplayToolStripMenuItem2.Size = new Size(313, 36);
+      addDisplayToolStripMenuItem2.Tag = "AddCamera";
       addDisplayToolStripMenuItem2.Text = "Add Camera...";
+      addDisplayToolStripMenuItem2.Click += OnContextMenu_Click;
       // 
       // addResourceToolStripMenuItem
       // 
