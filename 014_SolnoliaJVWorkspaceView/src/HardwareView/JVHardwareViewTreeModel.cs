@@ -112,9 +112,8 @@ namespace Solnolia.JVWorkspaceView.HardwareView
 
                 list.Add(controller);
 
-                // The using block calls Dispose on the controller item right after subscribing,
-                // while the same instance stays in the returned list.
-                using (var controllerItem = controller as JVControllerItem)
+                // The controller item stays in the returned list, so it is not disposed here.
+                var controllerItem = controller as JVControllerItem;
                 {
                   if (controllerItem != null)
                   {
