@@ -33,6 +33,13 @@ namespace Solnolia.JVWorkspaceView.ResourceView
 
         private void SimpleButtonOkClick(object sender, System.EventArgs e)
         {
+            if (_comboBoxEditExchangeWithNamespace.SelectedItem == null)
+            {
+                MessageBox.Show(this, "No namespace is selected to exchange with.");
+                DialogResult = DialogResult.None;
+                return;
+            }
+
             if (_resourceManager.ExchangeResourceNamespaces(_textEditCurrentNamespace.Text,
                 _comboBoxEditExchangeWithNamespace.SelectedItem.ToString(), out string errorMessage))
             {
