@@ -593,7 +593,7 @@ namespace Solnolia.JVWorkspaceView.VariableView
 
 					case "SourceMax":
 						// make sure that can change, otherwise restore the old value.
-						if (!opVarAccessor.CanChangeMin)
+						if (!opVarAccessor.CanChangeMax)
 						{
 							_gridViewVariables.SetFocusedRowCellValue(e.Column, "");
 							varItem.SourceMax = Double.MaxValue;
