@@ -869,7 +869,10 @@ namespace Solnolia.JVWorkspaceView.VariableView
                 foreach (ITagDBFile itemTagDbFile in curProject.GetTagDBFiles())
                 {
                     TagDBFile tagDbFile = itemTagDbFile as TagDBFile;
-                    tagDbFile.Reloaded -= OnTagDbFileReloaded;
+                    if (tagDbFile != null)
+                    {
+                        tagDbFile.Reloaded -= OnTagDbFileReloaded;
+                    }
                 }
             }
 
