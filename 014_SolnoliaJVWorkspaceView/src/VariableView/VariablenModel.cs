@@ -135,7 +135,7 @@ namespace Solnolia.JVWorkspaceView.VariableView
         {
             List<VariableItem> returnList           = new List<VariableItem>();
             // Cleared first so that an early return leaves no earlier project selected.
-            _currentProject                         = null;
+            ClearProject();
 
             // A null project or one whose platform fails the check empties the table and cache and
             // returns an empty list.
@@ -247,8 +247,8 @@ namespace Solnolia.JVWorkspaceView.VariableView
                 break;
 
                 case "value":
-                    // Unlike the resourceid case, this assumes ResourceId is not null.
-                    if (opVarAccessor.ResourceId.Equals(ResXML.RESOURCE_NULL_NONE))
+                    // Like the resourceid case, a missing ResourceId counts as none.
+                    if (string.IsNullOrEmpty(opVarAccessor.ResourceId) || opVarAccessor.ResourceId.Equals(ResXML.RESOURCE_NULL_NONE))
                         row["Value"] = opVarAccessor.ValueString;
                     else
                     {
