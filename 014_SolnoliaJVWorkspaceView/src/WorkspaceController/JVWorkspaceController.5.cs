@@ -481,7 +481,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
 
                         string ext = Path.GetExtension(filename);
                         if (!string.IsNullOrEmpty(ext)
-                            && ext.ToLower().Equals(ResFile.EXT_JDE.Trim(new[] { '.' }), StringComparison.InvariantCulture))
+                            && ext.ToLower().Trim(new[] { '.' }).Equals(ResFile.EXT_JDE.Trim(new[] { '.' }), StringComparison.InvariantCulture))
                         {
                             return;
                         }
