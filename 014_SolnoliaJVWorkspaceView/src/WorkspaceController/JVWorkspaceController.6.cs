@@ -346,7 +346,7 @@ public partial class JVWorkspaceController : ComObjectLoader, IJVWorkspaceContro
             //Add thumbnail
             if ((IntPtr)hBitmapThumb == IntPtr.Zero)
             {
-                return null;
+                return dataObject;
             }
 
             // The GDI bitmap handle is released right after FromHbitmap copies it into a managed
@@ -425,7 +425,7 @@ public partial class JVWorkspaceController : ComObjectLoader, IJVWorkspaceContro
 
             // On ISO platforms macros open in the managed editor; all other object types and
             // platforms are passed to the native editor.
-            if ((comObject.ObjectType == NativeObjectType.Macro) && PlatformIdentification.IsISOPlatform(comObject.Project.PlatformType, true))
+            if ((comObject.ObjectType == NativeObjectType.Macro) && (comObject.Project != null) && PlatformIdentification.IsISOPlatform(comObject.Project.PlatformType, true))
             {
                 EditMacro(comObject.NativeObjectPoolItem as MacroItem, comObject.Project.PlatformType);
                 return;
