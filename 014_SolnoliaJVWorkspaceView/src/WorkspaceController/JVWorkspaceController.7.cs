@@ -716,7 +716,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
             if (isCameraInUse == true)
             {
                 var result = DlgDontShowMeAgain.Show(
-                    (IWin32Window)GetView(ViewType.MainFrame), @"Delete mask",
+                    (IWin32Window)GetView(ViewType.MainFrame), @"Delete camera",
                     string.Format("The camera '{0}' is in use.\nDo you really want to delete camera?",
                         cameraItem.Name), Resources.JVWorkspaceController_DeleteCamera_Delete_Camera_Failed, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 if (result == DialogResult.No)
