@@ -564,7 +564,8 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
                                     menuItem.Enabled = !(isStartPage) || !jvFileItem.Project.NeedsWorkingSet;
 
                                     // disable delete items of project window masks and systext/visuresource files
-                                    if (JVPlatformMgr.GetPlatformTemplate(jvFileItem.PlatformType).TryGetMaskInfo(jvFileItem.MaskType, out var maskInfo) == true && maskInfo.MustExist == true)
+                                    var platformTemplate = JVPlatformMgr.GetPlatformTemplate(jvFileItem.PlatformType);
+                                    if (platformTemplate != null && platformTemplate.TryGetMaskInfo(jvFileItem.MaskType, out var maskInfo) == true && maskInfo.MustExist == true)
                                     {
                                         // not for working sets (the detour path for working set masks has a .jvm... extension)
                                         if (jvFileItem.MaskType == MaskType.Working)
