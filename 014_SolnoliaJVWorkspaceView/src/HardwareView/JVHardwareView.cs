@@ -548,10 +548,9 @@ namespace Solnolia.JVWorkspaceView.HardwareView
       m_TreeView.CollapseAll();
 
       // Expand the first level
-      if (m_TreeView.Root != null)
+      if (m_TreeView.Root != null && m_TreeView.Root.Children.Count > 0)
       {
-        // This expects the root to have at least one child. Only a workspace item in that first
-        // position is expanded.
+        // Only a workspace item in the first position is expanded.
         TreeNodeAdv newNode = m_TreeView.Root.Children[0];
         if (newNode.Tag is JVWorkspaceItem)
         {

@@ -413,7 +413,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
 
             // VirtualMode makes every value come from the ValueNeeded handlers instead of being
             // read from the node.
-            _nodeName.VirtualMode = true; // no auto creation of value
+            _nodeType.VirtualMode = true; // no auto creation of value
             _nodeType.IsEditEnabledValueNeeded += NodeType_IsEditEnabledValueNeeded;
             _nodeType.ValueNeeded += NodeType_ValueNeeded;
             _nodeType.ValuePushed += NodeType_ValuePushed;
@@ -733,9 +733,9 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
 
             // Expand workspace node again
             _treeView.CollapseAll();
-            if (_treeView.Root != null)
+            if (_treeView.Root != null && _treeView.Root.Children.Count > 0)
             {
-                // Relies on the root having at least one child, the workspace node; only that node
+                // The first child of the root is the workspace node; only that node
                 // is re-expanded after collapsing everything.
                 TreeNodeAdv rootWorkspaceNode = _treeView.Root.Children[0];
                 if (rootWorkspaceNode.Tag is JVWorkspaceItem)
