@@ -2483,7 +2483,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
             this.toolStripMenuItem120.Size = new System.Drawing.Size(375, 36);
             this.toolStripMenuItem120.Tag = "GotoObject";
             this.toolStripMenuItem120.Text = "Goto Object";
-            this.toolStripMenuItem120.DisplayStyleChanged += new System.EventHandler(this.OnContextMenu_Click);
+            this.toolStripMenuItem120.Click += new System.EventHandler(this.OnContextMenu_Click);
             // 
             // toolStripSeparator64
             // 
@@ -2517,7 +2517,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
             this.toolStripMenuItem122.Size = new System.Drawing.Size(375, 36);
             this.toolStripMenuItem122.Tag = "CollapseAll";
             this.toolStripMenuItem122.Text = "Collapse All";
-            this.toolStripMenuItem122.DisplayStyleChanged += new System.EventHandler(this.OnContextMenu_Click);
+            this.toolStripMenuItem122.Click += new System.EventHandler(this.OnContextMenu_Click);
             // 
             // toolStripMenuItem123
             // 
@@ -2525,7 +2525,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
             this.toolStripMenuItem123.Size = new System.Drawing.Size(375, 36);
             this.toolStripMenuItem123.Tag = "CollapseAllButThis";
             this.toolStripMenuItem123.Text = "Collapse All But This";
-            this.toolStripMenuItem123.DisplayStyleChanged += new System.EventHandler(this.OnContextMenu_Click);
+            this.toolStripMenuItem123.Click += new System.EventHandler(this.OnContextMenu_Click);
             // 
             // _toolTipNativeObject
             // 
@@ -2839,6 +2839,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
             this.toolStripMenuItem23.Size = new System.Drawing.Size(313, 36);
             this.toolStripMenuItem23.Tag = "CollapseAll";
             this.toolStripMenuItem23.Text = "Collapse All";
+            this.toolStripMenuItem23.Click += new System.EventHandler(this.OnContextMenu_Click);
             // 
             // collapseAllButthisToolStripMenuItem
             // 
@@ -2846,6 +2847,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
             this.collapseAllButthisToolStripMenuItem.Size = new System.Drawing.Size(313, 36);
             this.collapseAllButthisToolStripMenuItem.Tag = "CollapseAllButThis";
             this.collapseAllButthisToolStripMenuItem.Text = "Collapse All But &This";
+            this.collapseAllButthisToolStripMenuItem.Click += new System.EventHandler(this.OnContextMenu_Click);
             // 
             // contextMSResourcesFolder
             // 
@@ -3059,7 +3061,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
             this.toolStripMenuItem158.Size = new System.Drawing.Size(313, 36);
             this.toolStripMenuItem158.Tag = "Find";
             this.toolStripMenuItem158.Text = "Find";
-            this.toolStripMenuItem158.DisplayStyleChanged += new System.EventHandler(this.OnContextMenu_Click);
+            this.toolStripMenuItem158.Click += new System.EventHandler(this.OnContextMenu_Click);
             // 
             // toolStripMenuItem159
             // 
@@ -3069,7 +3071,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
             this.toolStripMenuItem159.Size = new System.Drawing.Size(313, 36);
             this.toolStripMenuItem159.Tag = "GotoObject";
             this.toolStripMenuItem159.Text = "Goto Object";
-            this.toolStripMenuItem159.DisplayStyleChanged += new System.EventHandler(this.OnContextMenu_Click);
+            this.toolStripMenuItem159.Click += new System.EventHandler(this.OnContextMenu_Click);
             // 
             // toolStripSeparator96
             // 
@@ -3102,12 +3104,15 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
             this.toolStripMenuItem22.Size = new System.Drawing.Size(313, 36);
             this.toolStripMenuItem22.Tag = "CollapseAll";
             this.toolStripMenuItem22.Text = "Collapse All";
+            this.toolStripMenuItem22.Click += new System.EventHandler(this.OnContextMenu_Click);
             // 
             // collapseAllButThisToolStripMenuItem1
             // 
             this.collapseAllButThisToolStripMenuItem1.Name = "collapseAllButThisToolStripMenuItem1";
             this.collapseAllButThisToolStripMenuItem1.Size = new System.Drawing.Size(313, 36);
+            this.collapseAllButThisToolStripMenuItem1.Tag = "CollapseAllButThis";
             this.collapseAllButThisToolStripMenuItem1.Text = "Collapse All But &This";
+            this.collapseAllButThisToolStripMenuItem1.Click += new System.EventHandler(this.OnContextMenu_Click);
             // 
             // _contextMSResourceLanguage
             // 
@@ -3489,6 +3494,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
             this.collapseAllButthisToolStripMenuItem2.Size = new System.Drawing.Size(401, 36);
             this.collapseAllButthisToolStripMenuItem2.Tag = "CollapseAllButThis";
             this.collapseAllButthisToolStripMenuItem2.Text = "Collapse All But &This";
+            this.collapseAllButthisToolStripMenuItem2.Click += new System.EventHandler(this.OnContextMenu_Click);
             // 
             // toolStripMenuItem17
             // 
@@ -3703,6 +3709,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
             this.toolStripMenuItem171.Size = new System.Drawing.Size(474, 36);
             this.toolStripMenuItem171.Tag = "CollapseAll";
             this.toolStripMenuItem171.Text = "Collapse All";
+            this.toolStripMenuItem171.Click += new System.EventHandler(this.OnContextMenu_Click);
             // 
             // toolStripMenuItem172
             // 
@@ -3710,6 +3717,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
             this.toolStripMenuItem172.Size = new System.Drawing.Size(474, 36);
             this.toolStripMenuItem172.Tag = "CollapseAllButThis";
             this.toolStripMenuItem172.Text = "Collapse All But This";
+            this.toolStripMenuItem172.Click += new System.EventHandler(this.OnContextMenu_Click);
             // 
             // JVWorkspaceView
             // 
