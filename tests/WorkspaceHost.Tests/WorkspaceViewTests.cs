@@ -96,8 +96,8 @@ namespace WorkspaceHost.Tests
 
         // W2: from the tree's context menus, add a folder, a mask, a tag-DB file and an event on the mask (shown below it),
         // and a macro on the event; rename the mask from its name in the tree, move it into the folder, delete it (not when
-        // its question is closed unanswered), each on disk and in the tree; the folder and the tag-DB file are there after
-        // reopening.
+        // its question is closed unanswered), each on disk and in the tree; rename the folder after that; the folder and the
+        // tag-DB file are there after reopening.
         [Fact]
         public void W2_TreeContextMenu_AddsItemsAndRenamesMovesAndDeletesAMask()
         {
@@ -189,6 +189,15 @@ namespace WorkspaceHost.Tests
                 Assert.Empty(folder.Items);
                 Assert.Null(tree.FindNodeByTag(mask));
                 Assert.False(File.Exists(mask.ItemPath));
+
+                // the folder renamed in the property grid after the delete rebuilt the tree: renamed once, on disk and in the tree
+                using (Timer boxes = new Timer { Interval = 50, Enabled = true })
+                {
+                    boxes.Tick += (s, e) => Application.OpenForms.OfType<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm")?.Close();
+                    folder.EditableName = "Screens";
+                }
+                Assert.Equal("Screens", folder.Name);
+                Assert.True(Directory.Exists(folder.ItemPath));
                 Assert.True(window.Model.SaveWorkspace(true, true));
                 window.Close();
             }

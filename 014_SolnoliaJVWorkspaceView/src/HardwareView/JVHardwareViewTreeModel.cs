@@ -117,9 +117,11 @@ namespace Solnolia.JVWorkspaceView.HardwareView
                 {
                   if (controllerItem != null)
                   {
-                    // These handlers are named methods attached again on each GetChildren call, so
-                    // each expansion adds one more invocation per event.
+                    // Each GetChildren call attaches the handlers again; detaching them first keeps
+                    // one invocation per event.
+                    controllerItem.ItemNameChangedEvent -= controller_ItemNameChangedEvent;
                     controllerItem.ItemNameChangedEvent += controller_ItemNameChangedEvent;
+                    controllerItem.ItemUseTagDBChangedEvent -= controller_ItemUseTagDBChangedEvent;
                     controllerItem.ItemUseTagDBChangedEvent += controller_ItemUseTagDBChangedEvent;
                   }
                 }
@@ -216,7 +218,7 @@ namespace Solnolia.JVWorkspaceView.HardwareView
       // would skip EndUpdate.
       TreeView.BeginUpdate();
 
-      var args = new TreeModelEventArgs(TreeView.GetPath(node), null, new object[] { node });
+      var args = new TreeModelEventArgs(TreeView.GetPath(node), null, new object[] { node.Tag });
       // Call event
       NodesChanged?.Invoke(this, args);
 

@@ -286,6 +286,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
 									if (!m_FolderItemCache.Contains(fileItem))
 									{
 										m_FolderItemCache.Add(fileItem);
+										fileItem.PropertyChanged -= FileItemOnPropertyChanged;
 										fileItem.PropertyChanged += FileItemOnPropertyChanged;
 									}
 								}
@@ -335,6 +336,14 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
 
 		private void FileItemOnPropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
+			// A model that the tree has replaced lets go of the folder, so only the tree's current
+			// model carries out the rename.
+			if (TreeView.Model != this)
+			{
+				((JVFileItem)sender).PropertyChanged -= FileItemOnPropertyChanged;
+				return;
+			}
+
 			if (e.PropertyName.Equals(nameof(JVFileItem.EditableName)))
 			{
 				var fileItem = sender as JVFileItem;
@@ -531,7 +540,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
 			// Wrapping the notification in BeginUpdate and EndUpdate lets the tree repaint once
 			// after the change.
 			TreeView.BeginUpdate();
-			var e = new TreeModelEventArgs(TreeView.GetPath(node), null, new object[] { node });
+			var e = new TreeModelEventArgs(TreeView.GetPath(node), null, new object[] { node.Tag });
 			NodesChanged?.Invoke(this, e);
 			TreeView.EndUpdate();
 		}
