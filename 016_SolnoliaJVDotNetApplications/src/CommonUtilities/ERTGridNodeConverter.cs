@@ -106,7 +106,10 @@ namespace Solnolia.JVDotNetApplications.CommonUtilities
                 XmlNode rangeNodeOld = xmlDoc.DocumentElement.SelectSingleNode("Data/CellRangeItems");
                 // Old and new sections are swapped, so CellRangeItems and Dynamics move to the end
                 // of Data.
-                node.RemoveChild(rangeNodeOld);
+                if (rangeNodeOld != null)
+                {
+                    node.RemoveChild(rangeNodeOld);
+                }
                 node.AppendChild(cellRangeNew);
 
 
