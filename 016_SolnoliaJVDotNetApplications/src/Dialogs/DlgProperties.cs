@@ -191,7 +191,7 @@ namespace Solnolia.JVDotNetApplications.Dialogs
             if (m_CallbackSink != null)
             {
                     // Returns only the root element's markup, without any XML declaration.
-                    m_CallbackSink.SetDlgParam(_Doc.DocumentElement.OuterXml);
+                    m_CallbackSink.SetDlgParam(_Doc != null ? _Doc.DocumentElement.OuterXml : string.Empty);
             }
         }
 
