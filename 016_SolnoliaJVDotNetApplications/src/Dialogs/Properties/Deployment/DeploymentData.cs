@@ -523,9 +523,13 @@ namespace Solnolia.JVDotNetApplications.Dialogs.Properties.Deployment
 
 		public void LoadScalingAspectRatioMode()
 		{
-			// Throws if the file does not exist; unlike the dialog size load there is no try/catch
-			// here.
+			// Throws if the file does not exist on a platform that shows the setting; unlike the
+			// dialog size load there is no try/catch here.
 			string propertyFile = Path.GetDirectoryName(_projectPath) + "\\" + ResFile.JVER_FILE;
+			if (!IsPropertyUnfiltered("ScalingAspectRatioMode") && !File.Exists(propertyFile))
+			{
+				return;
+			}
 			XmlDocument doc = new XmlDocument();
 			doc.Load(propertyFile);
 			string path = ResXML.DISPLAYSETTINGS + "/" + ResXML.MAGNIFICATION_ASPECT_RATIO_MODE;
