@@ -94,9 +94,9 @@ namespace Solnolia.JVDotNetApplications.Dialogs.Properties.Deployment.Jet32ScanC
           return value;
         }
 
-        // The device count from the first scan is passed as canBoxId.
+        // The device id selected in the first scan is passed as canBoxId.
         if (Solnolia.Jet32DotNet.Jet32.Jet32ScanAndSelectCanControllerEx(
-          canBoxId: deviceIdCount, 
+          canBoxId: deviceId, 
           baudrate: (int)baudrateEnum.EnumValue, 
           port: (uint)data.Port, 
           interrupt: data.Interrupt, 
