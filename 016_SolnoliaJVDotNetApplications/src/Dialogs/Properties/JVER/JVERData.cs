@@ -1559,13 +1559,13 @@ namespace Solnolia.JVDotNetApplications.Dialogs.Properties.JVER
         private void LoadBaudrateColl()
         {
             var typesList = new List<EnumType<BaudrateTypeSerial>>();
+            m_baudrateValuesMapSerial.Clear();
 
             var eBaudrate = new EnumType<BaudrateTypeSerial>(BaudrateTypeSerial.JC_BAUDRATE_SER_9600);
             typesList.Add(eBaudrate);
             // Descriptions become dictionary keys, and Add throws ArgumentException on a duplicate
-            // key. A second call on the same instance would throw, because the map is created once
-            // in the constructor and never cleared. This applies to every Load*Coll that fills a
-            // map.
+            // key. The map is created once in the constructor, so every Load*Coll that fills a
+            // map clears it first.
             m_baudrateValuesMapSerial.Add(eBaudrate.Description, eBaudrate);
 
             eBaudrate = new EnumType<BaudrateTypeSerial>(BaudrateTypeSerial.JC_BAUDRATE_SER_19200);
@@ -1586,6 +1586,7 @@ namespace Solnolia.JVDotNetApplications.Dialogs.Properties.JVER
         private void LoadCOMPortColl()
         {
             var typesList = new List<EnumType<COMPortType>>();
+            m_comPortValuesMap.Clear();
 
             var eCOMPortNo = new EnumType<COMPortType>(COMPortType.JC_COM1);
             typesList.Add(eCOMPortNo);
@@ -3520,6 +3521,7 @@ namespace Solnolia.JVDotNetApplications.Dialogs.Properties.JVER
         private void LoadSetBorderTypeColl()
         {
             var typesList = new List<EnumType<BorderType>>();
+            m_setBorderTypeValuesMap.Clear();
 
             var eBorderType = new EnumType<BorderType>(BorderType.BORDERTYPE_NORMAL);
             typesList.Add(eBorderType);
