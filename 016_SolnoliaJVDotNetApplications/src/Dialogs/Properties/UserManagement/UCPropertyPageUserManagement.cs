@@ -365,7 +365,8 @@ namespace Solnolia.JVDotNetApplications.Dialogs.Properties.UserManagement
                 JetUser jetUser = (m_DataGridViewUserManagement.Rows[e.RowIndex].Cells[UserManagement.USER] as DataGridViewTextBoxCell).Tag as JetUser;
                 // Rejects a level change the model forbids, keeping the cell in edit until the
                 // user presses Escape.
-                if (!m_JetUserManagement.IsUserLevelChangeable(jetUser.Username))
+                if (!e.FormattedValue.Equals(dataGridView.Rows[e.RowIndex].Cells[e.ColumnIndex].FormattedValue) &&
+                    !m_JetUserManagement.IsUserLevelChangeable(jetUser.Username))
                 {
                     m_DataGridViewUserManagement.Rows[e.RowIndex].ErrorText = UserManagement.CHANGE_LEVEL_DENIED;
                     e.Cancel = true;
