@@ -74,8 +74,7 @@ namespace Solnolia.JVDotNetApplications.LibMgrClient.Classes
             ComSink = GuiThread.JVSCallbackSink;
             CreateAndLoadClientState();
             // Subscribing here means every settings save reloads ClientState from
-            // Settings.Default; these handlers are never unsubscribed, so Dispose leaves them
-            // attached.
+            // Settings.Default; Dispose detaches these handlers.
             Settings.Default.SettingsSaving += DefaultOnSettingsSaving;
             LibraryManager.Instance.OnLibraryManagerRequestCopyAction += OnLibraryManagerRequestCopyAction;
         }
@@ -310,6 +309,8 @@ namespace Solnolia.JVDotNetApplications.LibMgrClient.Classes
                     DnDHandler.Dispose();
                     DnDHandler = null;
                 }
+                Settings.Default.SettingsSaving -= DefaultOnSettingsSaving;
+                LibraryManager.Instance.OnLibraryManagerRequestCopyAction -= OnLibraryManagerRequestCopyAction;
                 _libraryClientView = null;
                 ComSink = null;
             }
