@@ -285,7 +285,7 @@ namespace Solnolia.JVDotNetApplications.LibMgrClient.ViewClasses
             }
             var result = new StringBuilder(@"<JVS-Control Version=""3.0"" ProductVersion=""5.2.0.3852"" TopLevelID=""32000"">");
 
-            result.AppendFormat(@"<Objects><Object Class=""CSVGControl"" Name=""SVG Control"" ObjectName=""{0}"" JVS-ID=""32000"">", objectName);
+            result.AppendFormat(@"<Objects><Object Class=""CSVGControl"" Name=""SVG Control"" ObjectName=""{0}"" JVS-ID=""32000"">", System.Security.SecurityElement.Escape(objectName));
             result.Append(@"<PropertySheet Name=""SVGControl"">");
             result.Append(@"<Property Name=""ControlType""><Value>0</Value></Property>");
             result.Append(@"<Property Name=""Base64Data_1"">");
@@ -340,7 +340,7 @@ namespace Solnolia.JVDotNetApplications.LibMgrClient.ViewClasses
 
                 var result = @"<?xml version=""1.0"" encoding=""utf-16""?>";
                 result += @"<JVS-Control Version=""3.0"" ProductVersion=""5.2.0.3860"" TopLevelID=""9000"">";
-                result += string.Format(@"<Objects><Object Class=""CImage"" Name=""Image"" ObjectName=""{0}"" JVS-ID=""9000"">", objectName);
+                result += string.Format(@"<Objects><Object Class=""CImage"" Name=""Image"" ObjectName=""{0}"" JVS-ID=""9000"">", System.Security.SecurityElement.Escape(objectName));
                 result += @"<PropertySheet Name=""Image""><Property Name=""Path"">";
                 result += string.Format(@"<Value><![CDATA[{0}]]></Value>", fileInfo.Name);
                 result += @"</Property><Property Name=""Base64Encoded"">";
@@ -365,7 +365,7 @@ namespace Solnolia.JVDotNetApplications.LibMgrClient.ViewClasses
                         for (int j = 0; j < bitmap.Height; ++j)
                         {
                             var color = bitmap.GetPixel(i, j);
-                            if (color.A > 0)
+                            if (color.A < 255)
                             {
                                 // Wir haben ein transparentes Bild
                                 transparent = true;
