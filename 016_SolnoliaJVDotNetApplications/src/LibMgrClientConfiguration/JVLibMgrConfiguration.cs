@@ -319,8 +319,8 @@ namespace Solnolia.JVDotNetApplications.LibMgrClientConfiguration
             Point buttonLocationOnScreen = tb.Parent.PointToScreen(tb.Location);
             Point buttonLocationOnControl = PointToClient(buttonLocationOnScreen);
             // Compares the box position, converted to this control's client coordinates, against
-            // Bounds. The popup is not opened when the point lies outside.
-            if (Bounds.Contains(buttonLocationOnControl) == false)
+            // ClientRectangle. The popup is not opened when the point lies outside.
+            if (ClientRectangle.Contains(buttonLocationOnControl) == false)
                 // dont draw the window, if it would'nt be fully visible
                 return;
 
