@@ -53,10 +53,10 @@ namespace NotificationPolicy_Impl.Converter
         {
             var uiModel = _uiNotificationModelFactory.Create(setModifiedTrueAction, projectItem, variableChanged, callback);
 
-            // A null stored model yields an empty editor model. Items are a lazy sequence, so each
-            // enumeration converts the stored items again.
+            // A null stored model yields an empty editor model. Items are converted once, so every
+            // enumeration yields the same editor items.
             if (model != null)
-                uiModel.Items = model.Items.Select(item => ConvertItemModel2Ui(objectPool, item, projectItem, variableChanged, tryGetIJetLevel, callback));
+                uiModel.Items = model.Items.Select(item => ConvertItemModel2Ui(objectPool, item, projectItem, variableChanged, tryGetIJetLevel, callback)).ToList();
 
             return uiModel;
         }
