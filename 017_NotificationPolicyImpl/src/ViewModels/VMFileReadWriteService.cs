@@ -28,7 +28,7 @@ namespace NotificationPolicy_Impl.ViewModels
 				if (fileSystem.FileExists(filePath))
 				{
 					// Deserialize
-					using (var fs = new FileStream(filePath, FileMode.Open))
+					using (var fs = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
 					using (var reader = XmlDictionaryReader.CreateTextReader(fs, new XmlDictionaryReaderQuotas()))
 					{
 						DataContractSerializer ser;
