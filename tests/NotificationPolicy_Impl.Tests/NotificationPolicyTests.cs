@@ -162,4 +162,17 @@ public class NotificationPolicyTests
         Assert.False(File.Exists(Output(host) + "Notifications.xml"));
         Assert.False(File.Exists(Output(host) + "Plant.jnp"));
     }
+
+    [Fact]
+    public void ItemsFileHeldOpenIsReadAndAFailedSaveIsReported()
+    {
+        var host = NewProject();
+        SaveItems(host, Trigger("Var1", "1"));
+        using (new FileStream(Path.ChangeExtension(host.ProjectPath, ".jnp"), FileMode.Open, FileAccess.Read))
+        {
+            var items = ItemsService(host);
+            Assert.Equal("Var1", items.GetNotificationItems().Items.Single().TriggerItems.Single().SourceVariable);
+            Assert.Throws<IOException>(() => items.SetNotificationItems());
+        }
+    }
 }

@@ -122,7 +122,10 @@ namespace NotificationPolicy_Impl.ViewModels
 
 			var fileName = this.GetItemsFileName();
 
-			this._fileService.WriteObjectToFile(model, fileName, _dataContractKnownTypes);
+			if (!this._fileService.WriteObjectToFile(model, fileName, _dataContractKnownTypes))
+			{
+				throw new IOException("The notification items could not be written to " + fileName + ".");
+			}
 		}
 
 		private string GetItemsFileName()

@@ -1057,6 +1057,9 @@ namespace Solnolia.JVWorkspaceModel.Workspace.Project
             {
                 if (AlarmServiceFile != null && AlarmServiceFile.Modified)
                     AlarmServiceFile.Save();
+
+                if (NotificationItemsService != null)
+                    NotificationItemsService.SetNotificationItems();
             }
             catch (Exception ex)
             {
@@ -1064,9 +1067,6 @@ namespace Solnolia.JVWorkspaceModel.Workspace.Project
                 _isSaving = false;
                 return false;
             }
-
-            if (NotificationItemsService != null)
-                NotificationItemsService.SetNotificationItems();
 
             if(NotificationSettingsService != null)
                 NotificationSettingsService.WriteNotificationSettings();
