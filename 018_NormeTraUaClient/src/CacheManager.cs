@@ -519,7 +519,7 @@ namespace NormeTra.UaClient
 
                 if (m_referenceTypeNames != null)
                 {
-                    m_referenceTypeNames.Clear();
+                    m_referenceTypeNames = null;
                 }
             }
         }
@@ -561,7 +561,7 @@ namespace NormeTra.UaClient
                     {
                         if (item != null && item.IsType)
                         {
-                            m_referenceTypeNames.Remove(item.BrowseName);
+                            m_referenceTypeNames = null;
                         }
                     }
                 }
@@ -936,8 +936,8 @@ namespace NormeTra.UaClient
             // check for null.
             if (item == null)
             {
-                // Callers must pass a cached item. FindTarget passes Find's result, which can be
-                // null when the root cannot be read.
+                // Callers must pass a cached item. FindTarget checks Find's result for null before
+                // passing it.
                 throw new ArgumentNullException( "item");
             }
 
@@ -1050,6 +1050,11 @@ namespace NormeTra.UaClient
         {
             // look up the value in the cache.
             CacheItem item = Find(rootId);
+
+            if (item == null)
+            {
+                return null;
+            }
 
             // translate the path.
             if (browsePath != null && browsePath.Length > 0)
