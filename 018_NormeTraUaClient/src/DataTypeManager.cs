@@ -714,12 +714,12 @@ namespace NormeTra.UaClient
                 byte[] buffer = values[0].GetValue<byte[]>(null);
 
                 // read chunks until we read nothing.
-                if (buffer != null)
+                if (buffer != null && buffer.Length > 0)
                 {
                     ar.Stream.Write(buffer, 0, buffer.Length);
-                    // The index moves by the requested block size, not by buffer.Length, so each
-                    // request starts right after the previous requested range.
-                    ar.Index += ar.BlockSize;
+                    // The index moves by the number of bytes received, so each request starts
+                    // right after the last byte actually read.
+                    ar.Index += buffer.Length;
 
                     // send another request
                     BeginGetDictionaryReadData(ar);
