@@ -424,7 +424,15 @@ namespace NormeTra.UaClient
             {
                 // This blocks until OnFindServersComplete has called OperationCompleted or Fault.
                 // A fault recorded there comes out of this wait, not out of the callback.
-                AsyncResultBase.WaitForComplete(result);
+                try
+                {
+                    AsyncResultBase.WaitForComplete(result);
+                }
+                catch
+                {
+                    ((FindServersAsyncResult)result).Client.Dispose();
+                    throw;
+                }
 
                 // The async result is disposed on return. It must not be used again after this
                 // call.
@@ -771,7 +779,15 @@ namespace NormeTra.UaClient
             {
                 // This blocks until OnGetEndpointsComplete has finished or faulted. The client is
                 // closed only after that, so the callback never sees a disposed client.
-                AsyncResultBase.WaitForComplete(result);
+                try
+                {
+                    AsyncResultBase.WaitForComplete(result);
+                }
+                catch
+                {
+                    ((GetEndpointsAsyncResult)result).Client.Dispose();
+                    throw;
+                }
 
                 GetEndpointsAsyncResult e = (GetEndpointsAsyncResult)result;
 
@@ -1086,7 +1102,15 @@ namespace NormeTra.UaClient
                 // This waits for completion before the client is closed and before
                 // lastCounterResetTime is read. If the wait throws, the out value is never
                 // assigned and the exception reaches the caller.
-                AsyncResultBase.WaitForComplete(result);
+                try
+                {
+                    AsyncResultBase.WaitForComplete(result);
+                }
+                catch
+                {
+                    ((FindServersOnNetworkAsyncResult)result).Client.Dispose();
+                    throw;
+                }
 
                 FindServersOnNetworkAsyncResult e = (FindServersOnNetworkAsyncResult)result;
 
