@@ -33,6 +33,11 @@ namespace NormeTra.UaClient
         public ModelManager(Subscription subscription) : base(subscription?.Session)
         {
             m_subscription = subscription;
+
+            if (subscription != null)
+            {
+                subscription.DataChanged += Subscription_DataChanged;
+            }
         }
         #endregion
 
@@ -1785,6 +1790,8 @@ namespace NormeTra.UaClient
                 // start with the current type itself.
                 ar.CurrentReferences.Clear();
                 ar.CurrentIndexes.Clear();
+                ar.Instances.Clear();
+                ar.InstanceParentIndexes.Clear();
 
                 ar.CurrentReferences.Add(ar.CurrentType);
                 // An index of -1 marks the type node itself. Children found under it get no
@@ -2598,8 +2605,11 @@ namespace NormeTra.UaClient
             {
                 var mapping = mappings[ii];
 
-                // One entry is appended per mapping on each call.
-                results.Add(StatusCodes.Good);
+                // One entry is appended per mapping when the list does not already hold it.
+                if (results.Count <= ii)
+                {
+                    results.Add(StatusCodes.Good);
+                }
 
                 // check if nothing to do.
                 if (mapping.AccessLevel == AccessLevels.None)
@@ -2650,7 +2660,10 @@ namespace NormeTra.UaClient
             {
                 var mapping = mappings[ii];
 
-                results.Add(StatusCodes.Good);
+                if (results.Count <= ii)
+                {
+                    results.Add(StatusCodes.Good);
+                }
 
                 // check if nothing to do.
                 if (mapping.AccessLevel == AccessLevels.None || NodeId.IsNull(mapping.NodeId))
@@ -2685,7 +2698,10 @@ namespace NormeTra.UaClient
             {
                 var mapping = mappings[ii];
 
-                results.Add(StatusCodes.Good);
+                if (results.Count <= ii)
+                {
+                    results.Add(StatusCodes.Good);
+                }
 
                 // check if nothing to do.
                 if ((mapping.AccessLevel & AccessLevels.CurrentRead) == 0 || NodeId.IsNull(mapping.NodeId))
@@ -2730,7 +2746,10 @@ namespace NormeTra.UaClient
             {
                 var mapping = handle.Mappings[ii];
 
-                results.Add(StatusCodes.Good);
+                if (results.Count <= ii)
+                {
+                    results.Add(StatusCodes.Good);
+                }
 
                 if (mapping.AccessLevel == AccessLevels.None || NodeId.IsNull(mapping.NodeId))
                 {
