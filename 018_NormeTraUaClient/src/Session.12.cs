@@ -739,9 +739,16 @@ namespace NormeTra.UaClient
 				// the timer fires.
 				foreach (Session.TransferSubscriptionData current in list)
 				{
-					current.Subscription.Recreate(current.NamespaceTable, current.RequestSettings);
+					try
+					{
+						current.Subscription.Recreate(current.NamespaceTable, current.RequestSettings);
+					}
+					catch (Exception ex)
+					{
+						TraceBase<TraceClientModuleInfo>.Error(ex, "Unexpected error while recreating subscriptions.", new object[0]);
+					}
 				}
-				// The timer is released only after every queued subscription has been recreated.
+				// The timer is released only after recreation has been attempted for every queued subscription.
 				this.m_recreateSubscriptionsTimer.Dispose();
 				this.m_recreateSubscriptionsTimer = null;
 			}
