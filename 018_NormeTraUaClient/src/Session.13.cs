@@ -148,7 +148,7 @@ namespace NormeTra.UaClient
 					throw new StatusException(StatusCodes.BadUnexpectedError, "The server returned a result without the expected number of elements.");
 				}
 
-				ClientBase.ValidateDiagnosticInfos(diagnosticInfos, asyncResult.Results);
+				ClientBase.ValidateDiagnosticInfos(diagnosticInfos, results);
 
 				// the session may have been closed and reopened during a lengthy
 				// call with a different session id. clients can still access
@@ -156,6 +156,7 @@ namespace NormeTra.UaClient
 				// results for an asynchronous call.
 				if (!ReferenceEquals(asyncResult.Session, m_session))
 				{
+					asyncResult.Fault(StatusCodes.BadOperationAbandoned);
 					return;
 				}
 
