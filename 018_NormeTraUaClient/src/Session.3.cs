@@ -47,6 +47,7 @@ public partial class Session : IDisposable, IMapperContext
     {
         if (TraceClientModule.IncludeProgramFlow) TraceClientModule.ProgramFlow("=> Session.OnCloseSessionComplete(SessionId={0})", m_sessionId);
         Exception exception = null;
+        bool staleConnection = false;
         DisconnectAsyncResult ar = (DisconnectAsyncResult)result.AsyncState;
         try
         {
@@ -63,9 +64,10 @@ public partial class Session : IDisposable, IMapperContext
                 // An older disconnect finished after a reconnect had already started, so
                 // m_connectCounter has moved on. Only this async result is faulted; the session
                 // state and status event belong to the newer connection and are left alone. The
-                // finally block still clears the session fields.
+                // finally block only disposes the old channel and keeps the session fields.
                 if (ar.ConnectCounter < m_connectCounter)
                 {
+                    staleConnection = true;
                     ar.Fault(e);
                     return;
                 }
@@ -92,17 +94,20 @@ public partial class Session : IDisposable, IMapperContext
                     ar.Session = null;
                 }
 
-                m_session = null;
-                m_authenticationToken = null;
-                m_sessionId = null;
-                m_revisedSessionTimeout = 0;
-                m_serverNonce = null;
-                m_serverCertificate = null;
-                m_serverCertificateChain = null;
-                m_serverEndpoints = null;
-                m_serverSoftwareCertificates = null;
-                m_maxRequestMessageSize = 0;
-                m_state = State.Disconnected;
+                if (!staleConnection)
+                {
+                    m_session = null;
+                    m_authenticationToken = null;
+                    m_sessionId = null;
+                    m_revisedSessionTimeout = 0;
+                    m_serverNonce = null;
+                    m_serverCertificate = null;
+                    m_serverCertificateChain = null;
+                    m_serverEndpoints = null;
+                    m_serverSoftwareCertificates = null;
+                    m_maxRequestMessageSize = 0;
+                    m_state = State.Disconnected;
+                }
             }
 
             // The caller is completed only after the fields are cleared, so code waiting in
@@ -111,7 +116,7 @@ public partial class Session : IDisposable, IMapperContext
             {
                 ar.Fault(exception);
             }
-            else
+            else if (!staleConnection)
             {
                 ar.OperationCompleted();
             }
