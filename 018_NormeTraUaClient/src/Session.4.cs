@@ -724,7 +724,7 @@ namespace NormeTra.UaClient
             AsyncResultBase.WaitForComplete(result);
 
             // References holds one entry per input node, in input order. An entry is null when
-            // that node failed, or when it was queued for retry and never re-sent.
+            // that node failed.
             BrowseListAsyncResult operation = (BrowseListAsyncResult)result;
 
             return operation.References;
@@ -858,7 +858,7 @@ namespace NormeTra.UaClient
                   OnBrowseListComplete,
                   operation);
             }
-            else if (operation.CurrentIndex < operation.NodesToBrowse.Count)
+            else if (operation.CurrentIndex < operation.NodesToBrowse.Count || operation.NodesToReBrowse.Count > 0)
             {
                operation.CurrentNodesToBrowse = new BrowseDescriptionCollection();
                operation.CurrentNodesToBrowseIndex = new List<int>();
