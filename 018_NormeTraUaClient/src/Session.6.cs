@@ -184,14 +184,14 @@ namespace NormeTra.UaClient
 
                         if (historyData != null)
                         {
-                            ar.Results[ii].DataValues = historyData.DataValues;
+                            historyDataReadResult.DataValues = historyData.DataValues;
                         }
 
                         HistoryModifiedData historyModifiedData = historyReadResults[ii].HistoryData.Body as HistoryModifiedData;
 
                         if (historyModifiedData != null)
                         {
-                            ar.Results[ii].ModificationInfo = historyModifiedData.ModificationInfos;
+                            historyDataReadResult.ModificationInfo = historyModifiedData.ModificationInfos;
                         }
                     }
                 }
