@@ -249,8 +249,8 @@ namespace NormeTra.UaClient
 				throw new TimeoutException();
 			}
 
-			// The event fires only on entering Connected; this catches any other way the wait
-			// could end.
+			// The event fires on entering Connected or when the connect fails; this catches any
+			// outcome other than Connected.
 			if (!IsConnected)
 			{
 				Disconnect();
@@ -395,6 +395,7 @@ namespace NormeTra.UaClient
 				if (Object.ReferenceEquals(session, m_session))
 				{
 					TraceBase<TraceClientModuleInfo>.Error(e, "Unexpected error connecting to server.");
+					m_event.Set();
 				}
 			}
 		}
