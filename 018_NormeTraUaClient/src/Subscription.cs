@@ -805,13 +805,22 @@ namespace NormeTra.UaClient
                 result.RequestSettings   = (settings != null)?settings:DefaultRequestSettings;
                 result.MonitoredItems    = monitoredItems;
                 result.AsyncState        = userData;
+                result.TimestampsToReturn = DefaultTimestampsToReturn;
     
                 // send request.
-                m_session.BeginCreateSubscription(
-                    this,
-                    result.RequestSettings,
-                    OnCreateComplete,
-                    result);
+                try
+                {
+                    m_session.BeginCreateSubscription(
+                        this,
+                        result.RequestSettings,
+                        OnCreateComplete,
+                        result);
+                }
+                catch (Exception)
+                {
+                    RestoreMonitoredItems(monitoredItems);
+                    throw;
+                }
 
                 return result;
             }
@@ -892,8 +901,8 @@ namespace NormeTra.UaClient
                 // create monitored items.
                 if (createMonitoredItemsResult.MonitoredItems.Count > 0)
                 {
-                    // TimestampsToReturn was never set on this context, so the recreated items use
-                    // the enum's default value rather than DefaultTimestampsToReturn.
+                    // TimestampsToReturn was set from DefaultTimestampsToReturn when the context
+                    // was created.
                     BeginCreateMonitoredItems(
                         createMonitoredItemsResult.MonitoredItems, 
                         createMonitoredItemsResult.TimestampsToReturn, 
@@ -909,6 +918,11 @@ namespace NormeTra.UaClient
             }
             catch (Exception e)
             {
+                if (m_state == State.Deleted)
+                {
+                    RestoreMonitoredItems(createMonitoredItemsResult.MonitoredItems);
+                }
+
                 createMonitoredItemsResult.Fault(e);
             }
             finally
@@ -1215,7 +1229,7 @@ namespace NormeTra.UaClient
                 // send request.
                 m_session.BeginDeleteSubscription(
                     m_subscriptionId,
-                    DefaultRequestSettings,
+                    (settings != null)?settings:DefaultRequestSettings,
                     OnDeleteComplete,
                     result);
 
@@ -3170,12 +3184,11 @@ namespace NormeTra.UaClient
                                 continue;
                             }
 
-                            foreach (MonitoredItem link in callbackData.LinksToRemove)
+                            MonitoredItem link = callbackData.LinksToRemove[ii];
+
+                            if (!currentLinks.Remove(link))
                             {
-                                if (!currentLinks.Remove(link))
-                                {
-                                    TraceBase<TraceClientModuleInfo>.Error("Internal error when removing link. Linked item {0} not found.", link.NodeId);
-                                }
+                                TraceBase<TraceClientModuleInfo>.Error("Internal error when removing link. Linked item {0} not found.", link.NodeId);
                             }
 
                             // A triggering item with no remaining links is dropped, so
@@ -4014,6 +4027,22 @@ namespace NormeTra.UaClient
             if (m_state == state)
             {
                 throw new System.InvalidOperationException("The operation is not available because the subscription is in the '" + m_state + "' state.");
+            }
+        }
+
+        /// <summary>
+        /// Puts the items back into the lookup table and rebuilds the item array.
+        /// </summary>
+        private void RestoreMonitoredItems(IList<MonitoredItem> monitoredItems)
+        {
+            lock (m_lock)
+            {
+                foreach (MonitoredItem monitoredItem in monitoredItems)
+                {
+                    m_monitoredItemsByClientHandle[monitoredItem.ClientHandle] = monitoredItem;
+                }
+
+                m_monitoredItems = new List<MonitoredItem>(m_monitoredItemsByClientHandle.Values).ToArray();
             }
         }
         #endregion
