@@ -184,8 +184,6 @@ namespace Solnolia.JVWorkspaceModel.ResourceManagement
             }
 
             // Languages
-            int dataRowLanguagesStartIndex = 3;
-
             foreach (var language in _languages)
             {
                foreach (string display in _displays)
@@ -204,19 +202,10 @@ namespace Solnolia.JVWorkspaceModel.ResourceManagement
                      rowsResources2 = new[] { newDataRow };
                   }
                   // The value lies in the header column that names both this language and this display.
-                  dataRowLanguagesStartIndex = 3 + _headerLanguages.Zip(_headerDisplays, (l, d) => l == language && d == display).ToList().IndexOf(true);
+                  var dataRowLanguagesStartIndex = 3 + _headerLanguages.Zip(_headerDisplays, (l, d) => l == language && d == display).ToList().IndexOf(true);
                   var value = dataRowLanguagesStartIndex > 2 && splittedResourceSplittedLine.Length > dataRowLanguagesStartIndex ? splittedResourceSplittedLine[dataRowLanguagesStartIndex] : string.Empty;
-                  if (value.Length > 0 && value[0] == '"')
-                  {
-                     value = value.Substring(1);
-                  }
-                  if (value.Length > 0 && value[value.Length - 1] == '"')
-                  {
-                     value = value.Substring(0, value.Length - 1);
-                  }
-                  value = value.Replace(@"""""", @"""");
                   // Assumes at most one row per ID and display; a missing row is created above.
-                  rowsResources2[0][language] = value;
+                  rowsResources2[0][language] = UnescapeCsvValue(value);
                }
             }
          }
@@ -299,22 +288,28 @@ namespace Solnolia.JVWorkspaceModel.ResourceManagement
                // still use up their column.
                dataRowLanguagesStartIndex = 3 + _headerLanguages.IndexOf(language);
                var value = splittedResourceSplittedLine.Length > dataRowLanguagesStartIndex ? splittedResourceSplittedLine[dataRowLanguagesStartIndex] : string.Empty;
-               // Strips at most one quote from each end and then turns doubled quotes back into
-               // one. This reverses the writer's escaping: "a""b" becomes a"b.
-               var numberChars = value.Length;
-               if ((numberChars > 0) && value[0] == '\"')
-               {
-                  value = value.Substring(1);
-               }
-               numberChars = value.Length;
-               if ((numberChars > 0) && value[numberChars - 1] == '\"')
-               {
-                  value = value.Substring(0, numberChars - 1);
-               }
-               value = value.Replace(@"""""", @"""");
-               row[language] = value;
+               row[language] = UnescapeCsvValue(value);
             }
          }
+      }
+
+      /// <summary>
+      /// Strips at most one quote from each end and then turns doubled quotes back into one. This
+      /// reverses the writer's escaping: "a""b" becomes a"b.
+      /// </summary>
+      private static string UnescapeCsvValue(string value)
+      {
+         var numberChars = value.Length;
+         if ((numberChars > 0) && value[0] == '\"')
+         {
+            value = value.Substring(1);
+         }
+         numberChars = value.Length;
+         if ((numberChars > 0) && value[numberChars - 1] == '\"')
+         {
+            value = value.Substring(0, numberChars - 1);
+         }
+         return value.Replace(@"""""", @"""");
       }
 
       /// <summary>
