@@ -114,16 +114,14 @@ namespace Solnolia.JVWorkspaceView.HardwareView
 
                 // The controller item stays in the returned list, so it is not disposed here.
                 var controllerItem = controller as JVControllerItem;
+                if (controllerItem != null)
                 {
-                  if (controllerItem != null)
-                  {
-                    // Each GetChildren call attaches the handlers again; detaching them first keeps
-                    // one invocation per event.
-                    controllerItem.ItemNameChangedEvent -= controller_ItemNameChangedEvent;
-                    controllerItem.ItemNameChangedEvent += controller_ItemNameChangedEvent;
-                    controllerItem.ItemUseTagDBChangedEvent -= controller_ItemUseTagDBChangedEvent;
-                    controllerItem.ItemUseTagDBChangedEvent += controller_ItemUseTagDBChangedEvent;
-                  }
+                  // Each GetChildren call attaches the handlers again; detaching them first keeps
+                  // one invocation per event.
+                  controllerItem.ItemNameChangedEvent -= controller_ItemNameChangedEvent;
+                  controllerItem.ItemNameChangedEvent += controller_ItemNameChangedEvent;
+                  controllerItem.ItemUseTagDBChangedEvent -= controller_ItemUseTagDBChangedEvent;
+                  controllerItem.ItemUseTagDBChangedEvent += controller_ItemUseTagDBChangedEvent;
                 }
               }
             }
