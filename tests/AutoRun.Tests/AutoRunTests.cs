@@ -17,7 +17,7 @@ public class AutoRunTests
 		string dir = Path.Combine(Path.GetTempPath(), "AutoRun.Tests." + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		foreach (string f in new[] { "AutoRun.exe", "AutoRun.exe.config", "OpenNETCF.dll", "libcoredll.so" })
-			File.Copy(Path.Combine(Output("010_AutoRun"), f), Path.Combine(dir, f));
+			File.Copy(Path.Combine(Output("AutoRun"), f), Path.Combine(dir, f));
 		// \Windows\wceload.exe is /Windows/wceload.exe here
 		Directory.CreateDirectory("/Windows");
 		File.Copy(Path.Combine(Output("stubs/wceload"), "wceload.exe"), "/Windows/wceload.exe", true);
