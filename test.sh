@@ -6,7 +6,7 @@
 set -uo pipefail
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
-# No X input method: with one, Mono's second UI thread (002's GUI thread) reads XIM event filters that the
+# No X input method: with one, Mono's second UI thread (JetControls's GUI thread) reads XIM event filters that the
 # test's thread is adding or freeing at the same time, and libX11 crashes in XFilterEvent now and then.
 export MONO_WINFORMS_XIM_STYLE=disabled
 dotnet build Solnolia.sln -c Debug -nologo -v q || { echo "0 passed, 1 failed"; exit 1; }

@@ -1,4 +1,4 @@
-// Stands in for the native main window's sink of the alarm service editor (IAlarmCtrlSink, handed to 002's
+// Stands in for the native main window's sink of the alarm service editor (IAlarmCtrlSink, handed to JetControls's
 // AlarmCtrl; that program is not in this repository): it records the calls and returns.
 using System;
 using System.Collections.Generic;

@@ -1,8 +1,8 @@
-// Stands in for the native main window's compiler callback (IJvsCallback, handed to 006's JverCompilerDotNet
+// Stands in for the native main window's compiler callback (IJvsCallback, handed to Solnolia.JVERCompilerDotNet's JverCompilerDotNet
 // through SetComSink; that program is not in this repository): it answers the compiler's queries from the
 // installation's platform templates, converts and copies images with System.Drawing, writes the build text to
 // the build message window, the error count to the output and message windows, and starts the post-build step
-// when a build has finished. The compiler's own errors and warnings reach the output window through 002's
+// when a build has finished. The compiler's own errors and warnings reach the output window through JetControls's
 // OutputListController.
 using System;
 using System.Collections.Generic;
@@ -79,7 +79,7 @@ namespace WorkspaceHost
             return template == null ? string.Empty : template.XmlRoot.OwnerDocument.OuterXml;
         }
 
-        /// <summary>The text goes to the build message window; a finished build starts the post-build step (W13).</summary>
+        /// <summary>The text goes to the build message window; a finished build starts the post-build step.</summary>
         public void LogInfo(LogInfoType type, string text, int objectId)
         {
             if (!string.IsNullOrEmpty(text))

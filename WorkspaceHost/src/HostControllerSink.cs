@@ -1,5 +1,5 @@
 // Stands in for the native main window's workspace controller sink (IJVWorkspaceControllerSinkCOM, handed to
-// 014's JVWorkspaceController; that program is not in this repository): it answers which views are docked,
+// Solnolia.JVWorkspaceView's JVWorkspaceController; that program is not in this repository): it answers which views are docked,
 // opens a document's or a pool object's control, hands a tag database to the docked external data references,
 // shows or hides a docked view, shows the selected pool object in the property grid, and records the other calls
 // and returns.

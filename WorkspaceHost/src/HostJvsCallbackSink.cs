@@ -1,4 +1,4 @@
-// Stands in for the native main window's JVS callback sink (IJVSCallbackSink, handed to 016's CCWProjectMgr at
+// Stands in for the native main window's JVS callback sink (IJVSCallbackSink, handed to Solnolia.JVDotNetApplications's CCWProjectMgr at
 // start-up; that program is not in this repository): it keeps the parameter of the dialog the host opens and
 // hands it back, and answers the device calls for this machine's address as a device there would; the other
 // calls it records and returns.

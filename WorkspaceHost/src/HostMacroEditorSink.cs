@@ -1,4 +1,4 @@
-// Stands in for the native main window's sink of a macro editor page (IMacroEditorSink, handed to 002's
+// Stands in for the native main window's sink of a macro editor page (IMacroEditorSink, handed to JetControls's
 // MacroEditorGrid; that program is not in this repository): it names the page's project and macro, and records
 // the other calls.
 using System;

@@ -50,7 +50,7 @@ namespace WorkspaceHost
         /// <summary>The projects whose object pools the host holds.</summary>
         private readonly HashSet<Guid> _pools = new HashSet<Guid>();
 
-        /// <summary>The host's native half creates a project's object pool, which 003 then wraps.</summary>
+        /// <summary>The host's native half creates a project's object pool, which Solnolia.JetComponentFactory then wraps.</summary>
         private bool CreateObjectPool(Guid guidProject)
         {
             _factory->GetObjectPoolManager()->CreateObjectPool(guidProject.ToString(), _model.GetProjectPath(guidProject));
@@ -58,7 +58,7 @@ namespace WorkspaceHost
             return NativeComponents.GetObjectPoolMgr().CreateNewObjectPool(guidProject);
         }
 
-        /// <summary>The project's object pool leaves 003's pool manager and the host's native half.</summary>
+        /// <summary>The project's object pool leaves Solnolia.JetComponentFactory's pool manager and the host's native half.</summary>
         private void RemoveObjectPool(Guid guidProject)
         {
             NativeComponents.GetObjectPoolMgr().RemoveObjectPool(NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(guidProject));
@@ -257,10 +257,10 @@ namespace WorkspaceHost
         public void OnDrawBoundaryLinesInwardsChanged(Guid guidProject, bool newValue) { Record("OnDrawBoundaryLinesInwardsChanged"); }
         private HostCompilerCallback _compiler;
 
-        /// <summary>The host's compiler callback; it runs 006's compiler (W11).</summary>
+        /// <summary>The host's compiler callback; it runs Solnolia.JVERCompilerDotNet's compiler.</summary>
         public HostCompilerCallback Compiler => _compiler ?? (_compiler = new HostCompilerCallback(this, _model));
 
-        /// <summary>The running or last build (W11).</summary>
+        /// <summary>The running or last build.</summary>
         public Task BuildTask { get; private set; }
 
         public void OnBuildAllProjects()
@@ -279,12 +279,12 @@ namespace WorkspaceHost
             BuildTask = Compiler.Build(new[] { guidProject });
         }
 
-        /// <summary>The running or last deployment (W12).</summary>
+        /// <summary>The running or last deployment.</summary>
         public Task DeployTask { get; private set; }
 
         /// <summary>
         /// Uploads the project's output folder to the FTP target of its deployment settings through the
-        /// workspace controller on a worker task, then starts the post-deployment step (W12, W13).
+        /// workspace controller on a worker task, then starts the post-deployment step.
         /// </summary>
         public void OnDeploy(Guid guidProject)
         {
@@ -389,7 +389,7 @@ namespace WorkspaceHost
             PoolModified(projectGuid);
         }
 
-        /// <summary>The displays of the projects, as the host writes them to each project's .jvd (read by 001 JVDisplay).</summary>
+        /// <summary>The displays of the projects, as the host writes them to each project's .jvd (read by JetCommon JVDisplay).</summary>
         private readonly Dictionary<Guid, XmlDocument> _displays = new Dictionary<Guid, XmlDocument>();
 
         /// <summary>The project's displays; at first those of its .jvd, if it has one.</summary>
@@ -508,7 +508,7 @@ namespace WorkspaceHost
         public void OnCameraItemNameChanged( Guid guidProject, string oldName, string newName) { Record("OnCameraItemNameChanged"); }
 
         /// <summary>
-        /// Renames the workspace's file, and its folder when asked, through the converter (011): the workspace is saved and
+        /// Renames the workspace's file, and its folder when asked, through the converter (Solnolia.JVERProjectConverterDotNet): the workspace is saved and
         /// closed first, and opened again under its new name.
         /// </summary>
         public void RenameWorkspace(string strOldWorkspaceFullFileName, string strNewWorkspaceFileName, bool bRenameDirectory)
@@ -524,7 +524,7 @@ namespace WorkspaceHost
 
         /// <summary>
         /// Renames the project's files, and its folder when asked, and its entry in the workspace through the converter
-        /// (011): the workspace is saved and closed first, and opened again.
+        /// (Solnolia.JVERProjectConverterDotNet): the workspace is saved and closed first, and opened again.
         /// </summary>
         public void RenameProject(string strOldProjectFullFileName, string strNewProjectFileName, string strWorkspaceFullFileName, bool bRenameDirectory)
         {

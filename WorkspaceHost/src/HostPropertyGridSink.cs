@@ -1,4 +1,4 @@
-// Stands in for the native main window's container of its object property grid (IPropertyGridSink, handed to 002's
+// Stands in for the native main window's container of its object property grid (IPropertyGridSink, handed to JetControls's
 // JVPropertyGridControl docked in the main window; that program is not in this repository): it shows the selected
 // pool objects in the grid and writes a changed row into the selected native objects, which modifies the project;
 // it records the calls.

@@ -1,4 +1,4 @@
-// Stands in for the native main window's variable grid sink (IVariableGridViewSink, handed to 014's
+// Stands in for the native main window's variable grid sink (IVariableGridViewSink, handed to Solnolia.JVWorkspaceView's
 // VariableGridView; that program is not in this repository): it records the calls and returns.
 using System;
 using System.Collections;

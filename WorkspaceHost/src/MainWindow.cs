@@ -90,28 +90,28 @@ namespace WorkspaceHost
 
         public MessageLoggerCtrl MessageLogger { get; private set; }
 
-        /// <summary>002's output window; null where it cannot be created (WPF in an ElementHost, not under Mono).</summary>
+        /// <summary>JetControls's output window; null where it cannot be created (WPF in an ElementHost, not under Mono).</summary>
         public Control OutputWindow { get; private set; }
 
-        /// <summary>016's component library view; null where it cannot be created (WPF in an ElementHost, not under Mono).</summary>
+        /// <summary>Solnolia.JVDotNetApplications's component library view; null where it cannot be created (WPF in an ElementHost, not under Mono).</summary>
         public Control LibraryView { get; private set; }
 
-        /// <summary>002's alarm service editor: it follows the workspace and the active project.</summary>
+        /// <summary>JetControls's alarm service editor: it follows the workspace and the active project.</summary>
         public AlarmCtrl AlarmCtrl { get; private set; }
 
         public HostAlarmCtrlSink AlarmSink { get; } = new HostAlarmCtrlSink();
 
-        /// <summary>002's notification policy editor; null where it cannot be created (WPF in an ElementHost, not under Mono).</summary>
+        /// <summary>JetControls's notification policy editor; null where it cannot be created (WPF in an ElementHost, not under Mono).</summary>
         public Control NotificationPolicy { get; private set; }
 
-        /// <summary>002's external data references (tag databases, OPC UA); null where it cannot be created (WPF in an ElementHost, not under Mono).</summary>
+        /// <summary>JetControls's external data references (tag databases, OPC UA); null where it cannot be created (WPF in an ElementHost, not under Mono).</summary>
         public Control ExternalDataReferences { get; private set; }
 
         /// <summary>The build and deployment messages (the page "Build").</summary>
         public TextBox BuildOutput { get; } = new TextBox { Dock = DockStyle.Fill, Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, WordWrap = false };
 
         /// <summary>
-        /// The host's start-up: 016's .NET singletons with the host's callback sink, the component factory
+        /// The host's start-up: Solnolia.JVDotNetApplications's .NET singletons with the host's callback sink, the component factory
         /// over the native object pool, the workspace model with its sink, the workspace controller with its
         /// sink, the docked views, then the workspace to open (none when the name is null or empty), converted
         /// first when it is of an older version.
@@ -152,7 +152,7 @@ namespace WorkspaceHost
 
         /// <summary>
         /// Opens a workspace as the host does (command line and Open): one of an older version is converted
-        /// first (011), and the converted workspace is opened. The converter's outcome and its log go to the messages.
+        /// first (Solnolia.JVERProjectConverterDotNet), and the converted workspace is opened. The converter's outcome and its log go to the messages.
         /// </summary>
         private bool LoadWorkspace(string workspaceFile)
         {
@@ -339,7 +339,7 @@ namespace WorkspaceHost
 
         /// <summary>
         /// The host's shut-down: the variable grid saves its layout, then the workspace closes, the controller and
-        /// the model are disposed, and 016's .NET singletons last.
+        /// the model are disposed, and Solnolia.JVDotNetApplications's .NET singletons last.
         /// </summary>
         private void Stop()
         {

@@ -10,7 +10,7 @@ namespace WorkspaceHost
     static class Program
     {
         /// <summary>
-        /// As in the product, the main window, and with it every view, page and dialog, lives on 002's GUI thread, so
+        /// As in the product, the main window, and with it every view, page and dialog, lives on JetControls's GUI thread, so
         /// that one thread runs a message loop on the display (Mono's X11 driver has one connection for all threads,
         /// and a second loop takes the events a scroll waits for). This thread starts the GUI thread, has it open the
         /// window, and ends it after the window is gone.
@@ -36,7 +36,7 @@ namespace WorkspaceHost
             // still there: finalized at the process's end, they fail.
             GC.Collect();
             GC.WaitForPendingFinalizers();
-            // The window's Stop disposed 016's singletons on the GUI thread itself, which leaves that foreground thread running.
+            // The window's Stop disposed Solnolia.JVDotNetApplications's singletons on the GUI thread itself, which leaves that foreground thread running.
             GuiThread.WaitWhileDispose(Timeout.InfiniteTimeSpan);
         }
     }

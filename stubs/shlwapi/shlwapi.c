@@ -1,6 +1,6 @@
 /* Stand-in for PathCanonicalize and PathRelativePathTo of shlwapi.dll (the Windows shell path library),
-   as 004's JetFileUtils calls them. Built as libshlwapi.so by 004's project and copied beside every
-   program and test that uses 004; Mono finds it for "shlwapi" / "shlwapi.dll" by name.
+   as Solnolia.Common.Contracts's JetFileUtils calls them. Built as libshlwapi.so by Solnolia.Common.Contracts's project and copied beside every
+   program and test that uses Solnolia.Common.Contracts; Mono finds it for "shlwapi" / "shlwapi.dll" by name.
    Paths may use '\' or '/'; a result uses the separator its input uses. */
 #include <string.h>
 #include <strings.h>

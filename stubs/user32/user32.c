@@ -1,6 +1,6 @@
-/* Stand-in for the user32.dll (Windows user interface library) calls that 001's Keyboard and 014's
+/* Stand-in for the user32.dll (Windows user interface library) calls that JetCommon's Keyboard and Solnolia.JVWorkspaceView's
    workspace view make: GetKeyState, GetAsyncKeyState, GetWindowRect, MoveWindow. Mono has no user32.
-   Built as libuser32.so by 002's project and copied beside every program and test that uses 002;
+   Built as libuser32.so by JetControls's project and copied beside every program and test that uses JetControls;
    Mono finds it for "user32.dll" by name.
    No key is ever held down here (a key read through Mono's own events is not seen by this library).
    Windows are Mono's handles: a window keeps the rectangle last given to it by MoveWindow. */

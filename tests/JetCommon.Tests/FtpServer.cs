@@ -4,7 +4,7 @@ using System.IO;
 
 namespace JetCommon.Tests
 {
-    // W12: deploy by FTP with explicit TLS to a vsftpd on 127.0.0.1 (Debian package vsftpd; the test
+    // Deploy by FTP with explicit TLS to a vsftpd on 127.0.0.1 (Debian package vsftpd; the test
     // writes its config and certificate, trusts the certificate for Mono and runs the server itself).
     public sealed class FtpServer : IDisposable
     {

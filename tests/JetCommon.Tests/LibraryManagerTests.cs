@@ -9,7 +9,7 @@ using Xunit;
 
 namespace JetCommon.Tests
 {
-    // L1: component library through the LibraryManager singleton (JetCommon.dll.config beside the test).
+    // Component library through the LibraryManager singleton (JetCommon.dll.config beside the test).
     public class LibraryManagerTests
     {
         private const string ControlData = "<JVS-Control><Objects><Object Class=\"CButton\" /><Object Class=\"CProxy\" /></Objects></JVS-Control>";

@@ -15,7 +15,7 @@ using Xunit;
 
 namespace JetCommon.Tests
 {
-    // L2: a tag database (JDE export) is loaded and the compiler helper resolves tag references to register sources.
+    // A tag database (JDE export) is loaded and the compiler helper resolves tag references to register sources.
     public class TagDatabaseTests
     {
         private const string Jde =
@@ -55,7 +55,7 @@ namespace JetCommon.Tests
             Assert.Null(helper.GetTagSource("<JW:DTAG name='%[Other].Speed'>"));
         }
 
-        // L12 as far as 001 holds it: load problems reach the trace event and the message window listener.
+        // As far as JetCommon holds it: load problems reach the trace event and the message window listener.
         [Fact]
         public void BrokenFileIsTracedAndLeavesNoItems()
         {

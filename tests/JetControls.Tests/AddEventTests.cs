@@ -20,7 +20,7 @@ namespace JetControls.Tests
             return Host.Pool(project).CreateNewObject(NativeObjectType.Button, false);
         }
 
-        // L7: an event picked in the add-event dialog is added to the screen object (STX and ISO project).
+        // An event picked in the add-event dialog is added to the screen object (STX and ISO project).
         [Fact]
         public void AddEventDialogs_AddThePickedEventToTheObject()
         {

@@ -17,7 +17,7 @@ namespace JetControls.Tests
         private readonly Host _host;
         public AlarmServiceTests(Host host) { _host = host; }
 
-        // W6: the host docks AlarmCtrl; a variable typed into the source of an STX trigger is taken (it was
+        // The host docks AlarmCtrl; a variable typed into the source of an STX trigger is taken (it was
         // refused as not allowed).
         [Fact]
         public void AlarmService_OpensInTheHostAndATriggerTakesATypedVariableAsSource()
@@ -34,7 +34,7 @@ namespace JetControls.Tests
             Application.Idle += closeMessageBox;
             try
             {
-                // EditItemDlgHandler's dialog of a trigger (internal to 002).
+                // EditItemDlgHandler's dialog of a trigger (internal to JetControls).
                 Type dialogType = typeof(JVPropertyGridControl).Assembly.GetType("Solnolia.Controls.Dialogs.AlarmService.DlgTrigger");
                 using (var dlg = (Form)Activator.CreateInstance(dialogType, _host.Stx.AlarmServiceFile, null))
                 {
@@ -53,7 +53,7 @@ namespace JetControls.Tests
             }
         }
 
-        // W6: Remove on a selection of the Alarm and Information categories keeps both (only the focused node's
+        // Remove on a selection of the Alarm and Information categories keeps both (only the focused node's
         // category was checked, when the menu opened).
         [Fact]
         public void AlarmService_RemoveKeepsTheProtectedCategoriesOfASelection()

@@ -29,7 +29,7 @@ namespace JetControls.Tests
 
         private static string Map(string color) => string.Join("|", Enumerable.Repeat(color, 256));
 
-        // L6: the editors the host opens for custom properties: text, image and SVG lists shown, moved up and given back,
+        // The editors the host opens for custom properties: text, image and SVG lists shown, moved up and given back,
         // a colour map switched between its colour types, a palette read back, a colour picked in the colour dialog.
         [Fact]
         public void CustomPropertyEditors_EditListsColourMapPaletteAndColour()
@@ -122,7 +122,7 @@ namespace JetControls.Tests
             Assert.Matches("Start\\r?\\nStop", File.ReadAllText(lists.ItemPath));
         }
 
-        // L6: an image property without a path: Ctrl+C in its empty path box is no error, and a read-only one keeps the
+        // An image property without a path: Ctrl+C in its empty path box is no error, and a read-only one keeps the
         // path box and its browse button locked.
         [Fact]
         public void ImageEditor_EmptyReadOnlyPath()

@@ -19,7 +19,7 @@ namespace JetControls.Tests
             }
         }
 
-        // L4: a command dialog opened on an existing line writes the line back from its fields.
+        // A command dialog opened on an existing line writes the line back from its fields.
         [Fact]
         public void ConditionalExitDialog_RewritesTheEditedLine()
         {

@@ -25,7 +25,7 @@ namespace JetControls.Tests
         private readonly Host _host;
         public MacroEditorTests(Host host) { _host = host; }
 
-        // L4: Edit on an event's macro in the tree makes the host show it in the editor grid under the event's header
+        // Edit on an event's macro in the tree makes the host show it in the editor grid under the event's header
         // (the event added with a new macro); Return on a command line opens its command dialog, whose OK writes the
         // line back; a command picked on an empty line goes through its dialog into the line, and the grid saves the macro.
         [Fact]
@@ -82,7 +82,7 @@ namespace JetControls.Tests
             Assert.Equal(new[] { "MessageBox(\"Bye\", \"Title\", \"OK\", \"None\")", "MessageBox(\"Hi\", \"\", \"OK\", \"None\")" }, macro.Code.Split('\n').Where(l => l != ""));
         }
 
-        // L4 (ISO): the ISO macro editor lists the commands of the macro and adds one from the platform's command templates.
+        // The ISO macro editor lists the commands of the macro and adds one from the platform's command templates.
         [Fact]
         public void MacroEditorISO_AddsACommandFromThePlatformTemplate()
         {
@@ -101,7 +101,7 @@ namespace JetControls.Tests
                 + "<Command id=\"173\" subid=\"1\"><Params><Param Name=\"Mask\" Type=\"8\">0</Param></Params></Command></Commands></Macro>", macro.Code);
         }
 
-        // L4 (ISO): the macro editor grid of an ISO macro keeps its command when an empty row before it is removed.
+        // The macro editor grid of an ISO macro keeps its command when an empty row before it is removed.
         [Fact]
         public void MacroEditorGridISO_RemovingEmptyRowsKeepsTheCommands()
         {

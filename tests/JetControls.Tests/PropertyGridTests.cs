@@ -39,7 +39,7 @@ namespace JetControls.Tests
             return _host.Window.PropertyGrid.PropGrid.GetCellValue(_host.Window.PropertyGrid.PropGrid.VisibleRows.Single(r => r.Properties.Caption == caption), 0);
         }
 
-        // L5: the host shows the selected pool objects in its docked grid: a variable with its properties, a button row
+        // The host shows the selected pool objects in its docked grid: a variable with its properties, a button row
         // by row from its native ones (the button of a mask selected in the workspace tree); a value changed in the grid
         // changes the pool object, and the saved pool holds a button's new name and colour (another object's name is
         // refused: the grid shows the name again).

@@ -15,7 +15,7 @@ namespace JetControls.Tests
         private readonly Host _host;
         public TagDatabaseTests(Host host) { _host = host; }
 
-        // L2: Open on a tag database in the tree reaches UCExternalDataReferences.OpenTagDbFile (its WPF view does not load
+        // Open on a tag database in the tree reaches UCExternalDataReferences.OpenTagDbFile (its WPF view does not load
         // under Mono), which finds the item and hands it to the view model: that makes its project the current one, also
         // when it is the active project and a project added after it is the current one. (A tag database with variables gets
         // a tab, whose item needs PresentationCore, which Mono lacks.)

@@ -5,7 +5,7 @@ using NormeTra.UaBase;
 using NormeTra.UaClient;
 using Xunit;
 
-// L10 through 008 ApplicationInstance and 018 Discovery/Session; the servers come from UaServers.xml (discovery stand-in).
+// OPC UA discovery and sessions through NormeTra.UaBase ApplicationInstance and NormeTra.UaClient Discovery/Session; the servers come from UaServers.xml (discovery stand-in).
 public class UaClientTests
 {
     const string Url = "opc.tcp://plc01:4840";
@@ -17,7 +17,7 @@ public class UaClientTests
         return app;
     }
 
-    [Fact] // 008: without a user session the start goes on without a licence and without its dialog
+    [Fact] // NormeTra.UaBase: without a user session the start goes on without a licence and without its dialog
     public void StartNonInteractiveGoesOnWithoutLicence()
     {
         var app = new ApplicationInstance { NoAutoStartService = true };
@@ -29,7 +29,7 @@ public class UaClientTests
         Assert.NotNull(app.DefaultEndpointConfiguration);
     }
 
-    [Fact] // the endpoint text that 013 stores finds the endpoint again in a later discovery, as 002 matches it
+    [Fact] // the endpoint text that Solnolia.JVWorkspaceModel stores finds the endpoint again in a later discovery, as JetControls matches it
     public void DiscoveredEndpointIsFoundAgainByItsText()
     {
         using (var discovery = new Discovery(StartApplication()))

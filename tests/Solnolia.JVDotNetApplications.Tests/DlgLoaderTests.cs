@@ -16,7 +16,7 @@ namespace Solnolia.JVDotNetApplications.Tests
             _window = host.Window;
         }
 
-        // L8: the host opens "ISOFontStyle" by name over its main window; OK hands the style bits back
+        // The host opens "ISOFontStyle" by name over its main window; OK hands the style bits back
         // through the host's JVS callback sink (bits above 6 are dropped), and reports no close with NO.
         [Fact]
         public void DlgLoader_OpensADialogByName_AndAnswersThroughTheHostsSink()

@@ -38,7 +38,7 @@ namespace Solnolia.JVDotNetApplications.Tests
             return result;
         }
 
-        // L1: the host's Library configuration shows the configuration window; an author typed there is saved
+        // The host's Library configuration shows the configuration window; an author typed there is saved
         // with OK and shown when the window opens again.
         [Fact]
         public void LibraryConfiguration_SavesTheAuthorWithOK()

@@ -46,9 +46,9 @@ namespace Solnolia.JVDotNetApplications.Tests
             return ((PropertyPageBase)node.Tag).PropertyPageControl.Controls.Find(name, true).Single();
         }
 
-        // W8: the host's Properties command on a JVER Linux project (014 passes the item's type as DocType)
+        // The host's Properties command on a JVER Linux project (Solnolia.JVWorkspaceView passes the item's type as DocType)
         // shows every page; a change on the ER page enables Apply, which writes the project's JVER.xml; the
-        // deployment page offers the numpad layout. W9: the administrator logs in and gives Guest the
+        // deployment page offers the numpad layout. The administrator logs in and gives Guest the
         // level 1 in the grid, which OK saves. On a new STX PC project, opened again, the deployment page
         // shows the target that its platform template gives (FTP), and the object templates come from the
         // platform template, which OK writes with the prefix as the project's .jot.

@@ -39,7 +39,7 @@ namespace Solnolia.JVERProjectConverterDotNet.Tests
             return workspace;
         }
 
-        // W10: a workspace of an older version is checked and converted when it is opened.
+        // A workspace of an older version is checked and converted when it is opened.
         [Fact]
         public void OldWorkspaceIsConvertedWhenOpened()
         {

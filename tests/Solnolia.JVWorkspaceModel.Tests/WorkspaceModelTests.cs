@@ -46,7 +46,7 @@ namespace Solnolia.JVWorkspaceModel.Tests
         }
 
         [Fact]
-        public void W1_NewWorkspaceWithProject_IsSavedAndOpenedAgain()
+        public void NewWorkspaceWithProject_IsSavedAndOpenedAgain()
         {
             var project = NewProject(out var workspaceFile);
             var language = new ResourceLanguage(project.IsoLanguagesManager.GetIsoLanguageByName("German"), 1031, true);
@@ -66,7 +66,7 @@ namespace Solnolia.JVWorkspaceModel.Tests
         }
 
         [Fact]
-        public void W3_HardwareItems_AreSavedToTheHardwareFileAndReadBack()
+        public void HardwareItems_AreSavedToTheHardwareFileAndReadBack()
         {
             var project = NewProject(out var workspaceFile);
             Assert.True(JVCommServiceTemplates.GetCommunicationServiceTemplate(JET32INTERFACEDotNet.JET32_INTERFACE_IP, out var template));
@@ -87,12 +87,12 @@ namespace Solnolia.JVWorkspaceModel.Tests
             Assert.Equal("Server1", opcUa.Name);
             Assert.Equal("opc.tcp://host:4840", opcUa.EndpointUrl);
             Assert.Equal("Camera1", hardware.CameraListItem.Items.Single().Name);
-            // the compiler (006) reads the controller's settings from the saved file by DISPID
+            // the compiler (Solnolia.JVERCompilerDotNet) reads the controller's settings from the saved file by DISPID
             Assert.Equal("10.0.0.7", XmlUtils.GetXmlPropertyValueByDispId(HardwareNode(hardware, "PLC1"), "ID_IPADDRESS"));
         }
 
         [Fact]
-        public void W3_ProjectWithoutHardwareFile_OpensWithEmptyHardwareAndSavesIt()
+        public void ProjectWithoutHardwareFile_OpensWithEmptyHardwareAndSavesIt()
         {
             var project = NewProject(out var workspaceFile);
             Assert.True(Model.SaveWorkspace(true, true));
@@ -109,7 +109,7 @@ namespace Solnolia.JVWorkspaceModel.Tests
 
         // Old displays (MT43, 430T) have no ServiceID in the hardware file; it is read from the .jvd by the display's name.
         [Fact]
-        public void W3_OldDisplayWithoutServiceId_IsLoadedFromTheDeviceFile()
+        public void OldDisplayWithoutServiceId_IsLoadedFromTheDeviceFile()
         {
             var project = NewProject(out var workspaceFile);
             Assert.True(Model.SaveWorkspace(true, true));
@@ -135,7 +135,7 @@ namespace Solnolia.JVWorkspaceModel.Tests
         }
 
         [Fact]
-        public void W4_ResourceTextsLanguagesUndoRedoCsvAndRuntimeIds_AreSaved()
+        public void ResourceTextsLanguagesUndoRedoCsvAndRuntimeIds_AreSaved()
         {
             var project = NewProject(out var workspaceFile);
             var file = Path.Combine(project.ProjectPath, "Texts.jrc");
@@ -183,7 +183,7 @@ namespace Solnolia.JVWorkspaceModel.Tests
         }
 
         [Fact]
-        public void W6_AlarmServiceTree_IsSavedToTheJasFileAndLoadedWithTheObjectPool()
+        public void AlarmServiceTree_IsSavedToTheJasFileAndLoadedWithTheObjectPool()
         {
             var project = NewProject(out var workspaceFile);
             var alarms = project.AlarmServiceFile;
@@ -209,10 +209,10 @@ namespace Solnolia.JVWorkspaceModel.Tests
             Assert.Equal(90u, ((NumericValue)trigger.Trigger).UIntValue);
         }
 
-        // W6: a .jas file that is no XML stays as it is when the object pool loads (the alarm control of the pool
+        // A .jas file that is no XML stays as it is when the object pool loads (the alarm control of the pool
         // was added to an empty alarm service, which was saved over the file).
         [Fact]
-        public void W6_UnreadableJasFile_IsNotOverwrittenWhenTheObjectPoolLoads()
+        public void UnreadableJasFile_IsNotOverwrittenWhenTheObjectPoolLoads()
         {
             var project = NewProject(out var workspaceFile);
             NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(project.Guid).CreateNewObject(NativeObjectType.AlarmControl, false);
@@ -228,7 +228,7 @@ namespace Solnolia.JVWorkspaceModel.Tests
         }
 
         [Fact]
-        public void W13_PostBuildCommand_RunsWithTheMacrosReplaced_AndReportsToTheBuildWindow()
+        public void PostBuildCommand_RunsWithTheMacrosReplaced_AndReportsToTheBuildWindow()
         {
             var project = NewProject(out _);
             project.ProjectUserOptions.CompilerOptions.PostBuildCommand = "echo $(PROJECTNAME)";
@@ -253,7 +253,7 @@ namespace Solnolia.JVWorkspaceModel.Tests
         }
 
         [Fact]
-        public void W13_PostDeploymentAfterPostBuild_ReportsToTheDeploymentWindowOnly()
+        public void PostDeploymentAfterPostBuild_ReportsToTheDeploymentWindowOnly()
         {
             var project = NewProject(out _);
             project.ProjectUserOptions.CompilerOptions.PostBuildCommand = "echo built";

@@ -14,7 +14,7 @@ namespace Solnolia.JetComponentFactory.Tests
     {
         private static readonly INativeComponentFactory* s_nativeFactory;
 
-        // What the host does at start-up: create its native component factory and hand it to 003.
+        // What the host does at start-up: create its native component factory and hand it to Solnolia.JetComponentFactory.
         static ObjectPoolTests()
         {
             s_nativeFactory = INativeComponentFactory.Create(IntPtr.Zero);
@@ -118,7 +118,7 @@ namespace Solnolia.JetComponentFactory.Tests
             text.Value = "Hello";
             objectPool.CreateNewObject(NativeObjectType.BoolVariable, false);
 
-            // Read as 002's TagView reads it.
+            // Read as JetControls's TagView reads it.
             XmlDocument document = new XmlDocument();
             document.LoadXml(objectPool.VariableListToXML());
             XmlElement numberVar = (XmlElement)document.DocumentElement.SelectSingleNode("NumberVars/NumberVar");

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Solnolia.JetUserManagementDotNet.Tests
 {
-    // W9: the .jsr file and the dialogs of 016's user-management page, driven through JetUserManagement.
+    // The .jsr file and the dialogs of Solnolia.JVDotNetApplications's user-management page, driven through JetUserManagement.
     public class JetUserManagementTests
     {
         private readonly string _project =

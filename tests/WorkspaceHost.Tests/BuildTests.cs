@@ -42,7 +42,7 @@ namespace WorkspaceHost.Tests
             }
         }
 
-        // W11 (and W1's reopen of the object pool): the host's Build on a saved project with a start mask (the host's
+        // The host's Build (and the reopen of the object pool) on a saved project with a start mask (the host's
         // mask document and pool object) and a few objects writes the runtime files and reports in the page "Build".
         [Fact]
         public void Build_OfAReopenedProject_WritesTheRuntimeFiles_AndReportsToTheBuildWindow()
@@ -82,7 +82,7 @@ namespace WorkspaceHost.Tests
             }
         }
 
-        // W11: a project whose per-user options file (.jpuo) is missing builds with the default options.
+        // A project whose per-user options file (.jpuo) is missing builds with the default options.
         [Fact]
         public void Build_OfAProjectWithoutItsUserOptionsFile_WritesTheRuntimeFiles()
         {
@@ -112,7 +112,7 @@ namespace WorkspaceHost.Tests
             _ftp = ftp;
         }
 
-        // W12: the host's Deploy uploads the project's output folder to the FTP target of its deployment settings
+        // The host's Deploy uploads the project's output folder to the FTP target of its deployment settings
         // (anonymous login), shows the upload in the deployment window and runs the post-deployment step.
         [Fact]
         public void Deploy_UploadsTheOutputFolderByFtp_AndRunsThePostDeploymentStep()

@@ -9,7 +9,7 @@ namespace WorkspaceHost.Tests
 {
     public class ConversionTests
     {
-        // W10: the host converts a workspace of an older version before it opens it, then opens the converted one.
+        // The host converts a workspace of an older version before it opens it, then opens the converted one.
         [Fact]
         public void OldWorkspace_IsConvertedWhenTheHostOpensIt()
         {

@@ -26,7 +26,7 @@ namespace WorkspaceHost.Tests
     public unsafe class NotificationPolicyTests
     {
         /// <summary>
-        /// What 002's UCNotificationPolicy.InitProject does for a JVER Linux project when the workspace or its
+        /// What JetControls's UCNotificationPolicy.InitProject does for a JVER Linux project when the workspace or its
         /// object pool is loaded (the control itself hosts WPF, which does not load under Mono).
         /// </summary>
         private static void InitProject(JVProjectItem project)
@@ -43,7 +43,7 @@ namespace WorkspaceHost.Tests
             project.NotificationItemsService.ReadNotificationItems();
         }
 
-        // W14: a project on the JVER Linux platform keeps its notification settings (Notifications.xml) and items
+        // A project on the JVER Linux platform keeps its notification settings (Notifications.xml) and items
         // (.jnp) when saved and opened again, and the host's Build compiles them into its output folder.
         [Fact]
         public void LinuxProject_SavesReloadsAndBuildsItsNotificationPolicy()
@@ -65,7 +65,7 @@ namespace WorkspaceHost.Tests
                 var settings = project.NotificationSettingsService;
                 var dialog = settings.GetDefaultDialogSettings();
                 dialog.WindowSize = new Size(320, 160);
-                // The alarm window's styles that 014 gives a new project on a JVER Linux platform.
+                // The alarm window's styles that Solnolia.JVWorkspaceView gives a new project on a JVER Linux platform.
                 dialog.FillAttribute = (FillStyleItem)pool.CreateNewObject(NativeObjectType.FillStyleItem, false);
                 dialog.LineAttribute = (LineStyleItem)pool.CreateNewObject(NativeObjectType.LineStyleItem, false);
                 dialog.FontAttribute = (FontItem)pool.CreateNewObject(NativeObjectType.FontItem, false);

@@ -19,7 +19,7 @@ namespace WorkspaceHost.Tests
             return control.Controls.Cast<Control>().SelectMany(child => AllControls(child).Prepend(child));
         }
 
-        // S1 and the load half of W1: the host's start-up opens the workspace named on the command line, its docked
+        // The host's start-up opens the workspace named on the command line, its docked
         // workspace tree shows the workspace's project, and the window closes without an exception.
         [Fact]
         public void StartUp_OpensTheWorkspaceOfTheCommandLine_InTheDockedTree_AndClosesCleanly()

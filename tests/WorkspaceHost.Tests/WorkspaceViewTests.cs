@@ -94,12 +94,12 @@ namespace WorkspaceHost.Tests
             return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
 
-        // W2: from the tree's context menus, add a folder, a mask, a tag-DB file and an event on the mask (shown below it),
+        // From the tree's context menus, add a folder, a mask, a tag-DB file and an event on the mask (shown below it),
         // and a macro on the event; rename the mask from its name in the tree, move it into the folder, delete it (not when
         // its question is closed unanswered), each on disk and in the tree; rename the folder after that; the folder and the
         // tag-DB file are there after reopening.
         [Fact]
-        public void W2_TreeContextMenu_AddsItemsAndRenamesMovesAndDeletesAMask()
+        public void TreeContextMenu_AddsItemsAndRenamesMovesAndDeletesAMask()
         {
             string workspaceFile;
             using (MainWindow window = Open(out JVProjectItem project))
@@ -213,10 +213,10 @@ namespace WorkspaceHost.Tests
             }
         }
 
-        // W5: the variable grid adds a variable to the project's pool and lists it; saved, the workspace reopened lists it
+        // The variable grid adds a variable to the project's pool and lists it; saved, the workspace reopened lists it
         // again, and the grid removes it.
         [Fact]
-        public void W5_VariableGrid_AddsListsAndRemovesAVariable()
+        public void VariableGrid_AddsListsAndRemovesAVariable()
         {
             string workspaceFile;
             using (MainWindow window = Open(out JVProjectItem project))
@@ -253,12 +253,12 @@ namespace WorkspaceHost.Tests
             }
         }
 
-        // L13: the tree's Edit on a project's label-reference-list object makes the host show it in its list control; a
+        // The tree's Edit on a project's label-reference-list object makes the host show it in its list control; a
         // row added there shows in the property grid, where the object to label is chosen; it is saved in the .jop. The
         // drop-downs of the String Variable and Graphical Reference columns offer only the string variables and the drawn
         // objects. The row, with its choices, is back after File > Close workspace and File > Open workspace.
         [Fact]
-        public void L13_ObjectLabelReferenceList_IsShownByTheHostFromTheTree()
+        public void ObjectLabelReferenceList_IsShownByTheHostFromTheTree()
         {
             using (MainWindow window = Open(out JVProjectItem project))
             {
@@ -310,11 +310,11 @@ namespace WorkspaceHost.Tests
             }
         }
 
-        // W6: the docked alarm editor shows the active project's alarm service, loaded with the project's object pool,
+        // The docked alarm editor shows the active project's alarm service, loaded with the project's object pool,
         // also after File > Close workspace and File > Open workspace. A variable selected in the property grid leaves
         // it with the closed workspace (the open dialog disables the window, which refreshes the grid).
         [Fact]
-        public void W6_AlarmCtrl_ShowsTheAlarmServiceAfterTheWorkspaceIsClosedAndOpenedAgain()
+        public void AlarmCtrl_ShowsTheAlarmServiceAfterTheWorkspaceIsClosedAndOpenedAgain()
         {
             using (MainWindow window = Open(out JVProjectItem project))
             {
@@ -344,10 +344,10 @@ namespace WorkspaceHost.Tests
                 .SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>()).Single(i => i.Text == text).PerformClick();
         }
 
-        // L3: a soft key's and a button's hot keys, chosen from the platform template's keys in the dialog of the host's
+        // A soft key's and a button's hot keys, chosen from the platform template's keys in the dialog of the host's
         // menu, are applied by the host to the project's pool and are there after saving and reopening.
         [Fact]
-        public void L3_ProjectHotkeys_AreAppliedByTheHostAndKeptAfterReopening()
+        public void ProjectHotkeys_AreAppliedByTheHostAndKeptAfterReopening()
         {
             string workspaceFile;
             uint softKeyId, buttonId;
@@ -384,12 +384,12 @@ namespace WorkspaceHost.Tests
             }
         }
 
-        // W4: a resource added from the tree with a text; its Open from the tree makes the host open it in its
+        // A resource added from the tree with a text; its Open from the tree makes the host open it in its
         // resource grid, which shows the text's type and id; a row added there, whose id the first text cannot take;
         // a language added and deleted, the texts exported to CSV and imported again, and the new row's runtime id in
         // the .jfi after saving.
         [Fact]
-        public void W4_ResourceGrid_OpenedByTheHost_ShowsTheTypeAndIdOfAText()
+        public void ResourceGrid_OpenedByTheHost_ShowsTheTypeAndIdOfAText()
         {
             using (MainWindow window = Open(out JVProjectItem project))
             {
@@ -465,9 +465,9 @@ namespace WorkspaceHost.Tests
             Field<Button>(dialog, "_buttonOK").PerformClick();
         }
 
-        // W7: find by name and go to object id from the host's menu over two masks; a bookmark toggled and found again.
+        // Find by name and go to object id from the host's menu over two masks; a bookmark toggled and found again.
         [Fact]
-        public void W7_FindByNameGotoObjectIdAndBookmarks_SelectTheMasksInTheTree()
+        public void FindByNameGotoObjectIdAndBookmarks_SelectTheMasksInTheTree()
         {
             using (MainWindow window = Open(out JVProjectItem project))
             {
@@ -503,11 +503,11 @@ namespace WorkspaceHost.Tests
             }
         }
 
-        // W3: a display, a controller and a camera added from the hardware view's context menus are saved in the project's
+        // A display, a controller and a camera added from the hardware view's context menus are saved in the project's
         // .jhw and there after the host starts again on the workspace; a project added to the workspace shows in the view.
         // (The OPC UA dialog holds a WPF ElementHost: not under Mono.)
         [Fact]
-        public void W3_HardwareView_AddsADisplayControllerAndCamera_KeptAfterReopening()
+        public void HardwareView_AddsADisplayControllerAndCamera_KeptAfterReopening()
         {
             string workspaceFile;
             using (MainWindow window = Open(out JVProjectItem project))

@@ -13,7 +13,7 @@ namespace Solnolia.Controls.ViewClasses
       ExtendedTextBox,
       JVComboBox,
 
-      // Other spellings used by the library manager configuration (016).
+      // Other spellings used by the library manager configuration (Solnolia.JVDotNetApplications).
       Textbox = TextBoxRow,
       Checkbox = CheckBoxRow,
       JVExtendedTextBox = ExtendedTextBox

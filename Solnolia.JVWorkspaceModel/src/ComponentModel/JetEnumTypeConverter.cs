@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Globalization;
 using Solnolia.Common.Contracts.Extensions;
 
-// Its callers import this namespace of 001 (next to JetTypeListConverter); only 013 uses it.
+// Its callers import this namespace of JetCommon (next to JetTypeListConverter); only Solnolia.JVWorkspaceModel uses it.
 namespace Solnolia.Common.Components.ComponentModel
 {
     /// <summary>

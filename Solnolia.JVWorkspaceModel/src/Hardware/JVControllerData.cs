@@ -12,8 +12,8 @@ using Solnolia.Common.DataTypes.Resources;
 using Solnolia.Common.JetViewSystem.TagDbFile;
 using static Solnolia.Jet32DotNet.Jet32;
 
-// Its callers (013, 002) and its event-args class (JVControllerDataEventArgs, 001) name this
-// namespace, and it uses only 001/004 types: it belongs in 001 next to JVCommServiceTemplate.
+// Its callers (Solnolia.JVWorkspaceModel, JetControls) and its event-args class (JVControllerDataEventArgs, JetCommon) name this
+// namespace, and it uses only JetCommon/Solnolia.Common.Contracts types: it belongs in JetCommon next to JVCommServiceTemplate.
 namespace Solnolia.Common.JetViewSystem.Hardware
 {
     /// <summary>

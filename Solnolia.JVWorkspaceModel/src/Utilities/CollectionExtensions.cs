@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace Solnolia.JVWorkspaceModel
 {
     /// <summary>
-    /// A collection extension RootItem calls that no part declares; it would sit with 001's
+    /// A collection extension RootItem calls that no part declares; it would sit with JetCommon's
     /// Components.Extensions, which RootItem imports.
     /// </summary>
     internal static class CollectionExtensions

@@ -12,7 +12,7 @@ namespace Solnolia.Jet32DotNet
 {
     public static class Jet32
     {
-        /// <summary>Interface ids; serial is 0 and the ids follow the order of 001's InterfaceType.</summary>
+        /// <summary>Interface ids; serial is 0 and the ids follow the order of JetCommon's InterfaceType.</summary>
         public enum JET32INTERFACEDotNet
         {
             JET32INTERFACE_COM = 0,

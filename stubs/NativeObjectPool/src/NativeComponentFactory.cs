@@ -1,5 +1,5 @@
 // Stand-in for the host program's native component factory and object pool manager, which the host
-// creates at start-up and hands to 003 (ComponentFactory.CreateJetComponentFactory).
+// creates at start-up and hands to Solnolia.JetComponentFactory (ComponentFactory.CreateJetComponentFactory).
 using System;
 using System.Collections.Generic;
 

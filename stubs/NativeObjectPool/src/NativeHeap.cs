@@ -1,5 +1,5 @@
 // Stand-in for the host program's native object pool library (not in this repository): the native
-// objects that 003 (Solnolia.JetComponentFactory) reaches through INative* pointers.
+// objects that Solnolia.JetComponentFactory reaches through INative* pointers.
 // A "native pointer" here is an opaque handle: a unique address below 2 GB that is never read or
 // written, only used as the key of the managed object behind it, so 32-bit casts of it stay valid.
 using System;

@@ -177,7 +177,7 @@ namespace Solnolia.JetComponentFactory.Native
     }
 
     /// <summary>
-    /// The callbacks of a native pool observer (the native half of 003 forwarded them to its ObjectPool).
+    /// The callbacks of a native pool observer (the native half of Solnolia.JetComponentFactory forwarded them to its ObjectPool).
     /// </summary>
     public unsafe interface INativeObjectPoolObserver
     {

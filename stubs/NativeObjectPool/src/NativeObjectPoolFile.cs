@@ -1,5 +1,5 @@
 // Stand-in for the host program's object pool file (<project>.jop, written and read by the native object pool,
-// which is not in this repository). The shape is the one 006's readers query:
+// which is not in this repository). The shape is the one Solnolia.JVERCompilerDotNet's readers query:
 // JetView-ObjectPool/Objects/Object with Class (the native class: "C" and the type name), ObjectName and JVS-ID;
 // Objects/Object[@JVS-ID] for the child references; PropertySheet[@Name]/Property[@Name]/Value for the
 // properties. A property named "Sheet/Name" lies in that sheet, any other one in the sheet "Model"; its value is

@@ -1,5 +1,5 @@
 // Stand-in for the assembly attributes of the OPC UA SDK base: its Trace class is internal to the base, where
-// 008 ApplicationInstance uses it; the parts that import NormeTra.UaBase keep System.Diagnostics.Trace.
+// NormeTra.UaBase ApplicationInstance uses it; the parts that import NormeTra.UaBase keep System.Diagnostics.Trace.
 using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("NormeTra.UaBase")]

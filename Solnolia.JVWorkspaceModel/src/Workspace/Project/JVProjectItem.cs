@@ -1769,7 +1769,7 @@ namespace Solnolia.JVWorkspaceModel.Workspace.Project
             {
                 // An explicit value, including one from the setter, wins. Otherwise the relative
                 // "OutputFolder" attribute is made absolute, and if it is absent the default is
-                // "<ProjectPath>output", the folder the compiler (006) writes.
+                // "<ProjectPath>output", the folder the compiler (Solnolia.JVERCompilerDotNet) writes.
                 if (_sOutputFolder != null)
                     return _sOutputFolder;
 

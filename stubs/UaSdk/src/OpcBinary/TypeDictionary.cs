@@ -1,6 +1,6 @@
 // Stand-in for the OPC Binary schema classes of the OPC UA SDK (NormeTra.OpcBinary): the XmlSerializer root of an
 // OPC Binary type dictionary (OPC UA specification, Part 3 Annex C) with the types it defines. Written from the calls
-// in 018 DataTypeManager and in the BinarySchemaBuilder of this stand-in.
+// in NormeTra.UaClient DataTypeManager and in the BinarySchemaBuilder of this stand-in.
 using System;
 using System.Xml;
 using System.Xml.Serialization;

@@ -1,5 +1,5 @@
 // Stand-in for the service clients of the OPC UA SDK base (NormeTra.UaBase): EndpointConfiguration, ClientBase,
-// TransportChannel, SessionClient and DiscoveryClient. Written from the calls in 018.
+// TransportChannel, SessionClient and DiscoveryClient. Written from the calls in NormeTra.UaClient.
 //
 // There is no OPC UA server here and this stand-in does not rebuild the transport (secure channel, binary encoding
 // over TCP). So:
@@ -8,7 +8,7 @@
 //   its registrations. A URL that no registered server has fails with BadCommunicationError, as for a host where no
 //   server listens.
 // - SessionClient has no transport: every service call completes with BadCommunicationError.
-// The application (008 ApplicationInstance) is passed as object: 008 references this assembly, not the other way round.
+// The application (NormeTra.UaBase ApplicationInstance) is passed as object: NormeTra.UaBase references this assembly, not the other way round.
 using System;
 using System.Collections;
 using System.Collections.Generic;

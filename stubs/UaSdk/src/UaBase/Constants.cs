@@ -1,4 +1,4 @@
-// Stand-in for the enumerations and well-known node ids of the OPC UA SDK base (NormeTra.UaBase) that 008/018/002
+// Stand-in for the enumerations and well-known node ids of the OPC UA SDK base (NormeTra.UaBase) that NormeTra.UaBase/NormeTra.UaClient/JetControls
 // use, with the values of the OPC UA specification, and the product attributes of the SDK assemblies.
 using System;
 

@@ -1,5 +1,5 @@
 // Stand-in for the encodeable service structures of the OPC UA SDK base (NormeTra.UaBase): the filter operands,
-// content filter elements and event filter results that 018 saves and loads, encoded field by field as the OPC UA
+// content filter elements and event filter results that NormeTra.UaClient saves and loads, encoded field by field as the OPC UA
 // specification lays them out, with their binary encoding ids.
 using System;
 using System.Collections.Generic;

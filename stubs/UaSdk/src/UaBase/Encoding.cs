@@ -1,6 +1,6 @@
 // Stand-in for the encoding part of the OPC UA SDK base (NormeTra.UaBase): IEncoder, IDecoder, BinaryEncoder,
 // BinaryDecoder (the OPC UA binary encoding of the specification), XmlDecoder, EncodeableFactory, MessageContext.
-// Written from the calls in 018 (saving and loading subscriptions, monitored items and event filters; decoding
+// Written from the calls in NormeTra.UaClient (saving and loading subscriptions, monitored items and event filters; decoding
 // structures with a generic data type).
 using System;
 using System.Collections;

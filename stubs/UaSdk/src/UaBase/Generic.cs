@@ -1,6 +1,6 @@
 // Stand-in for the generic data types of the OPC UA SDK base (NormeTra.UaBase): GenericDataTypeClass,
 // GenericDataType, GenericStructureDataType, GenericEncodeableObject and the builders that make them from an OPC
-// Binary type dictionary or an XML schema. Written from the calls in 018 DataTypeManager: a structure is described
+// Binary type dictionary or an XML schema. Written from the calls in NormeTra.UaClient DataTypeManager: a structure is described
 // by its fields of built-in types, in the order they are encoded.
 using System;
 using System.Collections.Generic;

@@ -1,10 +1,10 @@
-// Stand-in for the installation helpers of the OPC UA SDK base (NormeTra.UaBase) that 008 ApplicationInstance uses
+// Stand-in for the installation helpers of the OPC UA SDK base (NormeTra.UaBase) that NormeTra.UaBase ApplicationInstance uses
 // for /install, /uninstall and /service: AccountInfo, AccessRule, AccessRight, AccessUtils, FirewallUtils,
 // HttpAccessRule, SslCertificateBinding, ServiceInstaller, StartMode, and the ServerBase that a server application
-// derives from. Written from the calls in 008. File permissions are set through the .NET access control API and
+// derives from. Written from the calls in NormeTra.UaBase. File permissions are set through the .NET access control API and
 // services are started through ServiceController; firewall rules, HTTP URL reservations, SSL bindings and service
 // registration are operating system settings that this stand-in does not make: those calls report BadNotSupported
-// or false, which 008 logs.
+// or false, which NormeTra.UaBase logs.
 using System;
 using System.Collections.Generic;
 using System.IO;

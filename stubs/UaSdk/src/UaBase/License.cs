@@ -1,6 +1,6 @@
 // Stand-in for the licence check of the OPC UA SDK base (NormeTra.UaBase): ApplicationLicense,
 // ApplicationLicenseManager, ApplicationLicenseException and the licence dialog AboutDlg. Written from the calls in
-// 008/018/002. This stand-in has no licence keys and can verify no licence: it always refuses. FindLicense finds
+// NormeTra.UaBase/NormeTra.UaClient/JetControls. This stand-in has no licence keys and can verify no licence: it always refuses. FindLicense finds
 // none, CheckProductUri throws ApplicationLicenseException, AddProcessLicenses accepts nothing.
 using System;
 using System.Drawing;

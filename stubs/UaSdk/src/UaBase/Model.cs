@@ -1,5 +1,5 @@
 // Stand-in for the model mapping of the OPC UA SDK base (NormeTra.UaBase): ITypeTable, IMapperContext, AbsoluteName,
-// UaInstanceDeclarationAttribute, ModelMapping, ModelHandle, ModelMapper. Written from the calls in 018 ModelManager,
+// UaInstanceDeclarationAttribute, ModelMapping, ModelHandle, ModelMapper. Written from the calls in NormeTra.UaClient ModelManager,
 // CacheManager and Session: the public properties of a .NET object that carry UaInstanceDeclarationAttribute are
 // mapped to the nodes found by their browse names below a root node.
 using System;

@@ -1,5 +1,5 @@
 // Stand-in for the node identifier types of the OPC UA SDK base (NormeTra.UaBase): IdType, NodeId, ExpandedNodeId,
-// QualifiedName, LocalizedText, NamespaceTable, StringTable, ByteString. Written from the calls in 008/018/002/013;
+// QualifiedName, LocalizedText, NamespaceTable, StringTable, ByteString. Written from the calls in NormeTra.UaBase/NormeTra.UaClient/JetControls/Solnolia.JVWorkspaceModel;
 // the text forms ("ns=1;i=84", "nsu=uri;s=x", "1:Name") are those of the OPC UA specification.
 using System;
 using System.Collections.Generic;

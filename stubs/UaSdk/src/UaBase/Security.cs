@@ -1,7 +1,7 @@
 // Stand-in for the certificate handling of the OPC UA SDK base (NormeTra.UaBase): ICertificate, Certificate,
 // ICertificateStore with a directory store and a Windows (X509Store) store, SecurityUtils, CertificateFactory,
-// CertificateValidator and the certificate event arguments. Written from the calls in 008/018. The application
-// (008 ApplicationInstance) is passed as object: 008 references this assembly, not the other way round.
+// CertificateValidator and the certificate event arguments. Written from the calls in NormeTra.UaBase/NormeTra.UaClient. The application
+// (NormeTra.UaBase ApplicationInstance) is passed as object: NormeTra.UaBase references this assembly, not the other way round.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // Stand-in for the status code types of the OPC UA SDK base (NormeTra.UaBase): StatusCode, StatusCodes,
-// StatusException. Written from the calls in 008/018/002; the numeric codes are those of the OPC UA specification.
+// StatusException. Written from the calls in NormeTra.UaBase/NormeTra.UaClient/JetControls; the numeric codes are those of the OPC UA specification.
 using System;
 using System.Collections.Generic;
 using System.Reflection;

@@ -1,5 +1,5 @@
 // Stand-in for the asynchronous operation support of the OPC UA SDK base (NormeTra.UaBase): AsyncResultBase,
-// ApplicationThreadPool, ThreadPoolEventHandler. Written from the calls in 018.
+// ApplicationThreadPool, ThreadPoolEventHandler. Written from the calls in NormeTra.UaClient.
 using System;
 using System.Collections.Generic;
 using System.Threading;

@@ -1,5 +1,5 @@
 // Stand-in for the tracing of the OPC UA SDK base (NormeTra.UaBase): TraceBase, TraceBase<T>, Trace,
-// TraceStackModuleInfo, TraceBlock, ITraceModuleInfo. Written from the calls in 008/018: messages at or below the
+// TraceStackModuleInfo, TraceBlock, ITraceModuleInfo. Written from the calls in NormeTra.UaBase/NormeTra.UaClient: messages at or below the
 // configured level (TraceSettings) are appended to the configured log file.
 using System;
 using System.Collections.Generic;

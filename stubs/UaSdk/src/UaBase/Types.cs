@@ -1,6 +1,6 @@
 // Stand-in for the data structures of the OPC UA services in the SDK base (NormeTra.UaBase): request and response
 // headers, descriptions of applications and endpoints, the parameters and results of the services and their
-// collections. Plain data holders with the fields of the OPC UA specification that 008/018/002 use.
+// collections. Plain data holders with the fields of the OPC UA specification that NormeTra.UaBase/NormeTra.UaClient/JetControls use.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

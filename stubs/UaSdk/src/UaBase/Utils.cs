@@ -1,5 +1,5 @@
 // Stand-in for the helper classes of the OPC UA SDK base (NormeTra.UaBase): Utils, FilePathUtils, FilePathSettings,
-// TypeUtils, DefaultPorts, TransportProfiles. Written from the calls in 008/018.
+// TypeUtils, DefaultPorts, TransportProfiles. Written from the calls in NormeTra.UaBase/NormeTra.UaClient.
 using System;
 using System.Collections;
 using System.Diagnostics;

@@ -1,5 +1,5 @@
 // Stand-in for the value types of the OPC UA SDK base (NormeTra.UaBase): BuiltInType, TypeInfo, Variant, DataValue,
-// ExtensionObject, DiagnosticInfo. Written from the calls in 008/018/002; the type numbers are those of the OPC UA
+// ExtensionObject, DiagnosticInfo. Written from the calls in NormeTra.UaBase/NormeTra.UaClient/JetControls; the type numbers are those of the OPC UA
 // specification.
 using System;
 using System.Collections;

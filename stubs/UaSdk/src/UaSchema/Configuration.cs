@@ -1,6 +1,6 @@
 // Stand-in for the configuration classes of the OPC UA SDK (NormeTra.UaSchema): the application settings
-// (SecuredApplication) and the extensions kept in it. Written from the calls in 008/018; they load and save as XML
-// through the DataContractSerializer that 008 ApplicationInstance uses.
+// (SecuredApplication) and the extensions kept in it. Written from the calls in NormeTra.UaBase/NormeTra.UaClient; they load and save as XML
+// through the DataContractSerializer that NormeTra.UaBase ApplicationInstance uses.
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
