@@ -137,43 +137,43 @@ namespace Solnolia.Common.Contracts.FileUtils
 			// C:\a\c\d.txt, the common prefix is C: and a, "b" becomes "..", and the result is
 			// ..\c\d.txt.
 			StringCollection stringCollection = new StringCollection();
-			string[] array = strFromDirectory.Split(Path.DirectorySeparatorChar);
-			string[] array2 = strToPath.Split(Path.DirectorySeparatorChar);
-			int num = Math.Min(array.Length, array2.Length);
-			int num2 = -1;
-			for (int i = 0; i < num && string.Compare(array[i], array2[i], StringComparison.OrdinalIgnoreCase) == 0; i++)
+			string[] fromSegments = strFromDirectory.Split(Path.DirectorySeparatorChar);
+			string[] toSegments = strToPath.Split(Path.DirectorySeparatorChar);
+			int segmentCount = Math.Min(fromSegments.Length, toSegments.Length);
+			int lastCommonIndex = -1;
+			for (int i = 0; i < segmentCount && string.Compare(fromSegments[i], toSegments[i], StringComparison.OrdinalIgnoreCase) == 0; i++)
 			{
-				num2 = i;
+				lastCommonIndex = i;
 			}
 			// Without even a first common segment, the target is returned with a ".\" prefix, not
 			// made relative.
-			if (num2 == -1)
+			if (lastCommonIndex == -1)
 			{
 				strToPath = $".\\{strToPath}";
 				return strToPath;
 			}
-			for (int j = num2 + 1; j < array.Length; j++)
+			for (int j = lastCommonIndex + 1; j < fromSegments.Length; j++)
 			{
 				// Empty segments, such as the one left by a trailing separator, must not add an
 				// extra "..".
-				if (array[j].Length > 0)
+				if (fromSegments[j].Length > 0)
 				{
 					stringCollection.Add("..");
 				}
 			}
-			for (int k = num2 + 1; k < array2.Length; k++)
+			for (int k = lastCommonIndex + 1; k < toSegments.Length; k++)
 			{
-				stringCollection.Add(array2[k]);
+				stringCollection.Add(toSegments[k]);
 			}
-			string[] array3 = new string[stringCollection.Count];
-			stringCollection.CopyTo(array3, 0);
-			string text = string.Join(Path.DirectorySeparatorChar.ToString(CultureInfo.InvariantCulture), array3);
+			string[] relativeSegments = new string[stringCollection.Count];
+			stringCollection.CopyTo(relativeSegments, 0);
+			string relativePath = string.Join(Path.DirectorySeparatorChar.ToString(CultureInfo.InvariantCulture), relativeSegments);
 			// The result is kept explicitly relative: "sub\x.txt" becomes ".\sub\x.txt".
-			if (!Path.IsPathRooted(text) && !text.StartsWith("."))
+			if (!Path.IsPathRooted(relativePath) && !relativePath.StartsWith("."))
 			{
-				text = ".\\" + text;
+				relativePath = ".\\" + relativePath;
 			}
-			return text;
+			return relativePath;
 		}
 
 		/// <summary>
@@ -217,7 +217,7 @@ namespace Solnolia.Common.Contracts.FileUtils
 			{
 				return sFile;
 			}
-			string text = sFile;
+			string absolutePath = sFile;
 			string currentDirectory = System.Environment.CurrentDirectory;
 			try
 			{
@@ -241,14 +241,14 @@ namespace Solnolia.Common.Contracts.FileUtils
 				{
 					System.Environment.CurrentDirectory = fileInfo.DirectoryName;
 				}
-				text = Path.GetFullPath(sFile);
+				absolutePath = Path.GetFullPath(sFile);
 			}
 			catch (Exception ex)
 			{
 				Trace.TraceError("MakeAbsolutePath: " + ex.Message);
 			}
 			System.Environment.CurrentDirectory = currentDirectory;
-			return text;
+			return absolutePath;
 		}
 
 		public static string GetBaseFilename(string sFileName)
@@ -398,32 +398,32 @@ namespace Solnolia.Common.Contracts.FileUtils
 		/// </summary>
 		public static string JVGetPath(this FolderID folderId)
 		{
-			string text = Process.GetCurrentProcess().MainModule?.FileName;
+			string moduleFileName = Process.GetCurrentProcess().MainModule?.FileName;
 			if (!string.IsNullOrEmpty(JVSpecialFolder.TestFakeModuleFileName))
 			{
-				text = JVSpecialFolder.TestFakeModuleFileName;
+				moduleFileName = JVSpecialFolder.TestFakeModuleFileName;
 			}
-			string text2 = Path.GetDirectoryName(text).Replace("/", "\\");
-			if (string.IsNullOrEmpty(text2))
+			string exeDirectory = Path.GetDirectoryName(moduleFileName).Replace("/", "\\");
+			if (string.IsNullOrEmpty(exeDirectory))
 			{
 				return string.Empty;
 			}
-			string text3 = "";
-			string text4 = "";
+			string rootPath = "";
+			string rootParentPath = "";
 			// Running from a path containing \JetView\bin\ makes the executable folder itself the
 			// root. In that layout there are no JVER bin folders, so those ids return an empty
 			// string.
-			if (text2.IndexOf("\\JetView\\bin\\", StringComparison.OrdinalIgnoreCase) > -1)
+			if (exeDirectory.IndexOf("\\JetView\\bin\\", StringComparison.OrdinalIgnoreCase) > -1)
 			{
-				text3 = text2;
-				if (!text3.EndsWith("\\") && !text3.EndsWith("/"))
+				rootPath = exeDirectory;
+				if (!rootPath.EndsWith("\\") && !rootPath.EndsWith("/"))
 				{
-					text3 += "\\";
+					rootPath += "\\";
 				}
 				switch (folderId)
 				{
 				case FolderID.BIN:
-					return text3;
+					return rootPath;
 				case FolderID.JVER_BIN:
 				case FolderID.JVER_BIN_LINUX:
 					return "";
@@ -431,43 +431,43 @@ namespace Solnolia.Common.Contracts.FileUtils
 			}
 			else
 			{
-				// Otherwise the root is the parent of the executable folder, and text4 is one
-				// level above that. Example: for C:\X\Bin\app.exe, text3 is C:\X\ and text4 is
-				// C:\.
-				text3 = Path.GetDirectoryName(text2);
-				if (string.IsNullOrEmpty(text3))
+				// Otherwise the root is the parent of the executable folder, and rootParentPath is
+				// one level above that. Example: for C:\X\Bin\app.exe, rootPath is C:\X\ and
+				// rootParentPath is C:\.
+				rootPath = Path.GetDirectoryName(exeDirectory);
+				if (string.IsNullOrEmpty(rootPath))
 				{
 					return string.Empty;
 				}
-				text3 = text3.Replace("/", "\\");
-				if (!text3.EndsWith("\\"))
+				rootPath = rootPath.Replace("/", "\\");
+				if (!rootPath.EndsWith("\\"))
 				{
-					text3 += "\\";
+					rootPath += "\\";
 				}
-				text4 = PathCanonicalize(text3 + "..\\");
+				rootParentPath = PathCanonicalize(rootPath + "..\\");
 			}
 			switch (folderId)
 			{
 			case FolderID.ROOT:
-				return text3;
+				return rootPath;
 			case FolderID.BIN:
-				return text3 + "Bin\\";
+				return rootPath + "Bin\\";
 			case FolderID.HELP:
-				return text3 + "Help\\";
+				return rootPath + "Help\\";
 			case FolderID.TEMPLATE_SYNTAX_COLOR:
-				return text3 + "Templates\\SyntaxColoring\\";
+				return rootPath + "Templates\\SyntaxColoring\\";
 			case FolderID.TEMPLATE_COMM_SERVICES:
-				return text3 + "Templates\\CommServices\\";
+				return rootPath + "Templates\\CommServices\\";
 			case FolderID.TEMPLATE_PLATFORMS:
-				return text3 + "Templates\\Platforms\\";
+				return rootPath + "Templates\\Platforms\\";
 			case FolderID.TEMPLATE_PATH_HTML:
-				return text3 + "Templates\\Html\\";
+				return rootPath + "Templates\\Html\\";
 			case FolderID.TEMPLATE_SYSTEM_SCRIPT:
-				return text3 + "Templates\\Script\\";
+				return rootPath + "Templates\\Script\\";
 			case FolderID.TEMPLATE:
-				return text3 + "Templates\\";
+				return rootPath + "Templates\\";
 			case FolderID.TEMPLATE_BASETYPELIB:
-				return text3 + "Templates\\BaseTypeLib\\";
+				return rootPath + "Templates\\BaseTypeLib\\";
 			case FolderID.USER_APPDATA:
 				return JVEnvironment.UserAppDataDirectory.FullName;
 			case FolderID.DEFAULT_PROJECTFOLDER:
@@ -477,43 +477,43 @@ namespace Solnolia.Common.Contracts.FileUtils
 				object value = Registry.GetValue("HKEY_CURRENT_USER\\Software\\" + JVEnvironment.RegistryPath + "\\General", "DefaultLocation", null);
 				if (value != null)
 				{
-					string text5 = JVConvert.toString(value).Replace('/', '\\');
-					if (!text5.EndsWith("\\"))
+					string defaultLocation = JVConvert.toString(value).Replace('/', '\\');
+					if (!defaultLocation.EndsWith("\\"))
 					{
-						text5 += "\\";
+						defaultLocation += "\\";
 					}
-					return text5;
+					return defaultLocation;
 				}
-				string text6 = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
-				text6 = text6.Replace('/', '\\');
-				if (!text6.EndsWith("\\"))
+				string documentsPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
+				documentsPath = documentsPath.Replace('/', '\\');
+				if (!documentsPath.EndsWith("\\"))
 				{
-					text6 += "\\";
+					documentsPath += "\\";
 				}
-				return text6 + "JetViewSoftProjects" + Path.DirectorySeparatorChar;
+				return documentsPath + "JetViewSoftProjects" + Path.DirectorySeparatorChar;
 			}
 			case FolderID.TEMPLATE_RUNTIMEVERSION:
-				return text3 + "Templates\\Version\\";
+				return rootPath + "Templates\\Version\\";
 			case FolderID.TEMPLATE_VERSION:
-				return text3 + "Templates\\Version\\";
+				return rootPath + "Templates\\Version\\";
 			case FolderID.TEMPLATE_JVER:
-				return text3 + "Templates\\JVER\\";
+				return rootPath + "Templates\\JVER\\";
 			case FolderID.JVER_BIN:
-				return text4 + "JVER\\Bin\\";
+				return rootParentPath + "JVER\\Bin\\";
 			case FolderID.JVER_BIN_LINUX:
-				return text4 + "JVER\\Bin_Linux\\";
+				return rootParentPath + "JVER\\Bin_Linux\\";
 			case FolderID.SYSTEM32:
 				return System.Environment.GetFolderPath(System.Environment.SpecialFolder.System);
 			case FolderID.JVER_APPDATA:
 				return JVEnvironment.UserAppDataDirectory.FullName + "\\JetWeb\\JetViewSoft\\Templates\\Components\\";
 			case FolderID.TEMPLATE_DEVICES:
-				return text3 + "Templates\\Devices\\";
+				return rootPath + "Templates\\Devices\\";
 			case FolderID.TEMPLATE_USEROPTIONS:
-				return text3 + "Templates\\UserOptions\\";
+				return rootPath + "Templates\\UserOptions\\";
 			case FolderID.TEMPLATE_ISOLANGUAGES:
-				return text3 + "Templates\\Languages\\";
+				return rootPath + "Templates\\Languages\\";
 			case FolderID.TEMPLATE_RESOURCES:
-				return text3 + "Templates\\Resources\\";
+				return rootPath + "Templates\\Resources\\";
 			default:
 				return string.Empty;
 			}
@@ -533,7 +533,7 @@ namespace Solnolia.Common.Contracts.FileUtils
 				return true;
 			}
 			DirectoryInfo directoryInfo = new DirectoryInfo(dir);
-			bool flag = false;
+			bool keepDirectory = false;
 			FileInfo[] files = directoryInfo.GetFiles();
 			foreach (FileInfo fileInfo in files)
 			{
@@ -542,7 +542,7 @@ namespace Solnolia.Common.Contracts.FileUtils
 				// is lowercased before an exact comparison.
 				if (listProtectedFilesAndFolder.Any((JetProtectedFileOrFolder fileOrFolder) => fileOrFolder.Type == JetProtectedFileOrFolder.ProtectedType.File && fileOrFolder.Name == localFileInfo.Name.ToLower()))
 				{
-					flag = true;
+					keepDirectory = true;
 					continue;
 				}
 				try
@@ -561,27 +561,27 @@ namespace Solnolia.Common.Contracts.FileUtils
 				}
 			}
 			DirectoryInfo[] directories = directoryInfo.GetDirectories();
-			foreach (DirectoryInfo directoryInfo2 in directories)
+			foreach (DirectoryInfo subDirectoryInfo in directories)
 			{
-				DirectoryInfo localDirectoryInfo = directoryInfo2;
+				DirectoryInfo localDirectoryInfo = subDirectoryInfo;
 				if (listProtectedFilesAndFolder.Any((JetProtectedFileOrFolder fileOrFolder) => fileOrFolder.Type == JetProtectedFileOrFolder.ProtectedType.Folder && fileOrFolder.Name == localDirectoryInfo.Name.ToLower()))
 				{
 					// A protected folder is neither cleaned nor deleted, and its presence keeps
 					// the current folder alive.
-					flag = true;
+					keepDirectory = true;
 				}
-				else if (!CleanDirectory(directoryInfo2.FullName, listProtectedFilesAndFolder, out errorMessage))
+				else if (!CleanDirectory(subDirectoryInfo.FullName, listProtectedFilesAndFolder, out errorMessage))
 				{
 					return false;
 				}
-				else if (Directory.Exists(directoryInfo2.FullName))
+				else if (Directory.Exists(subDirectoryInfo.FullName))
 				{
-					flag = true;
+					keepDirectory = true;
 				}
 			}
 			try
 			{
-				if (!flag)
+				if (!keepDirectory)
 				{
 					directoryInfo.Delete();
 				}
@@ -605,14 +605,14 @@ namespace Solnolia.Common.Contracts.FileUtils
 		/// </summary>
 		public static double FormatFileSize(ulong size, out FileSizeUnit unit)
 		{
-			double num = size;
-			int num2;
-			for (num2 = 0; num >= 1024.0; num /= 1024.0)
+			double scaledSize = size;
+			int unitIndex;
+			for (unitIndex = 0; scaledSize >= 1024.0; scaledSize /= 1024.0)
 			{
-				num2++;
+				unitIndex++;
 			}
-			unit = (FileSizeUnit)num2;
-			return num;
+			unit = (FileSizeUnit)unitIndex;
+			return scaledSize;
 		}
 
 		/// <summary>
@@ -700,12 +700,12 @@ namespace Solnolia.Common.Contracts.FileUtils
 					// previous positive result for the same file, true is returned at once,
 					// without another removal attempt or warning. This keeps repeated calls from
 					// showing one dialog each.
-					string text = sFilePath.Replace("/", "\\").ToLower();
-					if (m_dictFileWriteProtectionInfo.TryGetValue(text, out var value) && value > DateTime.Now)
+					string cacheKey = sFilePath.Replace("/", "\\").ToLower();
+					if (m_dictFileWriteProtectionInfo.TryGetValue(cacheKey, out var value) && value > DateTime.Now)
 					{
 						return true;
 					}
-					m_dictFileWriteProtectionInfo[text] = DateTime.Now.AddSeconds(5.0);
+					m_dictFileWriteProtectionInfo[cacheKey] = DateTime.Now.AddSeconds(5.0);
 					if (removeWriteProtection)
 					{
 						try
@@ -777,13 +777,13 @@ namespace Solnolia.Common.Contracts.FileUtils
 			}
 			// Covers LPT1 to LPT9 and COM1 to COM9. The extension is ignored, so "com1.txt" also
 			// counts.
-			for (int num = 1; num < 10; num++)
+			for (int portNumber = 1; portNumber < 10; portNumber++)
 			{
-				if (fileNameWithoutExtension.Equals($"LPT{num}", StringComparison.InvariantCultureIgnoreCase))
+				if (fileNameWithoutExtension.Equals($"LPT{portNumber}", StringComparison.InvariantCultureIgnoreCase))
 				{
 					return true;
 				}
-				if (fileNameWithoutExtension.Equals($"COM{num}", StringComparison.InvariantCultureIgnoreCase))
+				if (fileNameWithoutExtension.Equals($"COM{portNumber}", StringComparison.InvariantCultureIgnoreCase))
 				{
 					return true;
 				}
@@ -819,18 +819,18 @@ namespace Solnolia.Common.Contracts.FileUtils
 			{
 				return;
 			}
-			DirectoryInfo directoryInfo = new DirectoryInfo(strSourceDirectory);
-			DirectoryInfo directoryInfo2 = new DirectoryInfo(strTargetDirectory);
-			directoryInfo.EnumerateFileSystemInfos("*", SearchOption.AllDirectories).Where((FileSystemInfo f) => f.Attributes.HasFlag(FileAttributes.ReadOnly)).All(delegate(FileSystemInfo f)
+			DirectoryInfo sourceDirectoryInfo = new DirectoryInfo(strSourceDirectory);
+			DirectoryInfo targetDirectoryInfo = new DirectoryInfo(strTargetDirectory);
+			sourceDirectoryInfo.EnumerateFileSystemInfos("*", SearchOption.AllDirectories).Where((FileSystemInfo f) => f.Attributes.HasFlag(FileAttributes.ReadOnly)).All(delegate(FileSystemInfo f)
 			{
 				f.Attributes ^= FileAttributes.ReadOnly;
 				return true;
 			});
 			try
 			{
-				if (!directoryInfo2.Exists)
+				if (!targetDirectoryInfo.Exists)
 				{
-					directoryInfo2.Create();
+					targetDirectoryInfo.Create();
 				}
 			}
 			catch (SystemException ex)
@@ -838,14 +838,14 @@ namespace Solnolia.Common.Contracts.FileUtils
 				Trace.WriteLine(ex.ToString());
 				throw;
 			}
-			FileInfo[] files = directoryInfo.GetFiles();
+			FileInfo[] files = sourceDirectoryInfo.GetFiles();
 			foreach (FileInfo fileInfo in files)
 			{
 				try
 				{
 					// With bOverwriteExisting false, an existing target file makes CopyTo throw,
 					// and the whole copy aborts.
-					fileInfo.CopyTo(Path.Combine(directoryInfo2.FullName, fileInfo.Name), bOverwriteExisting);
+					fileInfo.CopyTo(Path.Combine(targetDirectoryInfo.FullName, fileInfo.Name), bOverwriteExisting);
 				}
 				catch (IOException ex2)
 				{
@@ -858,17 +858,17 @@ namespace Solnolia.Common.Contracts.FileUtils
 					throw;
 				}
 			}
-			DirectoryInfo[] directories = directoryInfo.GetDirectories();
-			foreach (DirectoryInfo directoryInfo3 in directories)
+			DirectoryInfo[] directories = sourceDirectoryInfo.GetDirectories();
+			foreach (DirectoryInfo subDirectoryInfo in directories)
 			{
-				string text = directoryInfo2.FullName.TrimEnd(Path.DirectorySeparatorChar);
-				string text2 = directoryInfo3.FullName.TrimEnd(Path.DirectorySeparatorChar);
+				string targetPath = targetDirectoryInfo.FullName.TrimEnd(Path.DirectorySeparatorChar);
+				string subDirectoryPath = subDirectoryInfo.FullName.TrimEnd(Path.DirectorySeparatorChar);
 				// Skips the subfolder that is itself the target. This keeps the copy from
 				// recursing into its own output when the target lies inside the source.
-				if (!text.Equals(text2, StringComparison.OrdinalIgnoreCase))
+				if (!targetPath.Equals(subDirectoryPath, StringComparison.OrdinalIgnoreCase))
 				{
-					DirectoryInfo directoryInfo4 = directoryInfo2.CreateSubdirectory(directoryInfo3.Name);
-					CopyDirectoryRecursive(directoryInfo3.FullName, directoryInfo4.FullName, bOverwriteExisting);
+					DirectoryInfo targetSubDirectoryInfo = targetDirectoryInfo.CreateSubdirectory(subDirectoryInfo.Name);
+					CopyDirectoryRecursive(subDirectoryInfo.FullName, targetSubDirectoryInfo.FullName, bOverwriteExisting);
 				}
 			}
 		}
@@ -1007,38 +1007,38 @@ namespace Solnolia.Common.Contracts.FileUtils
 				TraceLoggerListener.Instance.WriteToMessageWindow(TraceEventType.Error, 0, "Error loading configuration file: " + ResFile.Application_config + " " + ex);
 				return;
 			}
-			XmlNode xmlNode = xmlDocument.SelectSingleNode(ResXML.APPLICATIONCONFIGURATION);
-			if (xmlNode == null)
+			XmlNode configNode = xmlDocument.SelectSingleNode(ResXML.APPLICATIONCONFIGURATION);
+			if (configNode == null)
 			{
 				return;
 			}
-			XmlNode xmlNode2 = xmlNode.SelectSingleNode(valueXmlTagName);
-			if (xmlNode2 == null)
+			XmlNode sectionNode = configNode.SelectSingleNode(valueXmlTagName);
+			if (sectionNode == null)
 			{
 				return;
 			}
-			XmlNodeList xmlNodeList = xmlNode2.SelectNodes(ResXML.PROTECTEDFILE);
+			XmlNodeList xmlNodeList = sectionNode.SelectNodes(ResXML.PROTECTEDFILE);
 			if (xmlNodeList == null)
 			{
 				return;
 			}
-			foreach (XmlNode item in xmlNodeList)
+			foreach (XmlNode fileNode in xmlNodeList)
 			{
-				if (item != null && item.FirstChild != null)
+				if (fileNode != null && fileNode.FirstChild != null)
 				{
-					list.Add(new JetProtectedFileOrFolder(item.FirstChild.Value.ToLower(), JetProtectedFileOrFolder.ProtectedType.File));
+					list.Add(new JetProtectedFileOrFolder(fileNode.FirstChild.Value.ToLower(), JetProtectedFileOrFolder.ProtectedType.File));
 				}
 			}
-			xmlNodeList = xmlNode2.SelectNodes(ResXML.PROTECTEDFOLDER);
+			xmlNodeList = sectionNode.SelectNodes(ResXML.PROTECTEDFOLDER);
 			if (xmlNodeList == null)
 			{
 				return;
 			}
-			foreach (XmlNode item2 in xmlNodeList)
+			foreach (XmlNode folderNode in xmlNodeList)
 			{
-				if (item2 != null && item2.FirstChild != null)
+				if (folderNode != null && folderNode.FirstChild != null)
 				{
-					list.Add(new JetProtectedFileOrFolder(item2.FirstChild.Value.ToLower(), JetProtectedFileOrFolder.ProtectedType.Folder));
+					list.Add(new JetProtectedFileOrFolder(folderNode.FirstChild.Value.ToLower(), JetProtectedFileOrFolder.ProtectedType.Folder));
 				}
 			}
 		}
