@@ -185,7 +185,7 @@ namespace Solnolia.Common.Contracts.FileUtils
 		public static string RelativePathToDirectory(string fromPath, bool fromPathIsDirectory, string toDirectory)
 		{
 			int attr = ((!fromPathIsDirectory) ? 128 : 16);
-			StringBuilder stringBuilder = new StringBuilder(260);
+			StringBuilder stringBuilder = new StringBuilder(MaxPath);
 			if (PathRelativePathTo(stringBuilder, fromPath, attr, toDirectory, 128) == 0)
 			{
 				return toDirectory;
@@ -271,7 +271,7 @@ namespace Solnolia.Common.Contracts.FileUtils
 		public static string PathCanonicalize(string sPath)
 		{
 			// The builder is capped at MAX_PATH (260). Longer results cannot be produced here.
-			StringBuilder stringBuilder = new StringBuilder(260, 260);
+			StringBuilder stringBuilder = new StringBuilder(MaxPath, MaxPath);
 			InternalPathCanonicalize(stringBuilder, sPath);
 			return stringBuilder.ToString();
 		}
