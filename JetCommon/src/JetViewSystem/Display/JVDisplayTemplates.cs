@@ -31,21 +31,21 @@ namespace Solnolia.Common.JetViewSystem.Display
 			_listDisplays = new List<JVDisplayTemplate>();
 			string devicesPath = JVSpecialFolder.DevicesPath;
 			DirectoryInfo directoryInfo = new DirectoryInfo(devicesPath);
-			List<DirectoryInfo> list = new List<DirectoryInfo>(directoryInfo.GetDirectories());
-			foreach (DirectoryInfo item in list)
+			List<DirectoryInfo> deviceDirectories = new List<DirectoryInfo>(directoryInfo.GetDirectories());
+			foreach (DirectoryInfo deviceDirectory in deviceDirectories)
 			{
-				List<FileInfo> list2 = new List<FileInfo>(item.GetFiles("*.xml"));
-				foreach (FileInfo item2 in list2)
+				List<FileInfo> templateFiles = new List<FileInfo>(deviceDirectory.GetFiles("*.xml"));
+				foreach (FileInfo templateFile in templateFiles)
 				{
 					// Any file that fails to load, including a second add under the same full
 					// name, is skipped silently, so the list may be shorter than the file count.
 					try
 					{
 						JVDisplayTemplate jVDisplayTemplate = new JVDisplayTemplate();
-						jVDisplayTemplate.Load(item2.FullName);
+						jVDisplayTemplate.Load(templateFile.FullName);
 						// The dictionary add runs before the list add, so a template that throws
 						// here never reaches the list and the two stay in step.
-						_dictDisplayTemplateFullFileName2Display.Add(item2.FullName, jVDisplayTemplate);
+						_dictDisplayTemplateFullFileName2Display.Add(templateFile.FullName, jVDisplayTemplate);
 						_listDisplays.Add(jVDisplayTemplate);
 					}
 					catch (Exception)
@@ -93,29 +93,29 @@ namespace Solnolia.Common.JetViewSystem.Display
 		public static List<JVDisplayTemplate> GetAvailableDisplays(PlatformType platform, bool bAddCompatiblePlatformDisplay)
 		{
 			EnsureTemplatesLoaded();
-			List<JVDisplayTemplate> list = new List<JVDisplayTemplate>();
-			foreach (JVDisplayTemplate value in _dictDisplayTemplateFullFileName2Display.Values)
+			List<JVDisplayTemplate> displays = new List<JVDisplayTemplate>();
+			foreach (JVDisplayTemplate displayTemplate in _dictDisplayTemplateFullFileName2Display.Values)
 			{
-				if (value.SupportedPlatformTypes.Contains(platform) && !list.Contains(value))
+				if (displayTemplate.SupportedPlatformTypes.Contains(platform) && !displays.Contains(displayTemplate))
 				{
-					list.Add(value);
+					displays.Add(displayTemplate);
 				}
 			}
 			if (bAddCompatiblePlatformDisplay)
 			{
-				List<PlatformType> list2 = JVPlatformMgr.CompatiblePlatforms(platform);
-				foreach (PlatformType item in list2)
+				List<PlatformType> compatiblePlatforms = JVPlatformMgr.CompatiblePlatforms(platform);
+				foreach (PlatformType compatiblePlatform in compatiblePlatforms)
 				{
-					foreach (JVDisplayTemplate value2 in _dictDisplayTemplateFullFileName2Display.Values)
+					foreach (JVDisplayTemplate compatibleDisplayTemplate in _dictDisplayTemplateFullFileName2Display.Values)
 					{
-						if (value2.SupportedPlatformTypes.Contains(item) && !list.Contains(value2))
+						if (compatibleDisplayTemplate.SupportedPlatformTypes.Contains(compatiblePlatform) && !displays.Contains(compatibleDisplayTemplate))
 						{
-							list.Add(value2);
+							displays.Add(compatibleDisplayTemplate);
 						}
 					}
 				}
 			}
-			return list;
+			return displays;
 		}
 
 		private static bool TryGetDisplayTemplate(string FullFileName, out JVDisplayTemplate template)
