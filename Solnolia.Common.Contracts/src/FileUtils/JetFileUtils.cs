@@ -1075,31 +1075,31 @@ namespace Solnolia.Common.Contracts.FileUtils
 				TraceLoggerListener.Instance.WriteToMessageWindow(TraceEventType.Error, 0, "Error loading configuration file: " + ResFile.Application_config + " " + ex);
 				return;
 			}
-			XmlNode xmlNode = xmlDocument.SelectSingleNode(ResXML.APPLICATIONCONFIGURATION);
-			if (xmlNode == null)
+			XmlNode configNode = xmlDocument.SelectSingleNode(ResXML.APPLICATIONCONFIGURATION);
+			if (configNode == null)
 			{
 				return;
 			}
-			XmlNode xmlNode2 = xmlNode.SelectSingleNode(valueXmlTagName);
-			if (xmlNode2 == null)
+			XmlNode sectionNode = configNode.SelectSingleNode(valueXmlTagName);
+			if (sectionNode == null)
 			{
 				return;
 			}
-			if (xmlNode2.SelectNodes(ResXML.PROTECTEDFILE) == null)
+			if (sectionNode.SelectNodes(ResXML.PROTECTEDFILE) == null)
 			{
 				return;
 			}
-			xmlNode2.RemoveAll();
-			if (xmlNode2.SelectNodes(ResXML.PROTECTEDFOLDER) == null)
+			sectionNode.RemoveAll();
+			if (sectionNode.SelectNodes(ResXML.PROTECTEDFOLDER) == null)
 			{
 				return;
 			}
-			xmlNode2.RemoveAll();
+			sectionNode.RemoveAll();
 			foreach (JetProtectedFileOrFolder item in list)
 			{
 				XmlElement xmlElement = ((item.Type == JetProtectedFileOrFolder.ProtectedType.File) ? xmlDocument.CreateElement(ResXML.PROTECTEDFILE) : xmlDocument.CreateElement(ResXML.PROTECTEDFOLDER));
 				xmlElement.InnerText = item.Name;
-				xmlNode2.AppendChild(xmlElement);
+				sectionNode.AppendChild(xmlElement);
 			}
 			IsFileWriteProtected(Path.Combine(JVSpecialFolder.PlatformsPath, ResFile.Application_config), showWarning: false, removeWriteProtection: true);
 			XmlUtils.SaveFormatted(xmlDocument, Path.Combine(JVSpecialFolder.PlatformsPath, ResFile.Application_config));
