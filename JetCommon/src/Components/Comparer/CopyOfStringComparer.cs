@@ -77,7 +77,7 @@ namespace Solnolia.Common.Components.Comparer
 
       // With equal base names, the enum order applies: plain name, then first copy, then numbered
       // copies.
-      result = stateOfFirstString.CompareTo((object)stateOfSecondString);
+      result = stateOfFirstString.CompareTo(stateOfSecondString);
       if (result != 0)
       {
         return (result);
