@@ -30,12 +30,12 @@ namespace Solnolia.Common.Components.Comparer
       // Nulls sort after every string.
       if (firstString == null)
       {
-        return (1);
+        return (SecondBeforeFirst);
       }
 
       if (secondString == null)
       {
-        return (-1);
+        return (FirstBeforeSecond);
       }
 
       // Equality uses the caller's comparison, so it can be case-insensitive.
@@ -53,12 +53,12 @@ namespace Solnolia.Common.Components.Comparer
       // Only a string with no characters fails every pattern; it sorts after any name.
       if (stateOfFirstString == CompareState.None)
       {
-        return (1);
+        return (SecondBeforeFirst);
       }
 
       if (stateOfSecondString == CompareState.None)
       {
-        return (-1);
+        return (FirstBeforeSecond);
       }
 
       if (!firstMatch.Success && !secondMatch.Success)
@@ -96,11 +96,11 @@ namespace Solnolia.Common.Components.Comparer
       // An unparsable counter, such as one beyond the range of int, sorts after valid counters.
       if (firstCounter < 0)
       {
-        return (1);
+        return (SecondBeforeFirst);
       }
       if (secondtCounter < 0)
       {
-        return (-1);
+        return (FirstBeforeSecond);
       }
 
       return (firstCounter.CompareTo(secondtCounter));
