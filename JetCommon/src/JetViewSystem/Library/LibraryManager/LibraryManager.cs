@@ -697,8 +697,8 @@ namespace Solnolia.Common.JetViewSystem.Library.LibraryManager
                         return false;
                     }
                     // An empty list counts as success and does nothing.
-                    var num = components.Count();
-                    if (num < 1)
+                    var componentCount = components.Count();
+                    if (componentCount < 1)
                     {
                         return true;
                     }
