@@ -541,17 +541,17 @@ namespace Solnolia.Common.JetViewSystem.TagDbFile {
         }
 
         private void SortingItems(object state) {
-            object[] array = state as Object[];
-            if ((array == null) || (array.Length < 2)) { return; }
+            object[] sortingArgs = state as Object[];
+            if ((sortingArgs == null) || (sortingArgs.Length < 2)) { return; }
             bool fireSortingChanged = true;
             // The third element is optional. Without it, SortingChanged is fired.
-            if ((array.Length >= 2) && (array[2] is bool)) {
-                fireSortingChanged = (bool)array[2];
+            if ((sortingArgs.Length >= 2) && (sortingArgs[2] is bool)) {
+                fireSortingChanged = (bool)sortingArgs[2];
             }
             lock (_lock) {
                 if (JDEScopeList == null) { return; }
-                SortingParameter newParam = array[0] is SortingParameter ? (SortingParameter)array[0] : SortingParameter.Name;
-                var newDir = (bool) array[1];
+                SortingParameter newParam = sortingArgs[0] is SortingParameter ? (SortingParameter)sortingArgs[0] : SortingParameter.Name;
+                var newDir = (bool) sortingArgs[1];
                 foreach (StxScopeItem scopeItem in JDEScopeList) {
                     scopeItem.SetSorter(newParam, newDir);
                     scopeItem.Sort(true);
