@@ -291,8 +291,8 @@ namespace Solnolia.Common.Contracts.FileUtils
 			catch (Exception ex)
 			{
 				Trace.WriteLine("Open folder error: " + ex.Message);
-				IJVWorkspaceModel jVWorkspaceModel2 = JVWorkspaceItemDelegates.GetJVWorkspaceModel();
-				jVWorkspaceModel2?.TraceEvent(JVTraceEventType.Error, 0, "Failed to open folder: " + ex.Message);
+				IJVWorkspaceModel jVWorkspaceModel = JVWorkspaceItemDelegates.GetJVWorkspaceModel();
+				jVWorkspaceModel?.TraceEvent(JVTraceEventType.Error, 0, "Failed to open folder: " + ex.Message);
 			}
 		}
 
@@ -311,8 +311,8 @@ namespace Solnolia.Common.Contracts.FileUtils
 			catch (Exception ex)
 			{
 				Trace.WriteLine("Open file error: " + ex.Message);
-				IJVWorkspaceModel jVWorkspaceModel2 = JVWorkspaceItemDelegates.GetJVWorkspaceModel();
-				jVWorkspaceModel2?.TraceEvent(JVTraceEventType.Error, 0, "Failed to open folder: " + ex.Message);
+				IJVWorkspaceModel jVWorkspaceModel = JVWorkspaceItemDelegates.GetJVWorkspaceModel();
+				jVWorkspaceModel?.TraceEvent(JVTraceEventType.Error, 0, "Failed to open folder: " + ex.Message);
 			}
 		}
 
