@@ -620,20 +620,20 @@ namespace Solnolia.Common.JetViewSystem.Library.LibraryManager
 
             // Components that already sit under the target parent are dropped from the request,
             // because copying or moving them there would change nothing.
-            var list = new List<JVLibComponent>();
+            var componentsUnderParent = new List<JVLibComponent>();
             foreach (var current in components)
             {
                 if (current.Parent.Equals(parent))
                 {
-                    list.Add(current);
+                    componentsUnderParent.Add(current);
                 }
             }
 
-            foreach (var current2 in list)
+            foreach (var componentUnderParent in componentsUnderParent)
             {
                 // The caller's list is changed in place. After the call it holds only the
                 // components that were actually copied or moved.
-                components.Remove(current2);
+                components.Remove(componentUnderParent);
             }
 
             // When every component was already under the parent, the request counts as done and
