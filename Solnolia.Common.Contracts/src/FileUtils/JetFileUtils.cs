@@ -711,8 +711,8 @@ namespace Solnolia.Common.Contracts.FileUtils
 						try
 						{
 							RemoveFileAttribute(sFilePath, FileAttributes.ReadOnly);
-							FileInfo fileInfo2 = new FileInfo(sFilePath);
-							if (!fileInfo2.IsReadOnly)
+							FileInfo refreshedFileInfo = new FileInfo(sFilePath);
+							if (!refreshedFileInfo.IsReadOnly)
 							{
 								return false;
 							}
