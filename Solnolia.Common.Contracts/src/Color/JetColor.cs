@@ -291,15 +291,15 @@ namespace Solnolia.Common.Contracts.Color
             // Bounds less than 4 pixels high give a swatch height of zero or less.
             Rectangle rect = new Rectangle(new Point(bounds.X + 2, bounds.Y + 2),
                                                 new Size(20, (bounds.Height - 4)));
-            using (SolidBrush brush1 = new SolidBrush(color))
+            using (SolidBrush swatchBrush = new SolidBrush(color))
             {
-                using (SolidBrush brush2 = new SolidBrush(rgbTextColor))
+                using (SolidBrush textBrush = new SolidBrush(rgbTextColor))
                 {
                     using (Pen pen = new Pen(rgbTextColor))
                     {
-                        graphics.FillRectangle(brush1, rect);
+                        graphics.FillRectangle(swatchBrush, rect);
                         graphics.DrawRectangle(pen, rect);
-                        graphics.DrawString(ToRgb(color), font, brush2, rect.Right + 7, bounds.Y + 2);
+                        graphics.DrawString(ToRgb(color), font, textBrush, rect.Right + 7, bounds.Y + 2);
                     }
                 }
             }
