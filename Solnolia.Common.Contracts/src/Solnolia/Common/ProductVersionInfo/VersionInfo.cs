@@ -82,8 +82,8 @@ namespace Solnolia.Common.ProductVersionInfo
         }
 
         /// <summary>
-        /// Only the first two dot-separated parts are used; the first is passed as iMinor and the
-        /// second as iMajor.
+        /// Only the first two dot-separated parts are used; the first (major) becomes the high word
+        /// and the second (minor) the low word.
         /// </summary>
         protected static uint TranslateProductVersionString(string sFileProductVersion)
         {
@@ -94,17 +94,17 @@ namespace Solnolia.Common.ProductVersionInfo
                 return uint.MaxValue;
             }
             
-            int iMinor = 0, iMajor = 0;
+            int iMajor = 0, iMinor = 0;
             var arrStrVersion = sFileProductVersion.Split('.');
             if (arrStrVersion.Length > 0)
             {
-                iMinor = Contracts.Conversion.JVConvert.toInt(arrStrVersion[0]);
+                iMajor = Contracts.Conversion.JVConvert.toInt(arrStrVersion[0]);
             }
             if (arrStrVersion.Length > 1)
             {
-                iMajor = Contracts.Conversion.JVConvert.toInt(arrStrVersion[1]);
+                iMinor = Contracts.Conversion.JVConvert.toInt(arrStrVersion[1]);
             }
-            return (uint)Contracts.Conversion.JVConvert.MakeLong(iMajor, iMinor);
+            return (uint)Contracts.Conversion.JVConvert.MakeLong(iMinor, iMajor);
         }
 
         #endregion
