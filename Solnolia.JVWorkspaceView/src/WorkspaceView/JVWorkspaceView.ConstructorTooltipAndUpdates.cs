@@ -193,10 +193,10 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
             // Reads the ToolTip's private "window" field by reflection to reach its native window;
             // when the field is absent or holds no NativeWindow, an empty Rectangle comes back
             // instead.
-            FieldInfo field2 = typeof(ToolTip).GetField("window", BindingFlags.NonPublic | BindingFlags.Instance);
-            if (field2 == null)
+            FieldInfo windowField = typeof(ToolTip).GetField("window", BindingFlags.NonPublic | BindingFlags.Instance);
+            if (windowField == null)
                 return new Rectangle();
-            NativeWindow win = field2.GetValue(tp) as NativeWindow;
+            NativeWindow win = windowField.GetValue(tp) as NativeWindow;
             if (win == null)
                 return new Rectangle();
 
@@ -208,10 +208,10 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
         {
             // Same reflection lookup as GetWindowRect; when the private field or its window is
             // missing, the tooltip is left where it is.
-            FieldInfo field2 = typeof(ToolTip).GetField("window", BindingFlags.NonPublic | BindingFlags.Instance);
-            if (field2 == null)
+            FieldInfo windowField = typeof(ToolTip).GetField("window", BindingFlags.NonPublic | BindingFlags.Instance);
+            if (windowField == null)
                 return;
-            NativeWindow win = field2.GetValue(tp) as NativeWindow;
+            NativeWindow win = windowField.GetValue(tp) as NativeWindow;
             if (win != null)
             {
                 MoveWindow(win.Handle, newRect.Left, newRect.Top, newRect.Width, newRect.Height, redraw);
