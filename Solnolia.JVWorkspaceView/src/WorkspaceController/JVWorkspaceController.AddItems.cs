@@ -183,9 +183,9 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
 
             foreach (Solnolia.Common.Contracts.Workspace.IJVView view in _listViews)
             {
-                if (view is JVWorkspaceView.WorkspaceView.JVWorkspaceView view1)
+                if (view is JVWorkspaceView.WorkspaceView.JVWorkspaceView workspaceView)
                 {
-                    AddResource(view1, jvNode);
+                    AddResource(workspaceView, jvNode);
                     break;
                 }
             }
