@@ -249,7 +249,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
             case ViewUpdateHint.UpdateProperties:
                if (item != null && item.ItemType == WorkspaceItemType.WorkspaceItemDll)
                {
-                  ((JVItemBase)item).Icon = null;
+                  item.Icon = null;
                }
 
                model.OnNodeChanged(node);
@@ -556,7 +556,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
 
             // Each mask is read before its pointer is compared, so masks before the match get
             // their children loaded too. If no mask matches, the selection stays as it is.
-            if ((IntPtr)maskItem.RawObjectPtr == context[0])
+            if (maskItem.RawObjectPtr == context[0])
             {
                context.RemoveAt(0);
                current = _treeView.FindNodeByTag(maskItem);
@@ -578,7 +578,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
                if (objectItem == null)
                {
                   JVFileItem fileItem = child.Tag as JVFileItem;
-                  if (fileItem != null && (IntPtr)fileItem.RawObjectPtr == context[0])
+                  if (fileItem != null && fileItem.RawObjectPtr == context[0])
                   {
                      context.RemoveAt(0);
                      current = child;
@@ -591,7 +591,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
 
                // An object child is matched by its proxy pointer before its raw pointer. A file
                // child is matched by its raw pointer only.
-               if ((IntPtr)objectItem.ProxyPtr == context[0])
+               if (objectItem.ProxyPtr == context[0])
                {
                   context.RemoveAt(0);
                   current = child;
@@ -599,7 +599,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
                   break;
                }
 
-               if (((IntPtr)objectItem.RawObjectPtr == context[0]))
+               if ((objectItem.RawObjectPtr == context[0]))
                {
                   context.RemoveAt(0);
                   current = child;
