@@ -139,7 +139,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
                 // The host is told about the selection only after the model has accepted it. If
                 // the model throws, the failure is traced, the host is not notified and the view
                 // is not redrawn.
-                ComSink.OnDisplaySelected(((JVWorkspaceItemBase)displayItem.Project).Guid, displayItem.Name);
+                ComSink.OnDisplaySelected(displayItem.Project.Guid, displayItem.Name);
             }
             catch (Exception ex)
             {
@@ -170,7 +170,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
                 // The same order applies here: the model is changed first, then the host is
                 // notified, then the view is redrawn.
                 Model.Instance.SetExtendedDisplay(displayItem);
-                ComSink.OnDisplaySelected(((JVWorkspaceItemBase)displayItem.Project).Guid, displayItem.Name);
+                ComSink.OnDisplaySelected(displayItem.Project.Guid, displayItem.Name);
             }
             catch (Exception ex)
             {
@@ -246,7 +246,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
             {
                 // Existing OPC-UA-Connections
                 List<JVOpcUaEndpointItem> opcUaConnectionItems = new List<JVOpcUaEndpointItem>();
-                foreach(JVItemBase opcUaConnectionItem in ((JVItemBase)opcUaEndpointList).Items)
+                foreach(JVItemBase opcUaConnectionItem in opcUaEndpointList.Items)
                 {
                     if(opcUaConnectionItem is JVOpcUaEndpointItem)
                         opcUaConnectionItems.Add((JVOpcUaEndpointItem)opcUaConnectionItem);

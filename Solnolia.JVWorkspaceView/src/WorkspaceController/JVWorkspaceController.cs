@@ -345,12 +345,12 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
                 if (node.Tag is JVObjectItem objectItem)
                 {
                     // check list
-                    var objectList = ((JVItemBase)objectItem).Parent as JVWorkspaceItemBase;
+                    var objectList = objectItem.Parent as JVWorkspaceItemBase;
                     // Only one ObjectGroup level is skipped. RemoveObject is enabled only when the
                     // object sits directly under a Mask or inside a single group under a Mask.
                     if (objectList != null && objectList.ItemType == WorkspaceItemType.ObjectGroup)
                     {
-                        objectList = ((JVItemBase)objectList).Parent as JVWorkspaceItemBase;
+                        objectList = objectList.Parent as JVWorkspaceItemBase;
                     }
                     var isObjectGroup = objectList != null && objectList.ItemType == WorkspaceItemType.Mask;
                     SetToolStripItemEnabled(menu, "RemoveObject", isObjectGroup);
