@@ -125,7 +125,7 @@ namespace Solnolia.JVWorkspaceView.Dialogs
                 // No workspace is open, so a new one is the only choice. The same numbering picks
                 // the workspace name under the default workspace folder. The project name keeps no
                 // number because it goes into a fresh workspace.
-                string defaultQfp = (string)FolderID.WorkspacePath.JVGetPath();
+                string defaultQfp = FolderID.WorkspacePath.JVGetPath();
                 int i = 1;
                 string defaultPath = defaultQfp + "\\" + Resources.DlgAddISOProject_DlgAddProject_MyWorkspace;
                 string out_path = defaultPath + i.ToString(CultureInfo.InvariantCulture);
@@ -192,7 +192,7 @@ namespace Solnolia.JVWorkspaceView.Dialogs
             {
                 dialog.Title = Resources.DlgAddProject_DialogTitle_Add_project;
                 dialog.Filter = ResFile.FILTER_JVP;
-                dialog.InitialDirectory = (string)FolderID.WorkspacePath.JVGetPath();
+                dialog.InitialDirectory = FolderID.WorkspacePath.JVGetPath();
                 dialog.CheckPathExists = true;
                 dialog.CheckFileExists = true;
                 dialog.AddExtension = true;
