@@ -142,7 +142,7 @@ namespace Solnolia.JVWorkspaceView.Dialogs
             if (Model.Instance.WorkspaceItem != null)
             {
                 // The workspace root is the folder holding the workspace item's file.
-                string sCurrentWorkspaceRootFolder = Path.GetDirectoryName(((JVWorkspaceItemBase) Model.Instance.WorkspaceItem).ItemPath);
+                string sCurrentWorkspaceRootFolder = Path.GetDirectoryName(Model.Instance.WorkspaceItem.ItemPath);
                         
 
                 int nNumberAppend = 1;
