@@ -382,7 +382,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
 
          var item = node.Tag as JVObjectItem;
          if (item != null && item.NativeObjectPoolItem is EventItem eventItem &&
-             (IntPtr)eventItem.GetConditionVariable() == varItem.RawObjectPtr)
+             eventItem.GetConditionVariable() == varItem.RawObjectPtr)
          {
             nodelist.Add(node);
          }
