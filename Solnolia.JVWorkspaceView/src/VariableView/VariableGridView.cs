@@ -418,7 +418,7 @@ namespace Solnolia.JVWorkspaceView.VariableView
 		protected int FindVariableRow(VariableItem varItem)
 		{
 			// first find DataTable index
-			int nRowIndex = VarModel.DataSource.Rows.IndexOf(VarModel.DataSource.Rows.Find(((IntPtr)varItem.ObjectPtr).ToInt32()));
+			int nRowIndex = VarModel.DataSource.Rows.IndexOf(VarModel.DataSource.Rows.Find(varItem.ObjectPtr.ToInt32()));
 
 			// get GridView index
 			return _gridViewVariables.GetRowHandle(nRowIndex);
