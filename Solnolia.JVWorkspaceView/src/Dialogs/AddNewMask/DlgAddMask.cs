@@ -64,7 +64,7 @@ namespace Solnolia.JVWorkspaceView.Dialogs.AddNewMask
 			if (_projectItem != null)
 			{
 				//Определение доступности элементов управления в comboBoxType.
-				JVPlatformTemplate platformTemplate = (JVPlatformTemplate)JVPlatformMgr.GetPlatformTemplate(_projectItem.PlatformType);
+				JVPlatformTemplate platformTemplate = JVPlatformMgr.GetPlatformTemplate(_projectItem.PlatformType);
 
 				//Извлечение всех текущих масок
 				List<JVWorkspaceItemBase> items = new List<JVWorkspaceItemBase>();
