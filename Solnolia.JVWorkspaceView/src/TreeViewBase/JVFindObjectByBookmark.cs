@@ -32,16 +32,16 @@ namespace Solnolia.JVWorkspaceView.TreeViewBase
         /// Items match only when the items themselves are equal and their parent chains have the
         /// same length and are equal at every index.
         /// </summary>
-        internal bool InternalCompare(JVItemBase Item, JVItemBase item)
+        internal bool InternalCompare(JVItemBase bookmarkedItem, JVItemBase item)
         {
             var parents = item.Parents;
-            var parents1 = Item.Parents;
-            if (parents.Count != parents1.Count) return false;
-            if (Item.CompareTo(item) != 0) return false;
+            var bookmarkedParents = bookmarkedItem.Parents;
+            if (parents.Count != bookmarkedParents.Count) return false;
+            if (bookmarkedItem.CompareTo(item) != 0) return false;
             var count = parents.Count;
             for (int i = 0; i < count; i++)
             {
-                if (parents[i].CompareTo(parents1[i]) != 0) return false;
+                if (parents[i].CompareTo(bookmarkedParents[i]) != 0) return false;
             }
             return true;
         }
