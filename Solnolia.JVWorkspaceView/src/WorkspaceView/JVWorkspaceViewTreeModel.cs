@@ -263,10 +263,10 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
 						// Because of this we need a sort function e.g. JVTreeItemComparer here too. 
 						// Folders and items are stored in the order that they are written 
 						// in the sysmgr.xml file --> see ZipSysmgrXml.LoadNode()...
-						foreach (var item2 in item.Items)
+						foreach (var childItem in item.Items)
 						{
-							children.Add(item2);
-							var fileItem = item2 as JVFileItem;
+							children.Add(childItem);
+							var fileItem = childItem as JVFileItem;
 							if (fileItem != null)
 							{
 								if (fileItem.ItemType == WorkspaceItemType.MaskNative)
