@@ -696,10 +696,10 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
                 name = "Camera" + i;
             }
 
-            JVCameraItem camera1;
-            Model.Instance.AddNewCamera(projItem, name, out camera1);
+            JVCameraItem newCamera;
+            Model.Instance.AddNewCamera(projItem, name, out newCamera);
 
-            view.OnItemAdded(camera1);
+            view.OnItemAdded(newCamera);
         }
 
 
