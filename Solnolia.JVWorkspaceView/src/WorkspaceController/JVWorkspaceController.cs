@@ -352,8 +352,8 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
                     {
                         objectList = objectList.Parent as JVWorkspaceItemBase;
                     }
-                    var isObjectGroup = objectList != null && objectList.ItemType == WorkspaceItemType.Mask;
-                    SetToolStripItemEnabled(menu, "RemoveObject", isObjectGroup);
+                    var isInMask = objectList != null && objectList.ItemType == WorkspaceItemType.Mask;
+                    SetToolStripItemEnabled(menu, "RemoveObject", isInMask);
                 }
 
                 return;
