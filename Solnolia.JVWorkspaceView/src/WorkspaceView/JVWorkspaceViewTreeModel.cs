@@ -194,20 +194,20 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
 				if (projectItem != null)
 				{
 					// Add all inline programs and libraries (filtered - extended with catalogue v.1.39.0).
-					foreach (var tc3FileItem in item.Items)
+					foreach (var projectChildItem in item.Items)
 					{
 						// Exclude system item, visu item, hardware item, resources and languages folder
-						if ((tc3FileItem == projectItem.SystemResource) ||
-						   (tc3FileItem == projectItem.VisuFolderItem) ||
-						   (tc3FileItem == projectItem.HardwareItem) ||
-						   (tc3FileItem == projectItem.ResourcesFolderItem) ||
-						   (tc3FileItem == projectItem.LanguagesFolderItem))
+						if ((projectChildItem == projectItem.SystemResource) ||
+						   (projectChildItem == projectItem.VisuFolderItem) ||
+						   (projectChildItem == projectItem.HardwareItem) ||
+						   (projectChildItem == projectItem.ResourcesFolderItem) ||
+						   (projectChildItem == projectItem.LanguagesFolderItem))
 						{
 							// Ignore it - the folder items are added at the end of the list 
 						}
 						else
 						{
-							children.Add(tc3FileItem);
+							children.Add(projectChildItem);
 						}
 					}
 					// The special folders are appended after sorting, always in the order
