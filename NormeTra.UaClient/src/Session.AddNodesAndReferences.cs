@@ -150,33 +150,33 @@ namespace NormeTra.UaClient
                         results[ii].StatusCode = new StatusCode(results[ii].StatusCode, ii, diagnosticInfos, responseHeader.StringTable);
                     }
 
-                    HistoryEventUpdateResult result2 = new HistoryEventUpdateResult();
+                    HistoryEventUpdateResult historyEventUpdateResult = new HistoryEventUpdateResult();
 
-                    result2.StatusCode = results[ii].StatusCode;
+                    historyEventUpdateResult.StatusCode = results[ii].StatusCode;
                     // The list is created even when the server returns no operation results, so
                     // callers never get null here.
-                    result2.OperationResults = new List<StatusCode>();
+                    historyEventUpdateResult.OperationResults = new List<StatusCode>();
 
                     if (results[ii].OperationResults != null)
                     {
                         IList<StatusCode> operationResults = results[ii].OperationResults;
-                        IList<DiagnosticInfo> diagnosticInfos2 = results[ii].DiagnosticInfos;
+                        IList<DiagnosticInfo> operationDiagnosticInfos = results[ii].DiagnosticInfos;
 
                         // Each per-operation code is paired with the diagnostics of its own node
-                        // result, diagnosticInfos2, not with the response-level collection. The
+                        // result, operationDiagnosticInfos, not with the response-level collection. The
                         // indexes jj refer to operations within one node.
                         for (int jj = 0; jj < operationResults.Count; jj++)
                         {
                             if (StatusCode.IsBad(operationResults[jj]))
                             {
-                                operationResults[jj] = new StatusCode(operationResults[jj], jj, diagnosticInfos2, responseHeader.StringTable);
+                                operationResults[jj] = new StatusCode(operationResults[jj], jj, operationDiagnosticInfos, responseHeader.StringTable);
                             }
 
-                            result2.OperationResults.Add(operationResults[jj]);
+                            historyEventUpdateResult.OperationResults.Add(operationResults[jj]);
                         }
                     }
 
-                    ar.Results.Add(result2);
+                    ar.Results.Add(historyEventUpdateResult);
                 }
 
                 // check if the request is complete.

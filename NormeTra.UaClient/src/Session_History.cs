@@ -123,9 +123,9 @@ namespace NormeTra.UaClient
 
                     // Results are appended in batch order, so result i always belongs to input
                     // item i of the caller's list.
-                    HistoryDataUpdateResult result2 = new HistoryDataUpdateResult();
-                    result2.StatusCode = results[ii].StatusCode;
-                    result2.OperationResults = new List<StatusCode>();
+                    HistoryDataUpdateResult historyDataUpdateResult = new HistoryDataUpdateResult();
+                    historyDataUpdateResult.StatusCode = results[ii].StatusCode;
+                    historyDataUpdateResult.OperationResults = new List<StatusCode>();
 
                     // When the server returns no per-operation results, OperationResults stays an
                     // empty list rather than null.
@@ -143,13 +143,13 @@ namespace NormeTra.UaClient
                                 operationResults[jj] = new StatusCode(operationResults[jj], jj, operationDiagnosticInfos, responseHeader.StringTable);
                             }
 
-                            result2.OperationResults.Add(operationResults[jj]);
+                            historyDataUpdateResult.OperationResults.Add(operationResults[jj]);
                         }
                     }
 
                     // Results accumulate across batches and are only returned once every node has
                     // a result.
-                    ar.Results.Add(result2);
+                    ar.Results.Add(historyDataUpdateResult);
                 }
                                 
                 // checnk if done
@@ -795,11 +795,11 @@ namespace NormeTra.UaClient
                         results[ii].StatusCode = new StatusCode(results[ii].StatusCode, ii, diagnosticInfos, responseHeader.StringTable);
                     }
 
-                    HistoryEventReadResult result2 = new HistoryEventReadResult();
-                    result2.StatusCode = results[ii].StatusCode;
+                    HistoryEventReadResult historyEventReadResult = new HistoryEventReadResult();
+                    historyEventReadResult.StatusCode = results[ii].StatusCode;
                     // The continuation point is copied per node. A non-null value means the server
                     // has more events for that node.
-                    result2.ContinuationPoint = results[ii].ContinuationPoint;
+                    historyEventReadResult.ContinuationPoint = results[ii].ContinuationPoint;
 
                     if (results[ii].HistoryData != null)
                     {
@@ -809,11 +809,11 @@ namespace NormeTra.UaClient
 
                         if (body != null)
                         {
-                            result2.Events = body.Events;
+                            historyEventReadResult.Events = body.Events;
                         }
                     }
                     
-                    ar.Results.Add(result2);
+                    ar.Results.Add(historyEventReadResult);
                 }
                                 
                 // checnk if done
