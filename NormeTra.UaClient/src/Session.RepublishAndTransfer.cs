@@ -19,11 +19,11 @@ namespace NormeTra.UaClient
 			Session.SetTriggeringAsyncResult setTriggeringAsyncResult = (Session.SetTriggeringAsyncResult)result.AsyncState;
 			try
 			{
-				StatusCodeCollection statusCodeCollection;
-				DiagnosticInfoCollection diagnosticInfoCollection;
-				StatusCodeCollection statusCodeCollection2;
-				DiagnosticInfoCollection diagnosticInfoCollection2;
-				ResponseHeader responseHeader = setTriggeringAsyncResult.Session.EndSetTriggering(result, out statusCodeCollection, out diagnosticInfoCollection, out statusCodeCollection2, out diagnosticInfoCollection2);
+				StatusCodeCollection addResults;
+				DiagnosticInfoCollection addDiagnosticInfos;
+				StatusCodeCollection removeResults;
+				DiagnosticInfoCollection removeDiagnosticInfos;
+				ResponseHeader responseHeader = setTriggeringAsyncResult.Session.EndSetTriggering(result, out addResults, out addDiagnosticInfos, out removeResults, out removeDiagnosticInfos);
 				// The session may have been replaced while the request was in flight, for example
 				// by a reconnect. A reply that arrives on the old channel is then reported as
 				// abandoned instead of being applied to the current state.
@@ -37,21 +37,21 @@ namespace NormeTra.UaClient
 					// position in the request. A status that is not Good is rebuilt with index i,
 					// so that it picks up that entry's diagnostic info and the response string
 					// table.
-					for (int i = 0; i < statusCodeCollection.Count; i++)
+					for (int i = 0; i < addResults.Count; i++)
 					{
-						if (statusCodeCollection[i] != StatusCodes.Good)
+						if (addResults[i] != StatusCodes.Good)
 						{
-							statusCodeCollection[i] = new StatusCode(statusCodeCollection[i], i, diagnosticInfoCollection, responseHeader.StringTable);
+							addResults[i] = new StatusCode(addResults[i], i, addDiagnosticInfos, responseHeader.StringTable);
 						}
-						setTriggeringAsyncResult.Result.AddResults.Add(statusCodeCollection[i]);
+						setTriggeringAsyncResult.Result.AddResults.Add(addResults[i]);
 					}
-					for (int j = 0; j < statusCodeCollection2.Count; j++)
+					for (int j = 0; j < removeResults.Count; j++)
 					{
-						if (statusCodeCollection2[j] != StatusCodes.Good)
+						if (removeResults[j] != StatusCodes.Good)
 						{
-							statusCodeCollection2[j] = new StatusCode(statusCodeCollection2[j], j, diagnosticInfoCollection2, responseHeader.StringTable);
+							removeResults[j] = new StatusCode(removeResults[j], j, removeDiagnosticInfos, responseHeader.StringTable);
 						}
-						setTriggeringAsyncResult.Result.RemoveResults.Add(statusCodeCollection2[j]);
+						setTriggeringAsyncResult.Result.RemoveResults.Add(removeResults[j]);
 					}
 					setTriggeringAsyncResult.OperationCompleted();
 				}
@@ -200,7 +200,7 @@ namespace NormeTra.UaClient
 				{
 					throw new InvalidOperationException("Cannot transfer subscriptions from sessions that have not been disconnected.");
 				}
-				UInt32Collection uInt32Collection = new UInt32Collection();
+				UInt32Collection subscriptionIds = new UInt32Collection();
 				List<TransferFromSessionResult> list = new List<TransferFromSessionResult>();
 				// The source's subscription map is read and emptied under the source's own lock.
 				// The list is copied first because entries are removed while it is being
@@ -208,12 +208,12 @@ namespace NormeTra.UaClient
 				Monitor.Enter(lockObject = sourceSession.m_lock);
 				try
 				{
-					List<Subscription> list2 = new List<Subscription>(sourceSession.m_subscriptions.Values);
-					foreach (Subscription current in list2)
+					List<Subscription> sourceSubscriptions = new List<Subscription>(sourceSession.m_subscriptions.Values);
+					foreach (Subscription current in sourceSubscriptions)
 					{
 						// The ids and the results are added in the same order, so result i lines
 						// up with the server's transfer result i.
-						uInt32Collection.Add(current.SubscriptionId);
+						subscriptionIds.Add(current.SubscriptionId);
 						list.Add(new TransferFromSessionResult
 						{
 							Subscription = current
@@ -246,7 +246,7 @@ namespace NormeTra.UaClient
 				}
 				else
 				{
-					transferFromSessionAsyncResult.Session.BeginTransferSubscriptions(requestHeader, uInt32Collection, sendInitialValues, new AsyncCallback(this.OnTransferFromSessionComplete), transferFromSessionAsyncResult);
+					transferFromSessionAsyncResult.Session.BeginTransferSubscriptions(requestHeader, subscriptionIds, sendInitialValues, new AsyncCallback(this.OnTransferFromSessionComplete), transferFromSessionAsyncResult);
 					result = transferFromSessionAsyncResult;
 				}
 			}
@@ -569,14 +569,14 @@ namespace NormeTra.UaClient
 					Subscriptions = subscriptions,
 					InnerResult = reconnectResult
 				};
-				UInt32Collection uInt32Collection = new UInt32Collection();
+				UInt32Collection subscriptionIds = new UInt32Collection();
 				foreach (Subscription current in subscriptions)
 				{
-					uInt32Collection.Add(current.SubscriptionId);
+					subscriptionIds.Add(current.SubscriptionId);
 				}
 				// On reconnect, initial values are always requested, so transferred monitored
 				// items report their current values again.
-				ar.Session.BeginTransferSubscriptions(requestHeader, uInt32Collection, true, new AsyncCallback(this.OnTransferSubscriptionComplete), ar);
+				ar.Session.BeginTransferSubscriptions(requestHeader, subscriptionIds, true, new AsyncCallback(this.OnTransferSubscriptionComplete), ar);
 				result = ar;
 			}
 			finally
