@@ -2688,15 +2688,15 @@ namespace NormeTra.UaClient
 
             // Duplicate new handles are rejected before anything changes, so the swap below either
             // applies completely or not at all.
-            List<uint> clientHandles2 = new List<uint>();
+            List<uint> uniqueClientHandles = new List<uint>();
             foreach (uint clientHandle in clientHandles)
             {
-                if (clientHandles2.Contains(clientHandle))
+                if (uniqueClientHandles.Contains(clientHandle))
                 {
                     throw new ArgumentException("Entry " + clientHandle + " in clientHandles is used multiple times");
                 }
 
-                clientHandles2.Add(clientHandle);
+                uniqueClientHandles.Add(clientHandle);
             }
 
             lock (m_lock)
