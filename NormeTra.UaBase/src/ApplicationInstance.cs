@@ -503,7 +503,7 @@ namespace NormeTra.UaBase
                 }
             }
              
-            CertificateValidationEventArgs args2 = new CertificateValidationEventArgs(
+            CertificateValidationEventArgs validationArgs = new CertificateValidationEventArgs(
                 null,
                 null,
                 null,
@@ -513,7 +513,7 @@ namespace NormeTra.UaBase
 
             // The HTTPS hook is static, so the event is raised on behalf of the default instance,
             // not the instance that opened the connection.
-            UntrustedCertificateEventArgs args = new UntrustedCertificateEventArgs(ApplicationInstance.Default, args2);
+            UntrustedCertificateEventArgs args = new UntrustedCertificateEventArgs(ApplicationInstance.Default, validationArgs);
 
             if (s_UntrustedHttpsCertificate != null)
             {
@@ -1099,11 +1099,11 @@ namespace NormeTra.UaBase
             string value = null;
             // Returns null without reading anything when the path cannot be resolved. Path errors
             // are suppressed rather than thrown.
-            string ldsIniPath2 = FilePathUtils.GetAbsoluteFilePath(@"%CommonApplicationData%\OPC Foundation\UA\Discovery\ualds.ini", new FilePathSettings() { SuppressExceptions = true });
+            string ldsIniPath = FilePathUtils.GetAbsoluteFilePath(@"%CommonApplicationData%\OPC Foundation\UA\Discovery\ualds.ini", new FilePathSettings() { SuppressExceptions = true });
 
-            if (ldsIniPath2 != null)
+            if (ldsIniPath != null)
             {
-                using (TextReader reader = new StreamReader(ldsIniPath2))
+                using (TextReader reader = new StreamReader(ldsIniPath))
                 {
                     string line = reader.ReadLine();
 
@@ -1135,9 +1135,9 @@ namespace NormeTra.UaBase
 
                             if (fields.Length == 2)
                             {
-                                string key2 = fields[0].Trim();
+                                string lineKey = fields[0].Trim();
 
-                                if (key2 == key)
+                                if (lineKey == key)
                                 {
                                     // The first match wins. Later duplicates of the key are
                                     // ignored.
@@ -1191,19 +1191,19 @@ namespace NormeTra.UaBase
                 // once.
                 string storePath = elements.First().Element(XName.Get("StorePath", LdsConfigurationNamespace)).Value;
 
-                XElement element2 = elements.First();
-                if (element2 != null)
+                XElement storeElement = elements.First();
+                if (storeElement != null)
                 {
-                    XElement element3 = element2.Element(XName.Get("SubjectName", LdsConfigurationNamespace));
-                    if (element3 != null)
+                    XElement childElement = storeElement.Element(XName.Get("SubjectName", LdsConfigurationNamespace));
+                    if (childElement != null)
                     {
-                        subjectName = element3.Value;
+                        subjectName = childElement.Value;
                     }
 
-                    element3 = element2.Element(XName.Get("Thumbprint", LdsConfigurationNamespace));
-                    if (element3 != null)
+                    childElement = storeElement.Element(XName.Get("Thumbprint", LdsConfigurationNamespace));
+                    if (childElement != null)
                     {
-                        thumbprint = element3.Value;
+                        thumbprint = childElement.Value;
                     }
                 }
 
