@@ -23,7 +23,7 @@ namespace NormeTra.UaClient {
         // A reply from a replaced inner session is reported as abandoned instead of as a result.
         if (!Object.ReferenceEquals(asyncResult.Session, m_session))
         {
-          asyncResult.Fault((StatusCode)StatusCodes.BadOperationAbandoned);
+          asyncResult.Fault(StatusCodes.BadOperationAbandoned);
           return;
         }
 
@@ -239,7 +239,7 @@ namespace NormeTra.UaClient {
         // connection, so it is abandoned and not handed to a subscription.
         if (!Object.ReferenceEquals(asyncResult.Session, m_session))
         {
-          asyncResult.Fault((StatusCode)StatusCodes.BadOperationAbandoned);
+          asyncResult.Fault(StatusCodes.BadOperationAbandoned);
           return;
         }
 
@@ -738,7 +738,7 @@ namespace NormeTra.UaClient {
 
         if (!Object.ReferenceEquals(asyncResult.Session, m_session))
         {
-          asyncResult.Fault((StatusCode)StatusCodes.BadOperationAbandoned);
+          asyncResult.Fault(StatusCodes.BadOperationAbandoned);
           return;
         }
 
