@@ -349,8 +349,7 @@ namespace NormeTra.UaClient
             {
                 // Return a copy of the values so that callers can iterate while the session adds
                 // or removes subscriptions. The copy does not follow later changes.
-                var subscriptions = new List<Subscription>(m_subscriptions.Values);
-                return subscriptions;
+                return new List<Subscription>(m_subscriptions.Values);
             }
         }
 
