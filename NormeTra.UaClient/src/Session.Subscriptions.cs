@@ -93,7 +93,7 @@ namespace NormeTra.UaClient
                         // or a newer connect was started (its counter is lower than
                         // m_connectCounter); the catch block then disposes the freshly activated
                         // channel instead of adopting it.
-                        throw new StatusException((StatusCode)0x80B30000);
+                        throw new StatusException((StatusCode)StatusCodes.BadOperationAbandoned);
                     }
 
                     // update the current request.
@@ -213,7 +213,7 @@ namespace NormeTra.UaClient
                         case StatusCodes.BadSessionClosed:
                         // These codes mean the server no longer knows the session, so reactivating
                         // cannot succeed and a full reconnect with a new session is started.
-                        case 0x80580000:
+                        case StatusCodes.BadApplicationSignatureInvalid:
                         {
                             TraceClientModule.Error(e, "Could not reactivate session. Attempting to reconnect.");
 
@@ -396,7 +396,7 @@ namespace NormeTra.UaClient
                     // If the channel was replaced while the request was running, the id refers to
                     // an old session, so the result is discarded and the subscription is not
                     // registered.
-                    asyncResult.Fault((StatusCode)0x80B30000);
+                    asyncResult.Fault((StatusCode)StatusCodes.BadOperationAbandoned);
                     return;
                 }
                 
@@ -571,7 +571,7 @@ namespace NormeTra.UaClient
                 {
                     // A result that comes back on a replaced channel is not applied to the
                     // subscription.
-                    asyncResult.Fault((StatusCode)0x80B30000);
+                    asyncResult.Fault((StatusCode)StatusCodes.BadOperationAbandoned);
                     return;
                 }
 
@@ -687,7 +687,7 @@ namespace NormeTra.UaClient
                 // from the server.
                 if (asyncResult.Results == null || asyncResult.Results.Count != 1)
                 {
-                    throw new StatusException((StatusCode)0x80090000);
+                    throw new StatusException((StatusCode)StatusCodes.BadUnknownResponse);
                 }
 
                 // A bad code for the single id is raised as an exception, after the local removal
@@ -767,7 +767,7 @@ namespace NormeTra.UaClient
                 {
                     // Results from a replaced channel are not reported as the outcome of this
                     // delete.
-                    asyncResult.Fault((StatusCode)0x80B30000);
+                    asyncResult.Fault((StatusCode)StatusCodes.BadOperationAbandoned);
                     return;
                 }
 
@@ -880,7 +880,7 @@ namespace NormeTra.UaClient
                 // bad response.
                 if (asyncResult.Results == null || asyncResult.Results.Count != 1)
                 {
-                    throw new StatusException((StatusCode)0x80090000);
+                    throw new StatusException((StatusCode)StatusCodes.BadUnknownResponse);
                 }
 
                 if (StatusCode.IsBad(asyncResult.Results[0]))
