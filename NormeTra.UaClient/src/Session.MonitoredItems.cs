@@ -252,7 +252,7 @@ namespace NormeTra.UaClient
                 // code instead.
                 if (!Object.ReferenceEquals(ar.Session, m_session))
                 {
-                    ar.Fault((StatusCode)StatusCodes.BadOperationAbandoned);
+                    ar.Fault(StatusCodes.BadOperationAbandoned);
                     return;
                 }
 
@@ -449,7 +449,7 @@ namespace NormeTra.UaClient
 
                 if (!Object.ReferenceEquals(ar.Session, m_session))
                 {
-                    ar.Fault((StatusCode)StatusCodes.BadOperationAbandoned);
+                    ar.Fault(StatusCodes.BadOperationAbandoned);
                     return;
                 }
 
@@ -655,7 +655,7 @@ namespace NormeTra.UaClient
 
                 if (!Object.ReferenceEquals(ar.Session, m_session))
                 {
-                    ar.Fault((StatusCode)StatusCodes.BadOperationAbandoned);
+                    ar.Fault(StatusCodes.BadOperationAbandoned);
                     return;
                 }
 

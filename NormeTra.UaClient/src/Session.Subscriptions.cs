@@ -396,7 +396,7 @@ namespace NormeTra.UaClient
                     // If the channel was replaced while the request was running, the id refers to
                     // an old session, so the result is discarded and the subscription is not
                     // registered.
-                    asyncResult.Fault((StatusCode)StatusCodes.BadOperationAbandoned);
+                    asyncResult.Fault(StatusCodes.BadOperationAbandoned);
                     return;
                 }
                 
@@ -571,7 +571,7 @@ namespace NormeTra.UaClient
                 {
                     // A result that comes back on a replaced channel is not applied to the
                     // subscription.
-                    asyncResult.Fault((StatusCode)StatusCodes.BadOperationAbandoned);
+                    asyncResult.Fault(StatusCodes.BadOperationAbandoned);
                     return;
                 }
 
@@ -767,7 +767,7 @@ namespace NormeTra.UaClient
                 {
                     // Results from a replaced channel are not reported as the outcome of this
                     // delete.
-                    asyncResult.Fault((StatusCode)StatusCodes.BadOperationAbandoned);
+                    asyncResult.Fault(StatusCodes.BadOperationAbandoned);
                     return;
                 }
 
