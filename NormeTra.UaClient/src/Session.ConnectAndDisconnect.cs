@@ -95,7 +95,7 @@ namespace NormeTra.UaClient
                 // The handler is copied to a local first, so that a handler removed on another
                 // thread cannot cause a null call between the check and the call.
                 UpdateEndpointEventHandler cb = m_UpdateEndpointEventHandler;
-                bool flag = UseDnsNameAndPortFromDiscoveryUrl;
+                bool useDnsNameAndPortFromDiscoveryUrl = UseDnsNameAndPortFromDiscoveryUrl;
                 if (cb != null)
                 {
                     UpdateEndpointEventArgs args = new UpdateEndpointEventArgs(operation.EndpointUrl, endpoint, endpoints);
@@ -117,10 +117,10 @@ namespace NormeTra.UaClient
                             "Connect cancelled by application."));
                         return;
                     }
-                    flag = args.UseDnsNameAndPortFromDiscoveryUrl;
+                    useDnsNameAndPortFromDiscoveryUrl = args.UseDnsNameAndPortFromDiscoveryUrl;
                     EndpointDescription = endpoint = args.SelectedEndpoint;
                 }
-                if (flag)
+                if (useDnsNameAndPortFromDiscoveryUrl)
                 {
                     UriBuilder uri = new UriBuilder(endpoint.EndpointUrl);
                     if (String.Compare(operation.EndpointUrl.DnsSafeHost, uri.Host, StringComparison.OrdinalIgnoreCase) != 0)
