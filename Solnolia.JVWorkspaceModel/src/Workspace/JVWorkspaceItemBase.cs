@@ -197,8 +197,8 @@ public class JVWorkspaceItemBase : JVItemBase
 		{
 			foreach (JVItemBase item in base.Items)
 			{
-				// Any child file whose MaskType is not the value 1000 counts as a mask child.
-				if (item is JVFileItem jVFileItem && (int)jVFileItem.MaskType != 1000)
+				// Any child file whose MaskType is not None counts as a mask child.
+				if (item is JVFileItem jVFileItem && jVFileItem.MaskType != MaskType.None)
 				{
 					return true;
 				}
