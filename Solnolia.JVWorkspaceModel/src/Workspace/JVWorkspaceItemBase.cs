@@ -238,9 +238,9 @@ public class JVWorkspaceItemBase : JVItemBase
 			// cast yields null there.
 			for (JVItemBase parent = base.Parent; parent != null; parent = parent.Parent as JVWorkspaceItemBase)
 			{
-				if (parent is JVProjectItem jVProjectItem2)
+				if (parent is JVProjectItem parentProject)
 				{
-					m_Project = jVProjectItem2;
+					m_Project = parentProject;
 					break;
 				}
 			}
@@ -505,9 +505,9 @@ public class JVWorkspaceItemBase : JVItemBase
 		{
 			if (item != null)
 			{
-				if (item is JVFileItem item2)
+				if (item is JVFileItem fileItem)
 				{
-					listItems.Add(item2);
+					listItems.Add(fileItem);
 				}
 				if (bRecursive)
 				{
@@ -547,13 +547,13 @@ public class JVWorkspaceItemBase : JVItemBase
 		{
 			return false;
 		}
-		foreach (JVWorkspaceItemBase item2 in m_listItems)
+		foreach (JVWorkspaceItemBase child in m_listItems)
 		{
-			if (item == item2)
+			if (item == child)
 			{
 				// The found child is cleared of the target first. This does nothing useful here,
 				// but it keeps a single recursive shape.
-				item2.RemoveChild(item, bRemoveFromDisk);
+				child.RemoveChild(item, bRemoveFromDisk);
 				// Removing inside the foreach is safe only because the method returns right after,
 				// before the enumerator moves on.
 				m_listItems.Remove(item);
@@ -585,9 +585,9 @@ public class JVWorkspaceItemBase : JVItemBase
 								File.Delete(item.ItemPath);
 							}
 						}
-						catch (Exception ex2)
+						catch (Exception ex)
 						{
-							Model.Instance.TraceEvent(JVTraceEventType.Error, 0, $"Cannot delete item '{item.ItemPath}'\n {ex2.Message}");
+							Model.Instance.TraceEvent(JVTraceEventType.Error, 0, $"Cannot delete item '{item.ItemPath}'\n {ex.Message}");
 							return false;
 						}
 					}
@@ -596,7 +596,7 @@ public class JVWorkspaceItemBase : JVItemBase
 			}
 			// The search goes depth first through each child's subtree before it tries the next
 			// sibling.
-			if (item2.RemoveChild(item, bRemoveFromDisk))
+			if (child.RemoveChild(item, bRemoveFromDisk))
 			{
 				return true;
 			}
@@ -632,10 +632,10 @@ public class JVWorkspaceItemBase : JVItemBase
 	{
 		// SaveNode returns null for a null parent. Children then get null and write nothing, so a
 		// whole subtree is skipped.
-		XmlElement parentElement2 = SaveNode(parentElement, parentItem);
+		XmlElement itemElement = SaveNode(parentElement, parentItem);
 		foreach (JVWorkspaceItemBase item in base.Items)
 		{
-			item?.SaveToProjectFile(parentElement2, this);
+			item?.SaveToProjectFile(itemElement, this);
 		}
 	}
 
@@ -694,9 +694,9 @@ public class JVWorkspaceItemBase : JVItemBase
 		{
 			if (item != null)
 			{
-				string itemPath2 = item.ItemPath;
-				itemPath2 = itemPath2.Replace("/", "\\").ToLower();
-				if (sFilePath == itemPath2)
+				string childPath = item.ItemPath;
+				childPath = childPath.Replace("/", "\\").ToLower();
+				if (sFilePath == childPath)
 				{
 					return item.Guid;
 				}
