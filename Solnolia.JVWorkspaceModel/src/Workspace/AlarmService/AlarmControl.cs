@@ -394,15 +394,15 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService
             if (ObjectPoolObject != null)
                 dim = ObjectPoolObject.Dimension;
 
-            var node2 = XmlUtils.CreateAndAppendPropertySheet(objectNode, XmlPropertySheetName);
-            XmlUtils.CreateAndAppendProperty(node2, ResXML.WIDTH, dim.Width.ToString(CultureInfo.InvariantCulture), false);
-            XmlUtils.CreateAndAppendProperty(node2, ResXML.HEIGHT, dim.Height.ToString(CultureInfo.InvariantCulture), false);
-            XmlUtils.CreateAndAppendProperty(node2, ResXML.VISIBLE, "1", false);
+            var propertySheetNode = XmlUtils.CreateAndAppendPropertySheet(objectNode, XmlPropertySheetName);
+            XmlUtils.CreateAndAppendProperty(propertySheetNode, ResXML.WIDTH, dim.Width.ToString(CultureInfo.InvariantCulture), false);
+            XmlUtils.CreateAndAppendProperty(propertySheetNode, ResXML.HEIGHT, dim.Height.ToString(CultureInfo.InvariantCulture), false);
+            XmlUtils.CreateAndAppendProperty(propertySheetNode, ResXML.VISIBLE, "1", false);
 
-            var node3 = XmlUtils.CreateAndAppendPropertySheet(objectNode, ResXML.USERLEVEL);
+            var userLevelNode = XmlUtils.CreateAndAppendPropertySheet(objectNode, ResXML.USERLEVEL);
             // 255 is written for both the enable and the visible user level.
-            XmlUtils.CreateAndAppendProperty(node3, ResXML.ENABLE, "255", false);
-            XmlUtils.CreateAndAppendProperty(node3, ResXML.VISIBLE, "255", false);
+            XmlUtils.CreateAndAppendProperty(userLevelNode, ResXML.ENABLE, "255", false);
+            XmlUtils.CreateAndAppendProperty(userLevelNode, ResXML.VISIBLE, "255", false);
 
             return objectNode;
         }
