@@ -654,11 +654,11 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService.TreeNodeItems
 					}
 				}
 
-				var child2 = child as TreeCompositeBaseItem;
+				var compositeChild = child as TreeCompositeBaseItem;
 				// Handle more children of this child
-				if (child2 != null)
+				if (compositeChild != null)
 				{
-					foreach (var childrenFromChild in child2.GetDescendands<TItem>())
+					foreach (var childrenFromChild in compositeChild.GetDescendands<TItem>())
 					{
 						yield return childrenFromChild;
 					}
