@@ -983,8 +983,8 @@ namespace Solnolia.JVWorkspaceModel.Workspace {
 
             changedItem = null;
 
-            foreach ( var projectItem1 in Items ) {
-                var projectItem = projectItem1 as JVProjectItem;
+            foreach ( var item in Items ) {
+                var projectItem = item as JVProjectItem;
 
                 if ( projectItem != null && projectItem.ItemPath == projectFullFileName ) {
                     var displayItem = projectItem.HardwareItem.DisplayListItem.FindDisplayByName( oldName );
