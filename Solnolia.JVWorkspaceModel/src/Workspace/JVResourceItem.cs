@@ -94,13 +94,13 @@ public class JVResourceItem : JVFileItem, IJVResourceItem
 	{
 		if (xmlParent != null)
 		{
-			if (xmlParent.Attributes.GetNamedItem(ResXML.RESOURCENAMESPACE) is XmlAttribute xmlAttribute)
+			if (xmlParent.Attributes.GetNamedItem(ResXML.RESOURCENAMESPACE) is XmlAttribute namespaceAttribute)
 			{
-				ResourceNamespace = xmlAttribute.Value;
+				ResourceNamespace = namespaceAttribute.Value;
 			}
-			if (xmlParent.Attributes.GetNamedItem(ResXML.RESOURCEFILETYPE) is XmlAttribute xmlAttribute2)
+			if (xmlParent.Attributes.GetNamedItem(ResXML.RESOURCEFILETYPE) is XmlAttribute fileTypeAttribute)
 			{
-				ResourceFileType = xmlAttribute2.Value.CreateFieldValueFromDescription<ResourceFileType>();
+				ResourceFileType = fileTypeAttribute.Value.CreateFieldValueFromDescription<ResourceFileType>();
 				// Registering here makes the project point at this item as its single system or
 				// hardware resource. A later item of the same type replaces it.
 				if (ResourceFileType.Equals(ResourceFileType.System))
