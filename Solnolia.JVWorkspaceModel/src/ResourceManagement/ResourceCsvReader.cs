@@ -189,8 +189,8 @@ namespace Solnolia.JVWorkspaceModel.ResourceManagement
                foreach (string display in _displays)
                {
                   filterExpression = String.Format("{0} = '{1}' AND [{2}] = '{3}'", ResXML.ID, splittedResourceSplittedLine[1], ResResourceManagement.DISPLAYNAME, display.Replace("'", "''"));
-                  var rowsResources2 = _resource.DataTableResources.Select(filterExpression);
-                  if (rowsResources2.Length == 0)
+                  var rowsDisplayResources = _resource.DataTableResources.Select(filterExpression);
+                  if (rowsDisplayResources.Length == 0)
                   {
                      DataRow newDataRow            = _resource.DataTableResources.NewRow();
                      newDataRow[ResResourceManagement.DISPLAYGUID] = _resource.GetDisplayGuid(display);
@@ -199,13 +199,13 @@ namespace Solnolia.JVWorkspaceModel.ResourceManagement
                      newDataRow[ResXML.ID]                         = newResourceRow[ResXML.ID];
                      newDataRow[ResXML.MAXLENGTH]                  = newResourceRow[ResXML.MAXLENGTH];
                      _resource.DataTableResources.Rows.Add(newDataRow);
-                     rowsResources2 = new[] { newDataRow };
+                     rowsDisplayResources = new[] { newDataRow };
                   }
                   // The value lies in the header column that names both this language and this display.
                   var dataRowLanguagesStartIndex = 3 + _headerLanguages.Zip(_headerDisplays, (l, d) => l == language && d == display).ToList().IndexOf(true);
                   var value = dataRowLanguagesStartIndex > 2 && splittedResourceSplittedLine.Length > dataRowLanguagesStartIndex ? splittedResourceSplittedLine[dataRowLanguagesStartIndex] : string.Empty;
                   // Assumes at most one row per ID and display; a missing row is created above.
-                  rowsResources2[0][language] = UnescapeCsvValue(value);
+                  rowsDisplayResources[0][language] = UnescapeCsvValue(value);
                }
             }
          }
