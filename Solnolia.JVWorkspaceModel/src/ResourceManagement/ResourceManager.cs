@@ -1075,15 +1075,15 @@ public class ResourceManager : ComObjectLoader, IResourceManagerCom, IResourceMa
         // The temporary name is namespace1, an index and namespace2. Swapping "A" and "B" first
         // tries "A_0_B". If that exists it tries "A_1_B", and so on until the name is not used in
         // the project.
-        string resourceNamespace3 = string.Format(
+        string temporaryNamespace = string.Format(
             SwitchNamespaceFormatString,
             namespace1,
             currentResourceIndex,
             namespace2
             );
-        while (ResourceNamespaceExistInProject(resourceNamespace3))
+        while (ResourceNamespaceExistInProject(temporaryNamespace))
         {
-            resourceNamespace3 = string.Format(
+            temporaryNamespace = string.Format(
                 SwitchNamespaceFormatString,
                 namespace1,
                 ++currentResourceIndex,
@@ -1094,9 +1094,9 @@ public class ResourceManager : ComObjectLoader, IResourceManagerCom, IResourceMa
         // The swap goes through a third, unused namespace because the two name maps cannot hold
         // two entries under one key. The switch flag skips the validation, the sink notification
         // and the JVER id rename for each of the three steps.
-        RenameResourceNamespace(namespace1, resourceNamespace3, true);
+        RenameResourceNamespace(namespace1, temporaryNamespace, true);
         RenameResourceNamespace(namespace2, namespace1, true);
-        RenameResourceNamespace(resourceNamespace3, namespace2, true);
+        RenameResourceNamespace(temporaryNamespace, namespace2, true);
 
         return true;
     }
