@@ -218,10 +218,10 @@ namespace Solnolia.JVWorkspaceModel.Workspace
 
         protected void RaisePropertyChanged(string propertyName)
         {
-            RaisePropertyChanged2(this, propertyName);
+            RaisePropertyChanged(this, propertyName);
         }
 
-        protected void RaisePropertyChanged2(object sender, string propertyName)
+        protected void RaisePropertyChanged(object sender, string propertyName)
         {
             if (PropertyChanged != null)
             {

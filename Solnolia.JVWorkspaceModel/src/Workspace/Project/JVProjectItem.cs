@@ -2019,7 +2019,7 @@ namespace Solnolia.JVWorkspaceModel.Workspace.Project
             // This relays a tag-db file rename so listeners on the project see it.
             if (jvFileItem != null && jvFileItem.ItemType == WorkspaceItemType.TYPE_FILE_JDS && e.PropertyName.Equals("EditableName"))
             {
-                 RaisePropertyChanged2(sender, "EditableName");
+                 RaisePropertyChanged(sender, "EditableName");
             }
         }
         #endregion
