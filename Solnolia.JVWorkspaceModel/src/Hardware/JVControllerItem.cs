@@ -168,10 +168,10 @@ namespace Solnolia.JVWorkspaceModel.Hardware
         Timer dirtyTimer = new Timer();
         dirtyTimer.Enabled = true;
         dirtyTimer.Interval = 1000;
-        dirtyTimer.Tick += (s1, e1) =>
+        dirtyTimer.Tick += (sender, e) =>
         {
           // The timer disables itself on its first tick, so IsModified is set only once.
-          dirtyTimer = s1 as Timer;
+          dirtyTimer = sender as Timer;
           if (dirtyTimer != null)
           {
             dirtyTimer.Enabled = false;
