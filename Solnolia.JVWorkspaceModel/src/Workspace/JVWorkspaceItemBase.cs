@@ -613,8 +613,8 @@ public class JVWorkspaceItemBase : JVItemBase
 		XmlElement xmlElement = parentElement.OwnerDocument.CreateElement(ResXML.ITEM);
 		// Paths are stored relative to the project, so the project folder can be moved. This needs
 		// Project to be non-null.
-		string arg = JetFileUtils.RelativePathTo(Project.ProjectPath, ItemPath);
-		xmlElement.SetAttribute(ResXML.PATH, arg);
+		string relativePath = JetFileUtils.RelativePathTo(Project.ProjectPath, ItemPath);
+		xmlElement.SetAttribute(ResXML.PATH, relativePath);
 		xmlElement.SetAttribute(ResXML.GUID, m_guid.ToString());
 		// Only container-like items persist their comm service. A service inherited by file items
 		// is resolved at runtime again.
@@ -654,14 +654,14 @@ public class JVWorkspaceItemBase : JVItemBase
 	{
 		if (itemElement != null)
 		{
-			string text = XmlUtils.ReadAttribute(itemElement, ResXML.COMMSERVICESPATH);
+			string commServicePath = XmlUtils.ReadAttribute(itemElement, ResXML.COMMSERVICESPATH);
 			// ReadAttribute is expected to return an empty string when the attribute is absent.
-			if (text != string.Empty)
+			if (commServicePath != string.Empty)
 			{
-				text = JetFileUtils.MakeAbsolutePath(Project.ProjectPath, text);
+				commServicePath = JetFileUtils.MakeAbsolutePath(Project.ProjectPath, commServicePath);
 				// Only a CommService file found among this item's descendants is accepted. A path
 				// that does not resolve leaves the setting unchanged.
-				if (FindByPath(text) is JVFileItem { ItemType: WorkspaceItemType.CommService } jVFileItem)
+				if (FindByPath(commServicePath) is JVFileItem { ItemType: WorkspaceItemType.CommService } jVFileItem)
 				{
 					CommServiceFile = jVFileItem;
 				}
