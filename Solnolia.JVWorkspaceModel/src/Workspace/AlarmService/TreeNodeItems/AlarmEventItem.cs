@@ -456,7 +456,7 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService.TreeNodeItems
             myElem.SetAttribute("DialogMode", ((int)DialogMode).ToString(CultureInfo.InvariantCulture));
             // A null level is saved as the guest level, so reading the file back gives that level,
             // not null.
-            myElem.SetAttribute("AckUserLevel", (AckUserLevel ?? (uint)JetLevel.m_nGuestLevel).ToString(CultureInfo.InvariantCulture));
+            myElem.SetAttribute("AckUserLevel", (AckUserLevel ?? JetLevel.m_nGuestLevel).ToString(CultureInfo.InvariantCulture));
             myElem.SetAttribute("LogToFile", LogToFile.ToString(CultureInfo.InvariantCulture));
             myElem.SetAttribute("MustAck", MustAck.ToString(CultureInfo.InvariantCulture));
 
