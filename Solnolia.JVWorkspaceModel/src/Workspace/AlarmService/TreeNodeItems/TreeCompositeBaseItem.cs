@@ -578,7 +578,7 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService.TreeNodeItems
 					// Check whether the composite child equals searched name
 					if (string.Equals(compositeChild.Name, name, comparison))
 					{
-						return (TreeBaseItem)compositeChild;
+						return compositeChild;
 					}
 
 					var hitItem = compositeChild.FindDescendant(name, true, comparison);
