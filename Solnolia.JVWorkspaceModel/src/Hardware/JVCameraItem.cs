@@ -27,7 +27,7 @@ namespace Solnolia.JVWorkspaceModel.Hardware
         /// at 127, mid-range for a byte.
         /// </summary>
         public JVCameraItem(JVWorkspaceItemBase parent, string sFilePath, XmlElement parentXmlNode)
-            : base((JVItemBase)parent, sFilePath, parentXmlNode, WorkspaceItemType.Camera)
+            : base(parent, sFilePath, parentXmlNode, WorkspaceItemType.Camera)
         {
             // Set while the name-change lock is on, so the default name does not mark the project
             // modified.
