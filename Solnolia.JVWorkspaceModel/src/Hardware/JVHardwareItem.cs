@@ -320,10 +320,10 @@ namespace Solnolia.JVWorkspaceModel.Hardware
 
 			foreach (JVItemBase item in list.Items)
 			{
-				var par = item as JVControllerItem;
-				if (par != null && par.Name == controllerName)
+				var controller = item as JVControllerItem;
+				if (controller != null && controller.Name == controllerName)
 				{
-					controllerItem = par;
+					controllerItem = controller;
 					return true;
 				}
 			}
