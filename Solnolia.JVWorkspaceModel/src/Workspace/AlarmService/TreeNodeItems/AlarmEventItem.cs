@@ -183,8 +183,8 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService.TreeNodeItems
         {
             get
             {
-                var one = Category;
-                return (one != null ? one.Priority : Priority.EmptyPriority);
+                var category = Category;
+                return (category != null ? category.Priority : Priority.EmptyPriority);
             }
         }
 
