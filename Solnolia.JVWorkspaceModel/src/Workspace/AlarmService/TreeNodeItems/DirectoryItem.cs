@@ -85,8 +85,7 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService.TreeNodeItems
             IEnumerable<Type> returnVal;
             if (Parent == null)
             {
-                IEnumerable<Type> tempEnumerable = new[] { typeof(CategoryItem), typeof(AlarmEventItem), typeof(TriggerItem) };
-                returnVal = tempEnumerable;
+                returnVal = new[] { typeof(CategoryItem), typeof(AlarmEventItem), typeof(TriggerItem) };
             }
             else
             {
