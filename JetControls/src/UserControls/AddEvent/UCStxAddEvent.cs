@@ -112,34 +112,34 @@ public class UCStxAddEvent : UserControl
         JVPlatformTemplate platformTemplate = JVPlatformMgr.GetPlatformTemplate(projectItem.PlatformType);
         if (platformTemplate == null)
             return 0;
-        EventItem eventItem1 = (EventItem)null;
+        EventItem defaultEventItem = (EventItem)null;
         Dictionary<int, JVEventTemplate> eventTemplates = platformTemplate.EventTemplates.EventTemplates;
         foreach (int possibleEventId in possibleEventIDs)
         {
             JVEventTemplate jvEventTemplate;
             if (!eventTemplates.TryGetValue(possibleEventId, out jvEventTemplate))
                 return 0;
-            EventItem eventItem2 = new EventItem(jvEventTemplate, jvEventTemplate.ID == defaultEventID);
-            if (eventItem2.IsDefault)
-                eventItem1 = eventItem2;
-            this.listBoxEvents.Items.Add((object)eventItem2);
+            EventItem eventItem = new EventItem(jvEventTemplate, jvEventTemplate.ID == defaultEventID);
+            if (eventItem.IsDefault)
+                defaultEventItem = eventItem;
+            this.listBoxEvents.Items.Add((object)eventItem);
         }
-        if (eventItem1 != null)
-            this.listBoxEvents.SelectedItems.Add((object)eventItem1);
+        if (defaultEventItem != null)
+            this.listBoxEvents.SelectedItems.Add((object)defaultEventItem);
         this.listBoxMacros.Items.Add((object)new MacroItem());
         Collection<ObjectPoolItem> allMacros = projectItem.ObjectPool.GetAllMacros();
         foreach (ObjectPoolItem raw in allMacros)
         {
             if (raw is Solnolia.JetComponentFactory.Managed.MacroItem macroItem && !((ObjectPoolItem)macroItem).MarkedToDelete)
             {
-                MacroItem macroItem1 = new MacroItem(macroItem);
-                this.listBoxMacros.Items.Add((object)macroItem1);
+                MacroItem macroListItem = new MacroItem(macroItem);
+                this.listBoxMacros.Items.Add((object)macroListItem);
             }
         }
         if (this.listBoxMacros.Items.Count > 0)
             this.listBoxMacros.SelectedIndex = 0;
         this.InitPanels();
-        this.UpdateEventPanels(eventItem1);
+        this.UpdateEventPanels(defaultEventItem);
         return this.listBoxEvents.Items.Count;
     }
 
@@ -207,9 +207,9 @@ public class UCStxAddEvent : UserControl
         using Graphics graphics = Graphics.FromHwnd(this.Handle);
         foreach (JVTag item in this.comboBoxTags.Items)
         {
-            int num = (int)graphics.MeasureString(item.Name, this.Font).Width;
-            if (width < num)
-                width = num;
+            int textWidth = (int)graphics.MeasureString(item.Name, this.Font).Width;
+            if (width < textWidth)
+                width = textWidth;
         }
         this.comboBoxTags.DropDownWidth = width;
         this.comboBoxTags.SelectedIndex = 0;
@@ -311,15 +311,15 @@ public class UCStxAddEvent : UserControl
         if (this._currentKeyFlagType == keyFlagType)
             return;
         this._currentKeyFlagType = keyFlagType;
-        KeyCode selectedItem1 = (KeyCode)this.comboBoxKeyCodes.SelectedItem;
-        int num = 0;
+        KeyCode selectedKeyCode = (KeyCode)this.comboBoxKeyCodes.SelectedItem;
+        int selectedIndex = 0;
         this.comboBoxKeyCodes.Items.Clear();
         if (this._currentKeyFlagType == KeyFlagType.Fn)
         {
             foreach (KeyCode fnKeyCode in this._listFnKeyCodes)
             {
-                if (fnKeyCode.Name == selectedItem1.Name)
-                    num = this.comboBoxKeyCodes.Items.Count;
+                if (fnKeyCode.Name == selectedKeyCode.Name)
+                    selectedIndex = this.comboBoxKeyCodes.Items.Count;
                 this.comboBoxKeyCodes.Items.Add((object)fnKeyCode);
             }
         }
@@ -327,12 +327,12 @@ public class UCStxAddEvent : UserControl
         {
             foreach (KeyCode defaultKeyCode in this._listDefaultKeyCodes)
             {
-                if (defaultKeyCode.Name == selectedItem1.Name)
-                    num = this.comboBoxKeyCodes.Items.Count;
+                if (defaultKeyCode.Name == selectedKeyCode.Name)
+                    selectedIndex = this.comboBoxKeyCodes.Items.Count;
                 this.comboBoxKeyCodes.Items.Add((object)defaultKeyCode);
             }
         }
-        this.comboBoxKeyCodes.SelectedIndex = num;
+        this.comboBoxKeyCodes.SelectedIndex = selectedIndex;
     }
 
     private void BtnBrowseVariableClick(object sender, EventArgs e)
@@ -383,7 +383,7 @@ public class UCStxAddEvent : UserControl
         EventItem selectedItem = (EventItem)this.listBoxEvents.SelectedItem;
         if (selectedItem == null)
             return false;
-        MacroItem selectedItem1 = (MacroItem)this.listBoxMacros.SelectedItem;
+        MacroItem selectedMacro = (MacroItem)this.listBoxMacros.SelectedItem;
         string eventDescription = string.Empty;
         Dictionary<string, string> eventParams = new Dictionary<string, string>();
         if (selectedItem.HasConditionalParam(JVEventConditionalParameterType.Tag))
@@ -396,9 +396,9 @@ public class UCStxAddEvent : UserControl
             }
             else
             {
-                JVTag selectedItem2 = (JVTag)this.comboBoxTags.SelectedItem;
-                eventParams.Add(conditionalParam.Name, ((object)selectedItem2).ToString());
-                eventDescription = selectedItem.Name + "[" + conditionalParam.Name + "=" + ((object)selectedItem2?.ToString()) + "]";
+                JVTag selectedTag = (JVTag)this.comboBoxTags.SelectedItem;
+                eventParams.Add(conditionalParam.Name, ((object)selectedTag).ToString());
+                eventDescription = selectedItem.Name + "[" + conditionalParam.Name + "=" + ((object)selectedTag?.ToString()) + "]";
             }
         }
         else if (selectedItem.HasConditionalParam(JVEventConditionalParameterType.Variable))
@@ -408,11 +408,11 @@ public class UCStxAddEvent : UserControl
             {
                 string text = string.Empty;
                 CommunicationServiceUtils instance = CommunicationServiceUtils.Instance;
-                uint stringIdFromString = instance.GetObjectIDFromTagString(this.tbVariable.Text);
+                uint objectId = instance.GetObjectIDFromTagString(this.tbVariable.Text);
                 ObjectPool objectPool = this.GetObjectPool();
                 if (objectPool != null)
                 {
-                    ObjectPoolItem objectPoolItemById = objectPool.GetObjectPoolItemById(stringIdFromString);
+                    ObjectPoolItem objectPoolItemById = objectPool.GetObjectPoolItemById(objectId);
                     if (objectPoolItemById != null)
                     {
                         IntPtr rawObjectPtr = objectPoolItemById.RawObjectPtr;
@@ -435,24 +435,24 @@ public class UCStxAddEvent : UserControl
         }
         else if (selectedItem.HasConditionalParam(JVEventConditionalParameterType.KeyCode) && selectedItem.HasConditionalParam(JVEventConditionalParameterType.KeyFlag))
         {
-            JVEventConditionalParameter conditionalParam1 = selectedItem.GetConditionalParam(JVEventConditionalParameterType.KeyCode);
-            JVEventConditionalParameter conditionalParam2 = selectedItem.GetConditionalParam(JVEventConditionalParameterType.KeyFlag);
-            KeyCode selectedItem3 = (KeyCode)this.comboBoxKeyCodes.SelectedItem;
-            KeyFlag selectedItem4 = (KeyFlag)this.comboBoxKeyFlags.SelectedItem;
-            eventParams.Add(conditionalParam1.Name, ((object)selectedItem3).ToString());
-            eventParams.Add(conditionalParam2.Name, ((object)selectedItem4).ToString());
-            eventDescription = selectedItem.Name + "[" + conditionalParam1.Name + "=" + ((object)selectedItem3?.ToString()) + "," + conditionalParam2.Name + "=" + ((object)selectedItem4?.ToString()) + "]";
+            JVEventConditionalParameter keyCodeParam = selectedItem.GetConditionalParam(JVEventConditionalParameterType.KeyCode);
+            JVEventConditionalParameter keyFlagParam = selectedItem.GetConditionalParam(JVEventConditionalParameterType.KeyFlag);
+            KeyCode selectedKeyCode = (KeyCode)this.comboBoxKeyCodes.SelectedItem;
+            KeyFlag selectedKeyFlag = (KeyFlag)this.comboBoxKeyFlags.SelectedItem;
+            eventParams.Add(keyCodeParam.Name, ((object)selectedKeyCode).ToString());
+            eventParams.Add(keyFlagParam.Name, ((object)selectedKeyFlag).ToString());
+            eventDescription = selectedItem.Name + "[" + keyCodeParam.Name + "=" + ((object)selectedKeyCode?.ToString()) + "," + keyFlagParam.Name + "=" + ((object)selectedKeyFlag?.ToString()) + "]";
         }
         else if (selectedItem.HasConditionalParam(JVEventConditionalParameterType.SwipeDirection))
         {
             JVEventConditionalParameter conditionalParam = selectedItem.GetConditionalParam(JVEventConditionalParameterType.SwipeDirection);
-            EnumType<SwipeDirections> selectedItem5 = (EnumType<SwipeDirections>)this.comboBoxSwipeDirections.SelectedItem;
-            eventParams.Add(conditionalParam.Name, selectedItem5.Description);
-            eventDescription = selectedItem.Name + "[" + conditionalParam.Name + "=" + selectedItem5.Description + "]";
+            EnumType<SwipeDirections> selectedSwipeDirection = (EnumType<SwipeDirections>)this.comboBoxSwipeDirections.SelectedItem;
+            eventParams.Add(conditionalParam.Name, selectedSwipeDirection.Description);
+            eventDescription = selectedItem.Name + "[" + conditionalParam.Name + "=" + selectedSwipeDirection.Description + "]";
         }
         uint macroId = uint.MaxValue;
-        if (selectedItem1 != null)
-            macroId = selectedItem1.ID;
+        if (selectedMacro != null)
+            macroId = selectedMacro.ID;
         if (Model.Instance.ComSink.DoesEventExists(this._objectPoolItem.ObjectPool_.GetProjectGuid(), this._objectPoolItem.RawObjectPtr, eventDescription))
         {
             int num = (int)MessageBox.Show(Resources.UCStxAddEvent_Cannot_add_event__because_there_exists_an_event_with_the_same_conditional_parameter_already_, Resources.Add_Event, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
