@@ -76,8 +76,8 @@ public class UCStxAddEvent : UserControl
         this._currentKeyFlagType = KeyFlagType.Normal;
         this._listFnKeyCodes = new List<KeyCode>();
         this._listDefaultKeyCodes = new List<KeyCode>();
-        this.NewEvent = (ObjectPoolItem)null;
-        this._maskItem = (JVFileItem)null;
+        this.NewEvent = null;
+        this._maskItem = null;
         this.InitializeComponent();
     }
 
@@ -86,7 +86,7 @@ public class UCStxAddEvent : UserControl
         EventHandler<EventArgs> doubleClickedOnEvent = this.DoubleClickedOnEvent;
         if (doubleClickedOnEvent == null)
             return;
-        doubleClickedOnEvent((object)this, args);
+        doubleClickedOnEvent(this, args);
     }
 
     public int Init(
@@ -112,7 +112,7 @@ public class UCStxAddEvent : UserControl
         JVPlatformTemplate platformTemplate = JVPlatformMgr.GetPlatformTemplate(projectItem.PlatformType);
         if (platformTemplate == null)
             return 0;
-        EventItem defaultEventItem = (EventItem)null;
+        EventItem defaultEventItem = null;
         Dictionary<int, JVEventTemplate> eventTemplates = platformTemplate.EventTemplates.EventTemplates;
         foreach (int possibleEventId in possibleEventIDs)
         {
@@ -122,18 +122,18 @@ public class UCStxAddEvent : UserControl
             EventItem eventItem = new EventItem(jvEventTemplate, jvEventTemplate.ID == defaultEventID);
             if (eventItem.IsDefault)
                 defaultEventItem = eventItem;
-            this.listBoxEvents.Items.Add((object)eventItem);
+            this.listBoxEvents.Items.Add(eventItem);
         }
         if (defaultEventItem != null)
-            this.listBoxEvents.SelectedItems.Add((object)defaultEventItem);
-        this.listBoxMacros.Items.Add((object)new MacroItem());
+            this.listBoxEvents.SelectedItems.Add(defaultEventItem);
+        this.listBoxMacros.Items.Add(new MacroItem());
         Collection<ObjectPoolItem> allMacros = projectItem.ObjectPool.GetAllMacros();
         foreach (ObjectPoolItem raw in allMacros)
         {
             if (raw is Solnolia.JetComponentFactory.Managed.MacroItem macroItem && !((ObjectPoolItem)macroItem).MarkedToDelete)
             {
                 MacroItem macroListItem = new MacroItem(macroItem);
-                this.listBoxMacros.Items.Add((object)macroListItem);
+                this.listBoxMacros.Items.Add(macroListItem);
             }
         }
         if (this.listBoxMacros.Items.Count > 0)
@@ -170,7 +170,7 @@ public class UCStxAddEvent : UserControl
             KeyCode keyCode = new KeyCode(jvKeyCode);
             if (!jvKeyCode.IsFnFlag)
             {
-                this.comboBoxKeyCodes.Items.Add((object)keyCode);
+                this.comboBoxKeyCodes.Items.Add(keyCode);
                 this._listDefaultKeyCodes.Add(keyCode);
             }
             else
@@ -189,7 +189,7 @@ public class UCStxAddEvent : UserControl
         foreach (JVKeyFlag jvKeyFlag in platformTemplate.GetKeyFlags())
         {
             KeyFlag keyFlag = new KeyFlag(jvKeyFlag);
-            this.comboBoxKeyFlags.Items.Add((object)keyFlag);
+            this.comboBoxKeyFlags.Items.Add(keyFlag);
         }
         if (this.comboBoxKeyFlags.Items.Count <= 0)
             return;
@@ -200,9 +200,9 @@ public class UCStxAddEvent : UserControl
     {
         if (this.comboBoxTags.Items.Count > 0)
             return;
-        this.comboBoxTags.Items.Add((object)new JVTag());
+        this.comboBoxTags.Items.Add(new JVTag());
         foreach (JVTag tag in new TagView(null, this._projectItem, this._maskItem, false).GetTags())
-            this.comboBoxTags.Items.Add((object)tag);
+            this.comboBoxTags.Items.Add(tag);
         int width = comboBoxTags.DropDownWidth;
         using Graphics graphics = Graphics.FromHwnd(this.Handle);
         foreach (JVTag item in this.comboBoxTags.Items)
@@ -267,9 +267,9 @@ public class UCStxAddEvent : UserControl
         int index = this.listBoxEvents.IndexFromPoint(e.Location);
         if (index >= 0 && index < this.listBoxEvents.Items.Count)
             s = ((EventItem)this.listBoxEvents.Items[index]).Description.Trim().Replace("\r", "").Replace("\n", "");
-        if (this.myToolTip.GetToolTip((Control)this.listBoxEvents) == s)
+        if (this.myToolTip.GetToolTip(this.listBoxEvents) == s)
             return;
-        this.myToolTip.SetToolTip((Control)this.listBoxEvents, s);
+        this.myToolTip.SetToolTip(this.listBoxEvents, s);
     }
 
     private void ListBoxEventsSelectedIndexChanged(object sender, EventArgs e)
@@ -299,7 +299,7 @@ public class UCStxAddEvent : UserControl
         JVTag selectedItem = (JVTag)this.comboBoxTags.SelectedItem;
         if (selectedItem != null)
             s = selectedItem.Name;
-        this.myToolTip.SetToolTip((Control)this.comboBoxTags, s);
+        this.myToolTip.SetToolTip(this.comboBoxTags, s);
     }
 
     private void ComboBoxKeyFlagsSelectedIndexChanged(object sender, EventArgs e)
@@ -320,7 +320,7 @@ public class UCStxAddEvent : UserControl
             {
                 if (fnKeyCode.Name == selectedKeyCode.Name)
                     selectedIndex = this.comboBoxKeyCodes.Items.Count;
-                this.comboBoxKeyCodes.Items.Add((object)fnKeyCode);
+                this.comboBoxKeyCodes.Items.Add(fnKeyCode);
             }
         }
         else
@@ -329,7 +329,7 @@ public class UCStxAddEvent : UserControl
             {
                 if (defaultKeyCode.Name == selectedKeyCode.Name)
                     selectedIndex = this.comboBoxKeyCodes.Items.Count;
-                this.comboBoxKeyCodes.Items.Add((object)defaultKeyCode);
+                this.comboBoxKeyCodes.Items.Add(defaultKeyCode);
             }
         }
         this.comboBoxKeyCodes.SelectedIndex = selectedIndex;
@@ -338,21 +338,21 @@ public class UCStxAddEvent : UserControl
     private void BtnBrowseVariableClick(object sender, EventArgs e)
     {
         DlgSelectSTXVariable dlgSelectStxVariable = new DlgSelectSTXVariable(this._projectItem, this.tbVariable.Text, 65535);
-        if (dlgSelectStxVariable.ShowDialog((IWin32Window)this) != DialogResult.OK || string.IsNullOrEmpty(dlgSelectStxVariable.ReturnValue))
+        if (dlgSelectStxVariable.ShowDialog(this) != DialogResult.OK || string.IsNullOrEmpty(dlgSelectStxVariable.ReturnValue))
             return;
         this.tbVariable.Text = dlgSelectStxVariable.ReturnValue;
-        this.myToolTip.SetToolTip((Control)this.tbVariable, dlgSelectStxVariable.ReturnValue);
+        this.myToolTip.SetToolTip(this.tbVariable, dlgSelectStxVariable.ReturnValue);
     }
 
     private void BtnClearVariableClick(object sender, EventArgs e)
     {
         this.tbVariable.Text = "";
-        this.myToolTip.SetToolTip((Control)this.tbVariable, "");
+        this.myToolTip.SetToolTip(this.tbVariable, "");
     }
 
     public ObjectPool GetObjectPool()
     {
-        return this._projectItem == null || NativeComponents.GetObjectPoolMgr() == null ? (ObjectPool)null : NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(this._projectItem.Guid);
+        return this._projectItem == null || NativeComponents.GetObjectPoolMgr() == null ? null : NativeComponents.GetObjectPoolMgr().GetProjectObjectPool(this._projectItem.Guid);
     }
 
     private void ListBoxMacrosSelectedIndexChanged(object sender, EventArgs e)
@@ -375,7 +375,7 @@ public class UCStxAddEvent : UserControl
     {
         if (this.OkAction == null)
             return;
-        this.OkAction((object)this, new EventArgs());
+        this.OkAction(this, new EventArgs());
     }
 
     internal bool OnOkClicked()
@@ -397,8 +397,8 @@ public class UCStxAddEvent : UserControl
             else
             {
                 JVTag selectedTag = (JVTag)this.comboBoxTags.SelectedItem;
-                eventParams.Add(conditionalParam.Name, ((object)selectedTag).ToString());
-                eventDescription = selectedItem.Name + "[" + conditionalParam.Name + "=" + ((object)selectedTag?.ToString()) + "]";
+                eventParams.Add(conditionalParam.Name, selectedTag.ToString());
+                eventDescription = selectedItem.Name + "[" + conditionalParam.Name + "=" + selectedTag?.ToString() + "]";
             }
         }
         else if (selectedItem.HasConditionalParam(JVEventConditionalParameterType.Variable))
@@ -439,9 +439,9 @@ public class UCStxAddEvent : UserControl
             JVEventConditionalParameter keyFlagParam = selectedItem.GetConditionalParam(JVEventConditionalParameterType.KeyFlag);
             KeyCode selectedKeyCode = (KeyCode)this.comboBoxKeyCodes.SelectedItem;
             KeyFlag selectedKeyFlag = (KeyFlag)this.comboBoxKeyFlags.SelectedItem;
-            eventParams.Add(keyCodeParam.Name, ((object)selectedKeyCode).ToString());
-            eventParams.Add(keyFlagParam.Name, ((object)selectedKeyFlag).ToString());
-            eventDescription = selectedItem.Name + "[" + keyCodeParam.Name + "=" + ((object)selectedKeyCode?.ToString()) + "," + keyFlagParam.Name + "=" + ((object)selectedKeyFlag?.ToString()) + "]";
+            eventParams.Add(keyCodeParam.Name, selectedKeyCode.ToString());
+            eventParams.Add(keyFlagParam.Name, selectedKeyFlag.ToString());
+            eventDescription = selectedItem.Name + "[" + keyCodeParam.Name + "=" + selectedKeyCode?.ToString() + "," + keyFlagParam.Name + "=" + selectedKeyFlag?.ToString() + "]";
         }
         else if (selectedItem.HasConditionalParam(JVEventConditionalParameterType.SwipeDirection))
         {
@@ -467,10 +467,10 @@ public class UCStxAddEvent : UserControl
         if (this.comboBoxSwipeDirections.Items.Count > 0)
             return;
         foreach (Enum @enum in Enum.GetValues(typeof(SwipeDirections)))
-            this.comboBoxSwipeDirections.Items.Add((object)new EnumType<SwipeDirections>((SwipeDirections)@enum));
+            this.comboBoxSwipeDirections.Items.Add(new EnumType<SwipeDirections>((SwipeDirections)@enum));
         if (this.comboBoxSwipeDirections.Items.Count <= 0)
             return;
-        this.comboBoxSwipeDirections.SelectedItem = (object)new EnumType<SwipeDirections>(SwipeDirections.Left);
+        this.comboBoxSwipeDirections.SelectedItem = new EnumType<SwipeDirections>(SwipeDirections.Left);
     }
 
     private void ListBoxEventsDoubleClick(object sender, EventArgs e)
@@ -490,7 +490,7 @@ public class UCStxAddEvent : UserControl
 
     private void InitializeComponent()
     {
-        this.components = (IContainer)new Container();
+        this.components = new Container();
         this.label1 = new Label();
         this.comboBoxKeyCodes = new ComboBox();
         this.panelVariables = new Panel();
@@ -538,10 +538,10 @@ public class UCStxAddEvent : UserControl
         this.comboBoxKeyCodes.TabIndex = 0;
         this.panelVariables.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;
         this.panelVariables.BorderStyle = BorderStyle.FixedSingle;
-        this.panelVariables.Controls.Add((Control)this.tbVariable);
-        this.panelVariables.Controls.Add((Control)this.btnClearVariable);
-        this.panelVariables.Controls.Add((Control)this.btnBrowseVariable);
-        this.panelVariables.Controls.Add((Control)this.label8);
+        this.panelVariables.Controls.Add(this.tbVariable);
+        this.panelVariables.Controls.Add(this.btnClearVariable);
+        this.panelVariables.Controls.Add(this.btnBrowseVariable);
+        this.panelVariables.Controls.Add(this.label8);
         this.panelVariables.Location = new Point(345, 92);
         this.panelVariables.Name = "panelVariables";
         this.panelVariables.Size = new Size(225, 80);
@@ -580,10 +580,10 @@ public class UCStxAddEvent : UserControl
         this.label2.Text = "KeyFlags";
         this.panelKeyboard.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;
         this.panelKeyboard.BorderStyle = BorderStyle.FixedSingle;
-        this.panelKeyboard.Controls.Add((Control)this.label2);
-        this.panelKeyboard.Controls.Add((Control)this.label1);
-        this.panelKeyboard.Controls.Add((Control)this.comboBoxKeyFlags);
-        this.panelKeyboard.Controls.Add((Control)this.comboBoxKeyCodes);
+        this.panelKeyboard.Controls.Add(this.label2);
+        this.panelKeyboard.Controls.Add(this.label1);
+        this.panelKeyboard.Controls.Add(this.comboBoxKeyFlags);
+        this.panelKeyboard.Controls.Add(this.comboBoxKeyCodes);
         this.panelKeyboard.Location = new Point(5, 45);
         this.panelKeyboard.Name = "panelKeyboard";
         this.panelKeyboard.Size = new Size(225, 80);
@@ -610,8 +610,8 @@ public class UCStxAddEvent : UserControl
         this.label6.Text = "Tag:";
         this.panelTags.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;
         this.panelTags.BorderStyle = BorderStyle.FixedSingle;
-        this.panelTags.Controls.Add((Control)this.comboBoxTags);
-        this.panelTags.Controls.Add((Control)this.label6);
+        this.panelTags.Controls.Add(this.comboBoxTags);
+        this.panelTags.Controls.Add(this.label6);
         this.panelTags.Location = new Point(345, 7);
         this.panelTags.Name = "panelTags";
         this.panelTags.Size = new Size(225, 80);
@@ -668,14 +668,14 @@ public class UCStxAddEvent : UserControl
         this.labelNoParams.TextAlign = ContentAlignment.MiddleCenter;
         this.panelNoParams.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;
         this.panelNoParams.BorderStyle = BorderStyle.FixedSingle;
-        this.panelNoParams.Controls.Add((Control)this.labelNoParams);
+        this.panelNoParams.Controls.Add(this.labelNoParams);
         this.panelNoParams.Location = new Point(5, 223);
         this.panelNoParams.Name = "panelNoParams";
         this.panelNoParams.Size = new Size(225, 80);
         this.panelNoParams.TabIndex = 58;
         this.panelPreview.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
         this.panelPreview.BorderStyle = BorderStyle.FixedSingle;
-        this.panelPreview.Controls.Add((Control)this.htmlPanelMacroPreview);
+        this.panelPreview.Controls.Add(this.htmlPanelMacroPreview);
         this.panelPreview.Location = new Point(236, 223);
         this.panelPreview.Name = "panelPreview";
         this.panelPreview.Size = new Size(360, 80);
@@ -690,8 +690,8 @@ public class UCStxAddEvent : UserControl
         this.htmlPanelMacroPreview.TabIndex = 24;
         this.panelSwipeDirections.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;
         this.panelSwipeDirections.BorderStyle = BorderStyle.FixedSingle;
-        this.panelSwipeDirections.Controls.Add((Control)this.comboBoxSwipeDirections);
-        this.panelSwipeDirections.Controls.Add((Control)this.label9);
+        this.panelSwipeDirections.Controls.Add(this.comboBoxSwipeDirections);
+        this.panelSwipeDirections.Controls.Add(this.label9);
         this.panelSwipeDirections.Location = new Point(345, 178);
         this.panelSwipeDirections.Name = "panelSwipeDirections";
         this.panelSwipeDirections.Size = new Size(225, 80);
@@ -710,18 +710,18 @@ public class UCStxAddEvent : UserControl
         this.label9.Text = "Direction:";
         this.AutoScaleDimensions = new SizeF(6f, 13f);
         this.AutoScaleMode = AutoScaleMode.Font;
-        this.Controls.Add((Control)this.panelSwipeDirections);
-        this.Controls.Add((Control)this.panelKeyboard);
-        this.Controls.Add((Control)this.panelVariables);
-        this.Controls.Add((Control)this.panelTags);
-        this.Controls.Add((Control)this.panelNoParams);
-        this.Controls.Add((Control)this.listBoxMacros);
-        this.Controls.Add((Control)this.listBoxEvents);
-        this.Controls.Add((Control)this.panelPreview);
-        this.Controls.Add((Control)this.label5);
-        this.Controls.Add((Control)this.label4);
-        this.Controls.Add((Control)this.labelCodePreview);
-        this.Controls.Add((Control)this.label7);
+        this.Controls.Add(this.panelSwipeDirections);
+        this.Controls.Add(this.panelKeyboard);
+        this.Controls.Add(this.panelVariables);
+        this.Controls.Add(this.panelTags);
+        this.Controls.Add(this.panelNoParams);
+        this.Controls.Add(this.listBoxMacros);
+        this.Controls.Add(this.listBoxEvents);
+        this.Controls.Add(this.panelPreview);
+        this.Controls.Add(this.label5);
+        this.Controls.Add(this.label4);
+        this.Controls.Add(this.labelCodePreview);
+        this.Controls.Add(this.label7);
         this.Name = nameof(UCStxAddEvent);
         this.Size = new Size(600, 305);
         this.panelVariables.ResumeLayout(false);
