@@ -421,7 +421,7 @@ public class UCStxAddEvent : UserControl
                 }
                 if (string.IsNullOrEmpty(text))
                 {
-                    int num = (int)MessageBox.Show(Resources.UCStxAddEvent_System_failure_, Resources.MessageBox_Error, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    MessageBox.Show(Resources.UCStxAddEvent_System_failure_, Resources.MessageBox_Error, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     return false;
                 }
                 eventParams.Add(conditionalParam.Name, text);
@@ -429,7 +429,7 @@ public class UCStxAddEvent : UserControl
             }
             else
             {
-                int num = (int)MessageBox.Show(Resources.UCStxAddEvent_Please_select_a_variable_, Resources.MessageBox_Warning, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show(Resources.UCStxAddEvent_Please_select_a_variable_, Resources.MessageBox_Warning, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return false;
             }
         }
@@ -455,7 +455,7 @@ public class UCStxAddEvent : UserControl
             macroId = selectedMacro.ID;
         if (Model.Instance.ComSink.DoesEventExists(this._objectPoolItem.ObjectPool_.GetProjectGuid(), this._objectPoolItem.RawObjectPtr, eventDescription))
         {
-            int num = (int)MessageBox.Show(Resources.UCStxAddEvent_Cannot_add_event__because_there_exists_an_event_with_the_same_conditional_parameter_already_, Resources.Add_Event, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+            MessageBox.Show(Resources.UCStxAddEvent_Cannot_add_event__because_there_exists_an_event_with_the_same_conditional_parameter_already_, Resources.Add_Event, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             return false;
         }
         this.NewEvent = this._objectPoolItem.AddEvent(selectedItem.ID, eventParams, macroId);
