@@ -418,7 +418,7 @@ namespace Solnolia.Controls.UserControls.PropertyGrid.XYGraphPropertyGridHelper
             var varTypes = JVSVarType.VT_CONSTANT;
             var strParamTagOrVariable = string.Format(instance.SelectTagOrVariableParamTemplate, instance.ProjectGuid.ToString(), instance.MaskGuid.ToString(), axis.Min.Value, (int)varTypes, "");
             // The unique id becomes, for example, "XY Graph_Items.Graph0.X-Axis.Min".
-            Row prop = new Row(instance.CategoryIndex, "Min", $"", PropertyType.TYPE_TAG_SELECT, "", axis.Min.Value, (int)nBaseDispId + (int)XYGraphPropDefines.PD_DATAITEM_PROP_MIN, PropertyFlags.FLAG_NONE, "Lowest Value", strParamTagOrVariable);
+            Row prop = new Row(instance.CategoryIndex, "Min", $"", PropertyType.TYPE_TAG_SELECT, "", axis.Min.Value, nBaseDispId + (int)XYGraphPropDefines.PD_DATAITEM_PROP_MIN, PropertyFlags.FLAG_NONE, "Lowest Value", strParamTagOrVariable);
             var spec = new DynamicProperties.PropertySpec(prop, prop.Name, typeof(string), instance.CategoryName, prop.Description, prop.ObjCurrentValue, typeof(JetSelectTagOrVariableUITypeEditor).AssemblyQualifiedName, null)
             {
                 ExplicitUniqeID = $"{instance.CategoryName}_{sParentName}.{prop.Name}"
@@ -433,7 +433,7 @@ namespace Solnolia.Controls.UserControls.PropertyGrid.XYGraphPropertyGridHelper
 
             #region Max
             strParamTagOrVariable = string.Format(instance.SelectTagOrVariableParamTemplate, instance.ProjectGuid.ToString(), instance.MaskGuid.ToString(), axis.Max.Value, (int)varTypes, "");
-            prop = new Row(instance.CategoryIndex, "Max", $"", PropertyType.TYPE_TAG_SELECT, "", axis.Max.Value, (int)nBaseDispId + (int)XYGraphPropDefines.PD_DATAITEM_PROP_MAX, PropertyFlags.FLAG_NONE, "Highest Value", strParamTagOrVariable);
+            prop = new Row(instance.CategoryIndex, "Max", $"", PropertyType.TYPE_TAG_SELECT, "", axis.Max.Value, nBaseDispId + (int)XYGraphPropDefines.PD_DATAITEM_PROP_MAX, PropertyFlags.FLAG_NONE, "Highest Value", strParamTagOrVariable);
             spec = new DynamicProperties.PropertySpec(prop, prop.Name, typeof(string), instance.CategoryName, prop.Description, prop.ObjCurrentValue, typeof(JetSelectTagOrVariableUITypeEditor).AssemblyQualifiedName, null)
             {
                 ExplicitUniqeID = $"{instance.CategoryName}_{sParentName}.{prop.Name}"
@@ -448,7 +448,7 @@ namespace Solnolia.Controls.UserControls.PropertyGrid.XYGraphPropertyGridHelper
 
             #region Factor
             strParamTagOrVariable = string.Format(instance.SelectTagOrVariableParamTemplate, instance.ProjectGuid.ToString(), instance.MaskGuid.ToString(), axis.Factor.Value, (int)varTypes, "");
-            prop = new Row(instance.CategoryIndex, "Factor", $"", PropertyType.TYPE_TAG_SELECT, "", axis.Factor.Value, (int)nBaseDispId + (int)XYGraphPropDefines.PD_DATAITEM_PROP_FACTOR, PropertyFlags.FLAG_NONE, "Factor for multiplying X-Axisis", strParamTagOrVariable);
+            prop = new Row(instance.CategoryIndex, "Factor", $"", PropertyType.TYPE_TAG_SELECT, "", axis.Factor.Value, nBaseDispId + (int)XYGraphPropDefines.PD_DATAITEM_PROP_FACTOR, PropertyFlags.FLAG_NONE, "Factor for multiplying X-Axisis", strParamTagOrVariable);
             spec = new DynamicProperties.PropertySpec(prop, prop.Name, typeof(string), instance.CategoryName, prop.Description, prop.ObjCurrentValue, typeof(JetSelectTagOrVariableUITypeEditor).AssemblyQualifiedName, null)
             {
                 ExplicitUniqeID = $"{instance.CategoryName}_{sParentName}.{prop.Name}"
@@ -463,7 +463,7 @@ namespace Solnolia.Controls.UserControls.PropertyGrid.XYGraphPropertyGridHelper
 
             #region Offset
             strParamTagOrVariable = string.Format(instance.SelectTagOrVariableParamTemplate, instance.ProjectGuid.ToString(), instance.MaskGuid.ToString(), axis.Offset.Value, (int)varTypes, "");
-            prop = new Row(instance.CategoryIndex, "Offset", $"", PropertyType.TYPE_TAG_SELECT, "", axis.Offset.Value, (int)nBaseDispId + (int)XYGraphPropDefines.PD_DATAITEM_PROP_OFFSET, PropertyFlags.FLAG_NONE, "Offset for X-Axis", strParamTagOrVariable);
+            prop = new Row(instance.CategoryIndex, "Offset", $"", PropertyType.TYPE_TAG_SELECT, "", axis.Offset.Value, nBaseDispId + (int)XYGraphPropDefines.PD_DATAITEM_PROP_OFFSET, PropertyFlags.FLAG_NONE, "Offset for X-Axis", strParamTagOrVariable);
             spec = new DynamicProperties.PropertySpec(prop, prop.Name, typeof(string), instance.CategoryName, prop.Description, prop.ObjCurrentValue, typeof(JetSelectTagOrVariableUITypeEditor).AssemblyQualifiedName, null)
             {
                 ExplicitUniqeID = $"{instance.CategoryName}_{sParentName}.{prop.Name}"
