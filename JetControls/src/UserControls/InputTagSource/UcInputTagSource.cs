@@ -254,8 +254,8 @@ namespace Solnolia.Controls.UserControls.InputTagSource
             if (address.Length > 0 && address[0] == '%') // Input Tag or Flag:
             {
                 typeArray += address;
-                var type2 = (InputTagSourceTypes) _comboBoxEditType.SelectedItem;
-                switch (type2)
+                var sourceType = (InputTagSourceTypes) _comboBoxEditType.SelectedItem;
+                switch (sourceType)
                 {
                     case InputTagSourceTypes.DigitalIn:
                         type = "BOOL";
@@ -279,8 +279,8 @@ namespace Solnolia.Controls.UserControls.InputTagSource
             }
             else
             {
-                int address2;
-                if (!int.TryParse(_textEditAddress.Text.Trim(_trimChars), out address2))
+                int addressNumber;
+                if (!int.TryParse(_textEditAddress.Text.Trim(_trimChars), out addressNumber))
                 {
                     MessageBox.Show("Invalid Address");
                     return false;
@@ -322,7 +322,7 @@ namespace Solnolia.Controls.UserControls.InputTagSource
                         type = "REAL";
                         break;
                 }
-                typeArray += address2.ToString();
+                typeArray += addressNumber.ToString();
                 if (bitNumber > -1)
                 {
                     if (bitNumber < 32)
@@ -443,21 +443,21 @@ namespace Solnolia.Controls.UserControls.InputTagSource
             var dimStr = new StringBuilder();
             foreach (var o in dimensionsArray)
             {
-                var tmp2 = (object[]) o;
-                var tmp = (object[]) tmp2[0];
-                if ((int) tmp[0] < 1)
+                var dimensionsSegment = (object[]) o;
+                var dimension = (object[]) dimensionsSegment[0];
+                if ((int) dimension[0] < 1)
                 {
                     continue;
                 }
                 dimStr.Append('[');
-                if ((bool) tmp[1]) dimStr.Append('P');
-                dimStr.Append(tmp[0]);
-                tmp = (object[]) tmp2[1];
-                if ((int) tmp[0] > 0)
+                if ((bool) dimension[1]) dimStr.Append('P');
+                dimStr.Append(dimension[0]);
+                dimension = (object[]) dimensionsSegment[1];
+                if ((int) dimension[0] > 0)
                 {
                     dimStr.Append(',');
-                    if ((bool) tmp[1]) dimStr.Append('P');
-                    dimStr.Append(tmp[0]);
+                    if ((bool) dimension[1]) dimStr.Append('P');
+                    dimStr.Append(dimension[0]);
                 }
                 dimStr.Append(']');
             }
