@@ -2917,7 +2917,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
                 return;
             }
 
-            //------------ we MUST wait until the kex has been released dued to fix #121 -----
+            //------------ we MUST wait until the kex has been released -----
             Keyboard.WaitForKeyUp(Keys.Return, 2000);
 
             // With no command given, the text of the focused Command cell is used. If another
