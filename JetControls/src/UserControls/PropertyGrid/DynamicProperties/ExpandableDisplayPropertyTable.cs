@@ -73,12 +73,12 @@ namespace Solnolia.Controls.UserControls.PropertyGrid.DynamicProperties
             get
             {
                 BitVector32 bits = new BitVector32(0);
-                int tmp = BitVector32.CreateMask();
+                int mask = BitVector32.CreateMask();
 
                 foreach (PropertySpec prop in Properties)
                 {
-                    bits[tmp] = JVConvert.toBool(propValues[prop.UniqueID]);
-                    tmp = BitVector32.CreateMask(tmp);
+                    bits[mask] = JVConvert.toBool(propValues[prop.UniqueID]);
+                    mask = BitVector32.CreateMask(mask);
                 }
 
                 return bits.Data;
