@@ -2971,7 +2971,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
                     }
                     else if (IsCommand(sCommand, ResMacros.WRITETAG))
                     {
-                        DlgSelectWriteTag dlg = new DlgSelectWriteTag(sCommand, this.GetLocalVarsAndEventParams2(), Project, this._maskItem);
+                        DlgSelectWriteTag dlg = new DlgSelectWriteTag(sCommand, this.GetLocalVarsAndEventParamsList(), Project, this._maskItem);
                         if (dlg.ShowDialog(this) == DialogResult.OK)
                             this.SetCommand(this.gridView.FocusedRowHandle, dlg.MacroCommandLine);
                         return;
@@ -2984,7 +2984,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
             {
                 DlgCreateSTXCommandEx dlg = new DlgCreateSTXCommandEx(
                     sCommand,
-                    this.GetLocalVarsAndEventParams2(),
+                    this.GetLocalVarsAndEventParamsList(),
                     this.GetAllCallSTXFunctionNamesEx(),
                     Project);
                 if (dlg.ShowDialog(this) == DialogResult.OK)
@@ -3037,7 +3037,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
                                 DlgSetCmdVariable dlg = new DlgSetCmdVariable(ResMacros.ENABLEGLOBALBUZZER,
                                                                               Project,
                                                                               sCommand,
-                                                                              this.GetLocalVarsAndEventParams2());
+                                                                              this.GetLocalVarsAndEventParamsList());
                                 if (dlg.ShowDialog(this) == DialogResult.OK)
                                 {
                                     this.SetCommand(this.gridView.FocusedRowHandle, dlg.Result);
@@ -3048,7 +3048,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
                                 if (this.IsCommand(sCommand, ResMacros.EXECUTEFUNCTION))
                                 {
                                     DlgCmdExecuteFunction dlg = new DlgCmdExecuteFunction();
-                                    dlg.Init(sCommand, Project, this.GetLocalVarsAndEventParams2());
+                                    dlg.Init(sCommand, Project, this.GetLocalVarsAndEventParamsList());
                                     if (dlg.ShowDialog(this) == DialogResult.OK)
                                     {
                                         this.SetCommand(this.gridView.FocusedRowHandle, dlg.Result);
@@ -3111,7 +3111,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
                                                             {
                                                                 DlgCmdGetRegistryValue dlg = new DlgCmdGetRegistryValue(sCommand,
                                                                                                                         this.
-                                                                                                                            GetLocalVarsAndEventParams2
+                                                                                                                            GetLocalVarsAndEventParamsList
                                                                                                                             ());
                                                                 if (dlg.ShowDialog(this) == DialogResult.OK)
                                                                 {
@@ -3125,7 +3125,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
                                                             {
                                                                 DlgSelectResource dlg = new DlgSelectResource(Project.Guid, (ResourceType)(-1),
                                                                                                               this.
-                                                                                                                  GetLocalVarsAndEventParams2());
+                                                                                                                  GetLocalVarsAndEventParamsList());
                                                                 if (dlg.ShowDialog(this) == DialogResult.OK)
                                                                 {
                                                                     if (string.IsNullOrEmpty(dlg.LocalVariable))
@@ -3144,7 +3144,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
                                                                 {
                                                                     DlgCmdGetRTSettings dlg = new DlgCmdGetRTSettings(sCommand,
                                                                                                                       this.
-                                                                                                                          GetLocalVarsAndEventParams2
+                                                                                                                          GetLocalVarsAndEventParamsList
                                                                                                                           ());
                                                                     if (dlg.ShowDialog(this) == DialogResult.OK)
                                                                         this.SetCommand(this.gridView.FocusedRowHandle, dlg.MacroCommandLine);
@@ -3231,7 +3231,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
                                                                                             {
                                                                                                 DlgCmdMessageBox dlg = new DlgCmdMessageBox(sCommand,
                                                                                                                                             this.
-                                                                                                                                                GetLocalVarsAndEventParams2
+                                                                                                                                                GetLocalVarsAndEventParamsList
                                                                                                                                                 (), Project,
                                                                                                                                             GetEventParamOrExternVariables());
                                                                                                 if (dlg.ShowDialog(this) == DialogResult.OK)
@@ -3243,7 +3243,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
                                                                                             else
                                                                                                 if (this.IsCommand(sCommand, ResMacros.NAVIGATE))
                                                                                                 {
-                                                                                                    List<String> localVars = this.GetLocalVarsAndEventParams2();
+                                                                                                    List<String> localVars = this.GetLocalVarsAndEventParamsList();
                                                                                                     String currentEventName = @"";
                                                                                                     if (this._event is not null)
                                                                                                     {
@@ -3264,7 +3264,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
                                                                                                     {
                                                                                                         DlgSelectPlaySound dlg = new DlgSelectPlaySound(sCommand,
                                                                                                                                                         this.
-                                                                                                                                                            GetLocalVarsAndEventParams2
+                                                                                                                                                            GetLocalVarsAndEventParamsList
                                                                                                                                                             (), Project,
                                                                                                                                                         GetEventParamOrExternVariables());
                                                                                                         if (dlg.ShowDialog(this) == DialogResult.OK)
@@ -3280,7 +3280,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
                                                                                                             {
                                                                                                                 DlgSetCmdVariableWithDisplay dlg;
                                                                                                                 dlg = new DlgSetCmdVariableWithDisplay(ResMacros.SETBRIGHTNESS, Project, sCommand,
-                                                                                                                                                       this.GetLocalVarsAndEventParams2(),
+                                                                                                                                                       this.GetLocalVarsAndEventParamsList(),
                                                                                                                                                        GetEventParamOrExternVariables());
                                                                                                                 if (dlg.ShowDialog(this) == DialogResult.OK)
                                                                                                                 {
@@ -3290,7 +3290,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
                                                                                                             }
                                                                                                             DlgSetCmdVariable dlg2;
                                                                                                             dlg2 = new DlgSetCmdVariable(ResMacros.SETBRIGHTNESS, Project, sCommand,
-                                                                                                                                         this.GetLocalVarsAndEventParams2());
+                                                                                                                                         this.GetLocalVarsAndEventParamsList());
                                                                                                             if (dlg2.ShowDialog(this) == DialogResult.OK)
                                                                                                             {
                                                                                                                 this.SetCommand(this.gridView.FocusedRowHandle, dlg2.Result);
@@ -3312,7 +3312,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
                                                                                                                 {
                                                                                                                     DlgCmdSetCEDeviceIP dlg = new DlgCmdSetCEDeviceIP(sCommand,
                                                                                                                                                                       this.
-                                                                                                                                                                          GetLocalVarsAndEventParams2());
+                                                                                                                                                                          GetLocalVarsAndEventParamsList());
                                                                                                                     if (dlg.ShowDialog(this) == DialogResult.OK)
                                                                                                                     {
                                                                                                                         this.SetCommand(this.gridView.FocusedRowHandle, dlg.MacroCommandLine);
@@ -3326,7 +3326,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
                                                                                                                         {
                                                                                                                             DlgSetCmdVariableWithDisplay dlg;
                                                                                                                             dlg = new DlgSetCmdVariableWithDisplay(ResMacros.SETCONTRAST, Project,
-                                                                                                                                                                   sCommand, this.GetLocalVarsAndEventParams2(),
+                                                                                                                                                                   sCommand, this.GetLocalVarsAndEventParamsList(),
                                                                                                                                                                    GetEventParamOrExternVariables());
                                                                                                                             if (dlg.ShowDialog(this) == DialogResult.OK)
                                                                                                                             {
@@ -3336,7 +3336,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
                                                                                                                         }
                                                                                                                         DlgSetCmdVariable dlg2;
                                                                                                                         dlg2 = new DlgSetCmdVariable(ResMacros.SETCONTRAST, Project, sCommand,
-                                                                                                                                                     this.GetLocalVarsAndEventParams2());
+                                                                                                                                                     this.GetLocalVarsAndEventParamsList());
                                                                                                                         if (dlg2.ShowDialog(this) == DialogResult.OK)
                                                                                                                         {
                                                                                                                             this.SetCommand(this.gridView.FocusedRowHandle, dlg2.Result);
@@ -3347,7 +3347,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
                                                                                                                         if (this.IsCommand(sCommand, ResMacros.SETLEDSTATE))
                                                                                                                         {
                                                                                                                             DlgCmdSetLEDState dlg = new DlgCmdSetLEDState(Project, sCommand,
-                                                                                                                                                                          this.GetLocalVarsAndEventParams2(),
+                                                                                                                                                                          this.GetLocalVarsAndEventParamsList(),
                                                                                                                                                                           GetEventParamOrExternVariables());
                                                                                                                             if (dlg.ShowDialog(this) == DialogResult.OK)
                                                                                                                             {
@@ -3360,7 +3360,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
                                                                                                                         else
                                                                                                                             if (this.IsCommand(sCommand, ResMacros.SETLOCALE))
                                                                                                                             {
-                                                                                                                                DlgCmdSetLocale dlg = new DlgCmdSetLocale(Project, sCommand, this.GetLocalVarsAndEventParams2());
+                                                                                                                                DlgCmdSetLocale dlg = new DlgCmdSetLocale(Project, sCommand, this.GetLocalVarsAndEventParamsList());
                                                                                                                                 if (dlg.ShowDialog(this) == DialogResult.OK)
                                                                                                                                 {
                                                                                                                                     this.SetCommand(this.gridView.FocusedRowHandle, dlg.MacroCommandLine);
@@ -3373,7 +3373,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
                                                                                                                                     {
                                                                                                                                         DlgCmdSetRegistryValue dlg = new DlgCmdSetRegistryValue(sCommand,
                                                                                                                                                                                                 this.
-                                                                                                                                                                                                    GetLocalVarsAndEventParams2());
+                                                                                                                                                                                                    GetLocalVarsAndEventParamsList());
                                                                                                                                         if (dlg.ShowDialog(this) == DialogResult.OK)
                                                                                                                                         {
                                                                                                                                             this.SetCommand(this.gridView.FocusedRowHandle, dlg.MacroCommandLine);
@@ -3386,7 +3386,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
                                                                                                                                     {
                                                                                                                                         DlgCmdSetRTSettings dlg = new DlgCmdSetRTSettings(sCommand,
                                                                                                                                                                                           this.
-                                                                                                                                                                                              GetLocalVarsAndEventParams2());
+                                                                                                                                                                                              GetLocalVarsAndEventParamsList());
                                                                                                                                         if (dlg.ShowDialog(this) == DialogResult.OK)
                                                                                                                                             this.SetCommand(this.gridView.FocusedRowHandle, dlg.MacroCommandLine);
                                                                                                                                         return;
@@ -3412,7 +3412,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
                                                                                                                                                 {
                                                                                                                                                     DlgConditionalExitMacro dlg = new DlgConditionalExitMacro(sCommand,
                                                                                                                                                                                                               this.
-                                                                                                                                                                                                                  GetLocalVarsAndEventParams2
+                                                                                                                                                                                                                  GetLocalVarsAndEventParamsList
                                                                                                                                                                                                                   ());
                                                                                                                                                     if (dlg.ShowDialog(this) == DialogResult.OK)
                                                                                                                                                     {
@@ -3473,7 +3473,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
                                                                                                                                                                 {
                                                                                                                                                                     DlgCmdUserInput dlg = new DlgCmdUserInput(sCommand,
                                                                                                                                                                                                               this.
-                                                                                                                                                                                                                  GetLocalVarsAndEventParams2
+                                                                                                                                                                                                                  GetLocalVarsAndEventParamsList
                                                                                                                                                                                                                   (), Project,
                                                                                                                                                                                                               GetEventParamOrExternVariables());
                                                                                                                                                                     if (dlg.ShowDialog(this) == DialogResult.OK)
@@ -3510,7 +3510,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
                                                                                                                                                                                 DlgCmdSetCameraProperties dlg = new DlgCmdSetCameraProperties(ResMacros.SETCAMERABRIGHTNESS,
                                                                                                                                                                                                                                       Project, sCommand,
                                                                                                                                                                                                                                       this.
-                                                                                                                                                                                                                                          GetLocalVarsAndEventParams2
+                                                                                                                                                                                                                                          GetLocalVarsAndEventParamsList
                                                                                                                                                                                                                                           ());
                                                                                                                                                                                 if (dlg.ShowDialog(this) == DialogResult.OK)
                                                                                                                                                                                 {
@@ -3524,7 +3524,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
                                                                                                                                                                                     DlgCmdGetCameraProperties dlg = new DlgCmdGetCameraProperties(ResMacros.GETCAMERABRIGHTNESS,
                                                                                                                                                                                                                                                   Project, sCommand,
                                                                                                                                                                                                                                                   this.
-                                                                                                                                                                                                                                                      GetLocalVarsAndEventParams2
+                                                                                                                                                                                                                                                      GetLocalVarsAndEventParamsList
                                                                                                                                                                                                                                                       ());
                                                                                                                                                                                     if (dlg.ShowDialog(this) == DialogResult.OK)
                                                                                                                                                                                     {
@@ -3538,7 +3538,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
                                                                                                                                                                                         DlgCmdSetCameraProperties dlg = new DlgCmdSetCameraProperties(ResMacros.SETCAMERACONTRAST,
                                                                                                                                                                                                                                                       Project, sCommand,
                                                                                                                                                                                                                                                       this.
-                                                                                                                                                                                                                                                          GetLocalVarsAndEventParams2
+                                                                                                                                                                                                                                                          GetLocalVarsAndEventParamsList
                                                                                                                                                                                                                                                           ());
                                                                                                                                                                                         if (dlg.ShowDialog(this) == DialogResult.OK)
                                                                                                                                                                                         {
@@ -3552,7 +3552,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
                                                                                                                                                                                             DlgCmdGetCameraProperties dlg = new DlgCmdGetCameraProperties(ResMacros.GETCAMERACONTRAST,
                                                                                                                                                                                                                                                           Project, sCommand,
                                                                                                                                                                                                                                                           this.
-                                                                                                                                                                                                                                                              GetLocalVarsAndEventParams2
+                                                                                                                                                                                                                                                              GetLocalVarsAndEventParamsList
                                                                                                                                                                                                                                                               ());
                                                                                                                                                                                             if (dlg.ShowDialog(this) == DialogResult.OK)
                                                                                                                                                                                             {
@@ -3567,7 +3567,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
                                                                                                                                                                                                                                                               Project,
                                                                                                                                                                                                                                                               sCommand,
                                                                                                                                                                                                                                                               this.
-                                                                                                                                                                                                                                                                  GetLocalVarsAndEventParams2
+                                                                                                                                                                                                                                                                  GetLocalVarsAndEventParamsList
                                                                                                                                                                                                                                                                   ());
                                                                                                                                                                                                 if (dlg.ShowDialog(this) == DialogResult.OK)
                                                                                                                                                                                                 {
@@ -3582,7 +3582,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
                                                                                                                                                                                                                                                                   Project,
                                                                                                                                                                                                                                                                   sCommand,
                                                                                                                                                                                                                                                                   this.
-                                                                                                                                                                                                                                                                      GetLocalVarsAndEventParams2
+                                                                                                                                                                                                                                                                      GetLocalVarsAndEventParamsList
                                                                                                                                                                                                                                                                       ());
                                                                                                                                                                                                     if (dlg.ShowDialog(this) == DialogResult.OK)
                                                                                                                                                                                                     {
@@ -3594,7 +3594,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
                                                                                                                                                                                                     if (this.IsCommand(sCommand, ResMacros.SETFOCUS))
                                                                                                                                                                                                     {
                                                                                                                                                                                                         DlgCmdSetFocus dlg = new DlgCmdSetFocus(sCommand, Project,
-                                                                                                                                                                                                                                                this.GetLocalVarsAndEventParams2());
+                                                                                                                                                                                                                                                this.GetLocalVarsAndEventParamsList());
                                                                                                                                                                                                         if (dlg.ShowDialog(this) == DialogResult.OK)
                                                                                                                                                                                                         {
                                                                                                                                                                                                             this.SetCommand(this.gridView.FocusedRowHandle, dlg.MacroCommandLine);
@@ -3606,7 +3606,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
                                                                                                                                                                                                         {
                                                                                                                                                                                                             DlgCmdScaleObject dlg = new DlgCmdScaleObject(sCommand, Project,
                                                                                                                                                                                                                                                           this.
-                                                                                                                                                                                                                                                              GetLocalVarsAndEventParams2
+                                                                                                                                                                                                                                                              GetLocalVarsAndEventParamsList
                                                                                                                                                                                                                                                               ());
                                                                                                                                                                                                             if (dlg.ShowDialog(this) == DialogResult.OK)
                                                                                                                                                                                                             {
@@ -3668,7 +3668,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
                                                                                                                                                                                                                         if (this.IsCommand(sCommand, "CustomCmd"))
                                                                                                                                                                                                                         {
                                                                                                                                                                                                                             DlgCmdCustomForDebugging dlg =
-                                                                                                                                                                                                                                new DlgCmdCustomForDebugging("CustomCmd", Project, sCommand, this.GetLocalVarsAndEventParams2());
+                                                                                                                                                                                                                                new DlgCmdCustomForDebugging("CustomCmd", Project, sCommand, this.GetLocalVarsAndEventParamsList());
                                                                                                                                                                                                                             if (dlg.ShowDialog(this) == DialogResult.OK)
                                                                                                                                                                                                                             {
                                                                                                                                                                                                                                 this.SetCommand(this.gridView.FocusedRowHandle, dlg.MacroCommandLine);
@@ -3681,7 +3681,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
 
         protected String GetLocalVarsAndEventParams()
         {
-            List<string> paramList = this.GetLocalVarsAndEventParams2();
+            List<string> paramList = this.GetLocalVarsAndEventParamsList();
             string locVars = @"";
 
             foreach (String item in paramList)
@@ -3705,7 +3705,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
         /// Merges the local variables, event parameters and extern variables into one sorted list
         /// without duplicates. Names are compared with case kept.
         /// </summary>
-        protected List<String> GetLocalVarsAndEventParams2()
+        protected List<String> GetLocalVarsAndEventParamsList()
         {
             List<String> paramList = new List<String>();
 
