@@ -2949,8 +2949,8 @@ namespace Solnolia.Controls.UserControls.PropertyGrid
               }
               else if (inObject is Hotkey)
               {
-                Hotkey tmp = inObject as Hotkey;
-                inObject = tmp.Value;
+                Hotkey hotkey = inObject as Hotkey;
+                inObject = hotkey.Value;
               }
             }
             break;
