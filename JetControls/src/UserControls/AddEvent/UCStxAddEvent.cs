@@ -337,7 +337,7 @@ public class UCStxAddEvent : UserControl
 
     private void BtnBrowseVariableClick(object sender, EventArgs e)
     {
-        DlgSelectSTXVariable dlgSelectStxVariable = new DlgSelectSTXVariable(this._projectItem, this.tbVariable.Text, 65535);
+        DlgSelectSTXVariable dlgSelectStxVariable = new DlgSelectSTXVariable(this._projectItem, this.tbVariable.Text, (int)JVSVarType.Any);
         if (dlgSelectStxVariable.ShowDialog(this) != DialogResult.OK || string.IsNullOrEmpty(dlgSelectStxVariable.ReturnValue))
             return;
         this.tbVariable.Text = dlgSelectStxVariable.ReturnValue;
