@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Windows.Forms;
 using Solnolia.Common.Components.CommunicationService;
 using Solnolia.Common.Contracts.Conversion;
+using Solnolia.Common.Contracts.Enum;
 using Solnolia.Controls.Properties;
 using Solnolia.JetComponentFactory.Managed;
 using Solnolia.JVWorkspaceModel.Workspace.Project;
@@ -156,15 +157,15 @@ namespace Solnolia.Controls.UserControls.Communication
                 return true;
 
             //Tag or BitmaskContent is number and allowed
-            if ((_varTypes & 2) == 2 ||
-                (_varTypes & 64) == 64)
+            if ((_varTypes & (int)JVSVarType.Number) == (int)JVSVarType.Number ||
+                (_varTypes & (int)JVSVarType.Float) == (int)JVSVarType.Float)
             {
                 if (JVConvert.CanConvertToDouble(tag))
                     return true;
             }
 
             //Tag is boolean and allowed
-            if ((_varTypes & 1) == 1)
+            if ((_varTypes & (int)JVSVarType.Bool) == (int)JVSVarType.Bool)
             {
                 if (JVConvert.CanConvertToBool(tag))
                     return true;
