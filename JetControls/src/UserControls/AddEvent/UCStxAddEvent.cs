@@ -466,8 +466,8 @@ public class UCStxAddEvent : UserControl
     {
         if (this.comboBoxSwipeDirections.Items.Count > 0)
             return;
-        foreach (Enum @enum in Enum.GetValues(typeof(SwipeDirections)))
-            this.comboBoxSwipeDirections.Items.Add(new EnumType<SwipeDirections>((SwipeDirections)@enum));
+        foreach (Enum swipeDirection in Enum.GetValues(typeof(SwipeDirections)))
+            this.comboBoxSwipeDirections.Items.Add(new EnumType<SwipeDirections>((SwipeDirections)swipeDirection));
         if (this.comboBoxSwipeDirections.Items.Count <= 0)
             return;
         this.comboBoxSwipeDirections.SelectedItem = new EnumType<SwipeDirections>(SwipeDirections.Left);
