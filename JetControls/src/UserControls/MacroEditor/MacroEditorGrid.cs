@@ -2304,7 +2304,7 @@ namespace Solnolia.Controls.UserControls.MacroEditor
             foreach (KeyValuePair<String, ISOCommandTemplate> kvp in ptemp.ISOCommandTemplates)
             {
                 ISOCommandTemplate cmdTemp = kvp.Value;
-                if (cmdTemp.ID == (Int32)nID && cmdTemp.SubID == (Int32)nSubID)
+                if (cmdTemp.ID == nID && cmdTemp.SubID == nSubID)
                 {
                     if (nSubID > -1)
                         this._dictCacheISOCommandNames[id] = cmdTemp.Name + "." + cmdTemp.SubName;
