@@ -2864,9 +2864,9 @@ namespace Solnolia.Controls.UserControls.PropertyGrid
       }
 
       // Take the first object in orderd to analyze the property
-      var propTable1 = propTables.First();
+      var firstPropTable = propTables.First();
 
-      var specDescriptor = FindPropertySpecDescriptor(propTable1, e.Row);
+      var specDescriptor = FindPropertySpecDescriptor(firstPropTable, e.Row);
 
       if (specDescriptor == null)
       {
@@ -2966,7 +2966,7 @@ namespace Solnolia.Controls.UserControls.PropertyGrid
             {
               inObject = display.fromBool;
               // get the PropertyDescription from the main-row (inObject has false changeable value from property bag)
-              PropertySpecDescriptor parentDescriptor = FindPropertySpecDescriptor(propTable1, e.Row.ParentRow);
+              PropertySpecDescriptor parentDescriptor = FindPropertySpecDescriptor(firstPropTable, e.Row.ParentRow);
               if (parentDescriptor != null)
               {
                 specDescriptor = parentDescriptor;
