@@ -58,13 +58,13 @@ namespace Solnolia.Controls.UserControls.CustomProperty.Text
 
             // Any other instance type leaves the text empty and raises no LengthChanged, but the
             // timer still starts.
-            if (instance is string value1)
+            if (instance is string text)
             {
-                Init(value1, IsReadOnly);
+                Init(text, IsReadOnly);
             }
-            else if (instance is StringVariableItem value2)
+            else if (instance is StringVariableItem stringVariableItem)
             {
-                Init(value2, IsReadOnly);
+                Init(stringVariableItem, IsReadOnly);
             }
 
             // The timer keeps the Line and Column labels current while the control is in use.
