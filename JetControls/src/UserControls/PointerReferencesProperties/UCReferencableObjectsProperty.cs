@@ -306,7 +306,7 @@ namespace Solnolia.Controls.UserControls.PointerReferencesProperties
 
         private void ImageDataLoaded(IAsyncResult asyncResult)
         {
-            if (asyncResult is AsyncResult asyncResult1 && asyncResult1.AsyncDelegate is GetImageDataDelegate getImageDataDelegate)
+            if (asyncResult is AsyncResult remotingResult && remotingResult.AsyncDelegate is GetImageDataDelegate getImageDataDelegate)
             {
                 KeyValuePair<int, object> result = getImageDataDelegate.EndInvoke(asyncResult);
                 // This replaces the null placeholder and then triggers a relayout, so the cell is
