@@ -95,11 +95,11 @@ public class AlarmControlItem : ObjectPoolItem, IEquatable<AlarmControlItem>
 	[SuppressMessage("Microsoft.Design", "CA1051:DoNotDeclareVisibleInstanceFields", MessageId="Solnolia.JetComponentFactory.Managed.AlarmControlItem._rawVoidPtr")]
 	[HandleProcessCorruptedStateExceptions]
 	protected override void Dispose(
-			[MarshalAs(UnmanagedType.U1)] bool A_0)
+			[MarshalAs(UnmanagedType.U1)] bool disposing)
 	{
 		// On the finalizer path only InitManagedResources runs before the base releases its native
 		// link.
-		if(A_0 == true)
+		if(disposing == true)
 		{
 			try
 			{

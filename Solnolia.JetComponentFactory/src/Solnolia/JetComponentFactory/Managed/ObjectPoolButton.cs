@@ -116,14 +116,14 @@ namespace Solnolia.JetComponentFactory.Managed
 		/// 1. That it is called by the dtor.
 		/// 2. That is is called by the finalizer.
 		/// </summary>
-		/// <param name="A_0">
+		/// <param name="disposing">
 		/// True, if dtor is called. 
 		/// </param>
 		[HandleProcessCorruptedStateExceptions]
 		protected override void Dispose([MarshalAs(UnmanagedType.U1)]
-	bool A_0)
+	bool disposing)
 		{
-			if (A_0)
+			if (disposing)
 			{
 				try
 				{

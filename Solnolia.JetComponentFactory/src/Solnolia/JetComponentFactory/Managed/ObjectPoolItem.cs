@@ -711,10 +711,10 @@ public partial class ObjectPoolItem : PropertyFilter, IEquatable<ObjectPoolItem>
 	[SuppressMessage("Microsoft.Design", "CA1051:DoNotDeclareVisibleInstanceFields", MessageId="Solnolia.JetComponentFactory.Managed.ObjectPoolItem._rawVoidPtr")]
 	[HandleProcessCorruptedStateExceptions]
 	protected virtual void Dispose(
-			[MarshalAs(UnmanagedType.U1)] bool A_0)
+			[MarshalAs(UnmanagedType.U1)] bool disposing)
 	{
 		// Both branches end in Dissolve; the managed path does it through DisposeManagedResources.
-		if(A_0 == true)
+		if(disposing == true)
 		{
 			DisposeManagedResources();
 		}
