@@ -78,14 +78,14 @@ public partial class ObjectPoolItem : PropertyFilter, IEquatable<ObjectPoolItem>
 	}
 
 	[SpecialName]
-	protected virtual void raise_PropertyChanged(Object value0, PropertyChangedEventArgs value1)
+	protected virtual void raise_PropertyChanged(Object sender, PropertyChangedEventArgs e)
 	{
 		PropertyChangedEventHandler propertyChanged = null;
 		// Copies the delegate to a local so a concurrent remove cannot null it between the check
 		// and the call.
 		if((propertyChanged = _PropertyChanged) != null)
 		{
-			propertyChanged(value0, value1);
+			propertyChanged(sender, e);
 		}
 	}
 
@@ -557,12 +557,12 @@ public partial class ObjectPoolItem : PropertyFilter, IEquatable<ObjectPoolItem>
 	}
 
 	[SpecialName]
-	protected virtual void raise_ObjectNameChanged(ObjectPoolItem value0, string value1, string value2)
+	protected virtual void raise_ObjectNameChanged(ObjectPoolItem item, string oldName, string newName)
 	{
 		System.Action<ObjectPoolItem, string, string> objectNameChangedHandler = null;
 		if((objectNameChangedHandler=this.ObjectNameChangedHandler) != null)
 		{
-			objectNameChangedHandler(value0, value1, value2);
+			objectNameChangedHandler(item, oldName, newName);
 		}
 	}
 	public virtual event System.Action<ObjectPoolItem, uint, uint> ObjectIDChanged
@@ -586,12 +586,12 @@ public partial class ObjectPoolItem : PropertyFilter, IEquatable<ObjectPoolItem>
 	}
 
 	[SpecialName]
-	protected virtual void raise_ObjectIDChanged(ObjectPoolItem value0, uint value1, uint value2)
+	protected virtual void raise_ObjectIDChanged(ObjectPoolItem item, uint oldId, uint newId)
 	{
 		System.Action<ObjectPoolItem, uint, uint> objectIDChangedHandler = null;
 		if((objectIDChangedHandler=this.ObjectIDChangedHandler) != null)
 		{
-			objectIDChangedHandler(value0, value1, value2);
+			objectIDChangedHandler(item, oldId, newId);
 		}
 	}
 

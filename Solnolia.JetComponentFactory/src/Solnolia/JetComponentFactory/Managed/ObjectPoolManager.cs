@@ -169,7 +169,7 @@ namespace Solnolia.JetComponentFactory.Managed
             }
         }
         [System.Runtime.CompilerServices.SpecialName]
-        protected virtual void raise_ObjectPoolLoaded(ObjectPool value0)
+        protected virtual void raise_ObjectPoolLoaded(ObjectPool objectPool)
         {
 
             Action<ObjectPool> handler = null;
@@ -178,7 +178,7 @@ namespace Solnolia.JetComponentFactory.Managed
             handler = _objectPoolLoaded;
             if ((handler != null))
             {
-                handler(value0);
+                handler(objectPool);
             }
         }
         //*************************************************
