@@ -81,11 +81,11 @@ namespace Solnolia.JetComponentFactory.Managed
             {
                 this.HandleDisposed();
                 Collection<ObjectPoolItem> collection = new Collection<ObjectPoolItem>();
-                foreach (ObjectPoolItem value2 in this._createdItems.Values)
+                foreach (ObjectPoolItem item in this._createdItems.Values)
                 {
-                    if (value2.Type == type && !value2.IsDisposed && !(value2.NativeObjectPtr == (void*)0))
+                    if (item.Type == type && !item.IsDisposed && !(item.NativeObjectPtr == (void*)0))
                     {
-                        collection.Add(value2);
+                        collection.Add(item);
                     }
                 }
 
@@ -99,11 +99,11 @@ namespace Solnolia.JetComponentFactory.Managed
             {
                 this.HandleDisposed();
                 Collection<ObjectPoolItem> collection = new Collection<ObjectPoolItem>();
-                foreach (ObjectPoolItem value2 in this._createdItems.Values)
+                foreach (ObjectPoolItem item in this._createdItems.Values)
                 {
-                    if (!value2.IsDisposed && !(value2.NativeObjectPtr == (void*)0))
+                    if (!item.IsDisposed && !(item.NativeObjectPtr == (void*)0))
                     {
-                        collection.Add(value2);
+                        collection.Add(item);
                     }
                 }
 
