@@ -49,18 +49,18 @@ namespace Solnolia.JetComponentFactory.Managed
         {
             // The flag is set only after every field is initialized, so the finally block can tell
             // a completed constructor from one that threw.
-            bool flag = false;
+            bool constructed = false;
             try
             {
                 this._editor = null;
                 this._connectedObjects = new Collection<ObjectPoolItem>();
-                flag = true;
+                constructed = true;
             }
             finally
             {
                 // If initialization threw, the base part is released here because the caller never
                 // receives an object to dispose.
-                if (!flag)
+                if (!constructed)
                 {
                     base.Dispose(true);
                 }
