@@ -106,8 +106,7 @@ namespace Solnolia.JetComponentFactory.Managed
             base.CreateManagedProperties();
             // Connections are only rebuilt once the pool is loaded; during loading the referenced
             // objects may not exist yet.
-            bool flag = !this._objectPool.IsLoaded();
-            if (!flag)
+            if (this._objectPool.IsLoaded())
             {
                 // Disconnecting before connecting removes the old handlers, so repeated calls do
                 // not subscribe the same handler twice and raise the event several times.
@@ -135,13 +134,11 @@ namespace Solnolia.JetComponentFactory.Managed
         {
             // A null pool is rejected up front because the creation call below goes through the
             // pool.
-            bool flag = objectPool == null;
-            if (flag)
+            if (objectPool == null)
             {
                 throw new ArgumentNullException("objectPool");
             }
-            ObjectPoolItem newObject = objectPool.CreateNewObject(NativeObjectType.MACRO, openEditor);
-            return newObject;
+            return objectPool.CreateNewObject(NativeObjectType.MACRO, openEditor);
         }
 
         /// <summary>
@@ -154,16 +151,14 @@ namespace Solnolia.JetComponentFactory.Managed
         {
             // Id 0 is never a valid object id, so lookups for it return null without touching the
             // pool.
-            bool flag = id < 1u;
             MacroItem result;
-            if (flag)
+            if (id < 1u)
             {
                 result = null;
             }
             else
             {
-                bool flag2 = objectPool == null;
-                if (flag2)
+                if (objectPool == null)
                 {
                     result = null;
                 }
@@ -215,8 +210,7 @@ namespace Solnolia.JetComponentFactory.Managed
         public virtual bool Equals(MacroItem other)
         {
             // Equality is delegated entirely to the ObjectPoolItem comparison.
-            bool result = base.Equals(other);
-            return result;
+            return base.Equals(other);
         }
 
         /// <summary>
@@ -247,12 +241,10 @@ namespace Solnolia.JetComponentFactory.Managed
             MaskItem newMaskItem = null;
             // Only a file path change of a mask and an id or name change of a variable affect
             // macro code; all other property changes are ignored.
-            bool flag = e.PropertyName == "FullFilePath";
-            if (flag)
+            if (e.PropertyName == "FullFilePath")
             {
                 newMaskItem = (sender as MaskItem);
-                bool flag2 = newMaskItem != null;
-                if (flag2)
+                if (newMaskItem != null)
                 {
                     // The delegate is copied to a local so an unsubscribe between the check and
                     // the call cannot leave a null to invoke.
@@ -267,12 +259,10 @@ namespace Solnolia.JetComponentFactory.Managed
             {
                 // Both checks must hold: a matching property name raised by a non-variable sender
                 // is ignored.
-                bool flag3 = e.PropertyName == "ObjectId" || e.PropertyName == "Name";
-                if (flag3)
+                if (e.PropertyName == "ObjectId" || e.PropertyName == "Name")
                 {
                     newVarItem = (sender as VariableItem);
-                    bool flag4 = newVarItem != null;
-                    if (flag4)
+                    if (newVarItem != null)
                     {
                         EventHandler<MacroCodeChangedByReferencedObjectEventArgs> macroCodeChangedByReferencedObject2 = this.MacroCodeChangedByReferencedObject;
                         if (macroCodeChangedByReferencedObject2 != null)
