@@ -150,11 +150,11 @@ public partial class ObjectPoolItem : PropertyFilter, IEquatable<ObjectPoolItem>
 		}
 		else
 		{
-			Type parameter1 = obj.GetType();
-			Type parameter2 = typeof(ObjectPoolItem);
+			Type objType = obj.GetType();
+			Type itemType = typeof(ObjectPoolItem);
 			// Exact type match, so a derived instance never equals through this overload; it falls
 			// back to false.
-			if(!(parameter1.Equals(parameter2)))
+			if(!(objType.Equals(itemType)))
 			{
 				result = false;
 			}
@@ -174,10 +174,10 @@ public partial class ObjectPoolItem : PropertyFilter, IEquatable<ObjectPoolItem>
 		int result;
 		unsafe
 		{
-			var parameter1 = new IntPtr(_pNativeBaseObjectPtr);
+			var nativePtr = new IntPtr(_pNativeBaseObjectPtr);
 			// The pointer value is cut to its low 32 bits, which works on 32-bit and 64-bit
 			// processes.
-			result = unchecked((int)parameter1.ToInt64());
+			result = unchecked((int)nativePtr.ToInt64());
 		}
 		return result;
 	}
