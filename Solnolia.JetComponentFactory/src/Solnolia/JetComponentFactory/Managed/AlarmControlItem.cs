@@ -74,8 +74,7 @@ public class AlarmControlItem : ObjectPoolItem, IEquatable<AlarmControlItem>
 	[return: MarshalAs(UnmanagedType.U1)]
 	public virtual bool Equals(AlarmControlItem other)
 	{
-		bool result = base.Equals((ObjectPoolItem) other);
-		return result;
+		return base.Equals((ObjectPoolItem) other);
 	}
 
 	/// <summary>

@@ -44,8 +44,7 @@ namespace Solnolia.JetComponentFactory.Managed
         public virtual bool Equals(MaskItem other)
         {
             // Equality is delegated entirely to the ObjectPoolItem comparison.
-            bool result = base.Equals(other);
-            return result;
+            return base.Equals(other);
         }
 
 

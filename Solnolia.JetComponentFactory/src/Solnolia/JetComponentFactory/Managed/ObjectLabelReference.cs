@@ -221,8 +221,7 @@ namespace Solnolia.JetComponentFactory.Managed
         {
             get
             {
-                ObjectPoolItem objectToLabel = _objectToLabel;
-                return objectToLabel;
+                return _objectToLabel;
             }
             set
             {
@@ -297,8 +296,7 @@ namespace Solnolia.JetComponentFactory.Managed
         {
             get
             {
-                StringVariableItem stringVariable = _stringVariable;
-                return stringVariable;
+                return _stringVariable;
             }
             set
             {
@@ -387,8 +385,7 @@ namespace Solnolia.JetComponentFactory.Managed
         {
             get
             {
-                ObjectPoolItem graphicalReference = _graphicalReference;
-                return graphicalReference;
+                return _graphicalReference;
             }
             set
             {
@@ -414,8 +411,7 @@ namespace Solnolia.JetComponentFactory.Managed
         {
             get 
             {
-                ObjectLabelReferenceList referenceList = _objectLabelReferenceList;
-                return referenceList; 
+                return _objectLabelReferenceList; 
             }
             set
             {

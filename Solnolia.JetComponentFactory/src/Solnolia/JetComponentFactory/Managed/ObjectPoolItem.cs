@@ -106,8 +106,7 @@ public partial class ObjectPoolItem : PropertyFilter, IEquatable<ObjectPoolItem>
 	public static ObjectPoolItem CreateNewObject(ObjectPool objectPool, [MarshalAs(UnmanagedType.U1)] bool openEditor)
 	{
 		Debug.Assert(false, "Must be 'overwritten' in specialized classes");
-		ObjectPoolItem result = null;
-		return result;
+		return null;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -278,8 +277,7 @@ public partial class ObjectPoolItem : PropertyFilter, IEquatable<ObjectPoolItem>
 	[return: MarshalAs(UnmanagedType.U1)]
 	public bool ShouldSerializeName()
 	{
-		bool result = false;
-		return result;
+		return false;
 	}
 
 	public virtual uint ObjectId
@@ -312,8 +310,7 @@ public partial class ObjectPoolItem : PropertyFilter, IEquatable<ObjectPoolItem>
 	[return: MarshalAs(UnmanagedType.U1)]
 	public bool ShouldSerializeObjectId()
 	{
-		bool result = false;
-		return result;
+		return false;
 	}
 
 	[Browsable(false)]
@@ -363,8 +360,7 @@ public partial class ObjectPoolItem : PropertyFilter, IEquatable<ObjectPoolItem>
 	[return: MarshalAs(UnmanagedType.U1)]
 	public bool ShouldSerializeTypeName()
 	{
-		bool result = false;
-		return result;
+		return false;
 	}
 
 	[Category("Object")]
@@ -448,8 +444,7 @@ public partial class ObjectPoolItem : PropertyFilter, IEquatable<ObjectPoolItem>
 		get
 		{
 			// Read without the lock. It is an int, so the read is atomic.
-			int result = _instanceId;
-			return result;
+			return _instanceId;
 		}
 	}
 
@@ -473,8 +468,7 @@ public partial class ObjectPoolItem : PropertyFilter, IEquatable<ObjectPoolItem>
 	{
 		get
 		{
-			ObjectPool result = _objectPool;
-			return result;
+			return _objectPool;
 		}
 	}
 
@@ -632,9 +626,8 @@ public partial class ObjectPoolItem : PropertyFilter, IEquatable<ObjectPoolItem>
 
 	public virtual void LoadReferencedObjects()
 	{
-		ObjectPool parameter1 =  _objectPool;
 		// Replaces the reference list without taking the lock, unlike the other accessors.
-		_referencedObjects = parameter1.GetNativeChildObjects(this);
+		_referencedObjects = _objectPool.GetNativeChildObjects(this);
 	}
 
 	/// <summary>
@@ -656,15 +649,13 @@ public partial class ObjectPoolItem : PropertyFilter, IEquatable<ObjectPoolItem>
 	public virtual string GetItemXmlData()
 	{
 		Debug.Assert(false,"Should be overridden for each class");
-		string result = "";
-		return result;
+		return "";
 	}
 
 	public virtual Collection<ObjectPoolItem> GetDependingObjects(FlagsGetDependingObjects flags)
 	{
 		Debug.Assert(false, "Should be overridden for each class");
-		Collection<ObjectPoolItem> result = null;
-		return result;
+		return null;
 	}
 
 	/// <summary>
@@ -672,16 +663,14 @@ public partial class ObjectPoolItem : PropertyFilter, IEquatable<ObjectPoolItem>
 	/// </summary>
 	public virtual Collection<ObjectPoolItem> GetObjectChildItemsForTree()
 	{
-		Collection<ObjectPoolItem> result=null;
-		return result;
+		return null;
 	}
 
 	public virtual int RemoveAllChildReferences(ObjectPoolItem childItem)
 	{
 		Debug.Assert(false, "Should be overridden for each class");
 		// -1 is the base result for "not handled".
-		int result = -1;
-		return result;
+		return -1;
 	}
 
 	protected static int _count;

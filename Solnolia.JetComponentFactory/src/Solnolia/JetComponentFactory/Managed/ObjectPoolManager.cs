@@ -89,8 +89,7 @@ namespace Solnolia.JetComponentFactory.Managed
         public virtual ObjectPool GetProjectObjectPool(Guid projectGuid)
         {
             // A Guid overload that forwards the project key in its string form.
-            ObjectPool objectPool = GetProjectObjectPool(projectGuid.ToString());
-            return objectPool;
+            return GetProjectObjectPool(projectGuid.ToString());
         }
         #endregion GetProjectObjectPool
         //*************************************************
