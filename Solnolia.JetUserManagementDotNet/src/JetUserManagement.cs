@@ -191,10 +191,10 @@ namespace Solnolia.JetUserManagementDotNet
         private void LoadUsers()
         {
             // Find the database users section
-            string strParentXPath3 = string.Format("descendant::{0}/{1}", Properties.Resources.USERS,
+            string strUsersXPath = string.Format("descendant::{0}/{1}", Properties.Resources.USERS,
                 Properties.Resources.USER);
 
-            var usersNodes = m_XmlDocument.SelectNodes(strParentXPath3);
+            var usersNodes = m_XmlDocument.SelectNodes(strUsersXPath);
 
             if (usersNodes != null)
             {
@@ -238,10 +238,10 @@ namespace Solnolia.JetUserManagementDotNet
         private void LoadLevels()
         {
             // Find the database levels section
-            string strParentXPath2 = string.Format("descendant::{0}/{1}", Properties.Resources.LEVELS,
+            string strLevelsXPath = string.Format("descendant::{0}/{1}", Properties.Resources.LEVELS,
                 Properties.Resources.LEVEL);
 
-            var XmlDevice = m_XmlDocument.SelectNodes(strParentXPath2);
+            var XmlDevice = m_XmlDocument.SelectNodes(strLevelsXPath);
 
             if (XmlDevice != null)
             {
@@ -301,9 +301,9 @@ namespace Solnolia.JetUserManagementDotNet
         private void SaveUsers(EncryptDecryptMethod encryptDecryptMethod)
         {
             // Find the database users section
-            string strParentXPath3 = string.Format("descendant::{0}", Properties.Resources.USERS);
+            string strUsersXPath = string.Format("descendant::{0}", Properties.Resources.USERS);
 
-            var xmlUsers = m_XmlDocument.SelectSingleNode(strParentXPath3);
+            var xmlUsers = m_XmlDocument.SelectSingleNode(strUsersXPath);
 
             if (xmlUsers == null)
             {
@@ -388,9 +388,9 @@ namespace Solnolia.JetUserManagementDotNet
         private void SaveLevels()
         {
             // Find the database levels settings section from the XmlDocument
-            string strParentXPath2 = string.Format("descendant::{0}", Properties.Resources.LEVELS);
+            string strLevelsXPath = string.Format("descendant::{0}", Properties.Resources.LEVELS);
 
-            var xmlLevels = m_XmlDocument.SelectSingleNode(strParentXPath2);
+            var xmlLevels = m_XmlDocument.SelectSingleNode(strLevelsXPath);
 
             if (xmlLevels == null)
             {
