@@ -241,12 +241,12 @@ namespace Solnolia.JetUserManagementDotNet
             string strLevelsXPath = string.Format("descendant::{0}/{1}", Properties.Resources.LEVELS,
                 Properties.Resources.LEVEL);
 
-            var XmlDevice = m_XmlDocument.SelectNodes(strLevelsXPath);
+            var levelsNodes = m_XmlDocument.SelectNodes(strLevelsXPath);
 
-            if (XmlDevice != null)
+            if (levelsNodes != null)
             {
                 // Load the database levels
-                foreach (XmlNode node in XmlDevice)
+                foreach (XmlNode node in levelsNodes)
                 {
                     if (node.Attributes != null)
                     {
