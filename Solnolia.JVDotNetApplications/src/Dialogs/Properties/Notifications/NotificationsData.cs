@@ -79,9 +79,9 @@ namespace Solnolia.JVDotNetApplications.Dialogs.Properties.Notifications
         /// </summary>
         private void LoadStylesByType(NativeObjectType type, out TypeConverter.StandardValuesCollection outputCollection)
         {
-            var tmp = m_pool.GetAllOfType(type).Select((item, index) => new UiObjectPoolItem(item)).ToList();
+            var styleItems = m_pool.GetAllOfType(type).Select((item, index) => new UiObjectPoolItem(item)).ToList();
 
-            outputCollection = new TypeConverter.StandardValuesCollection(new Collection<UiObjectPoolItem>(tmp));
+            outputCollection = new TypeConverter.StandardValuesCollection(new Collection<UiObjectPoolItem>(styleItems));
         }
 
         /// <summary>
