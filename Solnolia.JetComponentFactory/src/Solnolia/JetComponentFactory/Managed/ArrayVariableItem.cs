@@ -91,8 +91,7 @@ namespace Solnolia.JetComponentFactory.Managed
         {
             // Always false, so the property grid never treats this property as changed from its
             // default and never writes it out.
-            bool bShould = false;
-            return bShould;
+            return false;
         }
         //*************************************************************
         
@@ -101,8 +100,7 @@ namespace Solnolia.JetComponentFactory.Managed
  [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = false)]public bool ShouldSerializeSourceArrayDimension()
         {
             // Always false, so this property is never marked as changed or serialized.
-            bool bShould = false;
-            return bShould;
+            return false;
         }
         //*************************************************************
         
@@ -111,8 +109,7 @@ namespace Solnolia.JetComponentFactory.Managed
  [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = false)]public bool ShouldSerializeSourceArrayValue()
         {
             // Always false, so this property is never marked as changed or serialized.
-            bool bShould = false;
-            return bShould;
+            return false;
         }
         //*************************************************************
         
@@ -121,8 +118,7 @@ namespace Solnolia.JetComponentFactory.Managed
  [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = false)]public bool ShouldSerializeSourceMaxLen()
         {
             // Always false, so this property is never marked as changed or serialized.
-            bool bShould = false;
-            return bShould;
+            return false;
         }
         //****************************************************************
         public static ArrayVariableItem Get(UInt32 id, ObjectPool objectPool)
@@ -158,8 +154,7 @@ namespace Solnolia.JetComponentFactory.Managed
         
         public virtual bool Equals(ArrayVariableItem other)
         {
-            bool bEqual = base.Equals(other);
-            return bEqual;
+            return base.Equals(other);
         }
         //****************************************************************
         public override void CreateManagedProperties()

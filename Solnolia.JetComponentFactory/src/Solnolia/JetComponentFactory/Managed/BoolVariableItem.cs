@@ -113,8 +113,7 @@ namespace Solnolia.JetComponentFactory.Managed
         
         public virtual bool Equals(BoolVariableItem other)
         {
-            bool bEqual = base.Equals(other);
-            return bEqual;
+            return base.Equals(other);
         }
         //****************************************************************
         public override unsafe void CreateManagedProperties()
@@ -134,8 +133,7 @@ namespace Solnolia.JetComponentFactory.Managed
         [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = false)]public bool ShouldSerializeValue()
         {
             // Always false, so Value is never marked as changed from its default or serialized.
-            bool bShould = false;
-            return bShould;
+            return false;
         }
         #endregion Methode on the base class
         //***********************************************************************
@@ -151,8 +149,7 @@ namespace Solnolia.JetComponentFactory.Managed
             // name "Value".
             get
             {
-                string out_value = "";
-                return out_value;
+                return "";
             }
         }
         //************************************************
@@ -162,8 +159,7 @@ namespace Solnolia.JetComponentFactory.Managed
  [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = false)]public bool ShouldSerializeValueDisabled()
         {
             // Always false, so this property is never marked as changed or serialized.
-            bool bShould = false;
-            return bShould;
+            return false;
         }
         #endregion ValueDisabled
         //---------------------------------------------------------------

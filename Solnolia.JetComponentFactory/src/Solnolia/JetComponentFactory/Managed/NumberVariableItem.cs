@@ -157,8 +157,7 @@ namespace Solnolia.JetComponentFactory.Managed
         {
             get
             {
-                string dataType = "";
-                return dataType;
+                return "";
             }
         }
 
@@ -187,8 +186,7 @@ namespace Solnolia.JetComponentFactory.Managed
         {
             get
             {
-                string sNumberva = "";
-                return sNumberva;
+                return "";
             }
         }
 

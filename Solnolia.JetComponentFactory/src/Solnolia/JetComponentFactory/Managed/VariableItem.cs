@@ -523,8 +523,7 @@ namespace Solnolia.JetComponentFactory.Managed
         [return: MarshalAs(UnmanagedType.U1)]
         public bool ShouldSerializeSourceIsIndirectDisabled()
         {
-            bool bResult = false;
-            return bResult;
+            return false;
         }
       
         /// <summary>
