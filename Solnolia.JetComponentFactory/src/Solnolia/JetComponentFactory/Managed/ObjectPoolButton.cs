@@ -98,7 +98,7 @@ namespace Solnolia.JetComponentFactory.Managed
 
 				// The read happens under the object's lock so it matches the locking of the other
 				// accessors.
-				using (var item = new msclr.@lock(_syncObject))
+				using (var _lock = new msclr.@lock(_syncObject))
 				{
 					// get value: the native object's, which the host sets
 					res = GetNativeValue<int>("HotKey", _hotKey);

@@ -123,7 +123,7 @@ namespace Solnolia.JetComponentFactory.Managed
 
 				// Every getter reads under _syncObject, so values are consistent with writes made
 				// under the same lock.
-				using (var item = new msclr.@lock(_syncObject))
+				using (var _lock = new msclr.@lock(_syncObject))
 				{
 					// get value
 					res = _proxyId;
@@ -144,7 +144,7 @@ namespace Solnolia.JetComponentFactory.Managed
 
 				// The IntPtr is returned as stored; this class does not release or own what it
 				// points to.
-				using (var item = new msclr.@lock(_syncObject))
+				using (var _lock = new msclr.@lock(_syncObject))
 				{
 					// get value
 					res = _proxyPtr;
@@ -164,7 +164,7 @@ namespace Solnolia.JetComponentFactory.Managed
 				JVPoint res;
 
 				// JVPoint is returned as a copy of the stored value taken under the lock.
-				using (var item = new msclr.@lock(_syncObject))
+				using (var _lock = new msclr.@lock(_syncObject))
 				{
 					// get value
 					res = _position;
@@ -183,7 +183,7 @@ namespace Solnolia.JetComponentFactory.Managed
 			{
 				int res;
 
-				using (var item = new msclr.@lock(_syncObject))
+				using (var _lock = new msclr.@lock(_syncObject))
 				{
 					// get value
 					res = _softKeySlotNo;
@@ -203,7 +203,7 @@ namespace Solnolia.JetComponentFactory.Managed
 				ObjectPoolItem res;
 
 				// Parent and Stub stay null unless something outside this class assigns them.
-				using (var item = new msclr.@lock(_syncObject))
+				using (var _lock = new msclr.@lock(_syncObject))
 				{
 					// get value
 					res = _parentItem;
@@ -222,7 +222,7 @@ namespace Solnolia.JetComponentFactory.Managed
 			{
 				ObjectPoolItem res;
 
-				using (var item = new msclr.@lock(_syncObject))
+				using (var _lock = new msclr.@lock(_syncObject))
 				{
 					// get value
 					res = _stubItem;

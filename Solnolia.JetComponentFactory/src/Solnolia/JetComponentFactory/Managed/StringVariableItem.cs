@@ -124,7 +124,7 @@ namespace Solnolia.JetComponentFactory.Managed
 		public override unsafe void CreateManagedProperties()
 		{
 			// The base properties are read under the same lock that the property getters take.
-			using (var item = new msclr.@lock(_syncObject))
+			using (var _lock = new msclr.@lock(_syncObject))
 			{
 				// first base class properties
 				base.CreateManagedProperties();
@@ -251,7 +251,7 @@ namespace Solnolia.JetComponentFactory.Managed
 			{
 				int res;
 
-				using (var item = new msclr.@lock(_syncObject))
+				using (var _lock = new msclr.@lock(_syncObject))
 				{
 					//if string is defined inside the variable, complete string from value is returnd
 					if (this.SourceLocation == DataSourceLocation.VL_LOCAL_DATA)
