@@ -189,7 +189,7 @@ namespace Solnolia.JetComponentFactory.Managed
                     if (_accelerators.ContainsKey(key) == true)
                     {
                         Trace.WriteLine("Accelerator: " +
-                            ((Keys)key).ToString() + " defined twice for Command: " +
+                            key.ToString() + " defined twice for Command: " +
                             _accelerators[key] + " and " +
                             accelerator.cmd);
                     }
