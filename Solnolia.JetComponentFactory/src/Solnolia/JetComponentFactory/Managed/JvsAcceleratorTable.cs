@@ -151,10 +151,10 @@ namespace Solnolia.JetComponentFactory.Managed
             IntPtr accelerators = Marshal.AllocHGlobal(length * accelSize);
             try
             {
-                int lengthdummy = CopyAcceleratorTableW(hAccel, accelerators, length);
+                int copiedLength = CopyAcceleratorTableW(hAccel, accelerators, length);
                 // A count that differs from the first call means the table could not be copied as
                 // measured, so nothing is cleared or recorded.
-                if (lengthdummy != length)
+                if (copiedLength != length)
                 {
                     GC.KeepAlive(this);
                     return false;
