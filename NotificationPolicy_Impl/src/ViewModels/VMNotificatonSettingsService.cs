@@ -164,9 +164,9 @@ namespace NotificationPolicy_Impl.ViewModels
 		{
 			// Ids are taken from the attached objects just before writing; a missing attribute is
 			// stored as 0, which a read then skips.
-			this._notificationSettings.DialogSettings.FillAttributeID = (uint)(this._notificationSettings.DialogSettings.FillAttribute != null ? this._notificationSettings.DialogSettings.FillAttribute.ObjectId : 0);
-			this._notificationSettings.DialogSettings.LineAttributeID = (uint)(this._notificationSettings.DialogSettings.LineAttribute != null ? this._notificationSettings.DialogSettings.LineAttribute.ObjectId : 0);
-			this._notificationSettings.DialogSettings.FontAttributeID = (uint)(this._notificationSettings.DialogSettings.FontAttribute != null ? this._notificationSettings.DialogSettings.FontAttribute.ObjectId : 0);
+			this._notificationSettings.DialogSettings.FillAttributeID = this._notificationSettings.DialogSettings.FillAttribute != null ? this._notificationSettings.DialogSettings.FillAttribute.ObjectId : 0;
+			this._notificationSettings.DialogSettings.LineAttributeID = this._notificationSettings.DialogSettings.LineAttribute != null ? this._notificationSettings.DialogSettings.LineAttribute.ObjectId : 0;
+			this._notificationSettings.DialogSettings.FontAttributeID = this._notificationSettings.DialogSettings.FontAttribute != null ? this._notificationSettings.DialogSettings.FontAttribute.ObjectId : 0;
 
 
 			var fileName = this.GetSettingsFileName();
