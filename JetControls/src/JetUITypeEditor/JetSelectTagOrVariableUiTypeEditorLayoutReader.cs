@@ -11,8 +11,8 @@ namespace Solnolia.Controls.JetUITypeEditor
     private readonly JetSelectTagOrVariableUITypeEditor _jetSelectTagOrVariableUiTypeEditor;
 
     internal JetSelectTagOrVariableUiTypeEditorLayoutReader(
-      JetSelectTagOrVariableUITypeEditor jetSelectTagOrVariableUiTypeEditorLayoutReader,
-      string projectFullFileName) : base(projectFullFileName) => _jetSelectTagOrVariableUiTypeEditor = jetSelectTagOrVariableUiTypeEditorLayoutReader;
+      JetSelectTagOrVariableUITypeEditor jetSelectTagOrVariableUiTypeEditor,
+      string projectFullFileName) : base(projectFullFileName) => _jetSelectTagOrVariableUiTypeEditor = jetSelectTagOrVariableUiTypeEditor;
 
     /// <summary>
     /// Each missing step (file, GUID element, serializer element) ends the read quietly and keeps

@@ -12,8 +12,8 @@ namespace Solnolia.Controls.JetUITypeEditor
     private readonly JetSelectTagOrVariableUITypeEditor _jetSelectTagOrVariableUiTypeEditor;
 
     internal JetSelectTagOrVariableUiTypeEditorLayoutWriter(
-      JetSelectTagOrVariableUITypeEditor jetSelectTagOrVariableUiTypeEditorLayoutReader,
-      string projectFullFileName) : base(projectFullFileName) => _jetSelectTagOrVariableUiTypeEditor = jetSelectTagOrVariableUiTypeEditorLayoutReader;
+      JetSelectTagOrVariableUITypeEditor jetSelectTagOrVariableUiTypeEditor,
+      string projectFullFileName) : base(projectFullFileName) => _jetSelectTagOrVariableUiTypeEditor = jetSelectTagOrVariableUiTypeEditor;
 
     internal override void WriteLayout(System.Guid guid)
     {
