@@ -22,25 +22,25 @@ namespace Solnolia.Controls.JetUITypeEditor
     {
       if (!LoadLayoutFile())
         return;
-      var element1 = SelectGuidElement(guid);
-      if (element1 == null)
+      var element = SelectGuidElement(guid);
+      if (element == null)
         return;
       // The entry is keyed by the editor's runtime type name, so renaming the class loses saved
       // layouts.
       var serializerElement =
-        SelectSerializerElement(element1, ResXML.JETVIEWSOFTSERIALIZER,
+        SelectSerializerElement(element, ResXML.JETVIEWSOFTSERIALIZER,
           _jetSelectTagOrVariableUiTypeEditor.GetType().Name);
       if (serializerElement == null)
         return;
       // Width and height are applied separately, so a file holding only one of them still restores
       // that one.
-      var intPropertyValue1 = GetIntPropertyValue(serializerElement, ResXML.EDITORWIDTH);
-      if (intPropertyValue1.HasValue)
-        _jetSelectTagOrVariableUiTypeEditor.EditorWidth = intPropertyValue1.Value;
-      var intPropertyValue2 = GetIntPropertyValue(serializerElement, ResXML.EDITORHEIGHT);
-      if (!intPropertyValue2.HasValue)
+      var width = GetIntPropertyValue(serializerElement, ResXML.EDITORWIDTH);
+      if (width.HasValue)
+        _jetSelectTagOrVariableUiTypeEditor.EditorWidth = width.Value;
+      var height = GetIntPropertyValue(serializerElement, ResXML.EDITORHEIGHT);
+      if (!height.HasValue)
         return;
-      _jetSelectTagOrVariableUiTypeEditor.EditorHeight = intPropertyValue2.Value;
+      _jetSelectTagOrVariableUiTypeEditor.EditorHeight = height.Value;
     }
   }
 }

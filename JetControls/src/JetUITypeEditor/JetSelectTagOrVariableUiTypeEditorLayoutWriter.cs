@@ -23,20 +23,20 @@ namespace Solnolia.Controls.JetUITypeEditor
         element = CreateGuidElement(guid);
       // Any earlier serializer entry is removed before a new one is created, so each GUID keeps
       // only one set of size properties.
-      var serializerElement1 =
+      var oldSerializerElement =
         SelectSerializerElement(element, ResXML.JETVIEWSOFTSERIALIZER,
           _jetSelectTagOrVariableUiTypeEditor.GetType().Name);
-      serializerElement1?.Remove();
-      var serializerElement2 = CreateSerializerElement(element, ResXML.JETVIEWSOFTSERIALIZER,
+      oldSerializerElement?.Remove();
+      var serializerElement = CreateSerializerElement(element, ResXML.JETVIEWSOFTSERIALIZER,
         _jetSelectTagOrVariableUiTypeEditor.GetType().Name);
       // Height is written before width; the reader looks them up by name, so the order does not
       // matter.
-      var element1 = new XElement(ResXML.PROPERTY, _jetSelectTagOrVariableUiTypeEditor.EditorHeight);
-      element1.SetAttributeValue(ResXML.NAME, ResXML.EDITORHEIGHT);
-      serializerElement2.Add(element1);
-      var element2 = new XElement(ResXML.PROPERTY, _jetSelectTagOrVariableUiTypeEditor.EditorWidth);
-      element2.SetAttributeValue(ResXML.NAME, ResXML.EDITORWIDTH);
-      serializerElement2.Add(element2);
+      var heightElement = new XElement(ResXML.PROPERTY, _jetSelectTagOrVariableUiTypeEditor.EditorHeight);
+      heightElement.SetAttributeValue(ResXML.NAME, ResXML.EDITORHEIGHT);
+      serializerElement.Add(heightElement);
+      var widthElement = new XElement(ResXML.PROPERTY, _jetSelectTagOrVariableUiTypeEditor.EditorWidth);
+      widthElement.SetAttributeValue(ResXML.NAME, ResXML.EDITORWIDTH);
+      serializerElement.Add(widthElement);
       SaveLayoutFile();
     }
   }
