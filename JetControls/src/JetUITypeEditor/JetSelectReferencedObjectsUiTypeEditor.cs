@@ -47,30 +47,30 @@ namespace Solnolia.Controls.JetUITypeEditor
       if (attribute == null)
         return base.EditValue(context, provider, value);
       var objectPoolMgr = NativeComponents.GetObjectPoolMgr();
-      ObjectPoolItem objectPoolItem1;
+      ObjectPoolItem objectPoolItem;
       ObjectPool projectObjectPool;
       // Property tables carry the project and object pointer on the attribute itself; other
       // instances name properties that are read by reflection.
       if (attribute.isPropertyTable)
       {
         projectObjectPool = objectPoolMgr.GetProjectObjectPool(attribute.ProjectGuid);
-        objectPoolItem1 = projectObjectPool.GetObjectPoolItem(
+        objectPoolItem = projectObjectPool.GetObjectPoolItem(
           attribute.ObjectPtr);
       }
       else
       {
         // If the named property is missing, the base result is returned; a present property must
         // hold a Guid, or the cast throws.
-        var property1 = context.Instance.GetType().GetProperty(attribute.ProjectGuidProp);
-        if (property1 == null)
+        var projectGuidProperty = context.Instance.GetType().GetProperty(attribute.ProjectGuidProp);
+        if (projectGuidProperty == null)
           return base.EditValue(context, provider, value);
         projectObjectPool = objectPoolMgr.GetProjectObjectPool(
-          (Guid) property1.GetValue(context.Instance, null));
-        var property2 = context.Instance.GetType().GetProperty(attribute.ObjectPtrProp);
-        if (property2 == null)
+          (Guid) projectGuidProperty.GetValue(context.Instance, null));
+        var objectPtrProperty = context.Instance.GetType().GetProperty(attribute.ObjectPtrProp);
+        if (objectPtrProperty == null)
           return base.EditValue(context, provider, value);
-        objectPoolItem1 =
-          projectObjectPool.GetObjectPoolItem((IntPtr) property2.GetValue(context.Instance, null));
+        objectPoolItem =
+          projectObjectPool.GetObjectPoolItem((IntPtr) objectPtrProperty.GetValue(context.Instance, null));
         var dataSet1 = new DataSet();
         var dataTable1 = new DataTable();
         dataSet1.Tables.Add(dataTable1);
@@ -84,12 +84,12 @@ namespace Solnolia.Controls.JetUITypeEditor
         if (objectTypeFilter != null)
           foreach (var item in allOfType.Where(item => !item.TypeName.Contains(objectTypeFilter)).ToList())
             allOfType.Remove(item);
-        foreach (var objectPoolItem2 in allOfType)
+        foreach (var poolItem in allOfType)
         {
           var row = dataTable1.NewRow();
-          row[ResUserControls.colHeaderObjectId] = (object) objectPoolItem2.ObjectId;
-          row[ResUserControls.colHeaderObjectType] = (object) objectPoolItem2.TypeName;
-          row[ResUserControls.colHeaderObjectName] = (object) objectPoolItem2.Name;
+          row[ResUserControls.colHeaderObjectId] = (object) poolItem.ObjectId;
+          row[ResUserControls.colHeaderObjectType] = (object) poolItem.TypeName;
+          row[ResUserControls.colHeaderObjectName] = (object) poolItem.Name;
           dataTable1.Rows.Add(row);
         }
 
@@ -107,16 +107,16 @@ namespace Solnolia.Controls.JetUITypeEditor
         return referencableObjectsProperty.Result;
       }
 
-      if (objectPoolItem1 == null)
+      if (objectPoolItem == null)
         return base.EditValue(context, provider, value);
       // Candidates are the objects the selected item may contain, minus the edited tables
       // themselves, so an object cannot be offered as a reference to itself.
-      var mayContainObjects = projectObjectPool.GetMayContainObjects(objectPoolItem1);
+      var mayContainObjects = projectObjectPool.GetMayContainObjects(objectPoolItem);
       var decommissions = new System.Collections.Generic.List<UserControls.PropertyGrid.DynamicProperties.PropertyTable>();
-      var propertyTable1 = context.Instance as UserControls.PropertyGrid.DynamicProperties.PropertyTable;
-      if (propertyTable1 != null)
+      var propertyTable = context.Instance as UserControls.PropertyGrid.DynamicProperties.PropertyTable;
+      if (propertyTable != null)
       {
-        decommissions.Add(propertyTable1);
+        decommissions.Add(propertyTable);
       }
       else
       {
@@ -125,20 +125,20 @@ namespace Solnolia.Controls.JetUITypeEditor
         var propertyTableArray = context.Instance as UserControls.PropertyGrid.DynamicProperties.PropertyTable[];
         if (propertyTableArray == null)
           return base.EditValue(context, provider, value);
-        foreach (var propertyTable2 in propertyTableArray)
-          decommissions.Add(propertyTable2);
+        foreach (var selectedTable in propertyTableArray)
+          decommissions.Add(selectedTable);
       }
 
       foreach (var decomission in decommissions)
       {
-        var objectPoolItem3 =
+        var decommissionedItem =
           projectObjectPool.GetObjectPoolItemByRawPtr(decomission.ObjectPtr);
         // A proxy is swapped for its stub, so the removal matches the entry held in the candidate
         // list.
-        if (objectPoolItem3 is ObjectPoolItemProxy objectPoolItemProxy)
-          objectPoolItem3 = objectPoolItemProxy.Stub;
-        if (objectPoolItem3 != null)
-          mayContainObjects.Remove(objectPoolItem3);
+        if (decommissionedItem is ObjectPoolItemProxy objectPoolItemProxy)
+          decommissionedItem = objectPoolItemProxy.Stub;
+        if (decommissionedItem != null)
+          mayContainObjects.Remove(decommissionedItem);
       }
 
       // Multi-selection gets past the filtering above but returns here, so the drop-down opens
@@ -152,12 +152,12 @@ namespace Solnolia.Controls.JetUITypeEditor
       dataTable2.Columns.Add(ResUserControls.colHeaderObjectType);
       dataTable2.Columns.Add(ResUserControls.colHeaderObjectId);
       dataTable2.Columns.Add(ResUserControls.colHeaderObjectName);
-      foreach (var objectPoolItem4 in mayContainObjects)
+      foreach (var poolItem in mayContainObjects)
       {
         var row = dataTable2.NewRow();
-        row[ResUserControls.colHeaderObjectId] = (object) objectPoolItem4.ObjectId;
-        row[ResUserControls.colHeaderObjectType] = (object) objectPoolItem4.TypeName;
-        row[ResUserControls.colHeaderObjectName] = (object) objectPoolItem4.Name;
+        row[ResUserControls.colHeaderObjectId] = (object) poolItem.ObjectId;
+        row[ResUserControls.colHeaderObjectType] = (object) poolItem.TypeName;
+        row[ResUserControls.colHeaderObjectName] = (object) poolItem.Name;
         dataTable2.Rows.Add(row);
       }
 
