@@ -87,17 +87,17 @@ namespace Solnolia.Controls.JetUITypeEditor
         foreach (var poolItem in allOfType)
         {
           var row = dataTable1.NewRow();
-          row[ResUserControls.colHeaderObjectId] = (object) poolItem.ObjectId;
-          row[ResUserControls.colHeaderObjectType] = (object) poolItem.TypeName;
-          row[ResUserControls.colHeaderObjectName] = (object) poolItem.Name;
+          row[ResUserControls.colHeaderObjectId] = poolItem.ObjectId;
+          row[ResUserControls.colHeaderObjectType] = poolItem.TypeName;
+          row[ResUserControls.colHeaderObjectName] = poolItem.Name;
           dataTable1.Rows.Add(row);
         }
 
         // The "none" row goes last so that clearing the reference is always on offer after the
         // real objects.
         var dataRow = dataTable1.NewRow();
-        dataRow[ResUserControls.colHeaderObjectId] = (object) "NULL";
-        dataRow[ResUserControls.colHeaderObjectName] = (object) "none";
+        dataRow[ResUserControls.colHeaderObjectId] = "NULL";
+        dataRow[ResUserControls.colHeaderObjectName] = "none";
         dataTable1.Rows.Add(dataRow);
         var referencableObjectsProperty = new UCReferencableObjectsProperty();
         referencableObjectsProperty.Init(dataSet1, projectObjectPool, value as ObjectPoolItem);
@@ -155,15 +155,15 @@ namespace Solnolia.Controls.JetUITypeEditor
       foreach (var poolItem in mayContainObjects)
       {
         var row = dataTable2.NewRow();
-        row[ResUserControls.colHeaderObjectId] = (object) poolItem.ObjectId;
-        row[ResUserControls.colHeaderObjectType] = (object) poolItem.TypeName;
-        row[ResUserControls.colHeaderObjectName] = (object) poolItem.Name;
+        row[ResUserControls.colHeaderObjectId] = poolItem.ObjectId;
+        row[ResUserControls.colHeaderObjectType] = poolItem.TypeName;
+        row[ResUserControls.colHeaderObjectName] = poolItem.Name;
         dataTable2.Rows.Add(row);
       }
 
       var dataRow1 = dataTable2.NewRow();
-      dataRow1[ResUserControls.colHeaderObjectId] = (object) "NULL";
-      dataRow1[ResUserControls.colHeaderObjectName] = (object) "none";
+      dataRow1[ResUserControls.colHeaderObjectId] = "NULL";
+      dataRow1[ResUserControls.colHeaderObjectName] = "none";
       dataTable2.Rows.Add(dataRow1);
       var propertyObjects = new UCReferencableObjectsProperty();
       propertyObjects.Init(dataSet2, projectObjectPool, value as ObjectPoolItem);
@@ -177,6 +177,6 @@ namespace Solnolia.Controls.JetUITypeEditor
     /// </summary>
     private string FormatObjectPoolItem(ObjectPoolItem objectPoolItem) => objectPoolItem == null
       ? ResXML.RESOURCE_NULL_NONE
-      : $"{(object)objectPoolItem.ObjectId} - {objectPoolItem.Name}";
+      : $"{objectPoolItem.ObjectId} - {objectPoolItem.Name}";
   }
 }
