@@ -65,7 +65,7 @@ namespace Solnolia.Controls.JetUITypeEditor
                     sbit += Bits[i]?"1":"0";
             }
 
-            return (object)sbit;
+            return sbit;
         }
         #endregion
     }
