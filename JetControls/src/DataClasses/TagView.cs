@@ -404,7 +404,7 @@ namespace Solnolia.Controls.DataClasses
                 nodeVar.ImageKey = "tag";
                 nodeVar.StateImageKey = nodeVar.ImageKey;
                 nodeVar.SelectedImageKey = nodeVar.ImageKey;
-                nodeVar.Tag = (object)tag;
+                nodeVar.Tag = tag;
 
                 // The tooltip depends on the interface. A non-empty IP means Ethernet,
                 // InterfaceTypeID 0 without an IP means serial, and any other case gets no
@@ -463,7 +463,7 @@ namespace Solnolia.Controls.DataClasses
                     _treeNodeSelected = nodeVar;
                 }
 
-                nodeVar.Tag = (object)opVar;
+                nodeVar.Tag = opVar;
                 if (opVar.Type == JVOPVariable.VarType.Number)
                 {
                     nodeVar.ImageKey = "numvar";
