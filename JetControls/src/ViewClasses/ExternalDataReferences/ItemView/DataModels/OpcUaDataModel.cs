@@ -425,8 +425,8 @@ namespace Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.DataMode
                             // OnLoadingFinished keeps trying to reconnect. Every other
                             // StatusException shuts the model down, and after that no retry is
                             // scheduled.
-                            if (err.StatusCode.Code == 0x80000000u ||
-                                err.StatusCode.Code == 0x80010000u)
+                            if (err.StatusCode.Code == StatusCodes.Bad ||
+                                err.StatusCode.Code == StatusCodes.BadUnexpectedError)
                             {
                                 opcModel.OnLoadingFinished(false,
                                                            null,
