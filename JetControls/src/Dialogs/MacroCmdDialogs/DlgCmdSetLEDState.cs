@@ -11,6 +11,7 @@ using System.Windows.Forms;
 using System.Xml;
 using DevExpress.XtraEditors;
 using Solnolia.Common.Contracts.Conversion;
+using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.Xml;
 using Solnolia.Common.DataTypes.Resources;
 using Solnolia.Controls.Dialogs.DlgSelectDynVariable.SelectSTXVariable;
@@ -385,7 +386,7 @@ namespace Solnolia.Controls.Dialogs.MacroCmdDialogs
 
 		private void OnBrowseVariable( TextBox tbVariable )
 		{
-			var dlg = new DlgSelectSTXVariable( _projectItem, tbVariable.Text, 2 );
+			var dlg = new DlgSelectSTXVariable( _projectItem, tbVariable.Text, (int)JVSVarType.Number );
 			if ( dlg.ShowDialog() == DialogResult.OK )
 			{
 				if ( !string.IsNullOrEmpty( dlg.ReturnValue ) )

@@ -10,6 +10,7 @@ using Solnolia.Controls.Dialogs.DlgSelectDynVariable.SelectSTXVariable;
 using Solnolia.JVWorkspaceModel.Workspace.Project;
 using Solnolia.JetComponentFactory.Managed;
 using Solnolia.Common.Contracts;
+using Solnolia.Common.Contracts.Enum;
 
 namespace Solnolia.Controls.Dialogs.MacroCmdDialogs
 {
@@ -104,7 +105,7 @@ namespace Solnolia.Controls.Dialogs.MacroCmdDialogs
         #region EventHander
         private void BtnBrowseVariableClick(object sender, EventArgs e)
         {
-            var dlg = new DlgSelectSTXVariable(m_ProjectItem, tbVariable.Text, 2);
+            var dlg = new DlgSelectSTXVariable(m_ProjectItem, tbVariable.Text, (int)JVSVarType.Number);
             if (dlg.ShowDialog() == DialogResult.OK)
             {
                 if (!String.IsNullOrEmpty(dlg.ReturnValue))
