@@ -1070,7 +1070,7 @@ namespace Solnolia.Controls.Utilities.Library
 	}
 
 	///
-	/// <summary>Bug#6554: Change check for demoMode. Now using the component data itself instead of
+	/// <summary>Change check for demoMode. Now using the component data itself instead of
 	/// the object type to determine whether the DemoMode build is violated.</summary>
 	/// <param name="parent">(JvLibComposite)parent ..</param>
 	/// <param name="componentData">(String)componentData. XmlInformation </param>
