@@ -38,17 +38,17 @@ public class LineArtPen
     {
         // sonderfall, nur wenn alle gleich
         bool bCurrent = bits[0];
-        bool b1 = true;
+        bool bAllEqual = true;
         for(int i = 1; i < bits.Count; ++i)
         {
             bool bCmp = bits[i];
             if(bCmp != bCurrent)
             {
-                b1 = false;
+                bAllEqual = false;
                 break;
             }
         }
-        if(b1)
+        if(bAllEqual)
         {   // alle gleich => DashStyle setzen und beenden
             if(bCurrent)
             {
