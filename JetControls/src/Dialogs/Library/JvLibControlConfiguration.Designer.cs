@@ -84,27 +84,27 @@ namespace Solnolia.Controls.Dialogs.Library
 
             int startX = 0;
             int startY = 0;
-            var ratio = (float)nMaxWidth / (float)originalWidth;
-            var ratio2 = (float)nMaxHeight / (float)originalHeight;
-            float ratio4;
-            if (ratio2 < ratio)
+            var widthRatio = (float)nMaxWidth / (float)originalWidth;
+            var heightRatio = (float)nMaxHeight / (float)originalHeight;
+            float scaleRatio;
+            if (heightRatio < widthRatio)
             {
-                ratio4 = ratio2;
-                startX = (int)((nMaxWidth - (originalWidth * ratio4)) / 2);
+                scaleRatio = heightRatio;
+                startX = (int)((nMaxWidth - (originalWidth * scaleRatio)) / 2);
             }
             else
             {
-                ratio4 = ratio;
-                startY = (int)((nMaxHeight - (originalHeight * ratio4)) / 2);
+                scaleRatio = widthRatio;
+                startY = (int)((nMaxHeight - (originalHeight * scaleRatio)) / 2);
             }
 
-            var newWidth = (int)(originalWidth * ratio4);
+            var newWidth = (int)(originalWidth * scaleRatio);
             if (newWidth == 0)
             {
                 newWidth = 1;
             }
 
-            var newHeight = (int)(originalHeight * ratio4);
+            var newHeight = (int)(originalHeight * scaleRatio);
             if (newHeight == 0)
             {
                 newHeight = 1;
