@@ -30,11 +30,11 @@ namespace Solnolia.JVDotNetPropertyGrid.PropertyGrid.JetUITyeEditor
       {
          // Assumes context and its PropertyDescriptor are not null; the grid supplies both when it
          // calls the editor.
-         var attrib1 = context.PropertyDescriptor;
+         var propertyDescriptor = context.PropertyDescriptor;
 
          // The project and mask come from this attribute on the edited property, so a property
          // without it or with an invalid one is never edited.
-         var selectAttribute = (JetSelectTagOrVariableAttribute)attrib1.Attributes[typeof(JetSelectTagOrVariableAttribute)];
+         var selectAttribute = (JetSelectTagOrVariableAttribute)propertyDescriptor.Attributes[typeof(JetSelectTagOrVariableAttribute)];
 
          JVProjectItem selectedProject = null;
             JVFileItem selectedMask = null;
