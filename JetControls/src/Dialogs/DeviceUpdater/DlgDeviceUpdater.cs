@@ -769,7 +769,7 @@ namespace Solnolia.Controls.Dialogs.DeviceUpdater
                 _lbOtherDevices.SelectedItem = i >= _lbOtherDevices.Items.Count - 1 ? _lbOtherDevices.Items[0] : _lbOtherDevices.Items[i];
                 return;
             }
-            UpdateConnectionStatus2(string.Format("{0} ", "No device in list"), false);
+            UpdateConnectionStatus(string.Format("{0} ", "No device in list"), false);
         }
 
         private void BtnAddOtherDeviceClick(object sender, EventArgs e)
@@ -842,7 +842,7 @@ namespace Solnolia.Controls.Dialogs.DeviceUpdater
         /// <summary>
         /// A null text means a full status refresh instead of a message.
         /// </summary>
-        private void UpdateConnectionStatus2(string text, bool enableInstallBtn)
+        private void UpdateConnectionStatus(string text, bool enableInstallBtn)
         {
             if (text == null)
             {
@@ -964,12 +964,12 @@ namespace Solnolia.Controls.Dialogs.DeviceUpdater
         {
             if (InvokeRequired)
             {
-                UpdateConnectionStatusDelegate delEvent = UpdateConnectionStatus2;
+                UpdateConnectionStatusDelegate delEvent = UpdateConnectionStatus;
                 BeginInvoke(delEvent, new object[] { text, enableInstallBtn });
             }
             else
             {
-                UpdateConnectionStatus2(text, enableInstallBtn);
+                UpdateConnectionStatus(text, enableInstallBtn);
             }
         }
 
