@@ -148,12 +148,12 @@ namespace Solnolia.Controls.DataClasses
                 {
                     // Paths are keyed case-insensitively with backslashes, so "A/b.xml" and
                     // "a\\B.xml" count as one file and only the first one found is kept.
-                    string x = file.ItemPath;
-                    x = x.Replace("/", "\\");
-                    x = x.ToLower();
-                    if (!_dictCSFiles.ContainsKey(x))
+                    string pathKey = file.ItemPath;
+                    pathKey = pathKey.Replace("/", "\\");
+                    pathKey = pathKey.ToLower();
+                    if (!_dictCSFiles.ContainsKey(pathKey))
                     {
-                        _dictCSFiles[x] = file;
+                        _dictCSFiles[pathKey] = file;
 
                         //now cumulate (referenced) masks for every tag
                         List<Solnolia.JVWorkspaceModel.Workspace.JVFileItem> references = _projectItem.GetCSMaskReferences(file);
@@ -163,10 +163,10 @@ namespace Solnolia.Controls.DataClasses
             }
             else if(csDefaultItem != null)
             {
-                string x = csDefaultItem.ItemPath;
-                x = x.Replace("/", "\\");
-                x = x.ToLower();
-                _dictCSFiles[x] = csDefaultItem;
+                string pathKey = csDefaultItem.ItemPath;
+                pathKey = pathKey.Replace("/", "\\");
+                pathKey = pathKey.ToLower();
+                _dictCSFiles[pathKey] = csDefaultItem;
 
                 //now cumulate (referenced) masks for the tag
                 List<Solnolia.JVWorkspaceModel.Workspace.JVFileItem> references = _projectItem.GetCSMaskReferences(csDefaultItem);
