@@ -453,8 +453,8 @@ namespace Solnolia.Controls.Dialogs.ISOMacroEditor
         public static PropertyTable BuildPropTable(
             ISOCommand command, JVProjectItem projectItem)
         {
-            RowBuffer jvolular = new RowBuffer();
-            int iCatUI = jvolular.CategoryBuffer.AddCategory(CategoryParameter);
+            RowBuffer rowBuffer = new RowBuffer();
+            int iCatUI = rowBuffer.CategoryBuffer.AddCategory(CategoryParameter);
 
             int iRowPos = 0;
             foreach (ISOCommandParam param in command.ListCommandParams)
@@ -634,7 +634,7 @@ namespace Solnolia.Controls.Dialogs.ISOMacroEditor
                             value += (bits[i] ? "1" : "0");
                         }
                     }
-                    jvolular.AddRow(
+                    rowBuffer.AddRow(
                         new Row(iCatUI, param.Name, param.Name, propType, param.EnumString, value, iRowPos++, flag, "", projID));
                 }
                 catch (Exception ex)
@@ -644,7 +644,7 @@ namespace Solnolia.Controls.Dialogs.ISOMacroEditor
             }
             // The table is tied to the project's Guid, so projectItem must not be null even for
             // commands without object lists.
-            return PropertyTableBuilder.FromBuffer(jvolular, null, projectItem.Guid);
+            return PropertyTableBuilder.FromBuffer(rowBuffer, null, projectItem.Guid);
         }
     }
 }
