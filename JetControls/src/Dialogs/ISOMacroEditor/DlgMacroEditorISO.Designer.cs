@@ -203,8 +203,8 @@ namespace Solnolia.Controls.Dialogs.ISOMacroEditor
                 index = _macro.ListCommands.IndexOf(selectedIsoCommand);
             }
 
-            ISOCommand kms2Command = ISOCommand.CreateEmptyCommand(_macro.PlatformType);
-            _macro.ListCommands.Insert(index, kms2Command);
+            ISOCommand emptyCommand = ISOCommand.CreateEmptyCommand(_macro.PlatformType);
+            _macro.ListCommands.Insert(index, emptyCommand);
 
             _treeViewAdvCommands.ReloadTree();
             TreeNodeAdv newNode = _treeViewAdvCommands.Root.Children[index];
