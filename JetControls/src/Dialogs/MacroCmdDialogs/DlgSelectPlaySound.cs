@@ -664,16 +664,16 @@ namespace Solnolia.Controls.Dialogs.MacroCmdDialogs
             }
 
             var sName = item.Name;
-            var vodid = item.Parent;
-            while (vodid != null)
+            var parent = item.Parent;
+            while (parent != null)
             {
-                if (!(vodid is JVFileItem fileId) || fileId.ItemType != WorkspaceItemType.Folder)
+                if (!(parent is JVFileItem folder) || folder.ItemType != WorkspaceItemType.Folder)
                 {
                     break;
                 }
 
-                sName = fileId.Name + '/' + sName;
-                vodid = vodid.Parent;
+                sName = folder.Name + '/' + sName;
+                parent = parent.Parent;
             }
 
             return sName;
