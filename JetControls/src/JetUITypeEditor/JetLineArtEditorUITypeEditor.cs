@@ -40,7 +40,7 @@ namespace Solnolia.Controls.JetUITypeEditor
             char[] bits = sbit.ToCharArray();
             // Strings that are empty or longer than 16 characters go to the base editor and are
             // not edited.
-            if (bits.Length == 0 || bits.Length > 16)
+            if (bits.Length == 0 || bits.Length > EditLineArtControl.MaxBits)
                 return base.EditValue(context, provider, value);
 
             // The array always has MaxBits entries; positions beyond the input length start as
