@@ -35,8 +35,8 @@ namespace Solnolia.Controls.JetUITypeEditor
         return value;
       // A stored string or int is turned into a Hotkey for the property's platform, which is Any
       // when no JetPlatformAttribute is present.
-      var hotkey1 = value as Hotkey;
-      if (hotkey1 == null)
+      var hotkey = value as Hotkey;
+      if (hotkey == null)
       {
         var platformType = PlatformType.Any;
         // Assumes a property descriptor is present; a null descriptor would throw here.
@@ -47,17 +47,17 @@ namespace Solnolia.Controls.JetUITypeEditor
         switch (value)
         {
           case string _:
-            hotkey1 = new Hotkey(JVConvert.toString(value), platformType);
+            hotkey = new Hotkey(JVConvert.toString(value), platformType);
             break;
           case int _:
-            hotkey1 = new Hotkey(JVConvert.toInt(value), platformType);
+            hotkey = new Hotkey(JVConvert.toInt(value), platformType);
             break;
         }
       }
 
       // Any other value type passes null to the control. Whatever Hotkey the control holds on
       // close replaces the value, with no cancel path.
-      var selectHotkey = new UCSelectHotkey(hotkey1);
+      var selectHotkey = new UCSelectHotkey(hotkey);
       service.DropDownControl(selectHotkey);
       value = selectHotkey.Hotkey;
       return value;
