@@ -70,7 +70,7 @@ namespace Solnolia.Controls.Dialogs.MacroCmdDialogs
 
       ucSelectSTXVariable.OkAction += SelectStxVariableOkAction;
       ucSelectSTXVariable.InitData(project, currentVar, 0);
-      DlgSelectStxVariableResize(this, EventArgs.Empty);
+      DlgCmdReadVariableResize(this, EventArgs.Empty);
     }
 
     protected override void OnLoad(EventArgs e)
@@ -98,7 +98,7 @@ namespace Solnolia.Controls.Dialogs.MacroCmdDialogs
       ucSelectSTXVariable.RequestResult();
     }
 
-    private void DlgSelectStxVariableResize(object sender, EventArgs e)
+    private void DlgCmdReadVariableResize(object sender, EventArgs e)
     {
       // Height leaves a bottom margin equal to the top inset: 373 - 2 * 13 = 347. Width simplifies
       // to btnOK.Left - 2 * Left, so 644 - 26 = 618 clears the buttons.
@@ -223,7 +223,7 @@ namespace Solnolia.Controls.Dialogs.MacroCmdDialogs
       StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
       Text = "ReadVariable";
       KeyDown += DlgCmdReadVariable_KeyDown;
-      Resize += DlgSelectStxVariableResize;
+      Resize += DlgCmdReadVariableResize;
       ResumeLayout(false);
       PerformLayout();
     }
