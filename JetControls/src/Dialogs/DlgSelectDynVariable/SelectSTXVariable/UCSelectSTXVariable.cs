@@ -26,7 +26,6 @@ using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Localization;
 using DevExpress.XtraTreeList.Nodes;
-using JTSharedLocalizerExtensions = Solnolia.Controls.Properties.Resources;
 
 #endregion
 
@@ -271,7 +270,7 @@ namespace Solnolia.Controls.Dialogs.DlgSelectDynVariable.SelectSTXVariable
             }
             else
             {
-                MessageBox.Show(this, @"Please select an item.", JTSharedLocalizerExtensions.MessageBox_Information, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show(this, @"Please select an item.", Resources.MessageBox_Information, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
         }
 
@@ -748,7 +747,7 @@ namespace Solnolia.Controls.Dialogs.DlgSelectDynVariable.SelectSTXVariable
                 // A single grid cell accepts only a basic type or an array of basic types.
                 if (GridRange.ColCount == 1 && GridRange.RowCount == 1 && !node.TagDBItem.IsJet32BasicType() && !node.TagDBItem.IsJet32ArrayOfBasicTypes())
                 {
-                    MessageBox.Show(this, @"Please select an item with a valid type. " + CreateValidTypeList(_listValidVarTypes), JTSharedLocalizerExtensions.MessageBox_Information, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    MessageBox.Show(this, @"Please select an item with a valid type. " + CreateValidTypeList(_listValidVarTypes), Resources.MessageBox_Information, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     return false;
                 }
 
@@ -772,7 +771,7 @@ namespace Solnolia.Controls.Dialogs.DlgSelectDynVariable.SelectSTXVariable
                     return true;
                 }
 
-                MessageBox.Show(this, @"Please select an item with a valid type for the selected grid cell(s).", JTSharedLocalizerExtensions.MessageBox_Information, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show(this, @"Please select an item with a valid type for the selected grid cell(s).", Resources.MessageBox_Information, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return false;
             }
 
@@ -807,7 +806,7 @@ namespace Solnolia.Controls.Dialogs.DlgSelectDynVariable.SelectSTXVariable
                     return true;
                 }
 
-                MessageBox.Show(this, @"Please select an item with a valid type for a XYGraph.", JTSharedLocalizerExtensions.MessageBox_Information, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show(this, @"Please select an item with a valid type for a XYGraph.", Resources.MessageBox_Information, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return false;
             }
 
@@ -853,7 +852,7 @@ namespace Solnolia.Controls.Dialogs.DlgSelectDynVariable.SelectSTXVariable
                 return true;
             }
 
-            MessageBox.Show(this, @"Please select an item with a valid type. " + CreateValidTypeList(_listValidVarTypes), JTSharedLocalizerExtensions.MessageBox_Information, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+            MessageBox.Show(this, @"Please select an item with a valid type. " + CreateValidTypeList(_listValidVarTypes), Resources.MessageBox_Information, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             return false;
         }
 
