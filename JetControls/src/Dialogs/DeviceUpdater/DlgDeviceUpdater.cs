@@ -12,7 +12,7 @@ using Solnolia.Common.DataTypes.JetViewSystem;
 using Solnolia.Controls.Configuration;
 using Solnolia.Controls.Properties;
 using Solnolia.JVWorkspaceModel;
-using DataTypes = Solnolia.Common.DataTypes.Resources.ResFile;
+using ResFile = Solnolia.Common.DataTypes.Resources.ResFile;
 namespace Solnolia.Controls.Dialogs.DeviceUpdater
 {
     [ComVisible(false)]
@@ -1111,10 +1111,10 @@ namespace Solnolia.Controls.Dialogs.DeviceUpdater
                 SelectedCabFile.CabFileInfo.CopyTo(dirVersionTempFolder.FullName + @"\" + CabFile.CabfileName, true);
                 // The version text file is optional. It is copied only when a file named after the
                 // version sits next to the package.
-                string strTxtFileNameOrig = SelectedCabFile.Folder + "\\" + SelectedCabFile.Version + DataTypes.EXT_TXT;
+                string strTxtFileNameOrig = SelectedCabFile.Folder + "\\" + SelectedCabFile.Version + ResFile.EXT_TXT;
                 if (System.IO.File.Exists(strTxtFileNameOrig))
                 {
-                    string strFileName = dirVersionTempFolder.FullName + "\\" + SelectedCabFile.Version + DataTypes.EXT_TXT;
+                    string strFileName = dirVersionTempFolder.FullName + "\\" + SelectedCabFile.Version + ResFile.EXT_TXT;
                     System.IO.File.Copy(strTxtFileNameOrig, strFileName, true);
                 }
                 // With autorun selected, four extra files are copied from the package folder. Any
