@@ -275,18 +275,18 @@ namespace Solnolia.Controls.Dialogs.AlarmService
 					TriggerComparer triggerComparer = new TriggerComparer(SelectedComparer, false);
 					// IsInRange may give no answer (null). The checks below then let the value
 					// pass rather than block it.
-					bool? flag = triggerComparer.IsInRange(resetValueItem, value1, value2);
+					bool? resetInRange = triggerComparer.IsInRange(resetValueItem, value1, value2);
 					// With a between range, the reset value must lie outside the trigger range.
 					// Otherwise the alarm would trigger again as soon as it resets.
-					if (SelectedComparer == TriggerComparerType.RangeBetweenExclusive && flag.HasValue && flag.GetValueOrDefault())
+					if (SelectedComparer == TriggerComparerType.RangeBetweenExclusive && resetInRange.HasValue && resetInRange.GetValueOrDefault())
 					{
 						MessageBox.Show("Resetvalue  must be outside of trigger range", "Information",
 							MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 						DialogResult = DialogResult.None;
 						return;
 					}
-					if (SelectedComparer == TriggerComparerType.RangeOutside && flag.HasValue &&
-					    !flag.GetValueOrDefault())
+					if (SelectedComparer == TriggerComparerType.RangeOutside && resetInRange.HasValue &&
+					    !resetInRange.GetValueOrDefault())
 					{
 						MessageBox.Show("Resetvalue  must be inside of trigger range", "Information",
 							MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
