@@ -344,7 +344,7 @@ namespace Solnolia.Controls.Dialogs.AlarmService
 		{
 			// Values 7 and 8 are the two range comparers, RangeBetweenExclusive and RangeOutside.
 			// Only they use a second trigger value.
-			if (comboBox_Comparer.SelectedIndex + 1 == 7 || comboBox_Comparer.SelectedIndex + 1 == 8)
+			if (comboBox_Comparer.SelectedIndex + 1 == (int)TriggerComparerType.RangeBetweenExclusive || comboBox_Comparer.SelectedIndex + 1 == (int)TriggerComparerType.RangeOutside)
 			{
 				label_TriggerValue2.Visible = true;
 				comboBox_Trigger2.Visible = true;
@@ -363,7 +363,7 @@ namespace Solnolia.Controls.Dialogs.AlarmService
 		{
 			// Must use the same range test as ComboBoxComparerSelectedIndexChanged, or the widths
 			// will not match which controls are visible.
-			if (comboBox_Comparer.SelectedIndex + 1 == 7 || comboBox_Comparer.SelectedIndex + 1 == 8)
+			if (comboBox_Comparer.SelectedIndex + 1 == (int)TriggerComparerType.RangeBetweenExclusive || comboBox_Comparer.SelectedIndex + 1 == (int)TriggerComparerType.RangeOutside)
 			{
 				// Splits the source width between the two trigger boxes. At the designer width of
 				// 440, num is 220: Trigger1 and Trigger2 are each 210 wide, and Trigger2 and its
