@@ -366,13 +366,13 @@ namespace Solnolia.Controls.Dialogs.AlarmService
 			if (comboBox_Comparer.SelectedIndex + 1 == (int)TriggerComparerType.RangeBetweenExclusive || comboBox_Comparer.SelectedIndex + 1 == (int)TriggerComparerType.RangeOutside)
 			{
 				// Splits the source width between the two trigger boxes. At the designer width of
-				// 440, num is 220: Trigger1 and Trigger2 are each 210 wide, and Trigger2 and its
+				// 440, halfWidth is 220: Trigger1 and Trigger2 are each 210 wide, and Trigger2 and its
 				// label start at x 240.
-				int num = comboBox_Source.Width / 2;
-				comboBox_Trigger1.Width = num - 10;
+				int halfWidth = comboBox_Source.Width / 2;
+				comboBox_Trigger1.Width = halfWidth - 10;
 				comboBox_Trigger2.Width = comboBox_Trigger1.Width;
-				comboBox_Trigger2.Location = new System.Drawing.Point(num + 20, comboBox_Trigger2.Location.Y);
-				label_TriggerValue2.Location = new System.Drawing.Point(num + 20, label_TriggerValue2.Location.Y);
+				comboBox_Trigger2.Location = new System.Drawing.Point(halfWidth + 20, comboBox_Trigger2.Location.Y);
+				label_TriggerValue2.Location = new System.Drawing.Point(halfWidth + 20, label_TriggerValue2.Location.Y);
 			}
 			else
 			{
