@@ -512,28 +512,28 @@ namespace Solnolia.Controls.Dialogs.DlgSelectDynVariable.SelectSTXVariable
         {
             // Field names must match the column FieldName values set on the tree list; unknown
             // names leave CellData unset.
-            string text = info.Column.FieldName;
-            if (text == "Id")
+            string fieldName = info.Column.FieldName;
+            if (fieldName == "Id")
             {
                 info.CellData = NodeID;
                 return;
             }
-            if (text == "Name")
+            if (fieldName == "Name")
             {
                 info.CellData = Name;
                 return;
             }
-            if (text == "ObjectID")
+            if (fieldName == "ObjectID")
             {
                 info.CellData = ObjectID;
                 return;
             }
-            if (text == "Address")
+            if (fieldName == "Address")
             {
                 info.CellData = Address;
                 return;
             }
-            if (text == "TypeName")
+            if (fieldName == "TypeName")
             {
                 info.CellData = TypeName;
             }
