@@ -138,7 +138,7 @@ namespace Solnolia.Controls.DataClasses
             JVFileItem csDefaultItem = null;
             if (_maskItem != null)
             {
-                csDefaultItem = _maskItem.CommServiceFile as JVFileItem;
+                csDefaultItem = _maskItem.CommServiceFile;
             }
 
             if (PlatformIdentification.IsSTXJVERPlatform(_projectItem.Platform, false))
