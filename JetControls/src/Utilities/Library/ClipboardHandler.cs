@@ -249,7 +249,7 @@ namespace Solnolia.Controls.Utilities.Library
                     return;
                 }
 
-                var newComponent = (JVLibControl)LibraryManager.Instance.CreateNewControl(_libMgrViewState.CreateContext(), 
+                var newComponent = LibraryManager.Instance.CreateNewControl(_libMgrViewState.CreateContext(), 
                     parent, componentData, imageData, parentControl);
 
                 // we allow copy/move data from other libraries (eg example .jlx library)
