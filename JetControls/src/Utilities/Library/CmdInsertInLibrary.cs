@@ -39,7 +39,7 @@ namespace Solnolia.Controls.Utilities.Library
                     }
 
 
-                    var newComponent = (JVLibControl)LibraryManager.Instance.CreateNewControl(
+                    var newComponent = LibraryManager.Instance.CreateNewControl(
                         LibMgrViewState.CreateContext(), Parent, xml, ImageData, ParentControl);
 
                     var dlg = new JvLibControlConfiguration { LibMgrViewState = LibMgrViewState, Component = newComponent, IsAddNewObjectToLibrary = true };
