@@ -97,7 +97,7 @@ namespace Solnolia.Controls.Dialogs
                 return;
 
             // The list allows one selection only, so the first selected item is the only one.
-            var listViewItem = (ListViewItem) _listViewMacros.SelectedItems[0];
+            var listViewItem = _listViewMacros.SelectedItems[0];
             
             var text = Model.Instance.GetMacroAsCommandlineParam(listViewItem.Text);
             
