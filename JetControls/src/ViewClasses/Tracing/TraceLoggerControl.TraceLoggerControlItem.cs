@@ -63,7 +63,7 @@ namespace Solnolia.Controls.ViewClasses.Tracing
             // The format string is used as it is when there are no arguments, so braces in it are
             // not treated as placeholders in that case.
             Description = traceItem.Args != null ? 
-                string.Format(traceItem.Format, (object[])traceItem.Args) : 
+                string.Format(traceItem.Format, traceItem.Args) : 
                 traceItem.Format;
 
             // Remove line feeds and tabs.
