@@ -136,7 +136,7 @@ namespace Solnolia.Controls.ViewClasses.Tracing
             // selected.
             foreach (var treeNodeAdv in _model.TreeView.Root.Nodes)
             {
-                ((TreeNodeAdv) treeNodeAdv).IsSelected = true;
+                treeNodeAdv.IsSelected = true;
             }
 
             _treeViewAdv.EndUpdate();
