@@ -162,7 +162,7 @@ namespace Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.DataMode
         xmlTextWriter.WriteAttributeString(ResXML.PROCESSID,Process.GetCurrentProcess().Id.ToString(CultureInfo.InvariantCulture));
 
         // Check if it's a JVS project or not
-        var jvsProject = this.JVProjectItem as JVProjectItem;
+        var jvsProject = this.JVProjectItem;
         if (jvsProject != null)
         {
           var projectName = Path.GetFileNameWithoutExtension(jvsProject.ItemPath);
