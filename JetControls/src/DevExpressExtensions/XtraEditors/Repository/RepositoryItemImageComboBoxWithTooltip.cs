@@ -208,7 +208,7 @@ namespace Solnolia.Controls.DevExpressExtensions.XtraEditors.Repository
 
             if (eventHandler != null)
             {
-                eventHandler((object)this, args);
+                eventHandler(this, args);
             }
         }
     }
