@@ -404,8 +404,8 @@ namespace Solnolia.Controls.Utilities.Library
 	[ComVisibleAttribute(false)]
 	private enum OBJID: uint
 	{
-	    OBJID_VSCROLL = (uint)0xFFFFFFFB,
-	    OBJID_HSCROLL = (uint)0xFFFFFFFA,
+	    OBJID_VSCROLL = 0xFFFFFFFB,
+	    OBJID_HSCROLL = 0xFFFFFFFA,
 	}
 
 	private const int WM_HSCROLL = 0x0114;
