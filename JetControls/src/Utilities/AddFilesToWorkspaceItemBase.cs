@@ -55,9 +55,9 @@ namespace Solnolia.Controls.Utilities
                         // check all items
                         foreach (JVWorkspaceItemBase item in parentItem.Items)
                         {
-                            var item1 = item as JVFileItem;
-                            if (item1 != null
-                                && item1.Name.Equals(fileName, StringComparison.InvariantCultureIgnoreCase))
+                            var fileItem = item as JVFileItem;
+                            if (fileItem != null
+                                && fileItem.Name.Equals(fileName, StringComparison.InvariantCultureIgnoreCase))
                             {
                                 MessageBox.Show(win32WindowOwner, Resources.A_file_with_the_same_name_already_exists, Resources.Cannot_add_file, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                                 JVEnvironment.ActualFolder = oldActualDirectoryInEnvironment;
@@ -107,10 +107,10 @@ namespace Solnolia.Controls.Utilities
                     if (canonicalPath.Equals(directoryInWorkspace, StringComparison.InvariantCultureIgnoreCase))
                     {// same files be added multiple times to a target
                         bool isItemAlreadyInWorkspace = false;
-                        foreach (var workspaceItem1 in parentItem.Items)
+                        foreach (var workspaceItem in parentItem.Items)
                         {
-                            JVFileItem fileItem1 = workspaceItem1 as JVFileItem;
-                            if (fileItem1 != null && JetFileUtils.IsEqualPath(fileItem1.ItemPath, directoryInWorkspace))
+                            JVFileItem fileItem = workspaceItem as JVFileItem;
+                            if (fileItem != null && JetFileUtils.IsEqualPath(fileItem.ItemPath, directoryInWorkspace))
                             {
                                 isItemAlreadyInWorkspace = true;
                                 break;
