@@ -183,8 +183,8 @@ namespace Solnolia.Controls.JetUITypeEditor
             if (inParamNode != null)
             {
                 //clear old entries
-                XmlNode pointsNode2 = inParamNode.SelectSingleNode("Points");
-                pointsNode2?.RemoveAll();
+                XmlNode pointsNode = inParamNode.SelectSingleNode("Points");
+                pointsNode?.RemoveAll();
             }
             else
             {
