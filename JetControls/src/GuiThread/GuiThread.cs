@@ -415,7 +415,7 @@ namespace Solnolia.Controls.GuiThread
                 // stream.
                 using (var streamReader = new StreamReader(dragDropStream, Encoding.Unicode)) // is ReleaseComObject in c# not possible
                 {
-                    var dragDropXmlString = streamReader.ReadToEnd(); ;
+                    var dragDropXmlString = streamReader.ReadToEnd();
                     ipDragDropXmlString = Marshal.StringToBSTR(dragDropXmlString);
 
                     if (ipDragDropXmlString.Equals(IntPtr.Zero))
