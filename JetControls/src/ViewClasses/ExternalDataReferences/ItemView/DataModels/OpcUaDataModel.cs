@@ -291,7 +291,7 @@ namespace Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.DataMode
 
             // The key combines the project GUID and the endpoint URL, so the same endpoint in two
             // projects gives two different keys. If either argument is null, the result is null.
-            return project.Guid.ToString() + "|" + opcEndpoint.Endpoint; ;
+            return project.Guid.ToString() + "|" + opcEndpoint.Endpoint;
         } // CreateKey
 
 
