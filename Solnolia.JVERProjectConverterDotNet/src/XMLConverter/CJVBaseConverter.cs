@@ -77,17 +77,17 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
                     // A missing JVD file is not an error here: AutoGenerate tells the subclass to
                     // build it, and Document stays an empty XmlDocument.
                     this.AutoGenerate = true;
-                    string message = string.Format(ResWarnMsg.JVD_DEVICE_AUTO_GENERATE, (object)ex.FileName);
+                    string message = string.Format(ResWarnMsg.JVD_DEVICE_AUTO_GENERATE, ex.FileName);
                     this.Log(JVMessagetype.Warning, message);
                 }
                 else if (this.InitialData.Name.Equals(ResFile.JVER_DEVICE_CE, StringComparison.OrdinalIgnoreCase))
                 {
-                    string message = string.Format(ResWarnMsg.JVER_DEVICE_FILE_NOT_FOUND, (object)ex.FileName);
+                    string message = string.Format(ResWarnMsg.JVER_DEVICE_FILE_NOT_FOUND, ex.FileName);
                     this.Log(JVMessagetype.Warning, message);
                 }
-                else if (Path.GetExtension(this.NewFileName).Equals(ResFile.EXT_JRC, StringComparison.OrdinalIgnoreCase) && ConversionType.Standard.Equals((object)initialData.ConversionType))
+                else if (Path.GetExtension(this.NewFileName).Equals(ResFile.EXT_JRC, StringComparison.OrdinalIgnoreCase) && ConversionType.Standard.Equals(initialData.ConversionType))
                 {
-                    string message = string.Format(ResWarnMsg.INCLUDED_RESOURCEFILE_NOT_FOUND, (object)ex.FileName);
+                    string message = string.Format(ResWarnMsg.INCLUDED_RESOURCEFILE_NOT_FOUND, ex.FileName);
                     this.Log(JVMessagetype.Warning, message);
                 }
                 else
@@ -141,7 +141,7 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
         {
             get
             {
-                return !this._conversionItem.Equals((object)JVConversionItem.Mask) && !this._conversionItem.Equals((object)JVConversionItem.CommService) ? Path.Combine(this.NewWorkingDirectory, this.NewFileName) : Path.Combine(this.NewMaskDirectory, this.NewFileName);
+                return !this._conversionItem.Equals(JVConversionItem.Mask) && !this._conversionItem.Equals(JVConversionItem.CommService) ? Path.Combine(this.NewWorkingDirectory, this.NewFileName) : Path.Combine(this.NewMaskDirectory, this.NewFileName);
             }
         }
 
@@ -153,7 +153,7 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
         {
             get
             {
-                return !this._conversionItem.Equals((object)JVConversionItem.Mask) ? Path.Combine(this.OldWorkingDirectory, this.NewFileName) : Path.Combine(this.OldMaskDirectory, this.NewFileName);
+                return !this._conversionItem.Equals(JVConversionItem.Mask) ? Path.Combine(this.OldWorkingDirectory, this.NewFileName) : Path.Combine(this.OldMaskDirectory, this.NewFileName);
             }
         }
 
@@ -250,7 +250,7 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
                     System.Diagnostics.Trace.WriteLine((object)ex.ToString());
                 }
 
-                return (string)null;
+                return null;
             }
         }
 
@@ -317,7 +317,7 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
                 if (!strExcludedFilesList.Contains(file.Name))
                 {
                     File.Delete(file.FullName);
-                    this.Log(JVMessagetype.Message, string.Format(ResMsg.REMOVE_FILE, (object)file.FullName));
+                    this.Log(JVMessagetype.Message, string.Format(ResMsg.REMOVE_FILE, file.FullName));
                 }
             }
         }

@@ -60,7 +60,7 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
                 {
                     // A missing VERSION attribute throws here, skipping every step, but the
                     // finally block still saves the document.
-                    this._dOldVersion = JVConvert.toDouble((object)xmlNode1.Attributes.GetNamedItem(ResXML.VERSION).Value, 0.97);
+                    this._dOldVersion = JVConvert.toDouble(xmlNode1.Attributes.GetNamedItem(ResXML.VERSION).Value, 0.97);
                     if (this._conversionItem == JVConversionItem.JVERDeviceCE)
                         valueOrDefault = this.ConvertCESpecific();
                     valueOrDefault &= this.ConvertCEandPCCommon();
@@ -94,16 +94,16 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
             // while a 0.96 file gets only the grid.
             if (this._dOldVersion < 0.95)
             {
-                string strXPathTemplate = string.Format("{0}/{1}", (object)ResXML.JVER_DEVICE_CONFIG, (object)ResXML.KEYBOARD);
+                string strXPathTemplate = string.Format("{0}/{1}", ResXML.JVER_DEVICE_CONFIG, ResXML.KEYBOARD);
                 // Only adds an empty LAYOUTID attribute; the template value is not copied.
                 this.AppendMissingNodeAttribute(strXPathTemplate, strXPathTemplate, ResXML.LAYOUTID);
-                string str = string.Format("{0}/{1}/{2}", (object)ResXML.JVER_DEVICE_CONFIG, (object)ResXML.KEYBOARD, (object)ResXML.LAYOUTS);
-                string strXPatJVERDevice = string.Format("{0}/{1}", (object)ResXML.JVER_DEVICE_CONFIG, (object)ResXML.KEYBOARD);
+                string str = string.Format("{0}/{1}/{2}", ResXML.JVER_DEVICE_CONFIG, ResXML.KEYBOARD, ResXML.LAYOUTS);
+                string strXPatJVERDevice = string.Format("{0}/{1}", ResXML.JVER_DEVICE_CONFIG, ResXML.KEYBOARD);
                 this.AppendMissingNode(str, strXPatJVERDevice);
             }
             if (this._dOldVersion < 0.96)
             {
-                string str = string.Format("{0}/{1}", (object)ResXML.JVER_DEVICE_CONFIG, (object)ResXML.SCROLLBARS);
+                string str = string.Format("{0}/{1}", ResXML.JVER_DEVICE_CONFIG, ResXML.SCROLLBARS);
                 string strXPatJVERDevice = ResXML.JVER_DEVICE_CONFIG;
                 this.AppendMissingNode(str, strXPatJVERDevice);
             }
@@ -123,13 +123,13 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
             string strXPatJVERDevice;
             if (this._dOldVersion < 0.91)
             {
-                str1 = string.Format("{0}/{1}", (object)ResXML.JVER_DEVICE_CONFIG, (object)ResXML.REGISTRY);
+                str1 = string.Format("{0}/{1}", ResXML.JVER_DEVICE_CONFIG, ResXML.REGISTRY);
                 strXPatJVERDevice = ResXML.JVER_DEVICE_CONFIG;
                 this.AppendMissingNode(str1, strXPatJVERDevice);
             }
             if (this._dOldVersion < 0.97)
             {
-                string str2 = string.Format("{0}/{1}", (object)ResXML.JVER_DEVICE_CONFIG, (object)ResXML.GRID);
+                string str2 = string.Format("{0}/{1}", ResXML.JVER_DEVICE_CONFIG, ResXML.GRID);
                 string strXPatJVERDevice1 = ResXML.JVER_DEVICE_CONFIG;
                 this.AppendMissingNode(str2, strXPatJVERDevice1);
             }
