@@ -51,22 +51,22 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
         {
             // Stays false unless the CE step runs; the common step can only keep it true, never
             // make it true by itself.
-            bool valueOrDefault = false;
+            bool bResult = false;
             this.Log(JVMessagetype.Start);
-            XmlNode xmlNode1 = this.Document.SelectSingleNode(ResXML.JVER_DEVICE_CONFIG);
-            if (xmlNode1 != null)
+            XmlNode deviceConfigNode = this.Document.SelectSingleNode(ResXML.JVER_DEVICE_CONFIG);
+            if (deviceConfigNode != null)
             {
                 try
                 {
                     // A missing VERSION attribute throws here, skipping every step, but the
                     // finally block still saves the document.
-                    this._dOldVersion = JVConvert.toDouble(xmlNode1.Attributes.GetNamedItem(ResXML.VERSION).Value, 0.97);
+                    this._dOldVersion = JVConvert.toDouble(deviceConfigNode.Attributes.GetNamedItem(ResXML.VERSION).Value, 0.97);
                     if (this._conversionItem == JVConversionItem.JVERDeviceCE)
-                        valueOrDefault = this.ConvertCESpecific();
-                    valueOrDefault &= this.ConvertCEandPCCommon();
+                        bResult = this.ConvertCESpecific();
+                    bResult &= this.ConvertCEandPCCommon();
                     // Set only after both steps succeed, so a failed upgrade keeps the old version
                     // and is retried on the next run.
-                    xmlNode1.Attributes.GetNamedItem(ResXML.VERSION).Value = this._strNewVersion;
+                    deviceConfigNode.Attributes.GetNamedItem(ResXML.VERSION).Value = this._strNewVersion;
                 }
                 catch (Exception ex)
                 {
@@ -79,7 +79,7 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
                 }
             }
             this.Log(JVMessagetype.Stop);
-            return valueOrDefault;
+            return bResult;
         }
 
         protected override void ResolveLinkedItems()
@@ -97,15 +97,15 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
                 string strXPathTemplate = string.Format("{0}/{1}", ResXML.JVER_DEVICE_CONFIG, ResXML.KEYBOARD);
                 // Only adds an empty LAYOUTID attribute; the template value is not copied.
                 this.AppendMissingNodeAttribute(strXPathTemplate, strXPathTemplate, ResXML.LAYOUTID);
-                string str = string.Format("{0}/{1}/{2}", ResXML.JVER_DEVICE_CONFIG, ResXML.KEYBOARD, ResXML.LAYOUTS);
+                string strXPathLayouts = string.Format("{0}/{1}/{2}", ResXML.JVER_DEVICE_CONFIG, ResXML.KEYBOARD, ResXML.LAYOUTS);
                 string strXPatJVERDevice = string.Format("{0}/{1}", ResXML.JVER_DEVICE_CONFIG, ResXML.KEYBOARD);
-                this.AppendMissingNode(str, strXPatJVERDevice);
+                this.AppendMissingNode(strXPathLayouts, strXPatJVERDevice);
             }
             if (this._dOldVersion < 0.96)
             {
-                string str = string.Format("{0}/{1}", ResXML.JVER_DEVICE_CONFIG, ResXML.SCROLLBARS);
+                string strXPathScrollbars = string.Format("{0}/{1}", ResXML.JVER_DEVICE_CONFIG, ResXML.SCROLLBARS);
                 string strXPatJVERDevice = ResXML.JVER_DEVICE_CONFIG;
-                this.AppendMissingNode(str, strXPatJVERDevice);
+                this.AppendMissingNode(strXPathScrollbars, strXPatJVERDevice);
             }
             return result;
         }
@@ -119,19 +119,19 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
         private bool ConvertCEandPCCommon()
         {
             bool result = true;
-            string str1;
+            string strXPathRegistry;
             string strXPatJVERDevice;
             if (this._dOldVersion < 0.91)
             {
-                str1 = string.Format("{0}/{1}", ResXML.JVER_DEVICE_CONFIG, ResXML.REGISTRY);
+                strXPathRegistry = string.Format("{0}/{1}", ResXML.JVER_DEVICE_CONFIG, ResXML.REGISTRY);
                 strXPatJVERDevice = ResXML.JVER_DEVICE_CONFIG;
-                this.AppendMissingNode(str1, strXPatJVERDevice);
+                this.AppendMissingNode(strXPathRegistry, strXPatJVERDevice);
             }
             if (this._dOldVersion < 0.97)
             {
-                string str2 = string.Format("{0}/{1}", ResXML.JVER_DEVICE_CONFIG, ResXML.GRID);
+                string strXPathGrid = string.Format("{0}/{1}", ResXML.JVER_DEVICE_CONFIG, ResXML.GRID);
                 string strXPatJVERDevice1 = ResXML.JVER_DEVICE_CONFIG;
-                this.AppendMissingNode(str2, strXPatJVERDevice1);
+                this.AppendMissingNode(strXPathGrid, strXPatJVERDevice1);
             }
             return result;
         }
@@ -145,7 +145,7 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
           string strXPatJVERDevice,
           string strAttributeName)
         {
-            if (!(this._jverDeviceTemplate.SelectSingleNode(strXPathTemplate) is XmlNode xmlNode1))
+            if (!(this._jverDeviceTemplate.SelectSingleNode(strXPathTemplate) is XmlNode templateNode))
                 return;
             if (!(this.Document.SelectSingleNode(strXPatJVERDevice) is XmlNode xmlNode))
                 return;
