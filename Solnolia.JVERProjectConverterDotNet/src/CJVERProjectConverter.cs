@@ -184,8 +184,7 @@ namespace Solnolia.JVERProjectConverterDotNet
             sJVConverterInitialData.Name = System.IO.Path.ChangeExtension(sJVConverterInitialData.Name, ResFile.EXT_JOP);
 
             var cJVObjectPoolConverter = new JVObjectPoolConverter(sJVConverterInitialData);
-            var flag = cJVObjectPoolConverter.ConvertAddAnimationParameterForCmd(platform);
-            return flag;
+            return cJVObjectPoolConverter.ConvertAddAnimationParameterForCmd(platform);
         }
 
         /// <summary>
@@ -599,8 +598,7 @@ namespace Solnolia.JVERProjectConverterDotNet
                 NewFileName = strNewWorkspaceFileName,
                 OldFullFileName = strOldWorkspaceFullFileName
             });
-            var flag = xmlConverter.RenameWorkspace(ref strNewWorkspaceFullFileName);
-            return flag;
+            return xmlConverter.RenameWorkspace(ref strNewWorkspaceFullFileName);
         }
 
         public bool RenameProject(string strOldProjectFullFileName, string strNewProjectFileName, string strWorkspaceFullFileName, bool bRenameDirectory, ref string strNewProjectFullFileName)
@@ -621,8 +619,7 @@ namespace Solnolia.JVERProjectConverterDotNet
                 OldFullFileName = strOldProjectFullFileName,
                 WorkspaceDir = strWorkspaceFullFileName
             });
-            var flag = xmlConverter.RenameProject(ref strNewProjectFullFileName);
-            return flag;
+            return xmlConverter.RenameProject(ref strNewProjectFullFileName);
         }
 
         public bool ShowDlgRenameWorkspaceOrProject(string strOldWorkspaceOrProjectFullFileName, ref string strNewWorkspaceOrProjectName, ref bool bRenameDirectory)

@@ -112,8 +112,7 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
 
         private static bool ConvertPCSpecific()
         {
-            bool flag = true;
-            return flag;
+            return true;
         }
 
         private bool ConvertCEandPCCommon()
