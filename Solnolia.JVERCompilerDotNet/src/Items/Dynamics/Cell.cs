@@ -23,7 +23,7 @@ namespace Solnolia.JVERCompilerDotNet.Items.Dynamics
         {
             if (parent == null)
             {
-                ErrorLogger.Log(2, -1);
+                ErrorLogger.Log((int)ECompilerError.CMPLR_INTERNAL_ERR, -1);
                 return;
             }
 

@@ -65,7 +65,7 @@ namespace Solnolia.JVERCompilerDotNet.Items.Dynamics
                 // including an empty one, is silent.
                 if (sTagName == "@")
                 {
-                    ErrorLogger.Log(1003, parent.RID, parent.RID);
+                    ErrorLogger.Log((int)ECompilerError.CMP_ERR_ZERO_OBJECT_ID_NOT_ALLOWED, parent.RID, parent.RID);
                 }
             }
             else

@@ -42,7 +42,7 @@ namespace Solnolia.JVERCompilerDotNet.Items.Objects
             m_Type = ObjectType.PROXY;
             if (parent == null)
             {
-                ErrorLogger.Log(2);
+                ErrorLogger.Log((int)ECompilerError.CMPLR_INTERNAL_ERR);
                 return;
             }
             m_parent = parent;

@@ -252,7 +252,7 @@ namespace Solnolia.JVERCompilerDotNet.Items.Objects.Macros
 
                                     if (cmd == null || !cmd.InitMacroCommand(sCmdName, parent, sCmdLine, sResultVar, match))
                                     {
-                                        ErrorLogger.Log(2202, parent.RID, sCmdLine);
+                                        ErrorLogger.Log(EC.InvalidCompilerCmd, parent.RID, sCmdLine);
                                         return null;
                                     }
                                 }
