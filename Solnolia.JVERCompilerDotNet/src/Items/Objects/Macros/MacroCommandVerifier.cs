@@ -68,9 +68,9 @@ namespace Solnolia.JVERCompilerDotNet.Items.Objects.Macros
             // value gets a null type and error 3000.
             for (int i = 1; i < paramCount; i += 2)
             {
-                MacroCommandParam param = command.GetParam(i);
-                MacroCommandParam param2 = command.GetParam(i + 1);
-                if (param2 == null || param2.Type != CompilerValueType.STXVarType)
+                MacroCommandParam valueParam = command.GetParam(i);
+                MacroCommandParam typeParam = command.GetParam(i + 1);
+                if (typeParam == null || typeParam.Type != CompilerValueType.STXVarType)
                 {
                     ErrorLogger.Log(3000, command.Parent.RID, new object[]
                     {
@@ -79,10 +79,10 @@ namespace Solnolia.JVERCompilerDotNet.Items.Objects.Macros
                 }
                 else
                 {
-                    STXVarType sTXVarType = CompilerUtil.GetSTXVarType(param2.Value);
+                    STXVarType sTXVarType = CompilerUtil.GetSTXVarType(typeParam.Value);
                     // Indirect values are not checked here, because their content is only known at
                     // run time.
-                    if (!param.IsIndirect)
+                    if (!valueParam.IsIndirect)
                     {
                         switch (sTXVarType)
                         {
@@ -96,37 +96,37 @@ namespace Solnolia.JVERCompilerDotNet.Items.Objects.Macros
                                 ErrorLogger.Log(3001, command.Parent.RID, new object[]
                                 {
                                     command.CmdLine,
-                                    param2.Value
+                                    typeParam.Value
                                 });
                                 break;
                             }
                             case STXVarType.STXTypeLong:
                             case STXVarType.STXTypeDouble:
                             {
-                                string text = param.Value;
+                                string text = valueParam.Value;
                                 // Surrounding quotes and blanks are stripped before parsing, so
                                 // "\"42\"" is accepted as a long.
                                 text = text.Trim("\" ".ToCharArray());
-                                bool flag = false;
+                                bool bParsed = false;
                                 if (sTXVarType == STXVarType.STXTypeDouble)
                                 {
-                                    double num3;
+                                    double dValue;
                                     // Parsing uses the current culture, so the decimal separator
                                     // accepted depends on the machine running the compiler.
-                                    flag = double.TryParse(text, out num3);
+                                    bParsed = double.TryParse(text, out dValue);
                                 }
                                 else
                                 {
-                                    long num4;
-                                    flag = long.TryParse(text, out num4);
+                                    long lValue;
+                                    bParsed = long.TryParse(text, out lValue);
                                 }
-                                if (!flag)
+                                if (!bParsed)
                                 {
                                     ErrorLogger.Log(3002, command.Parent.RID, new object[]
                                     {
                                         command.CmdLine,
-                                        param.Value,
-                                        param2.Value
+                                        valueParam.Value,
+                                        typeParam.Value
                                     });
                                 }
                                 break;
