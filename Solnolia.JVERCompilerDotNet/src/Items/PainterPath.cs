@@ -320,9 +320,9 @@ namespace Solnolia.JVERCompilerDotNet.Items
         public int GetUserLevelItemRID(UserLevelItem item)
         {
             var i = 1;
-            foreach (var item2 in m_listItems)
+            foreach (var listItem in m_listItems)
             {
-                if (item2 == item) return i;
+                if (listItem == item) return i;
                 i++;
             }
 

@@ -966,8 +966,8 @@ namespace Solnolia.JVERCompilerDotNet.Items.Objects.Variables
                             Singletons.ErrorLogger.Log(3703, m_parentVariable.RID);
                         }
 
-                        var str2 = item as StxStringItem;
-                        retStr += ("r" + str2.Length.ToString(CultureInfo.InvariantCulture));
+                        var residentString = item as StxStringItem;
+                        retStr += ("r" + residentString.Length.ToString(CultureInfo.InvariantCulture));
                         paddingcount = 0;
                         break;
                     }
