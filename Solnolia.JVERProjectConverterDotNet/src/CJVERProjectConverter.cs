@@ -58,10 +58,10 @@ namespace Solnolia.JVERProjectConverterDotNet
             sJVConverterInitialData.OldProductVersion = OldProductVersion;
             CreateBackupZip(strOldProjectFullFileName);
             CJVERProjectConverterInternal cJVERProjectConverterInternal = new CJVERProjectConverterInternal(sJVConverterInitialData);
-            var flag = cJVERProjectConverterInternal.Convert(bIsWorkspace);
+            var bConverted = cJVERProjectConverterInternal.Convert(bIsWorkspace);
             strNewWorkingDirectory = System.IO.Path.Combine(strNewWorkingDirectory, System.IO.Path.GetFileName(strOldProjectFullFileName));
             OldProductVersionSet = false;
-            return flag;
+            return bConverted;
         }
 
         public bool DoConvertJVER2STX(string strProjectFullFileName, PlatformType newPlatform)
