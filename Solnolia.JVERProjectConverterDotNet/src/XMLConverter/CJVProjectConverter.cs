@@ -2173,10 +2173,10 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
             }
 
             // A project without a visualisation folder (older projects) has no working set.
-            foreach (var visualisationItem in xDoc.Root.Elements(ResXML.ITEM).Where(p => p.Attribute(ResXML.NODENAME) != null && p.Attribute(ResXML.NODENAME).Value.Equals(ResXML.VISUALISATION)).Elements())
+            foreach (var visualisationChild in xDoc.Root.Elements(ResXML.ITEM).Where(p => p.Attribute(ResXML.NODENAME) != null && p.Attribute(ResXML.NODENAME).Value.Equals(ResXML.VISUALISATION)).Elements())
             {
                 //read the graphics.jvi file for screen type
-                var path = visualisationItem.Attribute(ResXML.PATH).Value;
+                var path = visualisationChild.Attribute(ResXML.PATH).Value;
                 var str = JetFileUtils.MakeAbsolutePath(fullProjectPath, path);
                 if (File.Exists(str) && string.Compare(new FileInfo(str).Extension, ResFile.EXT_JVI, StringComparison.InvariantCultureIgnoreCase) == 0)
                 {
