@@ -465,10 +465,10 @@ namespace Solnolia.JVERCompilerDotNet.Items.Objects.Macros
         public int GetParamRID(MacroCommandParam param)
         {
             var nRID = 0;
-            foreach (var param1 in ListParam)
+            foreach (var listedParam in ListParam)
             {
                 nRID += 1;
-                if (param == param1)
+                if (param == listedParam)
                 {
                     return nRID;
                 }
