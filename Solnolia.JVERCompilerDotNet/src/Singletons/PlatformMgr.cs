@@ -567,17 +567,17 @@ namespace Solnolia.JVERCompilerDotNet.Singletons
             // is not part of it, so switching platform keeps old answers.
             string id = sCtrlType + "|" + "IO" + "|" + (int)targetProperty + "|" + keyName;
 
-            bool tmp;
-            if (m_dictMayStayEmptyDynValues.TryGetValue(id, out tmp))
+            bool bMayStayEmpty;
+            if (m_dictMayStayEmptyDynValues.TryGetValue(id, out bMayStayEmpty))
             {
-                return tmp;
+                return bMayStayEmpty;
             }
 
             string sCtrlName = GetControlTypeName(control);
             XmlNode nodeDyn = m_xmlRoot.SelectSingleNode(string.Format("Components/Component[@Name='{0}']/Dynamics/Dynamic[@Name='IO']/TargetProperty/Property[@Value='{1}']", sCtrlName, (int)targetProperty));
             if (nodeDyn != null)
             {
-                tmp = JVConvert.toBool(XmlUtils.GetXmlNodeAttribute(nodeDyn, "Hide" + keyName), false);
+                bMayStayEmpty = JVConvert.toBool(XmlUtils.GetXmlNodeAttribute(nodeDyn, "Hide" + keyName), false);
 
                 // For the Input target the fixed list below is forced to true whatever the Hide
                 // attribute says.
@@ -587,14 +587,14 @@ namespace Solnolia.JVERCompilerDotNet.Singletons
                     {
                         if( keyName == "Format" || keyName == "Min" || keyName == "Max" || keyName == "Offset" || keyName == "Factor")
                         {
-                            tmp = true;
+                            bMayStayEmpty = true;
                         }
                     }
                     else if (sCtrlType == "COutputNumber" || sCtrlType == "CInputNumber")
                     {
                         if( keyName == "Format")
                         {
-                            tmp = true;
+                            bMayStayEmpty = true;
                         }
                     }
 
@@ -602,9 +602,9 @@ namespace Solnolia.JVERCompilerDotNet.Singletons
 
                 // Only answers backed by a platform node are cached; the default true below is
                 // recomputed each time.
-                m_dictMayStayEmptyDynValues.Add(id, tmp);
+                m_dictMayStayEmptyDynValues.Add(id, bMayStayEmpty);
 
-                return tmp;
+                return bMayStayEmpty;
             }
 
             // Keys the platform does not describe may stay empty.
