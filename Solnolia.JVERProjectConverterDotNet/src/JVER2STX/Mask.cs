@@ -78,7 +78,7 @@ namespace Solnolia.JVERProjectConverterDotNet.JVER2STX
         {
             var objectIds =
                 from macroProperty in this.MaskData.Root.Elements(ResXML.EVENTS).Elements(ResXML.EVENT).Elements(ResXML.SUBEVENTS).Elements(ResXML.EVENT).Elements(ResXML.PROPERTY)
-                where ((XElement)macroProperty).Attribute(ResXML.NAME).Value.Equals(ResXML.MACROS, StringComparison.OrdinalIgnoreCase)
+                where macroProperty.Attribute(ResXML.NAME).Value.Equals(ResXML.MACROS, StringComparison.OrdinalIgnoreCase)
                 select macroProperty;
             foreach (XElement objectId in objectIds)
             {
@@ -100,7 +100,7 @@ namespace Solnolia.JVERProjectConverterDotNet.JVER2STX
         {
             var properties =
                 from property in this.MaskData.Root.Elements(ResXML.EVENTS).Elements(ResXML.EVENT).Elements(ResXML.SUBEVENTS).Elements(ResXML.EVENT).Elements(ResXML.PROPERTY)
-                where ((XElement)property).Attribute(ResXML.NAME).Value.Equals(ResXML.CONDITIONS, StringComparison.OrdinalIgnoreCase)
+                where property.Attribute(ResXML.NAME).Value.Equals(ResXML.CONDITIONS, StringComparison.OrdinalIgnoreCase)
                 select property;
 
             // finally take the tag from the condition string
