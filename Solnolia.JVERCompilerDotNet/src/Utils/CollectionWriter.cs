@@ -114,7 +114,7 @@ namespace Solnolia.JVERCompilerDotNet.Utils
             foreach (var item in listObjects)
             {
                 _writer.Write((int)item.Type);
-                _writer.Write((int)item.RID);
+                _writer.Write(item.RID);
             }
             Close();
         }

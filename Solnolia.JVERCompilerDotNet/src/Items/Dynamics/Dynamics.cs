@@ -767,7 +767,7 @@ public class DynColorChange : Dynamic
             // raw bit pattern. _type tells the runtime how to read it.
             writer.Write(_intFloatUnionLimit.intValue);
             writer.Write(JVConvert.toColorRef(_color));
-            writer.Write((int)_interval);
+            writer.Write(_interval);
             _bitFilter.Save(writer);
             // This field is written for every target, and it is 0 unless a Linux structure path
             // was found.
