@@ -281,7 +281,7 @@ namespace Solnolia.JVERCompilerDotNet.Items.Objects.Variables
             }
             // The value -1 marks an unmappable type. Struct variables are exempt because their
             // type lives in their members.
-            if ((int)Jet32Type == -1 && !(parent is StructVariable))
+            if (Jet32Type == Jet32DataTypes.UNKNOWN && !(parent is StructVariable))
             {
                 Singletons.ErrorLogger.Log(2412, parent.RID, parent.Name); //invalid DataType
             }
@@ -546,7 +546,7 @@ namespace Solnolia.JVERCompilerDotNet.Items.Objects.Variables
                         // For the mapped element type, -1 and PROGRAM_ARRAY end the setup with an
                         // error.
                         Jet32Type = Jet32DataTypeFromStxItemType(type, curitem.StxAccessType);
-                        if ((int)Jet32Type == -1)
+                        if (Jet32Type == Jet32DataTypes.UNKNOWN)
                         {
                             Error = ErrorInfo.InvalidJet32Type;
                             return;
@@ -584,7 +584,7 @@ namespace Solnolia.JVERCompilerDotNet.Items.Objects.Variables
                 }
 
                 Jet32Type = Jet32DataTypeFromStxItemType(item.StxType, item.StxAccessType);
-                if ((int)Jet32Type == -1)
+                if (Jet32Type == Jet32DataTypes.UNKNOWN)
                 {
                     Error = ErrorInfo.InvalidJet32Type;
                 }
