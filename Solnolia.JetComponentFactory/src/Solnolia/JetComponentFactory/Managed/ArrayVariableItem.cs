@@ -170,7 +170,7 @@ namespace Solnolia.JetComponentFactory.Managed
         public override System.ComponentModel.TypeConverter.StandardValuesCollection GetValuesCollection(string strName)
         {
             TypeConverter.StandardValuesCollection valuesColl = null;
-            System.Collections.ArrayList list = null,list1 = null;
+            System.Collections.ArrayList list = null,elementTypes = null;
 
             // The base class is asked first, and any list it returns takes priority over the names
             // handled below.
@@ -180,12 +180,12 @@ namespace Solnolia.JetComponentFactory.Managed
             // Fixed list of four element number types; it does not depend on the source settings.
             if (strName == "ArrayVarType")
             {
-                list1 = new System.Collections.ArrayList();
-                list1.Add(NumberType.Int8);
-                list1.Add(NumberType.Uint8);
-                list1.Add(NumberType.Int16);
-                list1.Add(NumberType.Uint16);
-                valuesColl = new TypeConverter.StandardValuesCollection(list1);
+                elementTypes = new System.Collections.ArrayList();
+                elementTypes.Add(NumberType.Int8);
+                elementTypes.Add(NumberType.Uint8);
+                elementTypes.Add(NumberType.Int16);
+                elementTypes.Add(NumberType.Uint16);
+                valuesColl = new TypeConverter.StandardValuesCollection(elementTypes);
             }
             else if (strName == "Jet32DataTypesColl")
             {
