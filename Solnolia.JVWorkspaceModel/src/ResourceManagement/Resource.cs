@@ -615,7 +615,7 @@ namespace Solnolia.JVWorkspaceModel.ResourceManagement
                 newRow[ResXML.ID] = row[ResXML.ID];
                 newRow[ResXML.TYPE] = row[ResXML.TYPE];
                 newRow[ResXML.MAXLENGTH] = row[ResXML.MAXLENGTH];
-                newRow[ResResourceManagement.DISPLAYGUID] = displayItem.Guid.ToString(); ;
+                newRow[ResResourceManagement.DISPLAYGUID] = displayItem.Guid.ToString();
                 newRow[ResResourceManagement.DISPLAYNAME] = displayItem.Name;
                 DataSetResources.Tables[ResXML.RESOURCES].Rows.Add(newRow);
             }

@@ -29,7 +29,7 @@ namespace Solnolia.JVDotNetApplications.Dialogs.Properties.Deployment
       _propertyPageDeployment.DeploymentTargetChanged += propertyPageDeployment_DeploymentTargetChanged;
       // The event is static, so this page stays reachable from the editor type for as long as the
       // handler is attached.
-      Jet32ScanCANDeviceUITypeEditor.CANDataChanged += OnJet32ScanCANDeviceUITypeEditor_CANDataChanged; ;
+      Jet32ScanCANDeviceUITypeEditor.CANDataChanged += OnJet32ScanCANDeviceUITypeEditor_CANDataChanged;
       PropertyPageControl = _propertyPageDeployment;
     }
 

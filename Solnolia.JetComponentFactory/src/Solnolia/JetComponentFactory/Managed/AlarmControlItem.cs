@@ -61,7 +61,7 @@ public class AlarmControlItem : ObjectPoolItem, IEquatable<AlarmControlItem>
 		}
 		else if (objectPool.WaitUntilLoaded() && objectPool.IsObjectAvailable(id))
 		{
-			result = objectPool.GetObjectPoolItemById(id) as AlarmControlItem;;
+			result = objectPool.GetObjectPoolItemById(id) as AlarmControlItem;
 		}
 		else
 		{

@@ -146,7 +146,7 @@ namespace Solnolia.JetComponentFactory.Managed
                 if (objectInfo != null)
                 {
                     string s = objectInfo.Name;
-                    uint id = objectInfo.ObjectId; ;
+                    uint id = objectInfo.ObjectId;
                     // Entries use the form "id - name", for example "12 - Speed", which the
                     // setters parse back to the id.
                     objects.Add(string.Format("{0} - {1}", id, s));
