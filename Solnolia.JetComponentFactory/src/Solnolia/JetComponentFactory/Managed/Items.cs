@@ -226,9 +226,7 @@ namespace Solnolia.JetComponentFactory.Managed
             {
                 throw new ArgumentNullException("objectPool");
             }
-            ObjectPoolItem item = objectPool.CreateNewObject(NativeObjectType.FillStyles, openEditor);
-
-            return item;
+            return objectPool.CreateNewObject(NativeObjectType.FillStyles, openEditor);
         }
 
         /// <summary>
@@ -350,9 +348,7 @@ namespace Solnolia.JetComponentFactory.Managed
             {
                 throw new ArgumentNullException("objectPool");
             }
-            ObjectPoolItem item = objectPool.CreateNewObject(NativeObjectType.Fonts, openEditor);
-
-            return item;
+            return objectPool.CreateNewObject(NativeObjectType.Fonts, openEditor);
         }
 
         /// <summary>
@@ -532,9 +528,7 @@ namespace Solnolia.JetComponentFactory.Managed
             {
                 throw new ArgumentNullException("objectPool");
             }
-            ObjectPoolItem item = objectPool.CreateNewObject(NativeObjectType.LineStyles, openEditor);
-
-            return item;
+            return objectPool.CreateNewObject(NativeObjectType.LineStyles, openEditor);
         }
 
         /// <summary>

@@ -118,9 +118,7 @@ namespace Solnolia.JetComponentFactory.Managed
         /// <returns>True if it is the same.</returns>
         public virtual bool Equals(NumberVariableItem other)
         {
-            bool result = base.Equals(other);
-
-            return result;
+            return base.Equals(other);
         }
 
         /// <summary>

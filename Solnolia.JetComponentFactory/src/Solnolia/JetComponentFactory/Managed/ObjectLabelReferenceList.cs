@@ -302,9 +302,7 @@ namespace Solnolia.JetComponentFactory.Managed
         {
             get
             {
-                var res = _labelReferences;
-
-                return res;
+                return _labelReferences;
             }
         }
 		#endregion

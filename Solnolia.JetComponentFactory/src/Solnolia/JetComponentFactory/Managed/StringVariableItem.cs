@@ -113,9 +113,7 @@ namespace Solnolia.JetComponentFactory.Managed
 		[return: MarshalAs(UnmanagedType.U1)]
 		public virtual bool Equals (StringVariableItem other)
 		{
-			bool res = base.Equals (other);
-
-			return res;
+			return base.Equals (other);
 		}
 
 		/// <summary>
@@ -141,9 +139,7 @@ namespace Solnolia.JetComponentFactory.Managed
 		[return: MarshalAs(UnmanagedType.U1)]
 		public bool ShouldSerializeResourceID()
 		{
-			bool res = false;
-
-			return res;
+			return false;
 		}
 
         /// <summary>
@@ -152,9 +148,7 @@ namespace Solnolia.JetComponentFactory.Managed
         [return: MarshalAs(UnmanagedType.U1)]
         public bool ShouldSerializeValue()
         {
-            bool res = false;
-
-            return res;
+            return false;
         }
 		#endregion ISerializable
 		#endregion Additional JET-Methods
@@ -177,9 +171,7 @@ namespace Solnolia.JetComponentFactory.Managed
 			{
 				// The property always returns an empty string; it only provides a read-only
 				// "Value" row in the property grid.
-				string res = "";
-
-				return res;
+				return "";
 			}
 		}
 
@@ -189,9 +181,7 @@ namespace Solnolia.JetComponentFactory.Managed
 		[return: MarshalAs(UnmanagedType.U1)]
 		public bool ShouldSerializeValueDisabled()
 		{
-			bool res = false;
-
-			return res;
+			return false;
 		}
 		#endregion ReadOnly Properties
 
@@ -229,9 +219,7 @@ namespace Solnolia.JetComponentFactory.Managed
 		[return: MarshalAs(UnmanagedType.U1)]
 		public bool ShouldSerializeValueFromResource()
 		{
-			bool res = false;
-
-			return res;
+			return false;
 		}
 
 		/// <summary>
@@ -287,9 +275,7 @@ namespace Solnolia.JetComponentFactory.Managed
 		[return: MarshalAs(UnmanagedType.U1)]
 		public bool ShouldSerializeLength()
 		{
-			bool res = false;
-
-			return res;
+			return false;
 		}
 
 		/// <summary>
@@ -322,9 +308,7 @@ namespace Solnolia.JetComponentFactory.Managed
 		[return: MarshalAs(UnmanagedType.U1)]
 		public bool ShouldSerializeSourceMaxLen()
 		{
-			bool res = false;
-
-			return res;
+			return false;
 		}
 		#endregion Visible Properties
 		#endregion Properties

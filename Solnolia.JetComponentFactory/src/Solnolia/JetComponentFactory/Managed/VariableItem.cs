@@ -185,9 +185,7 @@ namespace Solnolia.JetComponentFactory.Managed
         [return: MarshalAs(UnmanagedType.U1)]
         public bool ShouldSerializeComment()
         {
-            bool bResult = false;
-
-            return bResult;
+            return false;
         }
 
         /// <summary>
@@ -197,9 +195,7 @@ namespace Solnolia.JetComponentFactory.Managed
         [return: MarshalAs(UnmanagedType.U1)]
         public bool ShouldSerializeGroup()
         {
-            bool bResult = false;
-
-            return bResult;
+            return false;
         }
 
         /// <summary>
@@ -209,9 +205,7 @@ namespace Solnolia.JetComponentFactory.Managed
         [return: MarshalAs(UnmanagedType.U1)]
         public bool ShouldSerializeSourceLocationString()
         {
-            bool bResult = false;
-
-            return bResult;
+            return false;
         }
 
         /// <summary>
@@ -221,9 +215,7 @@ namespace Solnolia.JetComponentFactory.Managed
         [return: MarshalAs(UnmanagedType.U1)]
         public bool ShouldSerializeSourceLocationReadOnly()
         {
-            bool bResult = false;
-
-            return bResult;
+            return false;
         }
 
         /// <summary>
@@ -256,9 +248,7 @@ namespace Solnolia.JetComponentFactory.Managed
         [return: MarshalAs(UnmanagedType.U1)]
         public bool ShouldSerializeSourceOpcUaScopeName()
         {
-            bool bResult = false;
-
-            return bResult;
+            return false;
         }
 
         /// <summary>
@@ -268,9 +258,7 @@ namespace Solnolia.JetComponentFactory.Managed
         [return: MarshalAs(UnmanagedType.U1)]
         public bool ShouldSerializeSourceOpcUaEndpoint()
         {
-            bool bResult = false;
-
-            return bResult;
+            return false;
         }
 
         /// <summary>
@@ -280,9 +268,7 @@ namespace Solnolia.JetComponentFactory.Managed
         [return: MarshalAs(UnmanagedType.U1)]
         public bool ShouldSerializeSourceOpcUaNodeId()
         {
-            bool bResult = false;
-
-            return bResult;
+            return false;
         }
 
         /// <summary>
@@ -292,9 +278,7 @@ namespace Solnolia.JetComponentFactory.Managed
         [return: MarshalAs(UnmanagedType.U1)]
         public bool ShouldSerializeSourceOpcUaDataType()
         {
-            bool bResult = false;
-
-            return bResult;
+            return false;
         }
 
         /// <summary>
@@ -304,9 +288,7 @@ namespace Solnolia.JetComponentFactory.Managed
         [return: MarshalAs(UnmanagedType.U1)]
         public bool ShouldSerializeSourceUseTagDBLink()
         {
-            bool bResult = false;
-
-            return bResult;
+            return false;
         }
 
         /// <summary>
@@ -316,9 +298,7 @@ namespace Solnolia.JetComponentFactory.Managed
         [return: MarshalAs(UnmanagedType.U1)]
         public bool ShouldSerializeSourceUseTagDBLinkReadOnly()
         {
-            bool bResult = false;
-
-            return bResult;
+            return false;
         }
 
         /// <summary>
@@ -328,9 +308,7 @@ namespace Solnolia.JetComponentFactory.Managed
         [return: MarshalAs(UnmanagedType.U1)]
         public bool ShouldSerializeSourceTagDBLink()
         {
-            bool bResult = false;
-
-            return bResult;
+            return false;
         }
 
         /// <summary>
@@ -346,9 +324,7 @@ namespace Solnolia.JetComponentFactory.Managed
             // The text is always empty. The entry is only there to show the link slot in the grid.
             get
             {
-                string strReturn = "";
-
-                return strReturn;
+                return "";
             }
         }
 
@@ -359,9 +335,7 @@ namespace Solnolia.JetComponentFactory.Managed
         [return: MarshalAs(UnmanagedType.U1)]
         public bool ShouldSerializeSourceTagDBLinkDisabled()
         {
-            bool bResult = false;
-
-            return bResult;
+            return false;
         }
 
         /// <summary>
@@ -371,9 +345,7 @@ namespace Solnolia.JetComponentFactory.Managed
         [return: MarshalAs(UnmanagedType.U1)]
         public bool ShouldSerializeSourceHardwareString()
         {
-            bool bResult = false;
-
-            return bResult;
+            return false;
         }
         
         [Browsable(true)]
@@ -406,9 +378,7 @@ namespace Solnolia.JetComponentFactory.Managed
         [return: MarshalAs(UnmanagedType.U1)]
         public bool ShouldSerializeSourceHardwareFromTagDB()
         {
-            bool bResult = false;
-
-            return bResult;
+            return false;
         }
 
         /// <summary>
@@ -441,9 +411,7 @@ namespace Solnolia.JetComponentFactory.Managed
         [return: MarshalAs(UnmanagedType.U1)]
         public bool ShouldSerializeSourceUseTagDBHardware()
         {
-            bool bResult = false;
-
-            return bResult;
+            return false;
         }
 
         /// <summary>
@@ -459,9 +427,7 @@ namespace Solnolia.JetComponentFactory.Managed
             // The text is always empty. It only fills the controller option slot in the grid.
             get
             {
-                string strReturn = "";
-
-                return strReturn;
+                return "";
             }
         }
 
@@ -472,9 +438,7 @@ namespace Solnolia.JetComponentFactory.Managed
         [return: MarshalAs(UnmanagedType.U1)]
         public bool ShouldSerializeSourceUseTagDBHardwareDisabled()
         {
-            bool bResult = false;
-
-            return bResult;
+            return false;
         }
 
         /// <summary>
@@ -484,9 +448,7 @@ namespace Solnolia.JetComponentFactory.Managed
         [return: MarshalAs(UnmanagedType.U1)]
         public bool ShouldSerializeSourceUpdateInterval()
         {
-            bool bResult = false;
-
-            return bResult;
+            return false;
         }
 
         /// <summary>
@@ -496,9 +458,7 @@ namespace Solnolia.JetComponentFactory.Managed
         [return: MarshalAs(UnmanagedType.U1)]
         public bool ShouldSerializeSourceIsIndirect()
         {
-            bool bResult = false;
-
-            return bResult;
+            return false;
         }
 
         [System.ComponentModel.Browsable(true)]
@@ -533,9 +493,7 @@ namespace Solnolia.JetComponentFactory.Managed
         [return: MarshalAs(UnmanagedType.U1)]
         public bool ShouldSerializeSourceMin()
         {
-            bool bResult = false;
-
-            return bResult;
+            return false;
         }
 
         /// <summary>
@@ -545,9 +503,7 @@ namespace Solnolia.JetComponentFactory.Managed
         [return: MarshalAs(UnmanagedType.U1)]
         public bool ShouldSerializeSourceMax()
         {
-            bool bResult = false;
-
-            return bResult;
+            return false;
         }
         
         /// <summary>
@@ -557,9 +513,7 @@ namespace Solnolia.JetComponentFactory.Managed
         [return: MarshalAs(UnmanagedType.U1)]
         public bool ShouldSerializeSourceVarTypeString()
         {
-            bool bResult = false;
-
-            return bResult;
+            return false;
         }
 
         /// <summary>
@@ -569,9 +523,7 @@ namespace Solnolia.JetComponentFactory.Managed
         [return: MarshalAs(UnmanagedType.U1)]
         public bool ShouldSerializeSourceVarLocalizationString()
         {
-            bool bResult = false;
-
-            return bResult;
+            return false;
         }
 
         /// <summary>
@@ -599,9 +551,7 @@ namespace Solnolia.JetComponentFactory.Managed
         [return: MarshalAs(UnmanagedType.U1)]
         public bool ShouldSerializeSourceVarLocalizationStringReadOnly()
         {
-            bool bResult = false;
-
-            return bResult;
+            return false;
         }
 
         /// <summary>
@@ -611,9 +561,7 @@ namespace Solnolia.JetComponentFactory.Managed
         [return: MarshalAs(UnmanagedType.U1)]
         public bool ShouldSerializeSourceNumber()
         {
-            bool bResult = false;
-
-            return bResult;
+            return false;
         }
 
         /// <summary>
@@ -656,9 +604,7 @@ namespace Solnolia.JetComponentFactory.Managed
         [return: MarshalAs(UnmanagedType.U1)]
         public bool ShouldSerializeSourceAddressFromTagDB()
         {
-            bool bResult = false;
-
-            return bResult;
+            return false;
         }
 
         /// <summary>
@@ -668,9 +614,7 @@ namespace Solnolia.JetComponentFactory.Managed
         [return: MarshalAs(UnmanagedType.U1)]
         public bool ShouldSerializeSourceBitNumber()
         {
-            bool bResult = false;
-
-            return bResult;
+            return false;
         }
 
         /// <summary>
@@ -680,9 +624,7 @@ namespace Solnolia.JetComponentFactory.Managed
         [return: MarshalAs(UnmanagedType.U1)]
         public bool ShouldSerializeSourceOffset()
         {
-            bool bResult = false;
-
-            return bResult;
+            return false;
         }
 
         /// <summary>
@@ -692,9 +634,7 @@ namespace Solnolia.JetComponentFactory.Managed
         [return: MarshalAs(UnmanagedType.U1)]
         public bool ShouldSerializeSourceSize()
         {
-            bool bResult = false;
-
-            return bResult;
+            return false;
         }
 
         [Browsable(true)]
@@ -707,18 +647,14 @@ namespace Solnolia.JetComponentFactory.Managed
             get
             {
                 // Always 0. The grid shows the size as disabled.
-                int Result = 0;
-
-                return Result;
+                return 0;
             }
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public bool ShouldSerializeSourceSizeDisabled()
         {
-            bool bResult = false;
-
-            return bResult;
+            return false;
         }
 
         /// <summary>
@@ -728,9 +664,7 @@ namespace Solnolia.JetComponentFactory.Managed
         [return: MarshalAs(UnmanagedType.U1)]
         public bool ShouldSerializeSourceDimensions()
         {
-            bool bResult = false;
-
-            return bResult;
+            return false;
         }
 
         [Browsable(true)]
@@ -743,18 +677,14 @@ namespace Solnolia.JetComponentFactory.Managed
             get
             {
                 // Always empty. The grid shows the dimensions as disabled.
-                string strReturn = "";
-
-                return strReturn;
+                return "";
             }
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public bool ShouldSerializeSourceDimensionsDisabled()
         {
-            bool bResult = false;
-
-            return bResult;
+            return false;
         }
 
         /// <summary>
