@@ -34,7 +34,7 @@ namespace Solnolia.Common.JetViewSystem.TagDbFile {
         /// The value is in milliseconds (1000), not ticks. It serves as both the timer period and
         /// the sleep step in StopReloding.
         /// </summary>
-        private static readonly long TicksForReloadingTimer = (long) TimeSpan.FromSeconds(1).TotalMilliseconds; // only watch 1 second for changes
+        private static readonly long MillisecondsForReloadingTimer = (long) TimeSpan.FromSeconds(1).TotalMilliseconds; // only watch 1 second for changes
         private bool _isInReloading;
         private Dictionary<string, IStxBaseItem> _dictItems;
 
@@ -165,12 +165,12 @@ namespace Solnolia.Common.JetViewSystem.TagDbFile {
                 if (_isInReloading == false) {
                     lock (_lock) {
                         if (_isInReloading == false) {
-                            _timer.Change((int)TicksForReloadingTimer, -1);
+                            _timer.Change((int)MillisecondsForReloadingTimer, -1);
                             return true;
                         }
                     }
                 }
-                Thread.Sleep((int)TicksForReloadingTimer);
+                Thread.Sleep((int)MillisecondsForReloadingTimer);
             }
             return false;
         }
@@ -181,10 +181,10 @@ namespace Solnolia.Common.JetViewSystem.TagDbFile {
         /// </summary>
         public void StartWatchingForFileChanges() {
             if (_timer == null) {
-                _timer = new Timer(OnTimerLookForFileChanges, null, TicksForReloadingTimer, TicksForReloadingTimer);
+                _timer = new Timer(OnTimerLookForFileChanges, null, MillisecondsForReloadingTimer, MillisecondsForReloadingTimer);
             }
             else {
-                _timer.Change((int) TicksForReloadingTimer, (int) TicksForReloadingTimer);
+                _timer.Change((int) MillisecondsForReloadingTimer, (int) MillisecondsForReloadingTimer);
             }
         }
 
