@@ -113,18 +113,18 @@ namespace Solnolia.Common.Components.TagDBDataTypes
         /// <returns></returns>
         public bool SetComparer(SortingParameter sorting, bool sortAscending)
         {
-            Func<IStxBaseItem, IStxBaseItem, int> dummy;
+            Func<IStxBaseItem, IStxBaseItem, int> newComparer;
             switch (sorting)
             {
                 case SortingParameter.Name:
                     {
                         if (sortAscending)
                         {
-                            dummy = AscendingNameSorter;
+                            newComparer = AscendingNameSorter;
                         }
                         else
                         {
-                            dummy = DescendingNameSorter;
+                            newComparer = DescendingNameSorter;
                         }
 
                         break;
@@ -134,11 +134,11 @@ namespace Solnolia.Common.Components.TagDBDataTypes
                     {
                         if (sortAscending)
                         {
-                            dummy = AscendingAddressSorter;
+                            newComparer = AscendingAddressSorter;
                         }
                         else
                         {
-                            dummy = DescendingAddressSorter;
+                            newComparer = DescendingAddressSorter;
                         }
 
                         break;
@@ -148,20 +148,20 @@ namespace Solnolia.Common.Components.TagDBDataTypes
                 // ascending flag says.
                 default:
                     {
-                        dummy = this.StandardNameSorter;
+                        newComparer = this.StandardNameSorter;
                         break;
                     }
             }
 
             // Returns true only when the sorter actually changed. The check is repeated under the
             // lock so that two concurrent callers do not both report a change.
-            if (dummy != this._activeComparer)
+            if (newComparer != this._activeComparer)
             {
                 lock (this._syncObject)
                 {
-                    if (dummy != this._activeComparer)
+                    if (newComparer != this._activeComparer)
                     {
-                        this._activeComparer = dummy;
+                        this._activeComparer = newComparer;
                         return true;
                     }
                 }
