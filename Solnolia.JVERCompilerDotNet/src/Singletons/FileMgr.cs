@@ -195,7 +195,7 @@ namespace Solnolia.JVERCompilerDotNet.Singletons {
 					if (!m_listNonExistingFiles.Contains(nRID))
 						if (!System.IO.File.Exists(fileHolder.SourcePath))
 						{
-							ErrorLogger.Log((int)CompilerError.IMAGE_FILE_NOT_FOUND, parent.RID, fileHolder.SourcePath);
+							ErrorLogger.Log(CompilerError.IMAGE_FILE_NOT_FOUND, parent.RID, fileHolder.SourcePath);
 							m_listNonExistingFiles.Add(fileHolder.RID);
 						}
 				}

@@ -333,7 +333,7 @@ namespace Solnolia.JVERCompilerDotNet.Items.Objects
 
         // A tag with an update interval below 1 was skipped above, so this division never uses
         // zero.
-        double nominal_rate = (double)data_length / (double)tag_item.UpdateInterval.toDouble();
+        double nominal_rate = (double)data_length / tag_item.UpdateInterval.toDouble();
 
         // messure not TGA Key Tag
         maxSize += nominal_rate;
