@@ -108,7 +108,7 @@ namespace Solnolia.JVERCompilerDotNet.Singletons
             {
                 if (File.Exists(m_sSourcePath) == false)
                 {
-                    ErrorLogger.Log(2702, 0, m_sSourcePath);
+                    ErrorLogger.Log(CompilerError.IMAGE_FILE_NOT_FOUND_1, 0, m_sSourcePath);
                     return false;
                 }
                 if (!FileMgr.IsValidLinuxFileName(m_sSourcePath))
@@ -118,7 +118,7 @@ namespace Solnolia.JVERCompilerDotNet.Singletons
                     if (!FileMgr.WasReportedInvalid(m_sSourcePath))
                     {
                         FileMgr.AddReportedInvalid(m_sSourcePath);
-                        ErrorLogger.Log(2705, 0, m_sSourcePath);
+                        ErrorLogger.Log(CompilerError.INVALID_IMAGE_FILE_NAME, 0, m_sSourcePath);
                     }
                     return false;
                 }
@@ -136,13 +136,13 @@ namespace Solnolia.JVERCompilerDotNet.Singletons
                 File.Copy(m_sSourcePath, m_sTargetPath);
                 if (File.Exists(m_sTargetPath) == false)
                 {
-                    ErrorLogger.Log(2703, 0, m_sTargetPath);
+                    ErrorLogger.Log(CompilerError.IMAGE_FILE_NOT_FOUND_2, 0, m_sTargetPath);
                     return false;
                 }
             }
             catch
             {
-                ErrorLogger.Log(2703, 0, m_sSourcePath);
+                ErrorLogger.Log(CompilerError.IMAGE_FILE_NOT_FOUND_2, 0, m_sSourcePath);
                 return false;
             }
 
