@@ -400,7 +400,7 @@ namespace Solnolia.JVERCompilerDotNet.Items
 
         public void Save(CompilerStreamWriter writer)
         {
-            var cWrite = new ObjectWriter(writer, ItemType.UserLevelItem, m_Parent.GetUserLevelItemRID(this));
+            var objWriter = new ObjectWriter(writer, ItemType.UserLevelItem, m_Parent.GetUserLevelItemRID(this));
 
             // Type
             writer.Write((int)m_Type);
@@ -408,7 +408,7 @@ namespace Solnolia.JVERCompilerDotNet.Items
             // Value
             writer.Write(m_nValue);
 
-            cWrite.Close();
+            objWriter.Close();
         }
     }
 }

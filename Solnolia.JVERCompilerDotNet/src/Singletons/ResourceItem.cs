@@ -150,10 +150,10 @@ namespace Solnolia.JVERCompilerDotNet.Singletons
     {
       // The ObjectWriter wraps the type and value written here. It must be closed after them so
       // the item record is completed.
-      var buffer = new ObjectWriter(writer, ItemType.ResourceItem, RuntimeId, 1);
+      var objWriter = new ObjectWriter(writer, ItemType.ResourceItem, RuntimeId, 1);
       writer.Write((int)ResourceType);
       writer.WriteText(ResourceValue);
-      buffer.Close();
+      objWriter.Close();
     }
 
     #endregion
