@@ -256,21 +256,21 @@ namespace Solnolia.JVERCompilerDotNet.Items.Objects.Macros
                 return;
             }
 
-            var params1 = sCmdLine.Split(',');
+            var cmdLineParts = sCmdLine.Split(',');
 
             //Command = CallSTCFunction("right",1,'R')
-            if (params1.Length > 0)
+            if (cmdLineParts.Length > 0)
             {
                 // Strips the command name and the opening bracket, e.g. "CallSTXFunctionEx(right"
                 // becomes "right"; with no arguments the closing bracket is stripped too.
-                params1[0] = params1[0].Replace(_name, " ");
-                params1[0] = params1[0].Replace('(', ' ');
-                if (params1.Length == 1)
+                cmdLineParts[0] = cmdLineParts[0].Replace(_name, " ");
+                cmdLineParts[0] = cmdLineParts[0].Replace('(', ' ');
+                if (cmdLineParts.Length == 1)
                 {
-                    params1[0] = params1[0].Replace(')', ' ');
+                    cmdLineParts[0] = cmdLineParts[0].Replace(')', ' ');
                 }
 
-                var functionName = params1[0].Trim();
+                var functionName = cmdLineParts[0].Trim();
 
                 SetParam(0, functionName);
             }
@@ -278,20 +278,20 @@ namespace Solnolia.JVERCompilerDotNet.Items.Objects.Macros
             //CallSTCFunction("right",1,'R')
 
             bool bOK = true;
-            for (var i = 1; i < params1.Length; i++)
+            for (var i = 1; i < cmdLineParts.Length; i++)
             {
                 var nVarIndex = 0;
                 // A trailing name without a type is skipped.
-                if (params1.Length > i + 1)//VarName + VarType exists
+                if (cmdLineParts.Length > i + 1)//VarName + VarType exists
                 {
-                    var szVarName = params1[i].Trim();
+                    var szVarName = cmdLineParts[i].Trim();
                     i++; //Advance to VarType
                     // Only the last type holds the closing bracket, e.g. "int)" becomes "int".
-                    if (i == params1.Length - 1)
+                    if (i == cmdLineParts.Length - 1)
                     {
-                        params1[i] = params1[i].Replace(')', ' ');
+                        cmdLineParts[i] = cmdLineParts[i].Replace(')', ' ');
                     }
-                    var szVarType = params1[i].Trim();
+                    var szVarType = cmdLineParts[i].Trim();
 
                     //VarName
                     AddParam("VarName" + nVarIndex.ToString(CultureInfo.InvariantCulture), CompilerValueType.String, true);
