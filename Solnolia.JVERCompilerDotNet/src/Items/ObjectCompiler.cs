@@ -1134,7 +1134,7 @@ namespace Solnolia.JVERCompilerDotNet.Items
         /// </summary>
         public bool VerifyTagAndVarIDRanges()
         {
-            bool berror = true;
+            bool bValid = true;
             // IDs are compared as ints against the variables' RIDs.
             List<int> lstTagIDS = VarTagSourceMgr.GetVarSourceIDList();
             foreach (VariableBase varBase in m_listVariables)
@@ -1143,12 +1143,12 @@ namespace Solnolia.JVERCompilerDotNet.Items
                 // error message.
                 if (lstTagIDS.Contains(varBase.RID))
                 {
-                    berror = false;
+                    bValid = false;
                     break;
                 }
             }
 
-            if (!berror)
+            if (!bValid)
             {
                 // Both minima start at VarTagSourceMgr.MinID, so a reported minimum is never above
                 // it. The maxima start at 0, so negative IDs never raise them.
@@ -1185,7 +1185,7 @@ namespace Solnolia.JVERCompilerDotNet.Items
                     new object[] {minTagID, maxTagID, minVarID, maxVarID});
             }
 
-            return berror;
+            return bValid;
         }
 
         #endregion
