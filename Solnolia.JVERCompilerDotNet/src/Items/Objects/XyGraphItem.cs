@@ -130,16 +130,16 @@ namespace Solnolia.JVERCompilerDotNet.Items.Objects
             _lineWidth = XmlUtils.GetXmlNodeAttribute(_xmlNode, "LineWidth").toInt();
 
             // line visible (optional attribute existing since V5.0)
-            string sTmp = XmlUtils.GetXmlNodeAttribute(_xmlNode, "LineVisibility");
+            string sLineVisibility = XmlUtils.GetXmlNodeAttribute(_xmlNode, "LineVisibility");
             // An older project may have no LineVisibility attribute; it then defaults to visible.
-            if (string.IsNullOrEmpty(sTmp)) 
+            if (string.IsNullOrEmpty(sLineVisibility)) 
             {
-                sTmp = "true";
+                sLineVisibility = "true";
             }
 
-            LineVisibility = new DynValue(null, sTmp, _parent);
+            LineVisibility = new DynValue(null, sLineVisibility, _parent);
             // A string value is accepted only when it parses as a bool.
-            if (LineVisibility.Type == CompilerValueType.String && !sTmp.CanConvertToBool())
+            if (LineVisibility.Type == CompilerValueType.String && !sLineVisibility.CanConvertToBool())
             {
                 ErrorLogger.Log(3502, parent.RID, _name, "Visibility");
             }

@@ -335,27 +335,27 @@ namespace Solnolia.JVERCompilerDotNet.Items.Objects.Macros
                 return;
             }
 
-            string szTemp = sCmdLine.Substring(index + "ConditionalExitMacro".Length);
-            szTemp = szTemp.TrimStart('(').TrimEnd(')');
+            string szCondition = sCmdLine.Substring(index + "ConditionalExitMacro".Length);
+            szCondition = szCondition.TrimStart('(').TrimEnd(')');
 
             string sOperand1 = "", sOperand2 = "";
             string sOperation = "=";
 
-            index = szTemp.IndexOfAny("=!<>".ToCharArray());
-            if (index > -1 && (index < (szTemp.Length - 1)))
+            index = szCondition.IndexOfAny("=!<>".ToCharArray());
+            if (index > -1 && (index < (szCondition.Length - 1)))
             {
                 // Spaces around the operator are optional: "x = 5" and "x=5" both give "x" here.
-                sOperand1 = szTemp.Substring(0, index).Trim();
-                if (szTemp[index + 1] == '=')
+                sOperand1 = szCondition.Substring(0, index).Trim();
+                if (szCondition[index + 1] == '=')
                 {
-                    sOperation = szTemp.Substring(index, 2);
+                    sOperation = szCondition.Substring(index, 2);
                     // Spaces after the operator are trimmed too, e.g. "a >= b" gives "b".
-                    sOperand2 = szTemp.Substring(index + 2).Trim();
+                    sOperand2 = szCondition.Substring(index + 2).Trim();
                 }
                 else
                 {
-                    sOperation = szTemp.Substring(index, 1);
-                    sOperand2 = szTemp.Substring(index + 1).Trim();
+                    sOperation = szCondition.Substring(index, 1);
+                    sOperand2 = szCondition.Substring(index + 1).Trim();
                 }
             }
 
