@@ -44,7 +44,7 @@ namespace Solnolia.JVWorkspaceModel.VersionCompatibility
             CompatibilityItem item;
             if (_dictItems.ContainsKey(strFilepathAsKey))
             {
-                item = (CompatibilityItem)_dictItems[strFilepathAsKey];
+                item = _dictItems[strFilepathAsKey];
             }
             else
             {
