@@ -3907,8 +3907,7 @@ namespace Solnolia.JVWorkspaceModel
 			JVProjectItem project = this.GetProjectFromGuid(guidProject);
 			if (project == null)
 			{
-				IEnumerator refEnum = new ArrayList().GetEnumerator();
-				return refEnum;
+				return new ArrayList().GetEnumerator();
 			}
 
 			List<ObjectPoolItem> referencedObjectItems = project.GetReferencedObjectsForAlarm();
