@@ -78,8 +78,7 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService
             {
                 // A snapshot is enumerated so callers can iterate while other threads add or
                 // remove controls.
-                var enumerator = EventControlPropertiesList.ToList().GetEnumerator();
-                return enumerator;
+                return EventControlPropertiesList.ToList().GetEnumerator();
             }
         }
 
@@ -87,8 +86,7 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService
         {
             lock (_syncObject)
             {
-                var enumerator = EventControlPropertiesList.ToList().GetEnumerator();
-                return enumerator;
+                return EventControlPropertiesList.ToList().GetEnumerator();
             }
         }
 
