@@ -344,8 +344,7 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService
         {
             // CloseOutput is false because the calling using block owns and disposes the
             // FileStream.
-            var settings = new XmlWriterSettings() { Indent = true, CloseOutput = false };
-            return settings;
+            return new XmlWriterSettings() { Indent = true, CloseOutput = false };
         }
 
         public void CreateNewFile()
