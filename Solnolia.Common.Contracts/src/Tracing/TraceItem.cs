@@ -47,7 +47,7 @@ namespace Solnolia.Common.Contracts.Tracing
         /// </summary>
         public TraceItem(string message)
             : this(new TraceEventCache(), Process.GetCurrentProcess().MainModule.ModuleName,
-                   0, 0, message, null)
+                   TraceEventType_None, MessageID_None, message, null)
         {
         }
 
