@@ -534,13 +534,11 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService
                                 List<ObjectPoolItem> resourceList;
                                 if (dictionaryResourceIdToObjectPoolItem.TryGetValue(strValue, out resourceList))
                                 {
-                                    // The ObjectPoolObject cast throws if the stored object is not
-                                    // an ObjectPoolItem.
-                                    resourceList.Add((ObjectPoolItem)eventList.ObjectPoolObject);
+                                    resourceList.Add(eventList.ObjectPoolObject);
                                 }
                                 else
                                 {
-                                    resourceList = new List<ObjectPoolItem> { (ObjectPoolItem)eventList.ObjectPoolObject };
+                                    resourceList = new List<ObjectPoolItem> { eventList.ObjectPoolObject };
                                     dictionaryResourceIdToObjectPoolItem.Add(strValue, resourceList);
                                 }
                             }
