@@ -100,15 +100,15 @@ namespace Solnolia.JetComponentFactory.Managed
             bool isLoaded = objectPool.WaitUntilLoaded();
 
             // Fetch the NumberVariableItem from the cache
-            NumberVariableItem wst = null;
+            NumberVariableItem yourItem = null;
             // A failed load or an id belonging to another type yields null, not the empty item, so
             // callers must handle both results.
             if (isLoaded == true)
             {
-                wst = objectPool.GetObjectPoolItemById(id) as NumberVariableItem;
+                yourItem = objectPool.GetObjectPoolItemById(id) as NumberVariableItem;
             }
 
-            return wst;
+            return yourItem;
         }
 
         /// <summary>
