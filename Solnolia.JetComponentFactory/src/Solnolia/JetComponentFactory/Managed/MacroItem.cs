@@ -264,10 +264,10 @@ namespace Solnolia.JetComponentFactory.Managed
                     newVarItem = (sender as VariableItem);
                     if (newVarItem != null)
                     {
-                        EventHandler<MacroCodeChangedByReferencedObjectEventArgs> macroCodeChangedByReferencedObject2 = this.MacroCodeChangedByReferencedObject;
-                        if (macroCodeChangedByReferencedObject2 != null)
+                        EventHandler<MacroCodeChangedByReferencedObjectEventArgs> macroCodeChangedByReferencedObject = this.MacroCodeChangedByReferencedObject;
+                        if (macroCodeChangedByReferencedObject != null)
                         {
-                            macroCodeChangedByReferencedObject2(this, new MacroCodeChangedByReferencedObjectEventArgs(newVarItem, e.PropertyName));
+                            macroCodeChangedByReferencedObject(this, new MacroCodeChangedByReferencedObjectEventArgs(newVarItem, e.PropertyName));
                         }
                     }
                 }
