@@ -96,14 +96,14 @@ namespace Solnolia.JetUserManagementDotNet
             {
                 return;
             }
-            string strPass1 = m_TextBoxPassword.Text;
+            string strPass = m_TextBoxPassword.Text;
             // The password is stored only in encrypted form, keyed by the user name.
             // ChangePasswordForm encrypts the typed old password the same way to compare it, so
-            // both places must pass the same name and direction. The result overwrites strPass1
+            // both places must pass the same name and direction. The result overwrites strPass
             // through the ref argument.
-            JetUserManagementEncryption.Encryption.StringCrypt(strPass1, m_TextBoxUserName.Text, ref strPass1, JetUserManagementEncryption.Encryption.CryptDirectionType.CryptDirectionEncrypt);
+            JetUserManagementEncryption.Encryption.StringCrypt(strPass, m_TextBoxUserName.Text, ref strPass, JetUserManagementEncryption.Encryption.CryptDirectionType.CryptDirectionEncrypt);
             JetLevel jetlevel = m_ComboBoxLevel.SelectedItem as JetLevel;
-            m_JetUserManagement.JetUserDictionary.AddJetUser(m_TextBoxUserName.Text, strPass1, jetlevel.Level);
+            m_JetUserManagement.JetUserDictionary.AddJetUser(m_TextBoxUserName.Text, strPass, jetlevel.Level);
             // Read back from the dictionary so User returns the entry as stored.
             User = m_JetUserManagement.JetUserDictionary[m_TextBoxUserName.Text];
             DialogResult = DialogResult.OK;
