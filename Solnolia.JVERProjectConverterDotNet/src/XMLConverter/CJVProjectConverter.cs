@@ -1560,7 +1560,7 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
 
         private void AddResourceLanguageToProject(XmlNode languagesNode, ResourceLanguage resourceLanguage)
         {
-            var languageNode = (XmlElement)Document.CreateElement(ResXML.ITEM);
+            var languageNode = Document.CreateElement(ResXML.ITEM);
             var attribute = Document.CreateAttribute(ResXML.NAME);
             attribute.Value = resourceLanguage.Name;
             languageNode.Attributes.Append(attribute);
@@ -1747,7 +1747,7 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
                 // the same node twice.
                 if (!activeResources || !_activeResourcesDictionary.ContainsKey(relativePath))
                 {
-                    var resourceNode = (XmlElement)Document.CreateElement(ResXML.ITEM);
+                    var resourceNode = Document.CreateElement(ResXML.ITEM);
                     resourcesNode.AppendChild(resourceNode);
 
                     var attribute = Document.CreateAttribute(ResXML.PATH);
