@@ -496,20 +496,20 @@ namespace Solnolia.JVERProjectConverterDotNet.JVER2STX
                             if (!string.IsNullOrEmpty(commandName) && commandsWithDisplayTypeParameter.Contains(commandName))
                             {
                                 //find parameter code in macro command
-                                int index1 = sCodeLineTemp.LastIndexOf('(');
-						        int index2 = sCodeLineTemp.LastIndexOf(')');
+                                int openParenIndex = sCodeLineTemp.LastIndexOf('(');
+						        int closeParenIndex = sCodeLineTemp.LastIndexOf(')');
 
-                                // index1 > 0 requires at least one character before the last '('
+                                // openParenIndex > 0 requires at least one character before the last '('
                                 // on the line. A missing or misordered pair of parentheses leaves
                                 // the line unchanged.
-                                if (index1 > 0 && index2 > index1)
+                                if (openParenIndex > 0 && closeParenIndex > openParenIndex)
                                 {
                                     string parameter = "";
 
-                                    if ((index2 - index1) > 1)
+                                    if ((closeParenIndex - openParenIndex) > 1)
                                     {
                                         //get parameter content
-                                        parameter = sCodeLineTemp.Substring(index1 + 1, (index2 - index1)).Trim();
+                                        parameter = sCodeLineTemp.Substring(openParenIndex + 1, (closeParenIndex - openParenIndex)).Trim();
                                     }
 
                                     string addString = "\"DefaultDisplay\"";
@@ -520,7 +520,7 @@ namespace Solnolia.JVERProjectConverterDotNet.JVER2STX
                                     changed = true;
 
                                     //insert the new parameter
-                                    sCodeLineTemp = sCodeLineTemp.Substring(0, index2) + addString + sCodeLineTemp.Substring(index2);
+                                    sCodeLineTemp = sCodeLineTemp.Substring(0, closeParenIndex) + addString + sCodeLineTemp.Substring(closeParenIndex);
                                 }
                             }
 
