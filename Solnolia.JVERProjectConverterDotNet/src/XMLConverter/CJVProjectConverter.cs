@@ -2177,10 +2177,10 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
             {
                 //read the graphics.jvi file for screen type
                 var path = visualisationChild.Attribute(ResXML.PATH).Value;
-                var str = JetFileUtils.MakeAbsolutePath(fullProjectPath, path);
-                if (File.Exists(str) && string.Compare(new FileInfo(str).Extension, ResFile.EXT_JVI, StringComparison.InvariantCultureIgnoreCase) == 0)
+                var absolutePath = JetFileUtils.MakeAbsolutePath(fullProjectPath, path);
+                if (File.Exists(absolutePath) && string.Compare(new FileInfo(absolutePath).Extension, ResFile.EXT_JVI, StringComparison.InvariantCultureIgnoreCase) == 0)
                 {
-                    var xDTemp = XDocument.Load(str);
+                    var xDTemp = XDocument.Load(absolutePath);
                     if (xDTemp.Root != null)
                     {
                         var elements = xDTemp.Root.Elements(ResXML.PROPERTYSHEETS).Elements(ResXML.PROPERTYSHEET).Where(p => p.Attribute(ResXML.NAME).Value.Equals(ResXML.GENERAL)).Elements(ResXML.PROPERTY).Where(p => p.Attribute(ResXML.NAME).Value.Equals(ResXML.MASKTYPE));
