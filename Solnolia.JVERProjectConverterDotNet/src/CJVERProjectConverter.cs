@@ -75,8 +75,7 @@ namespace Solnolia.JVERProjectConverterDotNet
 
             CreateBackupZip(strProjectFullFileName);
             var converter = new Jver2StxConverter(strProjectFullFileName, newPlatform);
-            var result = converter.DoConvertJver2Stx();
-            return result;
+            return converter.DoConvertJver2Stx();
         }
 
         public bool DoConvertJVER2STXVector(string strProjectFullFileName, PlatformType newPlatform)
@@ -152,8 +151,7 @@ namespace Solnolia.JVERProjectConverterDotNet
 
             CreateBackupZip(strProjectFullFileName);
             var converter = new VG2LinuxConverter(strProjectFullFileName, newPlatform);
-            var result = converter.DoConvert();
-            return result;
+            return converter.DoConvert();
         }
 
         private bool DoConvertAddAnimationParameterForCmd(string strProjectFullFileName, PlatformType platform)
@@ -996,8 +994,7 @@ namespace Solnolia.JVERProjectConverterDotNet
 
             // A project root without a platform id attribute throws here, because Value is read
             // without a null check.
-            var result = JVConvert.ConvertTo<PlatformType>(projectDoc.Root.Attribute(Solnolia.Common.DataTypes.Resources.ResXML.PLATFORMID).Value);
-            return result;
+            return JVConvert.ConvertTo<PlatformType>(projectDoc.Root.Attribute(Solnolia.Common.DataTypes.Resources.ResXML.PLATFORMID).Value);
         }
 
         private bool ConvertUnsupportedProject(string strProjectFullFileName, PlatformType platformType)
