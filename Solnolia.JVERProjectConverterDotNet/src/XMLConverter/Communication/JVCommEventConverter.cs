@@ -166,10 +166,10 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter.Communication
                     else
                     {
                         //Tag not resolved
-                        string res = XmlUtils.GetPropertyValue(nodeSubEvent, ResXML.NAME);
+                        string subEventName = XmlUtils.GetPropertyValue(nodeSubEvent, ResXML.NAME);
                         // An unresolved tag is logged with the sub-event name and the condition
                         // keeps the tag, so the conversion goes on with the remaining sub-events.
-                        this.Log(JVMessagetype.Error, string.Format(ResErrMsg.CANNOT_CONVERT_TAG_IN_EVENT, tag, res));
+                        this.Log(JVMessagetype.Error, string.Format(ResErrMsg.CANNOT_CONVERT_TAG_IN_EVENT, tag, subEventName));
                     }
                 }
             }
