@@ -13,8 +13,8 @@ namespace Solnolia.JVWorkspaceView.TreeViewBase
     [ComVisible(false)]
     public class JVTreeItemComparer : IComparer<JVItemBase>
     {
-        private Dictionary<WorkspaceItemType, int> m_dictSortOrder1;
-        private Dictionary<MaskType, int> m_dictSortOrder2;
+        private Dictionary<WorkspaceItemType, int> m_dictItemTypeSortOrder;
+        private Dictionary<MaskType, int> m_dictMaskTypeSortOrder;
 
         public JVTreeItemComparer()
         {
@@ -24,23 +24,23 @@ namespace Solnolia.JVWorkspaceView.TreeViewBase
         /// <summary>
         /// Ranks start at 1 in list order; a type that appears twice keeps its later rank.
         /// </summary>
-        public JVTreeItemComparer(List<WorkspaceItemType> listSortOrder1, List<MaskType> listSortOrder2, MaskSorting maskSorting)
+        public JVTreeItemComparer(List<WorkspaceItemType> listItemTypeSortOrder, List<MaskType> listMaskTypeSortOrder, MaskSorting maskSorting)
         {
-            m_dictSortOrder1 = new Dictionary<WorkspaceItemType, int>();
-            m_dictSortOrder2 = new Dictionary<MaskType, int>();
+            m_dictItemTypeSortOrder = new Dictionary<WorkspaceItemType, int>();
+            m_dictMaskTypeSortOrder = new Dictionary<MaskType, int>();
 
             _maskSorting = maskSorting;
 
             int number = 1;
-            foreach(WorkspaceItemType i in listSortOrder1)
+            foreach(WorkspaceItemType i in listItemTypeSortOrder)
             {
-                m_dictSortOrder1[i] = number++;
+                m_dictItemTypeSortOrder[i] = number++;
             }
 
             number = 1;
-            foreach (MaskType i in listSortOrder2)
+            foreach (MaskType i in listMaskTypeSortOrder)
             {
-                m_dictSortOrder2[i] = number++;
+                m_dictMaskTypeSortOrder[i] = number++;
             }
         }
 
@@ -61,7 +61,7 @@ namespace Solnolia.JVWorkspaceView.TreeViewBase
 
         public int Compare(JVItemBase x, JVItemBase y)
         {
-            if (m_dictSortOrder1 != null)
+            if (m_dictItemTypeSortOrder != null)
             {
                 var xJVFileItem = x as JVFileItem;
                 var yJVFileItem = y as JVFileItem;
@@ -73,11 +73,11 @@ namespace Solnolia.JVWorkspaceView.TreeViewBase
                     int x1 = int.MaxValue;
                     int y1 = int.MaxValue;
 
-                    if (m_dictSortOrder1.ContainsKey(xJVFileItem.ItemType))
-                        x1 = m_dictSortOrder1[xJVFileItem.ItemType];
+                    if (m_dictItemTypeSortOrder.ContainsKey(xJVFileItem.ItemType))
+                        x1 = m_dictItemTypeSortOrder[xJVFileItem.ItemType];
 
-                    if (m_dictSortOrder1.ContainsKey(yJVFileItem.ItemType))
-                        y1 = m_dictSortOrder1[yJVFileItem.ItemType];
+                    if (m_dictItemTypeSortOrder.ContainsKey(yJVFileItem.ItemType))
+                        y1 = m_dictItemTypeSortOrder[yJVFileItem.ItemType];
 
                     // same item type
 
@@ -91,11 +91,11 @@ namespace Solnolia.JVWorkspaceView.TreeViewBase
                             int xMask = int.MaxValue;
                             int yMask = int.MaxValue;
 
-                            if (m_dictSortOrder2.ContainsKey(xJVFileItem.MaskType))
-                                xMask = m_dictSortOrder2[xJVFileItem.MaskType];
+                            if (m_dictMaskTypeSortOrder.ContainsKey(xJVFileItem.MaskType))
+                                xMask = m_dictMaskTypeSortOrder[xJVFileItem.MaskType];
 
-                            if (m_dictSortOrder2.ContainsKey(yJVFileItem.MaskType))
-                                yMask = m_dictSortOrder2[yJVFileItem.MaskType];
+                            if (m_dictMaskTypeSortOrder.ContainsKey(yJVFileItem.MaskType))
+                                yMask = m_dictMaskTypeSortOrder[yJVFileItem.MaskType];
 
                             // compare by target list order
                             if (xMask != yMask)
