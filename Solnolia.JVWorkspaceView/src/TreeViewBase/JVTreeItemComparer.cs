@@ -70,18 +70,18 @@ namespace Solnolia.JVWorkspaceView.TreeViewBase
                 {
                     // Types not in the list get int.MaxValue, so they sort after every listed type
                     // and tie with each other.
-                    int x1 = int.MaxValue;
-                    int y1 = int.MaxValue;
+                    int xItemTypeRank = int.MaxValue;
+                    int yItemTypeRank = int.MaxValue;
 
                     if (m_dictItemTypeSortOrder.ContainsKey(xJVFileItem.ItemType))
-                        x1 = m_dictItemTypeSortOrder[xJVFileItem.ItemType];
+                        xItemTypeRank = m_dictItemTypeSortOrder[xJVFileItem.ItemType];
 
                     if (m_dictItemTypeSortOrder.ContainsKey(yJVFileItem.ItemType))
-                        y1 = m_dictItemTypeSortOrder[yJVFileItem.ItemType];
+                        yItemTypeRank = m_dictItemTypeSortOrder[yJVFileItem.ItemType];
 
                     // same item type
 
-                    if (x1 == y1)
+                    if (xItemTypeRank == yItemTypeRank)
                     {
                         int fileExtResult = xJVFileItem.FileExtension.CompareTo(yJVFileItem.FileExtension);
 
@@ -146,7 +146,7 @@ namespace Solnolia.JVWorkspaceView.TreeViewBase
                     else
                     {
                         // different item type
-                        if (x1 <= y1)
+                        if (xItemTypeRank <= yItemTypeRank)
                             return -1;
                         else
                             return 1;
