@@ -254,11 +254,11 @@ namespace Solnolia.JVWorkspaceView.VariableView
                     {
                         string valueString = null;
                         ResourceType type = default(ResourceType);
-                        int x = 0;
+                        int maxLength = 0;
                         // For a resource-backed value the shown text is the resource's text in the
                         // active language, not the variable's own value.
                         Model.Instance.GetResourceManager(GetObjectPool().GetProjectGuid()).
-                            GetResourceValueForActiveLanguage(opVarAccessor.ResourceId, out valueString, out type, out x);
+                            GetResourceValueForActiveLanguage(opVarAccessor.ResourceId, out valueString, out type, out maxLength);
                         row["Value"] = valueString;
                     }
                 break;
