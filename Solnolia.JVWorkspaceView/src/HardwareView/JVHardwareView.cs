@@ -817,10 +817,10 @@ namespace Solnolia.JVWorkspaceView.HardwareView
           ToolStripMenuItem menuEntry = sender as ToolStripMenuItem;
           if (menuEntry == null)
           {
-            MenuItem menuEntry2 = sender as MenuItem;
-            if (menuEntry2 != null)
+            MenuItem menuItem = sender as MenuItem;
+            if (menuItem != null)
             {
-              sCommand = menuEntry2.Tag as string;
+              sCommand = menuItem.Tag as string;
             }
           }
           else
