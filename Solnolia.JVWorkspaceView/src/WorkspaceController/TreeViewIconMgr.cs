@@ -31,7 +31,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
             if (item is JVCameraItem) return Properties.Resources.Camera;
             if (item is JVCameraListItem) return Properties.Resources.CameraList;
 
-            // JV348923 - handling of object tree item type
+            // handling of object tree item type
             var objectItem = item as JVObjectItem;
             // Object tree items carry their own icon, so no lookup by item type is made for them.
             if (objectItem != null) return objectItem.ObjectIcon;
