@@ -638,7 +638,7 @@ namespace NormeTra.UaClient
                         case StatusCodes.BadIdentityTokenRejected:
                         case StatusCodes.BadIdentityTokenInvalid:
                         case StatusCodes.BadUserSignatureInvalid:
-                        case 0x80860000:
+                        case StatusCodes.BadSecureChannelClosed:
                         case 0x80C60000:
                             reconnect = false;
                             break;
