@@ -296,7 +296,7 @@ namespace NormeTra.UaClient {
                             settings.OperationTimeout = (int)WatchdogTimeout;
                             // Zero diagnostics masks asks for no diagnostic info, which keeps the
                             // periodic poll small.
-                            settings.DiagnosticsMasks = (DiagnosticsMasks)0;
+                            settings.DiagnosticsMasks = DiagnosticsMasks.None;
 
                             // now set the watchdog pending status to true and initiate the async read via SessionClient.
                             lock (m_lock)
