@@ -371,11 +371,11 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
 
             if (theItem.GetType() == typeof(JVLanguageItem) && theItem is JVLanguageItem language)
             {
-                // Despite its name, this flag is true when the language is not the active one, so
+                // This flag is true when the language is not the active one, so
                 // the command is offered only for non-active languages. The names are compared
                 // with a case-sensitive ordinal Equals.
-                var isActive = !language.ResourceLanguage.Name.Equals(language.Project.ActiveResourceLanguage.Name);
-                SetToolStripItemEnabled(menu, "SetAsActiveResourceLanguage", isActive);
+                var isInactive = !language.ResourceLanguage.Name.Equals(language.Project.ActiveResourceLanguage.Name);
+                SetToolStripItemEnabled(menu, "SetAsActiveResourceLanguage", isInactive);
                 return;
             }
             
