@@ -516,9 +516,9 @@ namespace NormeTra.UaClient
         {
             // Any result that is not this operation's state type, including null, is rejected as a
             // null argument.
-            GetDictionaryAsyncState rooState = result as GetDictionaryAsyncState;
+            GetDictionaryAsyncState ar = result as GetDictionaryAsyncState;
 
-            if (rooState == null)
+            if (ar == null)
             {
                 throw new ArgumentNullException("result");
             }
@@ -527,7 +527,7 @@ namespace NormeTra.UaClient
             // WaitForComplete.
             AsyncResultBase.WaitForComplete(result);
 
-            return rooState.Dictionary;
+            return ar.Dictionary;
 		}
 
 		/// <summary>
@@ -843,16 +843,16 @@ namespace NormeTra.UaClient
         /// <exception cref="ArgumentNullException">Thrown if <paramref name="result" /> is null.</exception>
         public DataTypeDescription EndGetDescriptionFromEncoding(IAsyncResult result)
         {
-            GetDescriptionFromEncodingAsyncState rooState = result as GetDescriptionFromEncodingAsyncState;
+            GetDescriptionFromEncodingAsyncState ar = result as GetDescriptionFromEncodingAsyncState;
 
-            if (rooState == null)
+            if (ar == null)
             {
                 throw new ArgumentNullException("result");
             }
 
             AsyncResultBase.WaitForComplete(result);
 
-            return rooState.Description;
+            return ar.Description;
         }
 
 		/// <summary>
@@ -1314,9 +1314,9 @@ namespace NormeTra.UaClient
         /// <exception cref="ArgumentNullException">Thrown if <paramref name="result" /> is null.</exception>
         public DataTypeDescription EndGetDescriptionFromDataType(IAsyncResult result)
         {
-            GetDescriptionFromEncodingAsyncState rooState = result as GetDescriptionFromEncodingAsyncState;
+            GetDescriptionFromEncodingAsyncState ar = result as GetDescriptionFromEncodingAsyncState;
 
-            if (rooState == null)
+            if (ar == null)
             {
                 throw new ArgumentNullException("result");
             }
@@ -1324,9 +1324,9 @@ namespace NormeTra.UaClient
             AsyncResultBase.WaitForComplete(result);
 
             // convert from relative to absolute id.
-            rooState.Description.DataTypeId = rooState.DataTypeId.ToNodeId(Session.NamespaceUris);
+            ar.Description.DataTypeId = ar.DataTypeId.ToNodeId(Session.NamespaceUris);
 
-            return rooState.Description;
+            return ar.Description;
         }
 
         /// <summary>
@@ -1549,16 +1549,16 @@ namespace NormeTra.UaClient
         /// <exception cref="ArgumentNullException">Thrown if <paramref name="result" /> is null.</exception>
         public GenericEncodeableObject EndParseValue(IAsyncResult result)
         {
-            ParseValueAsyncState rooState = result as ParseValueAsyncState;
+            ParseValueAsyncState ar = result as ParseValueAsyncState;
 
-            if (rooState == null)
+            if (ar == null)
             {
                 throw new ArgumentNullException("result");
             }
 
             AsyncResultBase.WaitForComplete(result);
 
-            return rooState.Result;
+            return ar.Result;
         }
 		
 		/// <summary>
