@@ -301,12 +301,12 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
             try
             {
                 IntPtr rawObjPtr = IntPtr.Zero;
-                Guid projectElector = Guid.Empty;
+                Guid projectGuid = Guid.Empty;
 
                 if (node.Tag is JVObjectItem)
                 {
                     JVObjectItem item = node.Tag as JVObjectItem;
-                    projectElector = item.Project.Guid;
+                    projectGuid = item.Project.Guid;
                     rawObjPtr = item.RawObjectPtr;
                     baseItem = item;
                 }
@@ -318,7 +318,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
                         // other file nodes behave like empty space.
                         if (item.ItemType == WorkspaceItemType.Folder && item.RawObjectPtr != IntPtr.Zero)
                         {
-                            projectElector = item.Project.Guid;
+                            projectGuid = item.Project.Guid;
                             rawObjPtr = item.RawObjectPtr;
                             baseItem = item;
                         }
@@ -346,9 +346,9 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
 
                 // The host is asked for an image only for object items and folder items that carry
                 // a raw pointer, and only while tooltips are enabled.
-                if ((projectElector != Guid.Empty) && (rawObjPtr != IntPtr.Zero) && EnableTooltip)
+                if ((projectGuid != Guid.Empty) && (rawObjPtr != IntPtr.Zero) && EnableTooltip)
                 {
-                    IntPtr tooltipImagePtr = Model.Instance.ComSink.GetTooltipRawImage(projectElector, rawObjPtr);
+                    IntPtr tooltipImagePtr = Model.Instance.ComSink.GetTooltipRawImage(projectGuid, rawObjPtr);
                     if (tooltipImagePtr != IntPtr.Zero)
                     {
                         // The GDI bitmap handle from the host is freed right after the Bitmap is
@@ -368,8 +368,8 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
                 var ctrlSink = JVWorkspaceController.Instance.ComSink;
                 if (ctrlSink != null)
                 {
-                    if ((projectElector != Guid.Empty) && (rawObjPtr != IntPtr.Zero))
-                         ctrlSink.OnMouseOverObjectItem(projectElector, rawObjPtr);
+                    if ((projectGuid != Guid.Empty) && (rawObjPtr != IntPtr.Zero))
+                         ctrlSink.OnMouseOverObjectItem(projectGuid, rawObjPtr);
                     else ctrlSink.OnMouseOverObjectItem(Guid.Empty, IntPtr.Zero);
                 }
 
