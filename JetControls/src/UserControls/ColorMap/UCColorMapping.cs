@@ -234,10 +234,10 @@ namespace Solnolia.Controls.UserControls.ColorMap
 
         void NodeMappedColorTextWithDottedButtonValueNeeded(object sender, NodeControlValueEventArgs e)
         {
-            var ma = e.Node.Tag as ColorMappingData;
-            if (ma != null)
+            var colorMapping = e.Node.Tag as ColorMappingData;
+            if (colorMapping != null)
             {
-                e.Value = ma.ColorMapped;
+                e.Value = colorMapping.ColorMapped;
             }
         }
 
@@ -246,11 +246,11 @@ namespace Solnolia.Controls.UserControls.ColorMap
         /// </summary>
         void NodeMappedColorTextWithDottedButtonValuePushed(object sender, NodeControlValueEventArgs e)
         {
-            var ma = e.Node.Tag as ColorMappingData;
+            var colorMapping = e.Node.Tag as ColorMappingData;
             var color = e.Value as JetColor;
 
-            if (ma != null && color != null)
-                ma.ColorMapped = color;
+            if (colorMapping != null && color != null)
+                colorMapping.ColorMapped = color;
         }
 
         public event EventHandler<EventArgs> ColorChanged;
