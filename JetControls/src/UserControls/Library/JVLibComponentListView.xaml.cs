@@ -357,7 +357,7 @@ namespace Solnolia.Controls.UserControls.Library
 
             var memstream = data.GetData("JetViewSoft-DragInfo-XML") as MemoryStream;
 
-            var temp = GuiThread.GuiThread.GetJvsComponentXml(memstream);
+            var controlXml = GuiThread.GuiThread.GetJvsComponentXml(memstream);
 
             var bitmapSource = dataObject.GetImage();
 
@@ -379,7 +379,7 @@ namespace Solnolia.Controls.UserControls.Library
                     graphics.Clear(System.Drawing.SystemColors.Window);
                     graphics.DrawImage(bitmap, 0, 0);
 
-                    FireCreateControlEvent(libComposite, temp, new_bitmap);
+                    FireCreateControlEvent(libComposite, controlXml, new_bitmap);
                 }
             }
         }
