@@ -50,7 +50,7 @@ public class DisplayListViewItem : ListViewItem, IDisposable
                 }
 
                 // Index 0 is the placeholder added by the static constructor.
-                if (imageIndex < 0) imageIndex = 0;
+                if (imageIndex < 0) imageIndex = (int)StaticListViewImages.NoImage;
 
                 return (new DisplayListViewItem(display, imageIndex, thumbnail));
             }
@@ -72,7 +72,7 @@ public class DisplayListViewItem : ListViewItem, IDisposable
         // to that index.
         m_StaticListViewImages = new Bitmap[1];
         {
-            m_StaticListViewImages[0] = StaticFunctions.ScaleToFixedSize(Resources.NoDisplayImage, m_MaxImageSize, Color.White);
+            m_StaticListViewImages[(int)StaticListViewImages.NoImage] = StaticFunctions.ScaleToFixedSize(Resources.NoDisplayImage, m_MaxImageSize, Color.White);
         }
 
         //Create the image list & Insert all loaded images
@@ -92,7 +92,7 @@ public class DisplayListViewItem : ListViewItem, IDisposable
     {
         m_DisplayTemplate = display;
         // An item without a thumbnail keeps the shared placeholder bitmap.
-        m_Image = (image == null) ? m_StaticListViewImages[0]  : image;
+        m_Image = (image == null) ? m_StaticListViewImages[(int)StaticListViewImages.NoImage]  : image;
         
         Name = display.Name;
     }
