@@ -128,7 +128,7 @@ namespace Solnolia.Controls.UserControls.PropertyGrid.PropertyBuffer
 
             // Flags equal to zero means a plain colour; any flag, even one unrelated to colour,
             // switches to the custom colour editor.
-            if (row.Flags == 0)
+            if (row.Flags == PropertyFlags.FLAG_NONE)
             {
                 propertySpec = new PropertySpec(row, row.Name, typeof(JetColor), categoryName, row.Description, row.ObjCurrentValue, typeof(JetStandardColorUITypeEditor).AssemblyQualifiedName, typeof(JetColorConverter).AssemblyQualifiedName);
             }
