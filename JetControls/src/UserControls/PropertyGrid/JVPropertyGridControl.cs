@@ -615,7 +615,7 @@ namespace Solnolia.Controls.UserControls.PropertyGrid
               xyGraphPropertyGridHelper.CategoryName,
               nativeObjectPtrs.GetEnumerator(),
               "Items",
-              1004,
+              (int)XYGraphDispid.Items,
               sData,
               null,
               out changed);
