@@ -2891,7 +2891,7 @@ namespace Solnolia.Controls.UserControls.PropertyGrid
         return;
       }
 
-      int nativeInt;
+      int nResult;
       object inObject = e.Value;
 
       // must used copied row (copied from original initialized row)
@@ -2993,7 +2993,7 @@ namespace Solnolia.Controls.UserControls.PropertyGrid
       // so the host sees each distinct change once.
       if (IsPropertyChangeTrackerChanged(specDescriptor, inObject))
       {
-        PropertyGridSink.OnPropertyChange(row.Category, specDescriptor.PropertySpec.Category, nativeObjectPtrs.GetEnumerator(), row.Name, row.Dispid, inObject, row.ObjExtraInfo, out nativeInt);
+        PropertyGridSink.OnPropertyChange(row.Category, specDescriptor.PropertySpec.Category, nativeObjectPtrs.GetEnumerator(), row.Name, row.Dispid, inObject, row.ObjExtraInfo, out nResult);
       }
     }
 
@@ -3061,9 +3061,9 @@ namespace Solnolia.Controls.UserControls.PropertyGrid
         XmlUtils.CreateAndAppendProperty(firstNode, "Italic", fnt.Italic ? "1" : "0");
         XmlUtils.CreateAndAppendProperty(firstNode, "Underline", fnt.Underline ? "1" : "0");
         XmlUtils.CreateAndAppendProperty(firstNode, "Strikeout", fnt.Strikeout ? "1" : "0");
-        int nCopy;
+        int nResult;
         // The font XML replaces the cell value. ObjExtraInfo is passed as null for fonts.
-        PropertyGridSink.OnPropertyChange(row.Category, descriptor.PropertySpec.Category, objectPtrs.GetEnumerator(), row.Name, row.Dispid, fontXml.OuterXml, null, out nCopy);
+        PropertyGridSink.OnPropertyChange(row.Category, descriptor.PropertySpec.Category, objectPtrs.GetEnumerator(), row.Name, row.Dispid, fontXml.OuterXml, null, out nResult);
       }
     }
 
