@@ -65,7 +65,7 @@ namespace Solnolia.Controls.UserControls.PropertyGrid.JetUITyeEditor
             // otherwise the value comes back unchanged.
             if (jetAttrib != null)
             {
-                Attribute[] attribs1 = new Attribute[] { new JetObjectPropertyAttribute(ObjectProperties.None) };
+                Attribute[] attribs = new Attribute[] { new JetObjectPropertyAttribute(ObjectProperties.None) };
                 // set property descriptor of instance to ObjectProperties.None
                 ICustomTypeDescriptor targetTypeDescriptor = context.Instance as ICustomTypeDescriptor;
 
@@ -76,7 +76,7 @@ namespace Solnolia.Controls.UserControls.PropertyGrid.JetUITyeEditor
 
                 // The returned collection is discarded; the sub-entries are found again later
                 // through GetProperties(null).
-                targetTypeDescriptor.GetProperties(attribs1);
+                targetTypeDescriptor.GetProperties(attribs);
                 
                 // get actual values for font size, color, bold, italic and underline
                 GetFontAndColorFromObjectProperties(context, value, out Font font, out JetColor color);
