@@ -448,10 +448,10 @@ namespace Solnolia.Controls.Dialogs.DeviceUpdater
                 JVIPAdressList tmp = new JVIPAdressList() { IPAdressArray = new List<JVIPAdress>() };
                 foreach (object o in _lbOtherDevices.Items)
                 {
-                    JVIPAdress foo = o as JVIPAdress;
-                    if (foo != null)
+                    JVIPAdress ipAdress = o as JVIPAdress;
+                    if (ipAdress != null)
                     {
-                        tmp.IPAdressArray.Add(foo);
+                        tmp.IPAdressArray.Add(ipAdress);
                     }
                 }
                 Settings.Default.UpdateDeviceLastIPList = tmp;
@@ -584,8 +584,8 @@ namespace Solnolia.Controls.Dialogs.DeviceUpdater
             // added twice only selects the existing entry.
             CabFile itemFound = (from ListViewItem item in _listViewCabFiles.Items 
                                  select item.Tag as CabFile 
-                                 into foo 
-                                 where foo != null && foo.Equals(cabfileItem) 
+                                 into cfItem 
+                                 where cfItem != null && cfItem.Equals(cabfileItem) 
                                  select cabfileItem).FirstOrDefault();
             if (itemFound == null)
             {
