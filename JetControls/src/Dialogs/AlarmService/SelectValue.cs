@@ -56,8 +56,7 @@ namespace Solnolia.Controls.Dialogs.AlarmService
             var dlg = new DlgSelectSTXVariable(project, path, 71);
             if (dlg.ShowDialog() == DialogResult.OK && !string.IsNullOrEmpty(dlg.ReturnValue))
             {
-                var value = VariableValue.Create(dlg.ReturnValue, project);
-                return value;
+                return VariableValue.Create(dlg.ReturnValue, project);
             }
             return null;
         }
@@ -69,8 +68,7 @@ namespace Solnolia.Controls.Dialogs.AlarmService
             var dlg = new DlgSelectResource(guid);
             if (DialogResult.OK.Equals(dlg.ShowDialog()))
             {
-                var value = ResourceValue.CreateUnchecked(dlg.ResourceId, Model.Instance.GetProjectFromGuid(guid));
-                return value;
+                return ResourceValue.CreateUnchecked(dlg.ResourceId, Model.Instance.GetProjectFromGuid(guid));
             }
             return null;
         }
