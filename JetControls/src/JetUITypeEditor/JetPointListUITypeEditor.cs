@@ -43,8 +43,7 @@ namespace Solnolia.Controls.JetUITypeEditor
             Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
             try
             {
-                object retValue = InternalEditValue(context, provider, value);
-                return retValue;
+                return InternalEditValue(context, provider, value);
             }
             finally
             {
