@@ -207,8 +207,7 @@ namespace Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.DataMode
 
         public OpcUaDataModel Clone()
         {
-            OpcUaDataModel    opcModel      = new OpcUaDataModel( this );
-            return opcModel;
+            return new OpcUaDataModel( this );
         }
 
         public void RegisterRefreshNode(OpcUaDataNode node)
@@ -534,8 +533,7 @@ namespace Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.DataMode
             if ( node == null )
                 return null;
 
-            OpcUaDataNode foundNode = node.FindNodeByFullname(names, 0);
-            return foundNode;
+            return node.FindNodeByFullname(names, 0);
         }
 
         public override void ShutDown()
