@@ -137,8 +137,7 @@ namespace Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.DataMode
 
       // Path is lowercased and '/' turned into '\', so "C:/A/x.db" and "c:\a\X.db" in one project
       // give the same key.
-      string key = project.Guid.ToString() + "|" + tagDbFile.FullFilePath.ToLower().Replace('/', '\\');
-      return key;
+      return project.Guid.ToString() + "|" + tagDbFile.FullFilePath.ToLower().Replace('/', '\\');
     }
 
     public override string CreateDragDropData(List<BaseDataNode> nodes)
