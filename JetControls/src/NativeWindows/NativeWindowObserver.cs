@@ -21,7 +21,7 @@ namespace Solnolia.Controls.NativeWindows
 		/// </summary>
 		protected override void WndProc(ref Message m)
 		{
-			switch ((WindowMessages)(uint)m.Msg)
+			switch ((WindowMessages)m.Msg)
 			{
 			case WindowMessages.WM_MBUTTONDOWN:
 			case WindowMessages.WM_MOUSEWHEEL:
