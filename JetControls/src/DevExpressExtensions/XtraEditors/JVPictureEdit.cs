@@ -65,7 +65,7 @@ namespace Solnolia.Controls.DevExpressExtensions.XtraEditors
         /// </summary>
         public JVPictureEdit(Svg.SvgDocument svgDoc)
         {
-            Image = (Image)svgDoc.Draw();
+            Image = svgDoc.Draw();
         }
 
         private void InitBackgroundOptions()
