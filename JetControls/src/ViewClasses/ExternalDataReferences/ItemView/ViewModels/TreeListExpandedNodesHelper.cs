@@ -24,7 +24,7 @@ namespace Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.ViewMode
         {
             get
             {
-                return ((FrameworkElement)AssociatedObject).Tag as BaseDataModel;
+                return AssociatedObject.Tag as BaseDataModel;
             }
         }
         protected override void OnAttached()
