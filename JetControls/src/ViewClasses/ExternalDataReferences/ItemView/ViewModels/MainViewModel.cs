@@ -281,7 +281,7 @@ namespace Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.ViewMode
 
                 //Display all external references for the selected project
                 MTObservableCollection<ExternalDataReferenceItem> values;
-                if (m_dictAllExternalDataReferences.TryGetValue(((JVWorkspaceItemBase)projectItem.JVProjectItem).Guid, out values))
+                if (m_dictAllExternalDataReferences.TryGetValue(projectItem.JVProjectItem.Guid, out values))
                 {
                     ExternalDataReferences = values;
                 }
@@ -308,10 +308,10 @@ namespace Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.ViewMode
     private void OnRepositoryChanged(BaseDataModel dataModel, Solnolia.JVWorkspaceModel.Workspace.Project.JVProjectItem jvProject, bool wasAddeded)
     {
         MTObservableCollection<ExternalDataReferenceItem> dataReferences;
-        if (m_dictAllExternalDataReferences.TryGetValue(((JVWorkspaceItemBase)jvProject).Guid, out dataReferences) == false)
+        if (m_dictAllExternalDataReferences.TryGetValue(jvProject.Guid, out dataReferences) == false)
         {
             dataReferences = new MTObservableCollection<ExternalDataReferenceItem>();
-            m_dictAllExternalDataReferences[((JVWorkspaceItemBase)jvProject).Guid] = dataReferences;
+            m_dictAllExternalDataReferences[jvProject.Guid] = dataReferences;
         }
 
         //Check if item is already added
