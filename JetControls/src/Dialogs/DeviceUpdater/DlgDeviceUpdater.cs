@@ -349,19 +349,19 @@ namespace Solnolia.Controls.Dialogs.DeviceUpdater
 
             _cbCreateAutorunStorageCard.Checked = Settings.Default.UpdateDeviceCreateAutoRun;
 
-            JVIPAdressList tmp = Settings.Default.UpdateDeviceLastIPList;
-            if (tmp != null && tmp.IPAdressArray != null && tmp.IPAdressArray.Count > 0)
+            JVIPAdressList ipAdressList = Settings.Default.UpdateDeviceLastIPList;
+            if (ipAdressList != null && ipAdressList.IPAdressArray != null && ipAdressList.IPAdressArray.Count > 0)
             {
-                foreach (JVIPAdress device in tmp.IPAdressArray)
+                foreach (JVIPAdress device in ipAdressList.IPAdressArray)
                 {
                     _lbOtherDevices.Items.Add(device);
                 }
                 // A stored index past the end of the list, for example after devices were removed,
                 // falls back to the first entry.
-                uint iTmp = Settings.Default.UpdateDeviceLastIPListLAstSelectedIndex;
-                if (iTmp < _lbOtherDevices.Items.Count)
+                uint iLastSelectedIndex = Settings.Default.UpdateDeviceLastIPListLAstSelectedIndex;
+                if (iLastSelectedIndex < _lbOtherDevices.Items.Count)
                 {
-                    _lbOtherDevices.SelectedIndex = (int)iTmp;
+                    _lbOtherDevices.SelectedIndex = (int)iLastSelectedIndex;
                 }
                 else
                 {
@@ -445,16 +445,16 @@ namespace Solnolia.Controls.Dialogs.DeviceUpdater
             // With an empty device list the old saved list is left untouched.
             if (_lbOtherDevices.Items.Count > 0)
             {
-                JVIPAdressList tmp = new JVIPAdressList() { IPAdressArray = new List<JVIPAdress>() };
+                JVIPAdressList ipAdressList = new JVIPAdressList() { IPAdressArray = new List<JVIPAdress>() };
                 foreach (object o in _lbOtherDevices.Items)
                 {
                     JVIPAdress ipAdress = o as JVIPAdress;
                     if (ipAdress != null)
                     {
-                        tmp.IPAdressArray.Add(ipAdress);
+                        ipAdressList.IPAdressArray.Add(ipAdress);
                     }
                 }
-                Settings.Default.UpdateDeviceLastIPList = tmp;
+                Settings.Default.UpdateDeviceLastIPList = ipAdressList;
 
                 // A missing selection is saved as index 0.
                 if (_lbOtherDevices.SelectedIndex >= 0)
