@@ -107,12 +107,12 @@ namespace Solnolia.Controls.Dialogs.MacroCmdDialogs
             // Removes the command name and the surrounding spaces and parentheses. For example,
             // PLAYSOUND("sounds/beep.wav", -5, x) leaves "sounds/beep.wav" as the file, -5 as the
             // loops value and x as the display.
-            var tmp = MacroCommandLine.Replace(ResMacros.PLAYSOUND, string.Empty);
-            tmp = tmp.Trim(new[] {' ', '(', ')'});
+            var parameterText = MacroCommandLine.Replace(ResMacros.PLAYSOUND, string.Empty);
+            parameterText = parameterText.Trim(new[] {' ', '(', ')'});
 
             // A plain comma split is used, so the line needs at least two parts. With fewer parts,
             // the file stays empty and the loops value stays at 1.
-            var split = tmp.Split(',');
+            var split = parameterText.Split(',');
             if (split.Length >= 2)
             {
                 sText = split[0].Trim('"');
