@@ -150,10 +150,10 @@ namespace Solnolia.Controls.Dialogs.DlgSelectDynVariable.SelectSTXVariable
                 return _varItem;
             if(_varItem != null)
                 return _varItem;
-            for(JVVarTreeNode tmp = _parent; tmp != null; tmp = tmp._parent)
+            for(JVVarTreeNode ancestor = _parent; ancestor != null; ancestor = ancestor._parent)
             {
-                if(tmp.VarItem != null)
-                    return tmp.VarItem;
+                if(ancestor.VarItem != null)
+                    return ancestor.VarItem;
             }
             return null;
         }
@@ -281,9 +281,9 @@ namespace Solnolia.Controls.Dialogs.DlgSelectDynVariable.SelectSTXVariable
             get
             {
                 string result = Name;
-                for (JVVarTreeNode tmp = _parent; tmp != null; tmp = tmp._parent)
+                for (JVVarTreeNode ancestor = _parent; ancestor != null; ancestor = ancestor._parent)
                 {
-                    result = tmp.Name + "->" + result;
+                    result = ancestor.Name + "->" + result;
                 }
                 return result;
             }
@@ -299,10 +299,10 @@ namespace Solnolia.Controls.Dialogs.DlgSelectDynVariable.SelectSTXVariable
                     return "";
 
                 string result = Name;
-                for (JVVarTreeNode tmp = _parent; tmp != null; tmp = tmp._parent)
+                for (JVVarTreeNode ancestor = _parent; ancestor != null; ancestor = ancestor._parent)
                 {
-                    if(tmp._parent != null)
-                        result = tmp.Name + "->" + result;
+                    if(ancestor._parent != null)
+                        result = ancestor.Name + "->" + result;
                 }
                 return result;
             }
@@ -391,15 +391,15 @@ namespace Solnolia.Controls.Dialogs.DlgSelectDynVariable.SelectSTXVariable
                 {
                     if(_TagDBItem != null)
                        result = _TagDBItem.DisplayName;
-                    for (JVVarTreeNode tmp = _parent; tmp != null; tmp = tmp._parent)
+                    for (JVVarTreeNode ancestor = _parent; ancestor != null; ancestor = ancestor._parent)
                     {
-                        if (tmp.VarItem != null)
+                        if (ancestor.VarItem != null)
                         {
-                            result = "@" + tmp.VarItem.ObjectId + " - " + tmp.VarItem.Name + "->" + result;
+                            result = "@" + ancestor.VarItem.ObjectId + " - " + ancestor.VarItem.Name + "->" + result;
                         }
-                        else if (tmp.TagDBItem != null)
+                        else if (ancestor.TagDBItem != null)
                         {
-                            result = tmp.TagDBItem.DisplayName + "->" + result;
+                            result = ancestor.TagDBItem.DisplayName + "->" + result;
                         }
                         
                     }
