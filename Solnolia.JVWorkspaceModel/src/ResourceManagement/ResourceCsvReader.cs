@@ -173,13 +173,7 @@ namespace Solnolia.JVWorkspaceModel.ResourceManagement
                // Displays
                foreach (var howDisplay in _displays)
                {
-                  DataRow newDataRow            = _resource.DataTableResources.NewRow();
-                  newDataRow[ResResourceManagement.DISPLAYGUID] = _resource.GetDisplayGuid(howDisplay);
-                  newDataRow[ResResourceManagement.DISPLAYNAME] = howDisplay;
-                  newDataRow[ResXML.TYPE]                       = splittedResourceSplittedLine[0];
-                  newDataRow[ResXML.ID]                         = splittedResourceSplittedLine[1];
-                  newDataRow[ResXML.MAXLENGTH]                  = splittedResourceSplittedLine.Length > 2 ? splittedResourceSplittedLine[2] : string.Empty;
-                  _resource.DataTableResources.Rows.Add(newDataRow);
+                  AddDisplayResourceRow(howDisplay, splittedResourceSplittedLine[0], splittedResourceSplittedLine[1], splittedResourceSplittedLine.Length > 2 ? splittedResourceSplittedLine[2] : string.Empty);
                }
             }
 
@@ -192,14 +186,7 @@ namespace Solnolia.JVWorkspaceModel.ResourceManagement
                   var rowsDisplayResources = _resource.DataTableResources.Select(filterExpression);
                   if (rowsDisplayResources.Length == 0)
                   {
-                     DataRow newDataRow            = _resource.DataTableResources.NewRow();
-                     newDataRow[ResResourceManagement.DISPLAYGUID] = _resource.GetDisplayGuid(display);
-                     newDataRow[ResResourceManagement.DISPLAYNAME] = display;
-                     newDataRow[ResXML.TYPE]                       = newResourceRow[ResXML.TYPE];
-                     newDataRow[ResXML.ID]                         = newResourceRow[ResXML.ID];
-                     newDataRow[ResXML.MAXLENGTH]                  = newResourceRow[ResXML.MAXLENGTH];
-                     _resource.DataTableResources.Rows.Add(newDataRow);
-                     rowsDisplayResources = new[] { newDataRow };
+                     rowsDisplayResources = new[] { AddDisplayResourceRow(display, newResourceRow[ResXML.TYPE], newResourceRow[ResXML.ID], newResourceRow[ResXML.MAXLENGTH]) };
                   }
                   // The value lies in the header column that names both this language and this display.
                   var dataRowLanguagesStartIndex = 3 + _headerLanguages.Zip(_headerDisplays, (l, d) => l == language && d == display).ToList().IndexOf(true);
@@ -209,6 +196,21 @@ namespace Solnolia.JVWorkspaceModel.ResourceManagement
                }
             }
          }
+      }
+
+      /// <summary>
+      /// Adds the resource row of one display for one ID and returns it.
+      /// </summary>
+      private DataRow AddDisplayResourceRow(string display, object type, object id, object maxLength)
+      {
+         DataRow newDataRow            = _resource.DataTableResources.NewRow();
+         newDataRow[ResResourceManagement.DISPLAYGUID] = _resource.GetDisplayGuid(display);
+         newDataRow[ResResourceManagement.DISPLAYNAME] = display;
+         newDataRow[ResXML.TYPE]                       = type;
+         newDataRow[ResXML.ID]                         = id;
+         newDataRow[ResXML.MAXLENGTH]                  = maxLength;
+         _resource.DataTableResources.Rows.Add(newDataRow);
+         return newDataRow;
       }
 
       private void FillDataTableForStandardAndSystemResourceCsv()
