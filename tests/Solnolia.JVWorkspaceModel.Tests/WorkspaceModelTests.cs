@@ -209,6 +209,18 @@ namespace Solnolia.JVWorkspaceModel.Tests
             Assert.Equal(90u, ((NumericValue)trigger.Trigger).UIntValue);
         }
 
+        [Fact]
+        public void TriggerComparerWithCompareNoCase_MatchesStringsThatDifferOnlyInCase()
+        {
+            var project = NewProject(out _);
+            var reset = ValueItem.Create("Off", project);
+            var trigger = ValueItem.Create("OFF", project);
+
+            Assert.IsType<StringValue>(reset);
+            Assert.True(new TriggerComparer(TriggerComparerType.Equals, true).Match(reset, trigger));
+            Assert.False(new TriggerComparer(TriggerComparerType.Equals, false).Match(reset, trigger));
+        }
+
         // A .jas file that is no XML stays as it is when the object pool loads (the alarm control of the pool
         // was added to an empty alarm service, which was saved over the file).
         [Fact]

@@ -184,7 +184,7 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService.TreeNodeItems
 		public bool? CheckRangeBounds(ValueItem lowerBound, ValueItem upperBound)
 		{
 			bool? result = null;
-			var vc = new ValueComparer();
+			var vc = new ValueComparer { CompareNoCase = CompareNoCase };
 
 			if (vc.CanCompare(lowerBound, upperBound))
 			{
@@ -208,7 +208,7 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService.TreeNodeItems
 			ValueItem upperBound)
 		{
 			bool? result = null;
-			var vc = new ValueComparer();
+			var vc = new ValueComparer { CompareNoCase = CompareNoCase };
 
 			// Returns null if either bound cannot be compared with the value.
 			if (vc.CanCompare(value, lowerBound) && vc.CanCompare(value, upperBound))
@@ -234,7 +234,7 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService.TreeNodeItems
 			ValueItem first,
 			ValueItem second)
 		{
-			var vc = new ValueComparer();
+			var vc = new ValueComparer { CompareNoCase = CompareNoCase };
 
 			// Values that cannot be compared always give false, whatever the type, so NotEquals
 			// also gives false for them.

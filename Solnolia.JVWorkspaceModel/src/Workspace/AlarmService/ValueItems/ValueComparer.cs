@@ -9,6 +9,10 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService.ValueItems
     public class ValueComparer : IComparer<ValueItem>
     {
         public ObjectPool ObjectPool { get; set; }
+        /// <summary>
+        /// Whether strings are compared ignoring case.
+        /// </summary>
+        public bool CompareNoCase { get; set; }
         public bool CanCompare(ValueItem first, ValueItem second)
         {
             if(first == null) return false;
@@ -60,9 +64,9 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService.ValueItems
             object firstValue = GetValue(first);
             object secondValue = GetValue(second);
 
-            // Comparer.Default needs matching comparable types. For example, a uint against a
+            // Both comparers need matching comparable types. For example, a uint against a
             // string throws ArgumentException.
-            return Comparer.Default.Compare(firstValue, secondValue);
+            return CompareNoCase ? CaseInsensitiveComparer.Default.Compare(firstValue, secondValue) : Comparer.Default.Compare(firstValue, secondValue);
         }
     }
 }
