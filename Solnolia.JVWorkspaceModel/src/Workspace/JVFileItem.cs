@@ -446,13 +446,12 @@ namespace Solnolia.JVWorkspaceModel.Workspace
                     return "";
                 }
 
-                // When there is no native mask object, the name is returned in place of the ID,
-                // and the setter writes ObjectName as well.
+                // When there is no native mask object, the name is returned in place of the ID.
                 return base.ObjectName;
             }
             set
             {
-                base.ObjectName = value;
+                base.ObjectID = value;
             }
         }
 
