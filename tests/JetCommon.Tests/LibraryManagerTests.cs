@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Solnolia.Common.Contracts.FileUtils;
@@ -51,6 +52,10 @@ namespace JetCommon.Tests
             Assert.Equal("Valves", library.Name);
             Assert.True(File.Exists(library.File.FilePathName));
             Assert.False(File.Exists(oldFile));
+
+            // removing a control reports success and takes it out of its library
+            Assert.True(manager.Remove(context, new List<JVLibComponent> { control }));
+            Assert.DoesNotContain(control, library.GetEnumerableChildren());
         }
 
         private static bool SpinWait(Func<bool> condition)

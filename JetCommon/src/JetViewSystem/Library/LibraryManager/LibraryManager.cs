@@ -703,6 +703,7 @@ namespace Solnolia.Common.JetViewSystem.Library.LibraryManager
                         return true;
                     }
                     CommandHandler.Remove(components).Execute();
+                    return true;
                 }
             }
             catch (Exception exc)
