@@ -35,6 +35,23 @@ namespace JetCommon.Tests
         }
 
         [Fact]
+        public void DoExecuteReportsAMissingSourceFolderAndARejectedLoginAsErrors()
+        {
+            var source = Path.Combine(_ftp.Dir, "present");
+            Directory.CreateDirectory(source);
+            File.WriteAllText(Path.Combine(source, "app.jor"), "x");
+            var messages = new List<string>();
+
+            new FluentFTPClient("127.0.0.1", "anonymous", "", false, 5000).DoExecute(Path.Combine(_ftp.Dir, "missing"), "/upload/M", () => false, messages.Add, null);
+            new FluentFTPClient("127.0.0.1", "nobody", "wrong", false, 5000).DoExecute(source, "/upload/L", () => false, messages.Add, null);
+
+            Assert.Equal(2, messages.Count);
+            Assert.StartsWith("ERROR: Cannot upload /upload/M.", messages[0]);
+            Assert.StartsWith("ERROR: Cannot upload /upload/L.", messages[1]);
+            Assert.False(Directory.Exists(Path.Combine(_ftp.Upload, "L")));
+        }
+
+        [Fact]
         public void SingleFileUploadFailsWithAMessageForAMissingTargetFolder()
         {
             var file = Path.Combine(_ftp.Dir, "single.txt");

@@ -38,8 +38,7 @@ namespace Solnolia.Common.Components.FtpClient
 
         /// <summary>
         /// Walks sourcePath recursively and uploads every file below targetPath; any exception,
-        /// including connect failure, is written to the console and swallowed, so the caller gets
-        /// no result.
+        /// including connect failure, ends the run and is reported through actionMessage.
         /// </summary>
         public void DoExecute(string sourcePath, string targetPath, Func<bool> funcRequestShouldAbort, Action<string> actionMessage, Action<int, int, int> actionProgress) {
             try {
@@ -63,6 +62,7 @@ namespace Solnolia.Common.Components.FtpClient
 
             } catch (Exception ex) {
                 Console.WriteLine(ex);
+                actionMessage?.Invoke("ERROR: Cannot upload " + targetPath + ". Info: " + ex.Message + "\n");
             }
         }
 
