@@ -333,12 +333,18 @@ namespace Solnolia.Common.Components.AsyncService
                                 }
                             }
 
-                            if (runstate != (int)RunState.Paused)
+                            // The switch to Paused is made under the lock that Add and Run hold,
+                            // with the queue checked again, so a request that Add queued after
+                            // the check above keeps the worker running.
+                            lock (this)
                             {
-                                runstate = (int)RunState.Paused;
+                                if (runstate != (int)RunState.Paused && q.Count == 0)
+                                {
+                                    runstate = (int)RunState.Paused;
 
-                                if (this.RunStateChanged != null)
-                                    this.RunStateChanged(RunState.Paused);
+                                    if (this.RunStateChanged != null)
+                                        this.RunStateChanged(RunState.Paused);
+                                }
                             }
                         }
                         else
