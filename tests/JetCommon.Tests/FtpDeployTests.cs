@@ -52,6 +52,20 @@ namespace JetCommon.Tests
         }
 
         [Fact]
+        public void DoExecuteReportsAFileThatTheServerRefuses()
+        {
+            var source = Path.Combine(_ftp.Dir, "refused");
+            Directory.CreateDirectory(source);
+            File.WriteAllText(Path.Combine(source, "app.jor"), "x");
+            var messages = new List<string>();
+
+            // the server's root is not writable; the only progress report comes before the upload
+            new FluentFTPClient("127.0.0.1", "anonymous", "", false, 5000).DoExecute(source, "/", () => false, messages.Add, null);
+
+            Assert.Contains(messages, m => m.StartsWith("ERROR: Cannot upload /app.jor."));
+        }
+
+        [Fact]
         public void SingleFileUploadFailsWithAMessageForAMissingTargetFolder()
         {
             var file = Path.Combine(_ftp.Dir, "single.txt");

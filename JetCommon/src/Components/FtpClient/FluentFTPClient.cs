@@ -98,8 +98,9 @@ namespace Solnolia.Common.Components.FtpClient
 
                 try {
                     client.UploadFile(fi.FullName, targetPath + fi.Name, FtpRemoteExists.Overwrite, true, FtpVerify.OnlyVerify, progress => { });
-                } catch (Exception) {
+                } catch (Exception ex) {
                     _CountError++;
+                    actionMessage?.Invoke("ERROR: Cannot upload " + targetPath + fi.Name + ". Info: " + ex.Message + "\n");
                 }
             }
 
