@@ -33,8 +33,9 @@ namespace Solnolia.Controls.UserControls.PropertyGrid.XYGraphPropertyGridHelper
         public Action<object, string> ItemListChanged;
 
         /// <summary>
-        /// XML given at construction. Each rewrite reloads this same string and replaces only its
-        /// Items children, so root attributes always come from the construction-time text.
+        /// XML given at construction, or an empty graph when none is given. Each rewrite reloads
+        /// this same string and replaces only its Items children, so root attributes always come
+        /// from the construction-time text.
         /// </summary>
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private readonly string m_strXmlData;
 
@@ -131,7 +132,8 @@ namespace Solnolia.Controls.UserControls.PropertyGrid.XYGraphPropertyGridHelper
             else
             {
                 // Without XML the graph starts with exactly one default item, so the list is never
-                // empty for a new element.
+                // empty for a new element, and with an empty Items node for the rewrites to fill.
+                m_strXmlData = "<XYGraph><Items/></XYGraph>";
                 var di = new GraphDataItem(m_ObjectPool, null);
                 m_listGraphItems.Add(di);
                 m_dictGraphItems[di.Name] = di;
