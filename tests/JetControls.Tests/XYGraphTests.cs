@@ -1,6 +1,10 @@
 using System.Linq;
+using System.Windows.Forms;
 using System.Xml;
+using DevExpress.XtraGrid;
+using DevExpress.XtraGrid.Views.Grid;
 using Solnolia.Controls.UserControls.PropertyGrid.XYGraphPropertyGridHelper;
+using Solnolia.Controls.UserControls.XYGraph;
 using Solnolia.Common.DataTypes.JetViewSystem;
 using Xunit;
 
@@ -32,6 +36,30 @@ namespace JetControls.Tests
             doc.LoadXml(reported);
             Assert.Equal(helper.ItemArray.Select(i => i.Name), doc.SelectNodes("//Items/Item").Cast<XmlElement>().Select(e => e.GetAttribute("Name")));
             Assert.Equal(2, helper.Count);
+        }
+
+        // The item list editor takes an item's own name back unchanged, or with another case, and gives it as the result.
+        [Fact]
+        public void XYGraphItemsEditor_KeepsOrRecasesAnItemsOwnName()
+        {
+            var helper = NewGraph();
+            using (var form = new Form())
+            {
+                var editor = new UCXYGraphItemsEditor(helper);
+                form.Controls.Add(editor);
+                form.Show();
+                var view = (GridView)Host.Find<GridControl>(editor).MainView;
+                string name = helper[0].Name;
+                foreach (string edited in new[] { name, name.ToUpperInvariant() })
+                {
+                    view.FocusedRowHandle = 0;
+                    view.ShowEditor();
+                    view.EditingValue = edited;
+                    Assert.True(view.PostEditor());
+                    view.CloseEditor();
+                    Assert.Equal(edited, editor.Result[helper[0].UniqeId]);
+                }
+            }
         }
     }
 }

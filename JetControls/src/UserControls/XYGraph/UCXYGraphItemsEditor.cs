@@ -410,7 +410,7 @@ namespace Solnolia.Controls.UserControls.XYGraph
     private void JVGridViewListValidatingEditor( object sender,
                                                                                 BaseContainerValidateEditorEventArgs e )
     {
-      // Rejects blank names, names that match any existing entry ignoring case, and names with
+      // Rejects blank names, names that match any other entry ignoring case, and names with
       // characters other than letters, digits and spaces. The separators ., _ and - are allowed
       // only between such runs, so "a.b" passes but "a..b" and ".a" fail.
       string name = e.Value.ToString();
@@ -424,11 +424,11 @@ namespace Solnolia.Controls.UserControls.XYGraph
 
       name = name.Trim();
 
-      // The edited row's own name is in the list too, so committing a name unchanged, or only
-      // changing its case, is rejected.
+      // The edited row's own entry is skipped, so a name committed unchanged, or with only its
+      // case changed, is accepted.
       foreach( var item in m_bindingList )
       {
-        if( item.Name.Equals( name, StringComparison.OrdinalIgnoreCase ) )
+        if( item != _jvGridViewList.GetFocusedRow() && item.Name.Equals( name, StringComparison.OrdinalIgnoreCase ) )
         {
           e.Valid = false;
 
