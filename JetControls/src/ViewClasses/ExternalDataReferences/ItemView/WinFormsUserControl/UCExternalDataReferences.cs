@@ -225,12 +225,11 @@ namespace Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.WinForms
 				CheckContent();
 				return;
 			}
-			// The flag is set before the null check, so if the model was missing, later calls only
-			// run CheckContent and never subscribe.
-			m_isConnectedToWorkspace = true;
-
+			// The flag is set after the null check, so if the model was missing, a later call
+			// subscribes once it exists.
 			if (JVWorkspaceModel.Model.Instance == null)
 				return;
+			m_isConnectedToWorkspace = true;
 			JVWorkspaceModel.Model.Instance.ItemLoaded += WorkspaceItemBaseLoaded;
 			JVWorkspaceModel.Model.Instance.ItemAdded += WorkspaceItemAdded;
 			JVWorkspaceModel.Model.Instance.ItemRemoved += WorkspaceItemRemoved;
