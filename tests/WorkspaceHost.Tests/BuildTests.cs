@@ -3,10 +3,12 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using JetCommon.Tests;
+using Solnolia.Common.Components.TagDBDataTypes;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.DataTypes.JetViewSystem;
 using Solnolia.Common.JetViewSystem.Display;
 using Solnolia.JetComponentFactory.Base;
+using Solnolia.JVERCompilerDotNet.Items.Objects.Variables;
 using Solnolia.JVWorkspaceModel.Workspace;
 using Solnolia.JVWorkspaceModel.Workspace.Project;
 using Xunit;
@@ -100,6 +102,26 @@ namespace WorkspaceHost.Tests
                 Assert.True(File.Exists(Path.Combine(project.ProjectPath, "output", "Line1.jor")));
                 host.Close();
             }
+        }
+
+        /// <summary>The build's tag source of a variable, here only to write the resident layout of a tag.</summary>
+        private class ResidentLayout : VariableTagSource
+        {
+            public ResidentLayout() : base((VariableBase)null, (System.Xml.XmlNode)null) { }
+
+            public string Of(StxBaseItem item) => CreateResidentDataTypeString(item);
+        }
+
+        // The resident layout that the build writes for a structure gives its 16-bit signed member the
+        // 16-bit signed token, not the one-byte token of the byte after it; "+1" pads to the structure's end.
+        [Fact]
+        public void ResidentLayout_OfAStructure_GivesAnInt16MemberTheSixteenBitToken()
+        {
+            var structure = new StxStructItem(null) { StxAccessType = StxAccessType.WriteOnly, AbsoluteRegisterAddress = 10 };
+            structure.Add(new StxInt16Item(null) { StxAccessType = StxAccessType.WriteOnly, AbsoluteRegisterAddress = 10 });
+            structure.Add(new StxByteItem(null) { StxAccessType = StxAccessType.WriteOnly, AbsoluteRegisterAddress = 12 });
+
+            Assert.Equal("db+1", new ResidentLayout().Of(structure));
         }
     }
 

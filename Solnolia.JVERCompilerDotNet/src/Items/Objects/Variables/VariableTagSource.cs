@@ -929,6 +929,7 @@ namespace Solnolia.JVERCompilerDotNet.Items.Objects.Variables
                     paddingcount = item.Parent is StxArrayItem ? 0 : paddingcount;
                     break;
                 case StxItemType.SmallPLCPointer:
+                case StxItemType.Int16:
                     retStr += "d"; //D 16bit signed
                     paddingcount = item.Parent is StxArrayItem ? 0 : paddingcount;
                     break;
@@ -937,7 +938,6 @@ namespace Solnolia.JVERCompilerDotNet.Items.Objects.Variables
                     paddingcount = item.Parent is StxArrayItem ? 0 : paddingcount;
                     break;
                 case StxItemType.Bool:
-                case StxItemType.Int16:
                     retStr += "b";
                     paddingcount = item.Parent is StxArrayItem ? 0 : paddingcount;
                     break;
