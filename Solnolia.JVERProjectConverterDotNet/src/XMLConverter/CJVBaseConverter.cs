@@ -53,9 +53,9 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
                 // Must be set before the load, because NewFullFileName reads InitialData.Name and
                 // the directories.
                 this.InitialData = initialData;
+                this.Platform = platform;
                 this._xmlDocument = new XmlDocument();
                 this._xmlDocument.Load(this.NewFullFileName);
-                this.Platform = platform;
                 // An explicit platform argument wins over the PLATFORMID attribute in the file.
                 if (this.Platform != PlatformType.None)
                     return;
