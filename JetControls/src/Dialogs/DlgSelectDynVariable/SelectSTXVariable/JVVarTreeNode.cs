@@ -324,7 +324,7 @@ namespace Solnolia.Controls.Dialogs.DlgSelectDynVariable.SelectSTXVariable
                 {
                     switch (_TagDBItem.StxType)
                     {
-                        case StxItemType.StxUInt:
+                        case StxItemType.StxUDInt:
                         case StxItemType.StxDInt:
                         case StxItemType.StxDWord:
                         case StxItemType.StxTime:
@@ -337,7 +337,7 @@ namespace Solnolia.Controls.Dialogs.DlgSelectDynVariable.SelectSTXVariable
                             iMaxBits = 8;
                             break;
 
-                        case StxItemType.StxUDInt:
+                        case StxItemType.StxUInt:
                         case StxItemType.StxWord:
                             iMaxBits = 16;
                             break;
