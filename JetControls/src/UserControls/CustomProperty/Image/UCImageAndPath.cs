@@ -314,12 +314,14 @@ namespace Solnolia.Controls.UserControls.CustomProperty.Image
       }
 
       this._pictureEdit.Properties.NullText = errorMessage;
+      // FileName before Image, because setting Image raises ImageChanged, which copies FileName
+      // into the path field.
+      this._pictureEdit.FileName = imagePath;
       if (imagePath != null)
       {
         this._pictureEdit.Image = Image.FromFile(imagePath);
       }
 
-      this._pictureEdit.FileName = imagePath;
       this.UpdateImageInfo(imagePath);
     }
 
