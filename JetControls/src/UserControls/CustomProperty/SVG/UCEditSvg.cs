@@ -89,8 +89,8 @@ namespace Solnolia.Controls.UserControls.CustomProperty.SVG
 
             var filePath = Clipboard.GetData(DataFormats.UnicodeText) as string;
             var message = string.Empty;
-            // Paste shows a validation failure only as the picture's empty text. The path box
-            // keeps its old text even when the paste succeeds.
+            // Paste shows a validation failure only as the picture's empty text; the path box
+            // then keeps its old text.
             _svgImage.Properties.NullText = string.Empty;
             if (!FileValidator.IsValidVectorGraphicsFile(filePath, ref message))
             {
@@ -99,6 +99,7 @@ namespace Solnolia.Controls.UserControls.CustomProperty.SVG
             }
 
             RenderSvg(filePath);
+            _buttonEditPath.Text = filePath;
         }
 
         private void Init(string propertyValue)
