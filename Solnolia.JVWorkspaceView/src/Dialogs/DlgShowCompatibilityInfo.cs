@@ -96,10 +96,11 @@ namespace Solnolia.JVWorkspaceView.Dialogs
         private void OnLoad(object sender, EventArgs e)
         {
             HideCaret(rtbInfo.Handle);
-            // This needs _project, which is only set by the parameterised constructor. With the
-            // designer constructor, or a null project, this line would throw. TrimEnd removes a
+            // _project is only set by the parameterised constructor. With the designer
+            // constructor, or a null project, the title stays as it is. TrimEnd removes a
             // trailing "*" from the name before it goes into the title.
-            Text = Text + ": " + _project.Name.TrimEnd('*');
+            if (_project != null)
+                Text = Text + ": " + _project.Name.TrimEnd('*');
         }
 
 
