@@ -78,5 +78,19 @@ namespace JetCommon.Tests
             Assert.True(File.Exists(Path.Combine(_ftp.Upload, "single.txt")));
             Assert.StartsWith("ERROR: Cannot upload /nowhere/single.txt.", Assert.Single(messages));
         }
+
+        [Fact]
+        public void SingleFileUploadWithSslRefusesAServerWithoutTls()
+        {
+            var file = Path.Combine(_ftp.Dir, "secret.txt");
+            File.WriteAllText(file, "x");
+            var messages = new List<string>();
+
+            using (var plain = new FtpServer("127.0.0.2", false))
+            {
+                Assert.False(new FluentFTPClient("127.0.0.2", "anonymous", "", false, 5000, true).DoExecuteSingleFile(file, "/upload/secret.txt", null, messages.Add, null));
+                Assert.False(File.Exists(Path.Combine(plain.Upload, "secret.txt")));
+            }
+        }
     }
 }

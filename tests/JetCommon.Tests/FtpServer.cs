@@ -12,7 +12,11 @@ namespace JetCommon.Tests
         public string Upload => Path.Combine(Dir, "root", "upload");
         private readonly Process _server;
 
-        public FtpServer()
+        public FtpServer() : this("127.0.0.1", true)
+        {
+        }
+
+        internal FtpServer(string address, bool ssl)
         {
             Directory.CreateDirectory(Upload);
             Run("chown", "ftp:ftp " + Upload);
@@ -20,10 +24,10 @@ namespace JetCommon.Tests
             Run("openssl", $"req -x509 -newkey rsa:2048 -nodes -keyout {Dir}/key.pem -out {Dir}/cert.pem -days 2 -subj /CN=127.0.0.1 -addext subjectAltName=IP:127.0.0.1");
             Run("cert-sync", $"--user {Dir}/cert.pem");
             File.WriteAllText(Path.Combine(Dir, "vsftpd.conf"), string.Join("\n",
-                "listen=YES", "listen_address=127.0.0.1", "background=NO", "anonymous_enable=YES", "local_enable=NO",
+                "listen=YES", "listen_address=" + address, "background=NO", "anonymous_enable=YES", "local_enable=NO",
                 "write_enable=YES", "anon_upload_enable=YES", "anon_mkdir_write_enable=YES", "anon_other_write_enable=YES",
                 "anon_root=" + Path.Combine(Dir, "root"), "no_anon_password=YES", "pasv_min_port=40000", "pasv_max_port=40100",
-                "ssl_enable=YES", "allow_anon_ssl=YES", "require_ssl_reuse=NO", "ssl_ciphers=HIGH",
+                "ssl_enable=" + (ssl ? "YES" : "NO"), "allow_anon_ssl=YES", "require_ssl_reuse=NO", "ssl_ciphers=HIGH",
                 "rsa_cert_file=" + Dir + "/cert.pem", "rsa_private_key_file=" + Dir + "/key.pem",
                 "secure_chroot_dir=/var/run/vsftpd/empty", "seccomp_sandbox=NO", ""));
             _server = Process.Start(new ProcessStartInfo("/usr/sbin/vsftpd", Path.Combine(Dir, "vsftpd.conf")) { UseShellExecute = false });

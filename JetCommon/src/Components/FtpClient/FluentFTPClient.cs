@@ -12,15 +12,17 @@ namespace Solnolia.Common.Components.FtpClient
     public class FluentFTPClient {
         private readonly string _HostName, _UserName, _Password;
         private readonly int _Timeout;
+        private readonly bool _UseSsl;
 
         private int _CountAllFiles, _CountCurrentFiles;
         private int _CountError;
 
-        public FluentFTPClient(string HostName, string UserName, string Password, bool Anonymous, int Timeout) {
+        public FluentFTPClient(string HostName, string UserName, string Password, bool Anonymous, int Timeout, bool UseSsl = false) {
             _HostName = HostName;
             _UserName = UserName;
             _Password = Password;
             _Timeout = Timeout;
+            _UseSsl = UseSsl;
 
             // The counters are never reset between runs, so a second DoExecute on the same
             // instance continues numbering from the first.
@@ -51,7 +53,12 @@ namespace Solnolia.Common.Components.FtpClient
                     client.Config.EncryptionMode = FtpEncryptionMode.Explicit;
                     client.Config.ConnectTimeout = _Timeout;
 
-                    client.AutoConnect();
+                    // With UseSsl the connection must be explicit TLS; AutoConnect would fall back
+                    // to plain FTP when TLS fails.
+                    if (_UseSsl)
+                        client.Connect();
+                    else
+                        client.AutoConnect();
 
                     DoExecuteHelper(client, diRoot, targetPath, funcRequestShouldAbort, actionMessage, actionProgress);
 
@@ -126,7 +133,12 @@ namespace Solnolia.Common.Components.FtpClient
                     client.Config.EncryptionMode = FtpEncryptionMode.Explicit;
                     client.Config.ConnectTimeout = _Timeout;
 
-                    client.AutoConnect();
+                    // With UseSsl the connection must be explicit TLS; AutoConnect would fall back
+                    // to plain FTP when TLS fails.
+                    if (_UseSsl)
+                        client.Connect();
+                    else
+                        client.AutoConnect();
 
                     client.UploadFile(sourceFilePath, targetFilePath, FtpRemoteExists.Overwrite, true, FtpVerify.OnlyVerify, null);
 
