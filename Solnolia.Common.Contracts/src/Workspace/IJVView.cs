@@ -16,9 +16,9 @@ namespace Solnolia.Common.Contracts.Workspace
         void UpdateView(ViewUpdateHint hint);
 
         /// <summary>
-        /// The object is passed as a 32-bit integer; RefreshObject2 identifies it by Guid instead.
+        /// The object is passed as a pointer; RefreshObject2 identifies it by Guid instead.
         /// </summary>
-        void RefreshObject(Int32 ptrObject, ViewUpdateHint hint);
+        void RefreshObject(IntPtr ptrObject, ViewUpdateHint hint);
 
         void RefreshObject2(Guid guidObject, ViewUpdateHint hint);
 

@@ -21,9 +21,9 @@ namespace Solnolia.Common.Contracts.Workspace
         void InsertItem( Guid guidProject, long nParentTreeItemIdentifier, string sChildItemPath );
         /// <summary>
         /// Same pair as IJVView.RefreshObject and RefreshObject2: this one takes the object as a
-        /// 32-bit int, and RefreshViewItem2 takes it by Guid.
+        /// pointer, and RefreshViewItem2 takes it by Guid.
         /// </summary>
-        void RefreshViewItem( int ptrObject, ViewUpdateHint hint );
+        void RefreshViewItem( IntPtr ptrObject, ViewUpdateHint hint );
         void RefreshViewItem2( Guid guidObject, ViewUpdateHint hint );
         #endregion
 

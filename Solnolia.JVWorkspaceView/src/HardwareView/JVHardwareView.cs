@@ -462,7 +462,7 @@ namespace Solnolia.JVWorkspaceView.HardwareView
     /// </summary>
     /// <param name="ptrObject">Pointer to the Object which should be refreshed</param>
     /// <param name="hint">See ViewUpdateHint for more information</param>
-    public void RefreshObject(int ptrObject, ViewUpdateHint hint)
+    public void RefreshObject(IntPtr ptrObject, ViewUpdateHint hint)
     {
       // NOT USED
     }

@@ -37,7 +37,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
 
 		//Diese Methode aktualisiert den Inhalt eines Workspace Views.
 		//ptrObject: das -> IntPtr ist entweder IUnknown * (nativer Grid Row) oder <see cref="Solnolia.Common.JetViewSystem.Workspace.NativeObjectInfo"/> 
-		void RefreshViewItem(int ptrObject, ViewUpdateHint hint);
+		void RefreshViewItem(IntPtr ptrObject, ViewUpdateHint hint);
 		//Diese Methode aktualisiert den Inhalt eines Workspace Views.
 		void RefreshViewItem2(Guid guidObject, ViewUpdateHint hint);
 

@@ -731,7 +731,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
             {
                 projectItem.IsModified = true;
                 UpdateItem(projectItem);
-                RefreshViewItem((int)objectPoolItem.RawObjectPtr, ViewUpdateHint.ReInitObjectNodes);
+                RefreshViewItem(objectPoolItem.RawObjectPtr, ViewUpdateHint.ReInitObjectNodes);
             }
         }
 

@@ -287,10 +287,10 @@ public partial class JVWorkspaceController : Solnolia.Common.COM.ComObjectLoader
     /// <summary>
     /// A zero pointer stands for "no object" and turns into a refresh of every view with the hint.
     /// </summary>
-    public void RefreshViewItem(int ptrObject, ViewUpdateHint hint)
+    public void RefreshViewItem(IntPtr ptrObject, ViewUpdateHint hint)
     {
         // when called from native it is null (0)
-        if (ptrObject == 0)
+        if (ptrObject == IntPtr.Zero)
         {
             UpdateViews(hint);
         }

@@ -257,11 +257,11 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
          }
       }
 
-      public void RefreshObject(Int32 ptrObject, ViewUpdateHint hint)
+      public void RefreshObject(IntPtr ptrObject, ViewUpdateHint hint)
       {
          if (InvokeRequired)
          {
-            _treeView.BeginInvoke(new Action<Int32, ViewUpdateHint>(RefreshObject), ptrObject, hint);
+            _treeView.BeginInvoke(new Action<IntPtr, ViewUpdateHint>(RefreshObject), ptrObject, hint);
             return;
          }
 
@@ -270,7 +270,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
             return;
 
          //	try to find the mask
-         JVFileItem maskItem = model.GetMaskItemFromObjectPointer((IntPtr)ptrObject);
+         JVFileItem maskItem = model.GetMaskItemFromObjectPointer(ptrObject);
          if (maskItem != null)
          {
             var node = _treeView.FindNodeByTag(maskItem);
@@ -293,7 +293,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
             switch (hint)
             {
                case ViewUpdateHint.ReInitObjectNodes:
-                  var nodeList = FindNodeByRawObjectPtr(_treeView.Root, (IntPtr)ptrObject);
+                  var nodeList = FindNodeByRawObjectPtr(_treeView.Root, ptrObject);
                   foreach (TreeNodeAdv node in nodeList)
                   {
                         // When the view still shows the node as non-leaf but the model now reports
@@ -310,7 +310,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
                   break;
 
                case ViewUpdateHint.UpdateProperties:
-                  var objectItemList = model.GetObjectItems((IntPtr)ptrObject);
+                  var objectItemList = model.GetObjectItems(ptrObject);
                   foreach (JVObjectItem objectItem in objectItemList)
                   {
                      // One object may appear under several nodes, so each object item is looked up
