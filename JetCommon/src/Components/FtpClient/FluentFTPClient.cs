@@ -53,12 +53,7 @@ namespace Solnolia.Common.Components.FtpClient
                     client.Config.EncryptionMode = FtpEncryptionMode.Explicit;
                     client.Config.ConnectTimeout = _Timeout;
 
-                    // With UseSsl the connection must be explicit TLS; AutoConnect would fall back
-                    // to plain FTP when TLS fails.
-                    if (_UseSsl)
-                        client.Connect();
-                    else
-                        client.AutoConnect();
+                    Connect(client);
 
                     DoExecuteHelper(client, diRoot, targetPath, funcRequestShouldAbort, actionMessage, actionProgress);
 
@@ -69,8 +64,26 @@ namespace Solnolia.Common.Components.FtpClient
 
             } catch (Exception ex) {
                 Console.WriteLine(ex);
-                actionMessage?.Invoke("ERROR: Cannot upload " + targetPath + ". Info: " + ex.Message + "\n");
+                actionMessage?.Invoke(UploadErrorMessage(targetPath, ex));
             }
+        }
+
+        /// <summary>
+        /// The deployment window's line for a failed upload to target.
+        /// </summary>
+        private static string UploadErrorMessage(string target, Exception ex) {
+            return "ERROR: Cannot upload " + target + ". Info: " + ex.Message + "\n";
+        }
+
+        /// <summary>
+        /// With UseSsl the connection must be explicit TLS; AutoConnect would fall back to plain
+        /// FTP when TLS fails.
+        /// </summary>
+        private void Connect(global::FluentFTP.FtpClient client) {
+            if (_UseSsl)
+                client.Connect();
+            else
+                client.AutoConnect();
         }
 
         /// <summary>
@@ -107,7 +120,7 @@ namespace Solnolia.Common.Components.FtpClient
                     client.UploadFile(fi.FullName, targetPath + fi.Name, FtpRemoteExists.Overwrite, true, FtpVerify.OnlyVerify, progress => { });
                 } catch (Exception ex) {
                     _CountError++;
-                    actionMessage?.Invoke("ERROR: Cannot upload " + targetPath + fi.Name + ". Info: " + ex.Message + "\n");
+                    actionMessage?.Invoke(UploadErrorMessage(targetPath + fi.Name, ex));
                 }
             }
 
@@ -133,12 +146,7 @@ namespace Solnolia.Common.Components.FtpClient
                     client.Config.EncryptionMode = FtpEncryptionMode.Explicit;
                     client.Config.ConnectTimeout = _Timeout;
 
-                    // With UseSsl the connection must be explicit TLS; AutoConnect would fall back
-                    // to plain FTP when TLS fails.
-                    if (_UseSsl)
-                        client.Connect();
-                    else
-                        client.AutoConnect();
+                    Connect(client);
 
                     client.UploadFile(sourceFilePath, targetFilePath, FtpRemoteExists.Overwrite, true, FtpVerify.OnlyVerify, null);
 
@@ -147,7 +155,7 @@ namespace Solnolia.Common.Components.FtpClient
 
 
             } catch (Exception ex) {
-                actionMessage?.Invoke("ERROR: Cannot upload " + targetFilePath + ". Info: " + ex.Message + "\n");
+                actionMessage?.Invoke(UploadErrorMessage(targetFilePath, ex));
                 return false;
             }
 
