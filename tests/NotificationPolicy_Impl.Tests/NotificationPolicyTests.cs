@@ -175,4 +175,19 @@ public class NotificationPolicyTests
             Assert.Throws<IOException>(() => items.SetNotificationItems());
         }
     }
+
+    [Fact]
+    public void TruncatedItemsFileIsNotOverwrittenOnSave()
+    {
+        var host = NewProject();
+        SaveItems(host, Trigger("Var1", "1"));
+        var file = Path.ChangeExtension(host.ProjectPath, ".jnp");
+        var truncated = File.ReadAllText(file).Substring(0, 200);
+        File.WriteAllText(file, truncated);
+
+        var items = ItemsService(host);
+        Assert.Empty(items.GetNotificationItems().Items);
+        Assert.Throws<IOException>(() => items.SetNotificationItems());
+        Assert.Equal(truncated, File.ReadAllText(file));
+    }
 }

@@ -29,6 +29,7 @@ namespace NotificationPolicy_Impl.ViewModels
 		private readonly Func<string, uint> _getObjectIdWithVarString;
 		private readonly FuncWithOut<uint, IJetLevel, bool> _tryGetIJetLevel;
 		private readonly INotificationPolicyCallback _callback;
+		private bool _itemsFileUnreadable;
 
 		private IJVProjectItem ProjectItem { get; set; }
 
@@ -57,8 +58,11 @@ namespace NotificationPolicy_Impl.ViewModels
 		public void ReadNotificationItems()
 		{
 			string notificationItemsFilePath = this.GetItemsFileName();
-			// A missing or unreadable file gives an empty model instead of null.
-			INotificationModel model = this._fileService.ReadObjectFromFile<INotificationModel>(notificationItemsFilePath, _dataContractKnownTypes) ?? new NotificationModel();
+			// A missing or unreadable file gives an empty model instead of null; an unreadable one is
+			// not overwritten by SetNotificationItems.
+			INotificationModel model = this._fileService.ReadObjectFromFile<INotificationModel>(notificationItemsFilePath, _dataContractKnownTypes);
+			this._itemsFileUnreadable = model == null && File.Exists(notificationItemsFilePath);
+			model = model ?? new NotificationModel();
 
 			IUiNotificationModel uiModel = this._modelUiConverter.ConvertModel2Ui(this.ObjectPool, model, SetModifiedTrueAction, this.ProjectItem, this.VariableChanged, this._tryGetIJetLevel, this._callback);
 
@@ -121,6 +125,11 @@ namespace NotificationPolicy_Impl.ViewModels
 			INotificationModel model = this._modelUiConverter.ConvertUi2Model(this._uiNotificationModel);
 
 			var fileName = this.GetItemsFileName();
+
+			if (this._itemsFileUnreadable && File.Exists(fileName))
+			{
+				throw new IOException("The notification items could not be read from " + fileName + ", so it is not overwritten.");
+			}
 
 			if (!this._fileService.WriteObjectToFile(model, fileName, _dataContractKnownTypes))
 			{
