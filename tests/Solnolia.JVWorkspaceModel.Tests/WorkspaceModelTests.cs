@@ -91,6 +91,28 @@ namespace Solnolia.JVWorkspaceModel.Tests
             Assert.Equal("10.0.0.7", XmlUtils.GetXmlPropertyValueByDispId(HardwareNode(hardware, "PLC1"), "ID_IPADDRESS"));
         }
 
+        // A controller whose Guid attribute cannot be read is loaded with a new Guid, so the next save keeps it.
+        [Fact]
+        public void ControllerWithAnUnreadableGuid_IsLoadedAndSavedAgain()
+        {
+            var project = NewProject(out var workspaceFile);
+            Assert.True(JVCommServiceTemplates.GetCommunicationServiceTemplate(JET32INTERFACEDotNet.JET32_INTERFACE_IP, out var template));
+            Model.AddHardwareController(project, "PLC1", template).ControllerData.IPAddress = "10.0.0.7";
+            Assert.True(Model.SaveWorkspace(true, true));
+            Model.CloseWorkspace();
+            var jhw = new XmlDocument();
+            jhw.Load(project.HardwareItem.ItemPath);
+            ((XmlElement)jhw.SelectSingleNode("JetViewSoft-Hardware-Tree/HardwareList/Hardware[@Name='PLC1']")).SetAttribute(ResXML.GUID, "PLC1");
+            jhw.Save(project.HardwareItem.ItemPath);
+
+            Assert.True(Model.LoadWorkspace(workspaceFile, false));
+            var hardware = Model.WorkspaceItem.Projects.Single().HardwareItem;
+            Assert.True(hardware.SaveToFile(false));
+
+            Assert.NotEqual(System.Guid.Empty, hardware.DataSourceListItem.ControllerListItem.GetByName("PLC1").Guid);
+            Assert.Equal("10.0.0.7", XmlUtils.GetXmlPropertyValueByDispId(HardwareNode(hardware, "PLC1"), "ID_IPADDRESS"));
+        }
+
         [Fact]
         public void ProjectWithoutHardwareFile_OpensWithEmptyHardwareAndSavesIt()
         {

@@ -153,9 +153,9 @@ namespace Solnolia.JVWorkspaceModel.Hardware
       var sVal = XmlUtils.ReadAttribute(ParentXmlNode, ResXML.NAME);
       Name = sVal;
       var sGUID = XmlUtils.ReadAttribute(ParentXmlNode, ResXML.GUID);
-      if (!string.IsNullOrEmpty(sGUID))
+      if (Guid.TryParse(sGUID, out var guid))
       {
-        Guid = Guid.Parse(sGUID);
+        Guid = guid;
       }
 
       //ensure existence of hardware guid
