@@ -231,6 +231,24 @@ namespace Solnolia.JVWorkspaceModel.Tests
             Assert.Equal(90u, ((NumericValue)trigger.Trigger).UIntValue);
         }
 
+        // The copy gets its own filter: editing it leaves the source's filter as it was.
+        [Fact]
+        public void CopiedAlarmControlProperties_HaveTheirOwnFilter()
+        {
+            var alarms = NewProject(out _).AlarmServiceFile;
+            var source = alarms.ModalAlarmList;
+            source.Filter.SelectedPriorities = "1-3";
+            source.Filter.SelectedItems.InsertChild(new CategoryItem(alarms) { Name = "Motor" });
+
+            alarms.NonModalAlarmList.CopyFrom(source);
+            var filter = alarms.NonModalAlarmList.Filter;
+            filter.SelectedPriorities = "5";
+
+            Assert.Equal("1-3", source.Filter.SelectedPriorities);
+            Assert.Same(alarms.NonModalAlarmList, filter.AlarmControl);
+            Assert.Equal("Motor", filter.SelectedItems.Children.Single().Name);
+        }
+
         [Fact]
         public void TriggerComparerWithCompareNoCase_MatchesStringsThatDifferOnlyInCase()
         {

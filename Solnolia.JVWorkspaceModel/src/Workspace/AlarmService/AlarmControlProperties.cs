@@ -121,9 +121,10 @@ namespace Solnolia.JVWorkspaceModel.Workspace.AlarmService
         public void CopyFrom(AlarmControlProperties sourceProperties)
         {
             Size = sourceProperties.Size;
-            // The filter is shared by reference, not copied, so both controls edit the same filter
-            // object afterwards.
-            Filter = sourceProperties.Filter;
+            // The filter is copied through its XML form into this control's own filter, so the
+            // controls do not share one filter.
+            var doc = new XmlDocument();
+            Filter.ReadFromXml(doc, sourceProperties.Filter.WriteToXml(doc, doc.CreateElement(XmlElementName), false), AlarmServiceFile.Project.Guid);
             ControlType = sourceProperties.ControlType;
             ShowInactiveEvents = sourceProperties.ShowInactiveEvents;
             SetColumns(sourceProperties.Columns);
