@@ -721,8 +721,7 @@ namespace Solnolia.JVWorkspaceModel
 			}
 
 			// IsLoading suppresses OnProjectModifiedChanged notifications while projects load. It
-			// is reset only on the default (success) branch, because the Cancel and Error branches
-			// call CloseWorkspace.
+			// is reset as soon as Load returns, whatever the result.
 			IsLoading = true;
 
 			_workspaceItem = new JVWorkspaceItem(sWorkspaceFile);
@@ -735,6 +734,7 @@ namespace Solnolia.JVWorkspaceModel
 				objectPoolManager.ObjectPoolLoaded += OnObjectPoolLoaded;
 
 			JVOpenResult res = _workspaceItem.Load();
+			IsLoading = false;
 			switch (res)
 			{
 				// When the result is Cancel or Error, the half-loaded workspace is closed with a
@@ -752,8 +752,6 @@ namespace Solnolia.JVWorkspaceModel
 				}
 				default:
 				{
-					IsLoading = false;
-
 					// bFireFinishedEvent lets a caller load silently and skip
 					// OnAfterOpenWorkspace. Exceptions from the sink are logged with newlines
 					// flattened to spaces and do not change the true result.

@@ -388,6 +388,8 @@ namespace Solnolia.JVWorkspaceModel.Tests
 
             Assert.Equal(opened, Model.LoadWorkspace(workspaceFile, false));
             Assert.Equal(opened, Model.WorkspaceItem != null && Model.WorkspaceItem.Projects.Count() == 1);
+            // a refused load ends the loading state too (it holds back the project-modified notifications)
+            Assert.False(Model.IsLoading);
         }
 
         [Fact]
