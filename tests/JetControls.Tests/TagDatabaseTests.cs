@@ -2,8 +2,11 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using Solnolia.Common.Contracts.Enum;
+using Solnolia.Common.DataTypes.JetViewSystem;
+using Solnolia.Controls.Dialogs.DlgSelectDynVariable.SelectSTXVariable;
 using Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.DataModels;
 using Solnolia.Controls.ViewClasses.ExternalDataReferences.ItemView.ViewModels;
+using Solnolia.JetComponentFactory.Managed;
 using Solnolia.JVWorkspaceModel.Workspace;
 using Xunit;
 
@@ -49,6 +52,21 @@ namespace JetControls.Tests
                 for (int i = 0; i < 50 && watched.FileExists; i++)
                     Thread.Sleep(100);
             }
+        }
+
+        // A member below a variable in the variable selection tree (an element of a controller array) is found
+        // again from its saved path, ResultValue "@id - name->member" (the id kept its '@' and matched no variable).
+        [Fact]
+        public void SelectedMemberOfAVariableIsFoundFromItsPath()
+        {
+            var array = (ArrayVariableItem)Host.Pool(_host.Stx).CreateNewObject(NativeObjectType.ArrayVariable, false);
+            array.SourceLocation = DataSourceLocation.Source;
+            array.SourceVarType = Jet32DataTypes.Integer;
+            array.SourceSize = 3;
+            var root = new JVVarTreeNode(_host.Stx);
+            JVVarTreeNode element = root.AddChild(array).Childs[1];
+            Assert.StartsWith("@" + array.ObjectId + " - ", element.ResultValue);
+            Assert.Same(element, root.FindSelection(element.ResultValue));
         }
     }
 }

@@ -411,9 +411,8 @@ namespace Solnolia.Controls.Dialogs.DlgSelectDynVariable.SelectSTXVariable
         #endregion
 
         /// <summary>
-        /// Splits the saved path on "-&gt;"; only the last token loses its leading '@' here, while
-        /// earlier tokens keep it. A trailing "-&gt;" drops the empty last token. Throws on null
-        /// input.
+        /// Splits the saved path on "-&gt;"; each token loses its leading '@'. A trailing "-&gt;"
+        /// drops the empty last token. Throws on null input.
         /// </summary>
         public JVVarTreeNode FindSelection(string sValue)
         {
@@ -423,7 +422,7 @@ namespace Solnolia.Controls.Dialogs.DlgSelectDynVariable.SelectSTXVariable
             {
                 string sToken = sValue.Substring(0, iPos);
                 sValue = sValue.Substring(iPos+2);
-                stringList.Add(sToken);
+                stringList.Add(sToken.TrimStart('@'));
                 iPos = sValue.IndexOf("->", StringComparison.Ordinal);
             }
             if (!string.IsNullOrEmpty(sValue))
