@@ -24,7 +24,7 @@ namespace Solnolia.Controls.UserControls.TreeListView.Tree.NodeControls
             set { _allowNegativeSign = value; }
         }
 
-        protected NodeDecimalTextBox()
+        public NodeDecimalTextBox()
             : base()
         {
         }
