@@ -53,6 +53,47 @@ namespace JetControls.Tests
             }
         }
 
+        // OK on a trigger with a plain comparer (Equal) and a trigger delay text that gave no value is refused with a
+        // message, as with a range comparer (the delay was saved as none).
+        [Fact]
+        public void Trigger_InvalidDelayIsRefusedForAPlainComparer()
+        {
+            var speed = Host.Pool(_host.Stx).CreateNewObject(NativeObjectType.NumberVariable, false);
+            bool refused = false;
+            EventHandler closeMessageBox = (s, e) =>
+            {
+                var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+                refused |= box != null;
+                box?.Close();
+            };
+            Application.Idle += closeMessageBox;
+            try
+            {
+                Type dialogType = typeof(JVPropertyGridControl).Assembly.GetType("Solnolia.Controls.Dialogs.AlarmService.DlgTrigger");
+                using (var dlg = (Form)Activator.CreateInstance(dialogType, _host.Stx.AlarmServiceFile, null))
+                {
+                    dlg.Show();
+                    Host.Find<TextBox>(dlg, t => t.Name == "textBox_Triggername").Text = "Overspeed";
+                    foreach (var (name, text) in new[] { ("comboBox_Source", "Variable: @" + speed.ObjectId + " - " + speed.Name), ("comboBox_Trigger1", "5") })
+                    {
+                        var combo = Host.Find<ComboBox>(dlg, c => c.Name == name);
+                        combo.Text = text;
+                        typeof(Control).GetMethod("OnLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(combo, new object[] { EventArgs.Empty });
+                    }
+                    Application.DoEvents();
+                    Host.Find<ComboBox>(dlg, c => c.Name == "comboBox_TriggerDelay").Text = "soon";
+                    Host.Find<Button>(dlg, b => b.Name == "button_OK").PerformClick();
+                    Application.DoEvents();
+                    Assert.True(refused);
+                    Assert.Null(dialogType.GetProperty("Trigger").GetValue(dlg));
+                }
+            }
+            finally
+            {
+                Application.Idle -= closeMessageBox;
+            }
+        }
+
         // Remove on a selection of the Alarm and Information categories keeps both (only the focused node's
         // category was checked, when the menu opened).
         [Fact]

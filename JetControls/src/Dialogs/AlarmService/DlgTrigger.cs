@@ -260,13 +260,6 @@ namespace Solnolia.Controls.Dialogs.AlarmService
 					DialogResult = DialogResult.None;
 					return;
 				}
-				if (!string.IsNullOrEmpty(comboBox_TriggerDelay.Text) && !(comboBox_TriggerDelay.SelectedItem is ValueItem))
-				{
-					MessageBox.Show("The value for Triggerdelay is invalid", "Information",
-						MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-					DialogResult = DialogResult.None;
-					return;
-				}
                 ValueItem resetValueItem = comboBox_Reset.SelectedItem as ValueItem;
                 // Without a reset item this range check is skipped. The auto reset check further
                 // down still rejects that case for every comparer.
@@ -294,6 +287,13 @@ namespace Solnolia.Controls.Dialogs.AlarmService
 						return;
 					}
 				}
+			}
+			if (!string.IsNullOrEmpty(comboBox_TriggerDelay.Text) && !(comboBox_TriggerDelay.SelectedItem is ValueItem))
+			{
+				MessageBox.Show("The value for Triggerdelay is invalid", "Information",
+					MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+				DialogResult = DialogResult.None;
+				return;
 			}
 			ValueItem valueItem = comboBox_Source.SelectedItem as ValueItem;
 			// The source is what the alarm watches, so a constant would never change.
