@@ -13,6 +13,7 @@ using Solnolia.Controls.UserControls.ColorMap;
 using Solnolia.Controls.UserControls.ColorPalette;
 using Solnolia.Controls.UserControls.CustomProperty;
 using Solnolia.Controls.UserControls.CustomProperty.Image;
+using Solnolia.Controls.UserControls.CustomProperty.SVG;
 using Solnolia.JVWorkspaceModel.Workspace;
 using Solnolia.JVWorkspaceView.Dialogs;
 using Solnolia.JVWorkspaceView.ResourceView;
@@ -137,6 +138,29 @@ namespace JetControls.Tests
                 Assert.True(path.Properties.ReadOnly);
                 Assert.False(path.Properties.Buttons[0].Enabled);
                 typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(path, new object[] { new KeyEventArgs(Keys.Control | Keys.C) });
+            }
+        }
+
+        // An SVG or image property without a value (null), read-only, opened in the editor that last showed another
+        // path: the path box is emptied and locked with its browse button (it kept the old path and stayed editable).
+        [Fact]
+        public void PathEditors_NullReadOnlyValue()
+        {
+            using (var form = new Form())
+            {
+                var svg = new UCEditSvg();
+                var image = new UCEditImage();
+                form.Controls.AddRange(new Control[] { svg, image });
+                form.Show();
+                foreach (IUCEditCustomProperty editor in new IUCEditCustomProperty[] { svg, image })
+                {
+                    editor.Init("Old.svg", false, false, System.Guid.Empty);
+                    editor.Init(null, true, false, System.Guid.Empty);
+                    var path = Host.Find<ButtonEdit>((Control)editor);
+                    Assert.Equal("", path.Text);
+                    Assert.True(path.Properties.ReadOnly);
+                    Assert.False(path.Properties.Buttons[0].Enabled);
+                }
             }
         }
     }

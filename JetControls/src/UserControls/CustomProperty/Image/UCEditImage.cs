@@ -41,9 +41,10 @@ namespace Solnolia.Controls.UserControls.CustomProperty.Image
             _labelControlResolution.Text = string.Empty;
             _labelControlSize.Text = string.Empty;
 
-            // Non-string values leave the controls untouched apart from the cleared labels.
+            // A null value gives an empty path; other non-string values leave the controls
+            // untouched apart from the cleared labels.
             var propertyValue = instance as string;
-            if (propertyValue != null) Init(propertyValue);
+            if (propertyValue != null || instance == null) Init(propertyValue ?? string.Empty);
         }
 
         public event EventHandler<EventArgs> Ok;

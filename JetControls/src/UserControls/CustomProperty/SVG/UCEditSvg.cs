@@ -50,10 +50,10 @@ namespace Solnolia.Controls.UserControls.CustomProperty.SVG
             IsReadOnly = isReadOnly;
             _projectGuid = projectGuid;
             _labelControlSize.Text = string.Empty;
-            // Any value that is not a string leaves the controls untouched, including the
-            // read-only settings applied in Init(string).
+            // A null value gives an empty path; any other value that is not a string leaves the
+            // controls untouched, including the read-only settings applied in Init(string).
             var propertyValue = instance as string;
-            if (propertyValue != null)
+            if (propertyValue != null || instance == null)
             {
                 Init(propertyValue);
             }
