@@ -106,6 +106,27 @@ namespace Solnolia.JVERProjectConverterDotNet.Tests
             Assert.False(new CJVERProjectConverter().IsConversionNeeded(workspace, out _));
         }
 
+        // A project item whose file is gone does not keep the resource file of a later mask from
+        // being converted along with the project (VT5: platform 72).
+        [Fact]
+        public void ResourceOfAMaskAfterAMissingItemIsConverted()
+        {
+            string workspace = CreateWorkspace("MissingItem", "3.5.0.0", string.Empty, "72",
+                "<Item Path='.\\Logo.bmp' /><Item Path='.\\M1.jvi' ResourcePath='.\\R1.jrc' />");
+            string project = Path.Combine(_root, "MissingItem", "P1");
+            File.WriteAllText(Path.Combine(project, "M1.jvi"), "<JetView-Document ProductVersion='3.5.0.0' />");
+            File.WriteAllText(Path.Combine(project, "R1.jrc"), "<JVResource ProductVersion='3.5.0.0'><Resources /></JVResource>");
+
+            var converter = new CJVERProjectConverter();
+            Assert.True(converter.IsConversionNeeded(workspace, out ConversionType type));
+            string directory = Path.GetDirectoryName(workspace);
+            converter.DoConvert(true, workspace, ref directory, type);
+
+            // The log names each converted file as a source, in upper case.
+            converter.GetMessageCounters(out _, out _, out _, out string log);
+            Assert.Contains("Source file: " + Path.Combine(project, "R1.jrc").ToUpper(), File.ReadAllText(log));
+        }
+
         // The version ranges: a project of the current version needs nothing, one from before the
         // object oriented format only the mandatory conversion to it.
         [Fact]

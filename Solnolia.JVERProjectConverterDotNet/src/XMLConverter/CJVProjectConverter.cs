@@ -560,14 +560,12 @@ namespace Solnolia.JVERProjectConverterDotNet.XMLConverter
         private string ResolvePathAndCopyItem(string strRelativePath)
         {
             var strNewAbsolutePath = Path.Combine(NewWorkingDirectory, strRelativePath);
-            // An early return leaves _isLastResolvedPathALink as the previous call set it. Callers
-            // that read the flag therefore see a stale value for items already present.
+            _isLastResolvedPathALink = false;
             if (File.Exists(strNewAbsolutePath) || Directory.Exists(strNewAbsolutePath))
             {
                 return strRelativePath;
             }
 
-            _isLastResolvedPathALink = false;
             var strAbsoluteTargetItem = Path.GetFullPath(Path.Combine(NewWorkingDirectory, strRelativePath));
             var strNewDirectory = Path.GetDirectoryName(strAbsoluteTargetItem);
             var strFileName = Path.GetFileName(strRelativePath);
