@@ -117,7 +117,7 @@ namespace Solnolia.JVDotNetApplications.CommonUtilities
                 node.RemoveChild(dynNodeOld);
                 node.AppendChild(dynNew);
 
-                return xmlDoc.DocumentElement.OuterXml;
+                return xmlDoc.DocumentElement.InnerXml;
             }
             else
             {
