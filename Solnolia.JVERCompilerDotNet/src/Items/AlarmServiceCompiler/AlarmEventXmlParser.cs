@@ -403,6 +403,7 @@ namespace Solnolia.JVERCompilerDotNet.Items.AlarmServiceCompiler
             catch (Exception eException)
             {
                 Trace(TraceEventType.Error, "Cannot add AlarmServiceFile to Project: " + AlarmService.Project.ItemPath + Environment.NewLine + eException);
+                ErrorLogger.Log(3406);
             }
         }
 
