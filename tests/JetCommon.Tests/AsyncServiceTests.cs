@@ -16,6 +16,33 @@ namespace JetCommon.Tests
             Assert.True(service.Handled.WaitOne(3000));
         }
 
+        [Fact]
+        public void ARequestAddedAfterStopIsHandled()
+        {
+            var service = new PlainService();
+            service.Add(new AsyncServiceRequest(BasicServiceType.TrimQueueToSize, null));
+            Assert.True(service.Handled.WaitOne(3000));
+
+            service.Stop();
+            service.Add(new AsyncServiceRequest(BasicServiceType.TrimQueueToSize, null));
+
+            Assert.True(service.Handled.WaitOne(3000));
+        }
+
+        private sealed class PlainService : AsyncServiceBase
+        {
+            public readonly AutoResetEvent Handled = new AutoResetEvent(false);
+
+            public PlainService() : base(true, WaitCycle.cycle100, "AsyncServiceTests", ApartmentState.MTA)
+            {
+            }
+
+            protected override bool OnServiceRequest(AsyncServiceRequest args)
+            {
+                return Handled.Set();
+            }
+        }
+
         private sealed class Service : AsyncServiceBase
         {
             public readonly ManualResetEvent Handled = new ManualResetEvent(false);

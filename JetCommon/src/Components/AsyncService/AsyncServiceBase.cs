@@ -215,7 +215,8 @@ namespace Solnolia.Common.Components.AsyncService
         public void Run()
         {
             // From Paused the thread is woken only when there is work queued; from Stoped the
-            // thread is started, and Thread.Start throws if it is called a second time.
+            // thread is started the first time, and woken after a Stop, as Thread.Start throws if
+            // it is called a second time.
             if (runstate != (int)RunState.Started)
             {
                 if (runstate == (int)RunState.Paused)
@@ -253,7 +254,10 @@ namespace Solnolia.Common.Components.AsyncService
                         if (this.RunStateChanged != null)
                             this.RunStateChanged((RunState)runstate);
 
-                        t.Start();
+                        if ((t.ThreadState & ThreadState.Unstarted) != 0)
+                            t.Start();
+                        else
+                            PauseTrigger.Set();
                     }
             }
         }
