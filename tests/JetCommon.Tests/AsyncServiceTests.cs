@@ -29,9 +29,20 @@ namespace JetCommon.Tests
             Assert.True(service.Handled.WaitOne(3000));
         }
 
+        [Fact]
+        public void ARequestAfterOneWhoseHandlerThrewIsHandled()
+        {
+            var service = new PlainService { ThrowNext = true };
+            service.Add(new AsyncServiceRequest(BasicServiceType.TrimQueueToSize, null));
+            service.Add(new AsyncServiceRequest(BasicServiceType.TrimQueueToSize, null));
+
+            Assert.True(service.Handled.WaitOne(3000));
+        }
+
         private sealed class PlainService : AsyncServiceBase
         {
             public readonly AutoResetEvent Handled = new AutoResetEvent(false);
+            public bool ThrowNext;
 
             public PlainService() : base(true, WaitCycle.cycle100, "AsyncServiceTests", ApartmentState.MTA)
             {
@@ -39,6 +50,11 @@ namespace JetCommon.Tests
 
             protected override bool OnServiceRequest(AsyncServiceRequest args)
             {
+                if (ThrowNext)
+                {
+                    ThrowNext = false;
+                    throw new System.InvalidOperationException("request failed");
+                }
                 return Handled.Set();
             }
         }

@@ -358,81 +358,90 @@ namespace Solnolia.Common.Components.AsyncService
                             if (afrr == null)
                                 continue;
 
-                            if (!OnServiceRequest(afrr))
+                            // An exception from one request is written to the error output, and
+                            // the worker goes on with the next request.
+                            try
                             {
-                                // Only plain AsyncServiceRequest objects get the built-in
-                                // handling; unhandled subclasses go to Worker.
-                                if (afrr.GetType().Equals(typeof(AsyncServiceRequest)))
+                                if (!OnServiceRequest(afrr))
                                 {
-                                    BasicServiceType type = afrr.GetServiceType;
-
-                                    switch (type)
+                                    // Only plain AsyncServiceRequest objects get the built-in
+                                    // handling; unhandled subclasses go to Worker.
+                                    if (afrr.GetType().Equals(typeof(AsyncServiceRequest)))
                                     {
-                                        case BasicServiceType.Init:
-                                            if (!InitThreadObjects(afrr.Args))
-                                            {
-                                                if (TerminateThread(StdTerminateIntervalMs))
-                                                    return;
-                                            }
-                                            break;
+                                        BasicServiceType type = afrr.GetServiceType;
 
-                                        case BasicServiceType.TrimQueueToSize:
-                                            // Releases unused queue capacity, which a long burst
-                                            // of requests may have left behind.
-                                            synchQ.TrimToSize();
-                                            break;
-
-                                        case BasicServiceType.Terminate:
-
-                                            bool terminate = false;                // caller Second Thread
-                                            System.Threading.EventWaitHandle lockHandle = null;  // caller First Thread
-
-                                            // Args can be an Int32 timeout, or an object array of
-                                            // a timeout and a wait handle that is set once
-                                            // termination succeeds so that a blocked caller can go
-                                            // on.
-                                            if (afrr.Args != null)
-                                            {
-                                                if (afrr.Args.GetType().Equals(typeof(System.Int32)))
-                                                    terminate = TerminateThread((Int32)afrr.Args);
-                                                else
+                                        switch (type)
+                                        {
+                                            case BasicServiceType.Init:
+                                                if (!InitThreadObjects(afrr.Args))
                                                 {
-                                                    object[] afrrParms = afrr.Args as object[];
+                                                    if (TerminateThread(StdTerminateIntervalMs))
+                                                        return;
+                                                }
+                                                break;
 
-                                                    if (afrrParms != null && afrrParms.Length == 2)
+                                            case BasicServiceType.TrimQueueToSize:
+                                                // Releases unused queue capacity, which a long burst
+                                                // of requests may have left behind.
+                                                synchQ.TrimToSize();
+                                                break;
+
+                                            case BasicServiceType.Terminate:
+
+                                                bool terminate = false;                // caller Second Thread
+                                                System.Threading.EventWaitHandle lockHandle = null;  // caller First Thread
+
+                                                // Args can be an Int32 timeout, or an object array of
+                                                // a timeout and a wait handle that is set once
+                                                // termination succeeds so that a blocked caller can go
+                                                // on.
+                                                if (afrr.Args != null)
+                                                {
+                                                    if (afrr.Args.GetType().Equals(typeof(System.Int32)))
+                                                        terminate = TerminateThread((Int32)afrr.Args);
+                                                    else
                                                     {
-                                                        if (afrrParms[1] != null)
-                                                            lockHandle = afrrParms[1] as System.Threading.EventWaitHandle;
+                                                        object[] afrrParms = afrr.Args as object[];
 
-                                                        if (afrrParms[0] != null && afrrParms[0].GetType().Equals(typeof(System.Int32)))
-                                                            terminate = TerminateThread((Int32)afrrParms[0]);
+                                                        if (afrrParms != null && afrrParms.Length == 2)
+                                                        {
+                                                            if (afrrParms[1] != null)
+                                                                lockHandle = afrrParms[1] as System.Threading.EventWaitHandle;
+
+                                                            if (afrrParms[0] != null && afrrParms[0].GetType().Equals(typeof(System.Int32)))
+                                                                terminate = TerminateThread((Int32)afrrParms[0]);
+                                                            else
+                                                                terminate = TerminateThread(StdTerminateIntervalMs);
+                                                        }
                                                         else
                                                             terminate = TerminateThread(StdTerminateIntervalMs);
                                                     }
-                                                    else
-                                                        terminate = TerminateThread(StdTerminateIntervalMs);
                                                 }
-                                            }
-                                            else
-                                                terminate = TerminateThread(StdTerminateIntervalMs);
+                                                else
+                                                    terminate = TerminateThread(StdTerminateIntervalMs);
 
-                                            if (terminate)
-                                            {
-                                                // Release the first thread if it has previously done a WaitOne
-                                                if (lockHandle != null)
-                                                    lockHandle.Set();
+                                                if (terminate)
+                                                {
+                                                    // Release the first thread if it has previously done a WaitOne
+                                                    if (lockHandle != null)
+                                                        lockHandle.Set();
 
-                                                return;
-                                            }
-                                            break;
+                                                    return;
+                                                }
+                                                break;
+                                        }
+
                                     }
-
+                                    else
+                                    {
+                                        if (Worker != null)
+                                            Worker.DynamicInvoke(new Object[] { afrr });
+                                    }
                                 }
-                                else
-                                {
-                                    if (Worker != null)
-                                        Worker.DynamicInvoke(new Object[] { afrr });
-                                }
+                            }
+                            catch (Exception e)
+                            {
+                                System.Console.Error.WriteLine(e.ToString());
                             }
                         }
 
