@@ -117,7 +117,7 @@ namespace Solnolia.Common.Components.FtpClient
                 actionProgress?.Invoke(_CountAllFiles, _CountCurrentFiles, _CountError);
 
                 try {
-                    client.UploadFile(fi.FullName, targetPath + fi.Name, FtpRemoteExists.Overwrite, true, FtpVerify.OnlyVerify, progress => { });
+                    client.UploadFile(fi.FullName, targetPath + fi.Name, FtpRemoteExists.Overwrite, true, FtpVerify.OnlyVerify | FtpVerify.Throw, progress => { });
                 } catch (Exception ex) {
                     _CountError++;
                     actionMessage?.Invoke(UploadErrorMessage(targetPath + fi.Name, ex));
@@ -148,7 +148,7 @@ namespace Solnolia.Common.Components.FtpClient
 
                     Connect(client);
 
-                    client.UploadFile(sourceFilePath, targetFilePath, FtpRemoteExists.Overwrite, true, FtpVerify.OnlyVerify, null);
+                    client.UploadFile(sourceFilePath, targetFilePath, FtpRemoteExists.Overwrite, true, FtpVerify.OnlyVerify | FtpVerify.Throw, null);
 
                     client.Disconnect();
                 }
