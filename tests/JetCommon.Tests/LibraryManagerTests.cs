@@ -25,6 +25,13 @@ namespace JetCommon.Tests
             manager.Initialize();
             var context = new JvsContext { Author = "Tester", Company = "Test" };
 
+            // after the default library was removed, the one made anew is handed out
+            Assert.True(manager.Remove(context, new List<JVLibComponent> { manager.DefaultLibrary }));
+            Assert.Null(manager.DefaultLibrary);
+            var created = Assert.Single(manager.GetOrCreateDefaultLibrary());
+            Assert.NotNull(created);
+            Assert.Same(manager.DefaultLibrary, created);
+
             Assert.True(manager.CreateNewLibrary("Pumps", context, null));
             var library = manager.Libraries.Single(l => l.Name == "Pumps");
             var control = manager.CreateNewControl(context, library, ControlData, new byte[] { 1, 2, 3 }, null);

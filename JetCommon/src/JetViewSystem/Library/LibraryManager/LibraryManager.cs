@@ -134,9 +134,8 @@ namespace Solnolia.Common.JetViewSystem.Library.LibraryManager
                 if (defaultLibrary == null)
                 {
                     CreateDefaultLibrary();
+                    defaultLibrary = DefaultLibrary;
                 }
-                // The value yielded is the one read before the creation step, so a caller that
-                // triggered the creation gets the lookup result from before it.
                 yield return defaultLibrary;
             }
         }
