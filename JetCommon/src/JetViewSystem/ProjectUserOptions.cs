@@ -489,6 +489,17 @@ namespace Solnolia.Common.JetViewSystem
       }
 
       var bDeployDataSuccessful = SaveDeployOptions(xmlDoc);
+      if (bDeployDataSuccessful)
+      {
+        try
+        {
+          xmlDoc.SaveFormatted(UserOptionsFile);
+        }
+        catch (Exception)
+        {
+          return false;
+        }
+      }
 
       return bDeployDataSuccessful;
     }
