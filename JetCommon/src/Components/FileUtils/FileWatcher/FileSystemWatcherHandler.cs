@@ -193,6 +193,11 @@ namespace Solnolia.Common.Components.FileUtils.FileWatcher
                         return item.AddItem(fileItem, fileEventHandler);
                     } else {
                         item = new FileSystemWatcherItem(fileItem, fileEventHandler);
+                        // The constructor's AddItem leaves the item empty, without a watcher, when
+                        // the file cannot be watched, e.g. because it does not exist yet.
+                        if (item.Count < 1) {
+                            return false;
+                        }
                         _systemWatcherMap[fileItem.FilePath] = item;
                         // Applies the handler-wide start or stop state to the newly created
                         // watcher.
