@@ -456,6 +456,38 @@ namespace WorkspaceHost.Tests
             }
         }
 
+        // A resource added from another folder with "Copy to project folder", as it is and converted from an older
+        // format, while the project folder holds a file of the name it gets there: each add ends with a message, and
+        // the file in the project folder stays as it was.
+        [Fact]
+        public void AddResource_CopiedOntoAnExistingFile_EndsWithAMessage()
+        {
+            using (MainWindow window = Open(out JVProjectItem project))
+            {
+                string old = Path.Combine(Path.GetDirectoryName(project.ProjectPath.TrimEnd('\\', '/')), "Old");
+                Directory.CreateDirectory(old);
+                const string current = "<JVResource ProductVersion='5.7.2.7013'><Resources/></JVResource>";
+                File.WriteAllText(Path.Combine(old, "Plain.jrc"), current);
+                File.WriteAllText(Path.Combine(old, "Texts.jrc"), "<JVResource ProductVersion='4.0.0.0'><Languages><Language Name='English'/></Languages><Resources/></JVResource>");
+                File.WriteAllText(Path.Combine(old, "Texts_2012.jrc"), current);
+                foreach (string name in new[] { "Plain.jrc", "Texts_2012.jrc" })
+                    File.WriteAllText(Path.Combine(project.ProjectPath, name), "kept");
+
+                foreach (string file in new[] { "Plain.jrc", "Texts.jrc" })
+                {
+                    string caption = null;
+                    OnDialog<DlgAddResource>(d => { d.Controls.OfType<TextBox>().Single().Text = Path.Combine(old, file); d.AcceptButton.PerformClick(); });
+                    if (file == "Texts.jrc")
+                        OnDialog<Form>(f => f.AcceptButton.PerformClick(), "DlgSynchronizeLanguages");
+                    OnDialog<Form>(f => { caption = f.Text; f.Close(); }, "MessageBoxForm");
+                    window.Controller.OnCommand(window.WorkspaceView, project, "AddResource");
+                    Assert.Equal("Error creating or loading file", caption);
+                }
+                Assert.All(new[] { "Plain.jrc", "Texts_2012.jrc" }, name => Assert.Equal("kept", File.ReadAllText(Path.Combine(project.ProjectPath, name))));
+                window.Close();
+            }
+        }
+
         /// <summary>Ticks the language in the language dialog and closes it with OK.</summary>
         private static void TickLanguage(DlgResourceLanguageHandling dialog, string language)
         {

@@ -292,14 +292,25 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
                 string convertedFileName = Path.GetFileName(newFileName);
                 // The copy is skipped when source and target resolve to the same full path.
                 // File.Copy does not overwrite, so an existing file of that name in the project
-                // folder makes it throw. Nothing on this path catches that exception.
+                // folder makes it fail; the add then ends with the error shown to the user.
                 if (copyToProjectFolder && !string.IsNullOrEmpty(convertedFileName))
                 {
                     actualReturnPath = Path.Combine(workspaceItem.Project.ProjectPath, convertedFileName);
 
                     if (!Path.GetFullPath(actualReturnPath).Equals(Path.GetFullPath(newFileName)))
                     {
-                        File.Copy(newFileName, actualReturnPath);
+                        try
+                        {
+                            File.Copy(newFileName, actualReturnPath);
+                        }
+                        catch (IOException exception)
+                        {
+                            JVWorkspaceModel.Model.Instance.TraceSource.TraceEvent(TraceEventType.Error, 0,
+                                "Cannot copy resource-file: " + exception.Message);
+                            MessageBox.Show(view as IWin32Window, exception.Message,
+                                Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_AddResource_Error_creating_or_loading_file, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            return;
+                        }
                     }
 
                     newFileName = actualReturnPath;
@@ -333,7 +344,18 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
                 string projectPath = Path.Combine(workspaceItem.Project.ProjectPath, nameOnly);
                 if (!Path.GetFullPath(projectPath).Equals(Path.GetFullPath(newFileName)))
                 {
-                    File.Copy(newFileName, projectPath);
+                    try
+                    {
+                        File.Copy(newFileName, projectPath);
+                    }
+                    catch (IOException exception)
+                    {
+                        JVWorkspaceModel.Model.Instance.TraceSource.TraceEvent(TraceEventType.Error, 0,
+                            "Cannot copy resource-file: " + exception.Message);
+                        MessageBox.Show(view as IWin32Window, exception.Message,
+                            Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_AddResource_Error_creating_or_loading_file, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        return;
+                    }
                 }
 
                 newFileName = projectPath;
