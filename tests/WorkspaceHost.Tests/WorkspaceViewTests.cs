@@ -213,6 +213,34 @@ namespace WorkspaceHost.Tests
             }
         }
 
+        // A mask renamed in the tree's type column while its file is gone: the rename fails with its error box; the
+        // user's next rename of it, with the file back, is done.
+        [Fact]
+        public void TreeTypeColumn_RenameAfterAFailedRename_IsDone()
+        {
+            using (MainWindow window = Open(out JVProjectItem project))
+            {
+                OnDialog<DlgAddMask>(d => d.AcceptButton.PerformClick());
+                window.Controller.OnCommand(window.WorkspaceView, project, "AddMask");
+                JVFileItem mask = project.VisuFolderItem.Items.OfType<JVFileItem>().Single(i => i.ItemType == WorkspaceItemType.MaskFile);
+                Assert.True(project.Save(true, true, false));
+                TreeNodeAdv node = Field<TreeViewAdv>(window.WorkspaceView, "_treeView").FindNodeByTag(mask);
+                NodeTextBox type = Field<NodeTextBox>(window.WorkspaceView, "_nodeType");
+                string file = mask.ItemPath;
+                File.Move(file, file + ".away");
+                AnswerMessageBoxes(DialogResult.No, DialogResult.OK);
+                type.SetValue(node, "Main");
+                Assert.Equal(file, mask.ItemPath);
+
+                File.Move(file + ".away", file);
+                AnswerMessageBoxes(DialogResult.No);
+                type.SetValue(node, "Main");
+                Assert.Equal("Main.jvi", Path.GetFileName(mask.ItemPath));
+                Assert.True(File.Exists(mask.ItemPath));
+                window.Close();
+            }
+        }
+
         // The variable grid adds a variable to the project's pool and lists it; saved, the workspace reopened lists it
         // again, and the grid removes it.
         [Fact]

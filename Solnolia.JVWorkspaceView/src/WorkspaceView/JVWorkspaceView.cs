@@ -87,8 +87,8 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
 	    private bool _eatNextNodeTypeValuePushed = false;
 		private void NodeType_ValuePushed(object sender, Solnolia.Controls.UserControls.TreeListView.Tree.NodeControls.NodeControlValueEventArgs e)
 		{
-		    // One push is swallowed after a failed rename. The flag is raised in the catch below
-		    // and cleared here, so exactly one later push is skipped.
+		    // A push that arrives while the error box of a failed rename is open is swallowed. The
+		    // flag is raised in the catch below only while that box is shown, and cleared here.
 		    if (_eatNextNodeTypeValuePushed)
 		    {
 		        _eatNextNodeTypeValuePushed = false;
@@ -200,10 +200,12 @@ namespace Solnolia.JVWorkspaceView.WorkspaceView
                 }
                 Model.Instance.TraceEvent(JVTraceEventType.Error, 0, "Error changing mask file name: " + ex.Message);
                 Console.WriteLine(ex);
-                MessageBox.Show(this, Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceView_NodeName_ValuePushed_Error_changing_mask_file_name + ex.Message, Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceView_NodeName_ValuePushed_Changing_mask_file_name, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                // Raised after the message box, so it swallows the next push that reaches this
-                // handler.
+                // Raised while the message box is open, so the push of the edit control losing
+                // its focus to the box does not run the failing rename again, and lowered after
+                // it, so the user's next rename is not swallowed.
                 _eatNextNodeTypeValuePushed = true;
+                MessageBox.Show(this, Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceView_NodeName_ValuePushed_Error_changing_mask_file_name + ex.Message, Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceView_NodeName_ValuePushed_Changing_mask_file_name, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                _eatNextNodeTypeValuePushed = false;
             }
 		}
 		//-----------------------------------------------------------------------------
