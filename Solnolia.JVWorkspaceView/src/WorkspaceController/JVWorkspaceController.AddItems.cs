@@ -299,16 +299,8 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
 
                     if (!Path.GetFullPath(actualReturnPath).Equals(Path.GetFullPath(newFileName)))
                     {
-                        try
+                        if (!CopyResourceFile(view, newFileName, actualReturnPath))
                         {
-                            File.Copy(newFileName, actualReturnPath);
-                        }
-                        catch (IOException exception)
-                        {
-                            JVWorkspaceModel.Model.Instance.TraceSource.TraceEvent(TraceEventType.Error, 0,
-                                "Cannot copy resource-file: " + exception.Message);
-                            MessageBox.Show(view as IWin32Window, exception.Message,
-                                Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_AddResource_Error_creating_or_loading_file, MessageBoxButtons.OK, MessageBoxIcon.Error);
                             return;
                         }
                     }
@@ -344,16 +336,8 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
                 string projectPath = Path.Combine(workspaceItem.Project.ProjectPath, nameOnly);
                 if (!Path.GetFullPath(projectPath).Equals(Path.GetFullPath(newFileName)))
                 {
-                    try
+                    if (!CopyResourceFile(view, newFileName, projectPath))
                     {
-                        File.Copy(newFileName, projectPath);
-                    }
-                    catch (IOException exception)
-                    {
-                        JVWorkspaceModel.Model.Instance.TraceSource.TraceEvent(TraceEventType.Error, 0,
-                            "Cannot copy resource-file: " + exception.Message);
-                        MessageBox.Show(view as IWin32Window, exception.Message,
-                            Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_AddResource_Error_creating_or_loading_file, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return;
                     }
                 }
@@ -432,6 +416,28 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
 
             // The view is told about the new item only after the document has loaded successfully.
             view.OnItemAdded(newResourceItem);
+        }
+
+        /// <summary>
+        /// Copies a resource file into the project folder. File.Copy does not overwrite, so a
+        /// file of that name there (or any other IO error) is traced and shown, and false is
+        /// returned.
+        /// </summary>
+        private static bool CopyResourceFile(Solnolia.Common.Contracts.Workspace.IJVView view, string sourceFileName, string targetFileName)
+        {
+            try
+            {
+                File.Copy(sourceFileName, targetFileName);
+                return true;
+            }
+            catch (IOException exception)
+            {
+                JVWorkspaceModel.Model.Instance.TraceSource.TraceEvent(TraceEventType.Error, 0,
+                    "Cannot copy resource-file: " + exception.Message);
+                MessageBox.Show(view as IWin32Window, exception.Message,
+                    Solnolia.JVWorkspaceView.Properties.Resources.JVWorkspaceController_AddResource_Error_creating_or_loading_file, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return false;
+            }
         }
 
         /// <summary>
