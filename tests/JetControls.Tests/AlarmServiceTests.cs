@@ -24,33 +24,15 @@ namespace JetControls.Tests
         {
             Assert.NotNull(Host.Find<AlarmCtrl>(_host.Window));
             var speed = Host.Pool(_host.Stx).CreateNewObject(NativeObjectType.NumberVariable, false);
-            bool refused = false;
-            EventHandler closeMessageBox = (s, e) =>
+            string taken = null;
+            bool refused = OnTriggerDialog(dlg =>
             {
-                var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
-                refused |= box != null;
-                box?.Close();
-            };
-            Application.Idle += closeMessageBox;
-            try
-            {
-                // EditItemDlgHandler's dialog of a trigger (internal to JetControls).
-                Type dialogType = typeof(JVPropertyGridControl).Assembly.GetType("Solnolia.Controls.Dialogs.AlarmService.DlgTrigger");
-                using (var dlg = (Form)Activator.CreateInstance(dialogType, _host.Stx.AlarmServiceFile, null))
-                {
-                    dlg.Show();
-                    var source = Host.Find<ComboBox>(dlg, c => c.Name == "comboBox_Source");
-                    source.Text = "Variable: @" + speed.ObjectId + " - " + speed.Name;
-                    typeof(Control).GetMethod("OnLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(source, new object[] { EventArgs.Empty });
-                    Application.DoEvents();
-                    Assert.False(refused);
-                    Assert.Equal("Variable: @" + speed.ObjectId + " - " + speed.Name, source.SelectedItem?.ToString());
-                }
-            }
-            finally
-            {
-                Application.Idle -= closeMessageBox;
-            }
+                var source = Leave(dlg, "comboBox_Source", "Variable: @" + speed.ObjectId + " - " + speed.Name);
+                Application.DoEvents();
+                taken = source.SelectedItem?.ToString();
+            });
+            Assert.False(refused);
+            Assert.Equal("Variable: @" + speed.ObjectId + " - " + speed.Name, taken);
         }
 
         // OK on a trigger with a plain comparer (Equal) and a trigger delay text that gave no value is refused with a
@@ -59,6 +41,26 @@ namespace JetControls.Tests
         public void Trigger_InvalidDelayIsRefusedForAPlainComparer()
         {
             var speed = Host.Pool(_host.Stx).CreateNewObject(NativeObjectType.NumberVariable, false);
+            object trigger = null;
+            bool refused = OnTriggerDialog(dlg =>
+            {
+                Host.Find<TextBox>(dlg, t => t.Name == "textBox_Triggername").Text = "Overspeed";
+                Leave(dlg, "comboBox_Source", "Variable: @" + speed.ObjectId + " - " + speed.Name);
+                Leave(dlg, "comboBox_Trigger1", "5");
+                Application.DoEvents();
+                Host.Find<ComboBox>(dlg, c => c.Name == "comboBox_TriggerDelay").Text = "soon";
+                Host.Find<Button>(dlg, b => b.Name == "button_OK").PerformClick();
+                Application.DoEvents();
+                trigger = dlg.GetType().GetProperty("Trigger").GetValue(dlg);
+            });
+            Assert.True(refused);
+            Assert.Null(trigger);
+        }
+
+        // Runs the act on a shown trigger dialog of the STX project (EditItemDlgHandler's DlgTrigger, internal to
+        // JetControls) and tells whether a message box was shown (and closed) meanwhile.
+        private bool OnTriggerDialog(Action<Form> act)
+        {
             bool refused = false;
             EventHandler closeMessageBox = (s, e) =>
             {
@@ -73,25 +75,23 @@ namespace JetControls.Tests
                 using (var dlg = (Form)Activator.CreateInstance(dialogType, _host.Stx.AlarmServiceFile, null))
                 {
                     dlg.Show();
-                    Host.Find<TextBox>(dlg, t => t.Name == "textBox_Triggername").Text = "Overspeed";
-                    foreach (var (name, text) in new[] { ("comboBox_Source", "Variable: @" + speed.ObjectId + " - " + speed.Name), ("comboBox_Trigger1", "5") })
-                    {
-                        var combo = Host.Find<ComboBox>(dlg, c => c.Name == name);
-                        combo.Text = text;
-                        typeof(Control).GetMethod("OnLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(combo, new object[] { EventArgs.Empty });
-                    }
-                    Application.DoEvents();
-                    Host.Find<ComboBox>(dlg, c => c.Name == "comboBox_TriggerDelay").Text = "soon";
-                    Host.Find<Button>(dlg, b => b.Name == "button_OK").PerformClick();
-                    Application.DoEvents();
-                    Assert.True(refused);
-                    Assert.Null(dialogType.GetProperty("Trigger").GetValue(dlg));
+                    act(dlg);
                 }
             }
             finally
             {
                 Application.Idle -= closeMessageBox;
             }
+            return refused;
+        }
+
+        // Types the text into the dialog's combo box and leaves it, as the user does.
+        private static ComboBox Leave(Form dlg, string name, string text)
+        {
+            var combo = Host.Find<ComboBox>(dlg, c => c.Name == name);
+            combo.Text = text;
+            typeof(Control).GetMethod("OnLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(combo, new object[] { EventArgs.Empty });
+            return combo;
         }
 
         // Remove on a selection of the Alarm and Information categories keeps both (only the focused node's
