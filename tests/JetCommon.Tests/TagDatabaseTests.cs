@@ -51,6 +51,7 @@ namespace JetCommon.Tests
             Assert.Equal("<JW:DTAG name='F10' type='BOOL'>", helper.GetTagSource("<JW:DTAG name='%[Plant].Running'>"));
             Assert.Equal("<JW:DTAG name='PR1100' type='STRING'>", helper.GetTagSource("<JW:DTAG name='P%[Plant].Message'>"));
             Assert.Equal("<JW:DTAG name='R1000' dim='[2][3]'>", helper.GetTagSource("<JW:DTAG name='%[Plant].Speed' dim='[2][3]'>"));
+            Assert.Equal("<JW:DTAG name='R1002' type='INT'>", helper.GetTagSource("<JW:DTAG name='%[Plant].Temperature' type='INT'>"));
             Assert.Null(helper.GetTagSource("<JW:DTAG name='%[Plant].Missing'>"));
             Assert.Null(helper.GetTagSource("<JW:DTAG name='%[Other].Speed'>"));
         }

@@ -157,7 +157,8 @@ namespace Solnolia.Common.JetViewSystem.TagDbFile.CompilerHelper
 
 		/// <summary>
 		/// Builds the output in this order: start, optional P for indirect, type char, register
-		/// address, optional type and dimension copied from the source, item type, end.
+		/// address, optional type and dimension copied from the source, the item's type when the
+		/// source has none, end.
 		/// </summary>
 		private static string CreateTagSourceString(Match m, Group nameSpace, Group name, IStxBaseItem item)
 		{
@@ -193,8 +194,8 @@ namespace Solnolia.Common.JetViewSystem.TagDbFile.CompilerHelper
 
 
 
-			
-			AppendTypeStr(item, sb);
+			if (TagValidator.GetTypeGroup(m)?.Success != true)
+				AppendTypeStr(item, sb);
 			sb.Append(TagValidator.End);
 
 			
