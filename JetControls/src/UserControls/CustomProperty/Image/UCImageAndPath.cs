@@ -217,25 +217,23 @@ namespace Solnolia.Controls.UserControls.CustomProperty.Image
     }
 
     /// <summary>
-    /// In read-only mode only thumbnails are switched on. The designer defaults keep both editors
-    /// read-only.
+    /// Thumbnails are switched on; the picture, the path box and its ellipsis button, which opens
+    /// the file dialog, follow isReadOnly.
     /// </summary>
     internal void InitializeFields(bool isReadOnly)
     {
       this.EditValueEventBlock = false;
       this._pictureEdit.UseThumbnail = true;
+      this._pictureEdit.Properties.ReadOnly = isReadOnly;
+      this._buttonEditPath.Properties.ReadOnly = isReadOnly;
+      this._buttonEditPath.Properties.Buttons[0].Enabled = !isReadOnly;
       if (isReadOnly)
       {
         return;
       }
 
-      this._pictureEdit.Properties.ReadOnly = false;
-
-      this._buttonEditPath.Properties.ReadOnly = false;
       this._buttonEditPath.Focus();
       this._buttonEditPath.SelectAll();
-      // Enables the ellipsis button, which opens the file dialog.
-      this._buttonEditPath.Properties.Buttons[0].Enabled = true;
     }
 
     private void UpdateImageInfo(string imagePath)

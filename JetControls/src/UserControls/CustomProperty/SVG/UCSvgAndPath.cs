@@ -191,16 +191,16 @@ namespace Solnolia.Controls.UserControls.CustomProperty.SVG
             // designer setting of false.
             _pictureEdit.UseThumbnail = true;
 
-            // In read-only mode nothing is touched, so the designer defaults stay: the picture is
-            // read-only while the path box and its button remain as designed.
+            // The picture, the path box and its button follow isReadOnly; only an editable path
+            // box takes the focus.
+            _pictureEdit.Properties.ReadOnly = isReadOnly;
+            _buttonEditPath.Properties.ReadOnly = isReadOnly;
+            _buttonEditPath.Properties.Buttons[0].Enabled = !isReadOnly;
             if (!isReadOnly)
             {
-                _pictureEdit.Properties.ReadOnly = false;
-                _buttonEditPath.Properties.ReadOnly = false;
                 _buttonEditPath.Focus();
 
                 _buttonEditPath.SelectAll();
-                _buttonEditPath.Properties.Buttons[0].Enabled = true;
             }
         }
 
