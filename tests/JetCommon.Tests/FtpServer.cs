@@ -16,7 +16,7 @@ namespace JetCommon.Tests
         {
         }
 
-        internal FtpServer(string address, bool ssl)
+        internal FtpServer(string address, bool ssl, params string[] settings)
         {
             Directory.CreateDirectory(Upload);
             Run("chown", "ftp:ftp " + Upload);
@@ -29,7 +29,7 @@ namespace JetCommon.Tests
                 "anon_root=" + Path.Combine(Dir, "root"), "no_anon_password=YES", "pasv_min_port=40000", "pasv_max_port=40100",
                 "ssl_enable=" + (ssl ? "YES" : "NO"), "allow_anon_ssl=YES", "require_ssl_reuse=NO", "ssl_ciphers=HIGH",
                 "rsa_cert_file=" + Dir + "/cert.pem", "rsa_private_key_file=" + Dir + "/key.pem",
-                "secure_chroot_dir=/var/run/vsftpd/empty", "seccomp_sandbox=NO", ""));
+                "secure_chroot_dir=/var/run/vsftpd/empty", "seccomp_sandbox=NO", "") + string.Join("", Array.ConvertAll(settings, line => line + "\n")));
             _server = Process.Start(new ProcessStartInfo("/usr/sbin/vsftpd", Path.Combine(Dir, "vsftpd.conf")) { UseShellExecute = false });
             System.Threading.Thread.Sleep(500);
         }

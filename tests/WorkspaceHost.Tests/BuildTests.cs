@@ -162,5 +162,27 @@ namespace WorkspaceHost.Tests
                 host.Close();
             }
         }
+
+        // The controller's FTP deployment in active mode, to a server that refuses passive mode, with an exclude
+        // filter: the files are uploaded, except those whose name the filter matches.
+        [Fact]
+        public void DeployFolderByFtp_InActiveMode_LeavesOutTheExcludedFiles()
+        {
+            using (var activeOnly = new FtpServer("127.0.0.3", false, "pasv_enable=NO"))
+            using (MainWindow host = new MainWindow())
+            {
+                Assert.True(host.Start(null));
+                string source = Path.Combine(activeOnly.Dir, "output");
+                Directory.CreateDirectory(source);
+                File.WriteAllText(Path.Combine(source, "Line1.jor"), "object pool");
+                File.WriteAllText(Path.Combine(source, "Line1.BAK"), "old");
+
+                host.Controller.DepolyFolderByFTP("127.0.0.3", "anonymous", "", false, true, 5000, false, source, "/upload/Line1", "*.tmp; *.bak");
+
+                Assert.Equal("object pool", File.ReadAllText(Path.Combine(activeOnly.Upload, "Line1", "Line1.jor")));
+                Assert.False(File.Exists(Path.Combine(activeOnly.Upload, "Line1", "Line1.BAK")));
+                host.Close();
+            }
+        }
     }
 }

@@ -619,7 +619,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
         /// </summary>
         public void DepolyFolderByFTP(string hostName, string userName, string password, bool passiveMode, bool anonymous, int timeout, bool useSsl, string sourcePath, string targetPath, string excludeFilter)
         {
-            var client = new FluentFTPClient(hostName, userName, password, anonymous, timeout, useSsl);
+            var client = new FluentFTPClient(hostName, userName, password, anonymous, timeout, useSsl, passiveMode);
             // The abort callback is polled by the client, and it treats a missing host sink as "do
             // not abort". Messages and progress are dropped while no sink is attached.
             client.DoExecute(sourcePath, targetPath, () => Model.Instance.ComSink != null && Model.Instance.ComSink.OnDeployByFTP_ShouldAbort(), message =>
@@ -630,7 +630,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
             {
                 if (Model.Instance.ComSink != null)
                     Model.Instance.ComSink.OnDeployByFTP_Progress(countAllFiles, countCurrentFiles, countError);
-            });
+            }, excludeFilter);
         }
 
         /// <summary>
@@ -638,7 +638,7 @@ namespace Solnolia.JVWorkspaceView.WorkspaceController
         /// </summary>
         public bool DepolySingleFileByFTP(string hostName, string userName, string password, bool passiveMode, bool anonymous, int timeout, bool useSsl, string sourceFilePath, string targetFilePath)
         {
-            var client = new FluentFTPClient(hostName, userName, password, anonymous, timeout, useSsl);
+            var client = new FluentFTPClient(hostName, userName, password, anonymous, timeout, useSsl, passiveMode);
             // The return value is the client's own success result for the single transfer.
             return client.DoExecuteSingleFile(sourceFilePath, targetFilePath, () => Model.Instance.ComSink != null && Model.Instance.ComSink.OnDeployByFTP_ShouldAbort(), message =>
             {

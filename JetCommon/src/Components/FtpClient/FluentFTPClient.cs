@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using FluentFTP;
 
 
@@ -12,17 +14,19 @@ namespace Solnolia.Common.Components.FtpClient
     public class FluentFTPClient {
         private readonly string _HostName, _UserName, _Password;
         private readonly int _Timeout;
-        private readonly bool _UseSsl;
+        private readonly bool _UseSsl, _PassiveMode;
+        private string[] _ExcludePatterns = new string[0];
 
         private int _CountAllFiles, _CountCurrentFiles;
         private int _CountError;
 
-        public FluentFTPClient(string HostName, string UserName, string Password, bool Anonymous, int Timeout, bool UseSsl = false) {
+        public FluentFTPClient(string HostName, string UserName, string Password, bool Anonymous, int Timeout, bool UseSsl = false, bool PassiveMode = true) {
             _HostName = HostName;
             _UserName = UserName;
             _Password = Password;
             _Timeout = Timeout;
             _UseSsl = UseSsl;
+            _PassiveMode = PassiveMode;
 
             // The counters are never reset between runs, so a second DoExecute on the same
             // instance continues numbering from the first.
@@ -39,15 +43,18 @@ namespace Solnolia.Common.Components.FtpClient
         }
 
         /// <summary>
-        /// Walks sourcePath recursively and uploads every file below targetPath; any exception,
-        /// including connect failure, ends the run and is reported through actionMessage.
+        /// Walks sourcePath recursively and uploads every file below targetPath, except files whose
+        /// name matches a pattern of excludeFilter (separated by semicolons, for example
+        /// "*.abc;*.def"); any exception, including connect failure, ends the run and is reported
+        /// through actionMessage.
         /// </summary>
-        public void DoExecute(string sourcePath, string targetPath, Func<bool> funcRequestShouldAbort, Action<string> actionMessage, Action<int, int, int> actionProgress) {
+        public void DoExecute(string sourcePath, string targetPath, Func<bool> funcRequestShouldAbort, Action<string> actionMessage, Action<int, int, int> actionProgress, string excludeFilter = null) {
             try {
                 var diRoot = new DirectoryInfo(sourcePath);
+                _ExcludePatterns = (excludeFilter ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Select(p => p.Trim()).ToArray();
                 // The total is counted once up front so progress can be reported as current of
                 // total; files added during the upload are not included.
-                _CountAllFiles = diRoot.GetFiles("*", SearchOption.AllDirectories).Length;
+                _CountAllFiles = diRoot.GetFiles("*", SearchOption.AllDirectories).Count(fi => !IsExcluded(fi));
 
                 using (var client = new global::FluentFTP.FtpClient(_HostName, _UserName, _Password)) {
                     client.Config.EncryptionMode = FtpEncryptionMode.Explicit;
@@ -76,14 +83,24 @@ namespace Solnolia.Common.Components.FtpClient
         }
 
         /// <summary>
+        /// Whether the file's name matches one of the exclude patterns, whose * and ? are
+        /// wildcards; case is ignored.
+        /// </summary>
+        private bool IsExcluded(FileInfo fi) {
+            return _ExcludePatterns.Any(p => Regex.IsMatch(fi.Name, "^" + Regex.Escape(p).Replace(@"\*", ".*").Replace(@"\?", ".") + "$", RegexOptions.IgnoreCase));
+        }
+
+        /// <summary>
         /// With UseSsl the connection must be explicit TLS; AutoConnect would fall back to plain
-        /// FTP when TLS fails.
+        /// FTP when TLS fails. The data connection is passive or active as PassiveMode says; it is
+        /// set after connecting, as AutoConnect loads a profile with its own.
         /// </summary>
         private void Connect(global::FluentFTP.FtpClient client) {
             if (_UseSsl)
                 client.Connect();
             else
                 client.AutoConnect();
+            client.Config.DataConnectionType = _PassiveMode ? FtpDataConnectionType.AutoPassive : FtpDataConnectionType.AutoActive;
         }
 
         /// <summary>
@@ -107,6 +124,10 @@ namespace Solnolia.Common.Components.FtpClient
             foreach (var fi in diFiles) {
                 if (funcRequestShouldAbort?.Invoke() == true) {
                     break;
+                }
+
+                if (IsExcluded(fi)) {
+                    continue;
                 }
 
                 // The file is counted and reported before the upload, so the message and progress
