@@ -415,7 +415,7 @@ namespace WorkspaceHost.Tests
         // A resource added from the tree with a text; its Open from the tree makes the host open it in its
         // resource grid, which shows the text's type and id; a row added there, whose id the first text cannot take;
         // a language added and deleted, the texts exported to CSV and imported again, and the new row's runtime id in
-        // the .jfi after saving.
+        // the .jfi after saving; the page closed.
         [Fact]
         public void ResourceGrid_OpenedByTheHost_ShowsTheTypeAndIdOfAText()
         {
@@ -480,6 +480,11 @@ namespace WorkspaceHost.Tests
 
                 Assert.True(project.Save(true, true, false));
                 Assert.Contains(">Texts::" + newId + "<", File.ReadAllText(Path.ChangeExtension(project.ItemPath, ".jfi")));
+
+                // the page closed: the project's resource manager no longer calls the disposed grid
+                window.CloseDocuments();
+                Assert.True(grid.IsDisposed);
+                Assert.DoesNotContain(grid, (Field<EventHandler<EventArgs>>(project.ResourceManager, "CacheForReferencedResourceIdsChanged")?.GetInvocationList() ?? new Delegate[0]).Select(h => h.Target));
                 window.Close();
             }
         }

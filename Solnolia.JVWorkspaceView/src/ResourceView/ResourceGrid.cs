@@ -206,6 +206,10 @@ namespace Solnolia.JVWorkspaceView.ResourceView
                 if (Resource != null)
                     WriteResourceLayout();
 
+                // The project's resource manager outlives the grid, so the grid stops listening to it.
+                if (ProjectItem != null)
+                    ProjectItem.ResourceManager.CacheForReferencedResourceIdsChanged -= ResourceManager_CacheForReferencedResourceIdsChanged;
+
                 // SetParentHandle attached this NativeWindow to a window owned by the host.
                 // ReleaseHandle detaches it without destroying that window.
                 NativeWindow nativeWindow = _resourceGridView.CustomizationFormOwner as NativeWindow;
