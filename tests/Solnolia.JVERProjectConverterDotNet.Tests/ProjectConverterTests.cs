@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text;
+using System.Windows.Forms;
 using System.Xml;
 using Solnolia.Common.Contracts.Enum;
 using Solnolia.Common.Contracts.FileUtils;
@@ -125,6 +127,26 @@ namespace Solnolia.JVERProjectConverterDotNet.Tests
             // The log names each converted file as a source, in upper case.
             converter.GetMessageCounters(out _, out _, out _, out string log);
             Assert.Contains("Source file: " + Path.Combine(project, "R1.jrc").ToUpper(), File.ReadAllText(log));
+        }
+
+        // The conversion to multiple displays of a project whose display names a logic device that
+        // has no file goes on past that display and finishes.
+        [Fact]
+        public void MultidisplayConversionGoesOnPastADisplayWithoutItsDevice()
+        {
+            CreateWorkspace("NoDevice", "5.7.2.7013", string.Empty, "18");
+            string project = Path.Combine(_root, "NoDevice", "P1", "P1.jvp");
+            // the template of the platform whose macro commands the conversion reads
+            var folders = new JetSpecialFolder();
+            File.WriteAllText(Path.Combine(folders.GetFolder(FolderID.TEMPLATE_PLATFORMS), "STXVECTOR.xml"), "<JetView-Configuration PlatformID='55' Name='STXVECTOR' />");
+            Solnolia.Common.JetViewSystem.Platforms.JVPlatformMgr.ReloadPlatforms();
+            File.WriteAllText(Path.ChangeExtension(project, ".jvd"), "<JVS-ISO-Device-Manager><ISO-Device Name='Display1' ServiceID='Missing' /></JVS-ISO-Device-Manager>");
+
+            // the message box at the end, which offers the conversion log, is closed
+            EventHandler closeMessageBox = (s, e) => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm")?.Close();
+            Application.Idle += closeMessageBox;
+            Assert.True(new CJVERProjectConverter().DoConvertJVERSTXVector2STXVectorMultidisplay(project, PlatformType.JVERSTXVECTORLinux));
+            Application.Idle -= closeMessageBox;
         }
 
         // The version ranges: a project of the current version needs nothing, one from before the

@@ -591,8 +591,11 @@ namespace Solnolia.JVERProjectConverterDotNet.JVER2STX
                     string sLogicDeviceFile = Path.Combine(sLogicDevicePath,
                         Path.ChangeExtension(xDisplay.Attribute(ResXML.SERVICEID).Value, ResFile.EXT_JLD));
 
-                    // Every display with a service id needs its logic device file to exist. A
-                    // missing file makes Load throw, and nothing catches it here.
+                    // A display whose logic device file is missing cannot be checked and is skipped,
+                    // so the conversion goes on.
+                    if (!File.Exists(sLogicDeviceFile))
+                        continue;
+
                     XDocument xLogicDeviceDoc = XDocument.Load(sLogicDeviceFile);
 
                     bool bIsSupported = true;
