@@ -1,7 +1,9 @@
 using System;
 using System.Resources;
 
-namespace Solnolia.Controls.ViewClasses.JVIPAddressControl
+// The masked text's own Action, Direction and Selection, apart from the public enums of the
+// same names in JVIPAddressControl.cs.
+namespace Solnolia.Controls.ViewClasses.JVIPAddressControl.MaskedText
 {
     /// <summary>
     /// This enum shares its name with System.Action inside this namespace.
