@@ -15,7 +15,7 @@ namespace Solnolia.Common.Components.FtpClient
         private readonly string _HostName, _UserName, _Password;
         private readonly int _Timeout;
         private readonly bool _UseSsl, _PassiveMode;
-        private string[] _ExcludePatterns = new string[0];
+        private Regex[] _ExcludePatterns = new Regex[0];
 
         private int _CountAllFiles, _CountCurrentFiles;
         private int _CountError;
@@ -51,7 +51,9 @@ namespace Solnolia.Common.Components.FtpClient
         public void DoExecute(string sourcePath, string targetPath, Func<bool> funcRequestShouldAbort, Action<string> actionMessage, Action<int, int, int> actionProgress, string excludeFilter = null) {
             try {
                 var diRoot = new DirectoryInfo(sourcePath);
-                _ExcludePatterns = (excludeFilter ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Select(p => p.Trim()).ToArray();
+                // Each pattern's * and ? are wildcards over the whole file name; case is ignored.
+                _ExcludePatterns = (excludeFilter ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)
+                    .Select(p => new Regex("^" + Regex.Escape(p.Trim()).Replace(@"\*", ".*").Replace(@"\?", ".") + "$", RegexOptions.IgnoreCase)).ToArray();
                 // The total is counted once up front so progress can be reported as current of
                 // total; files added during the upload are not included.
                 _CountAllFiles = diRoot.GetFiles("*", SearchOption.AllDirectories).Count(fi => !IsExcluded(fi));
@@ -83,11 +85,10 @@ namespace Solnolia.Common.Components.FtpClient
         }
 
         /// <summary>
-        /// Whether the file's name matches one of the exclude patterns, whose * and ? are
-        /// wildcards; case is ignored.
+        /// Whether the file's name matches one of the exclude patterns of the run.
         /// </summary>
         private bool IsExcluded(FileInfo fi) {
-            return _ExcludePatterns.Any(p => Regex.IsMatch(fi.Name, "^" + Regex.Escape(p).Replace(@"\*", ".*").Replace(@"\?", ".") + "$", RegexOptions.IgnoreCase));
+            return _ExcludePatterns.Any(p => p.IsMatch(fi.Name));
         }
 
         /// <summary>
